@@ -1,0 +1,8 @@
+using Ralvitor.RNOP.Common.Compress;
+
+namespace RNOP.UIDS.CDMA.BLL.DataMgr
+{
+    public class PerfectInfo : RNOP.UIDS.Share.BLL.DataMgr.PerfectInfoShare 
+    {
+    }
+}

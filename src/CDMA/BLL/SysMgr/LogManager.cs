@@ -1,0 +1,15 @@
+using RNOP.Framework;
+using RNOP.Framework.Attributes;
+using RNOP.UIDS.BLL.CDMA.SysMgr;
+
+namespace RNOP.UIDS.CDMA.BLL.SysMgr
+{
+    [ServiceImplementation]
+    public class LogManager : RNOP.UIDS.BLL.Share.SysMgr.LogManagerShare, ILogManager
+    {
+        public static ILogManager Create()
+        {
+            return new LogManager();
+        }
+    }
+}

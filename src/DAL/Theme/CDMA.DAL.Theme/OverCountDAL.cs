@@ -1,0 +1,9 @@
+namespace RNOP.UIDS.CDMA.DAL.Theme
+{
+    public class OverCountDAL
+    {
+        public OverCountDAL()
+        {
+        }
+    }
+}

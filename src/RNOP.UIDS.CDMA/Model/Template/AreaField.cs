@@ -1,0 +1,21 @@
+using Ralvitor.RNOP.Common.Data;
+using RNOP.UIDS.CDMA.DAL.BaseData;
+using Ralvitor.RNOP.Common.Text;
+using RNOP.UIDS.CDMA.DAL.DataQuery;
+using RNOP.UIDS.CDMA.Model.BaseData;
+
+
+namespace RNOP.UIDS.CDMA.Model.Template
+{
+	public class AreaField
+	{
+        public string district;
+        public string city;
+        public string cellID;
+        public string mscID;
+        public string bscID;
+        public string btsID;
+        public string vendor;
+        public string carrId;
+	}
+}

@@ -1,0 +1,108 @@
+using System;
+using System.Data;
+using RNOP.UIDS.CustomObjects;
+using RNOP.UIDS.BLL.RegionAnalysis.Model;
+
+namespace RNOP.UIDS.CDMA.BLL.RegionAnalysis
+{
+    public interface ICellAlys
+    {
+        MDataTable GetCellConfig(string cellOid, DateTime timeStamp);
+
+        MDataTable GetCellConfig(string cellOid, AlysTime alysTime);
+
+        MDataTable GetCellPara(string cellOid, DateTime timeStamp);
+        DataSet GetCellPara(string cellOid, AlysTime alysTime);
+
+        MDataTable GetAdjCellPara(string cellOid, DateTime timeStamp);
+
+        MDataTable GetAdjCellPerf(string cellOid, AlysTime alysTime);
+
+
+        /// <summary>
+        /// 小区邻小区查询
+        /// 查询指定的小区(CGI)邻区关系，邻区采用2G邻小区注册表里面的分析最后关系表格形式，以时间点作为参考
+        /// </summary>
+        /// <param name="cellOid"></param>
+        /// <param name="timeStamp">查询那天的分析结果</param>
+        /// <returns>返回结果字段： SRC_CELLOID,SRC_CI, SRC_LAC, SRC_CELLNAME,CELL_RELATION_TYPE,TGT_CELLOID,TGT_CI, TGT_LAC, TGT_CELLNAME</returns>
+        MDataTable GetAdjCells(string cellOid,DateTime timeStamp);
+
+        /// <summary>
+        /// CDL查询
+        /// 查询指定小区的终端CDL信息
+        /// </summary>
+        /// <param name="cellOid"></param>
+        /// <param name="timeStamp"></param>
+        /// <returns>字段：CDLNO, CDLADNO, CDLNAME, CELLOID, CELLNAME, SECTOROID, SECTORNO,BTSOID, BTSNO, BTSNAME, BSCOID, BSCNO, BSCNAME, LASTVISIT, THREEMONTHFORECAST, SIXMONTHFORECAST, SIXYEARFORECAST</returns>
+        MDataTable CdlInfo(string cellOid, DateTime timeStamp);
+
+        /// <summary>
+        /// 获取小区一段时间范围内的性能计数器，如话务量等. 查询ap.CELL_KPI表
+        ///</summary>
+        ///<param name="cellOid">小区OID</param>
+        ///<param name="alysTime">统计时间</param>
+        ///<returns>
+        ///CI TIME_STAMP TCH_ATTEMPT TCH_NOT_AVAIL   CHAN_ASSIGN_FAIL MAX_CHANNEL_USED AVG_CHANNEL_USED MAX_PAGCH_IN_CELL AVG_PAGCH_IN_CELL
+        ///MAX_AGCH_IN_CELL AVG_AGCH_IN_CELL SDCCH_BLOCK_RATE  TCH_BLOCK_RATE AGCH_BLOCK_RATE PAGCH_BLOCK_RATE SDCCH_BUSY_RATE  SDCCH_DROP_RATE TCH_DROP_RATE SDCCH_NOT_AVAI_TIMES
+        ///TCH_NOT_AVAI_TIMES ASSIGN_SUCCESS_TIMES  ASSIGN_FAIL_TIMES  T_CHANNEL_USED HR_CHANNEL_USED  TCH_UTL_RATE CONNECTED_SUCCESS_TIMES CONNECTED_FAIL_TIMES OUTGOINGCALLRELEASE_TIMES
+        ///INCOMMINGCALLRELEASE_TIMES HANDOVER_PREP_SUCCESS_TIMES HANDOVER_PREP_FAIL_TIMES HANDOVER_EXEC_SUCCESS_TIMES HANDOVER_EXEC_FAIL_TIMES INTRACELL_HARDOVER_TIMES HANDOVER_CALLDROP_TIMES
+        ///CC_SUCCESS_RATE CC_DROP_RATE CC_BLOCK_RATE HANDOVER_PREP_SUCCESS_RATE HANDOVER_EXEC_SUCCESS_RATE CELL_AVAILABILITY_RATE CELL_USABILITY_RATE NWDROP_RATE SYSTEM_SUCCESS_RATE
+        ///RADIO_RESOURCE_BUSY_RATIO SDCCH_BUSY_FLOW_CONG_TIMES TCH_BUSY_FLOW_CONG_TIMES SDCCH_SEIZE_ATMPT_TIMES TCH_SEIZE_ATMPT_TIMES TCH_TRAFFIC_TIMES SDCCH_TRAFF_TIMES SDCCH_DROP_TIMES
+        ///TCH_DROP_TIMES SDCCH_FLOW_ATTEMP_TIMES TCH_FLOW_ATTEMP_TIMES SDCCH_SEIZ_FAIL_TIMES TCH_SEIZ_FAIL_TIMES MOC_TCH_FLOW_ATTEMP_TIMES MOC_TCH_FLOW_SUCC_TIMES CC_HS_ATTEMPT_FRESOURCE_TIMES
+        ///CC_TCH_ASSIGN_FRESOURCE_TIMES CC_HS_ASSIGN_TIMES TCH_ASSIGN_TIMES CCHSR_TCH_CONGEST_TIMES BLIND_HANDOVER_TIMES MANDATORY_HANDOVER_EXEC_TIMES MANDATORY_HANDOVER_AN_FLE_TIMES 
+        ///MANDATORY_HANDOVER_OTHER_FLE_TIMES HANDOVER_EXEC_SUCCESS_TIMES HANDOVER_EXEC_FAIL_TIMES HANDOVER_EXEC_TIMES 
+        ///</returns>
+        MDataTable CellCounterTrend(string cellOid, AlysTime alysTime);
+
+        ///<summary>获取一段时间范围内小区扇区的配置及性能信息. 查询ap.CELL_KPI表</summary>
+        ///<param name="sectorOid">扇区OID</param>
+        ///<param name="alysTime">统计时间</param>
+        ///<returns>
+        /// CELLOID,BTS_OID, LATITUDE, LONGITUDE, AZIMUTH, SECTORNO, FREQUENCY,FREQUENCY_TYPE, RELATED_TRX_NUM, 
+        /// HRATE_ENABLE_USER_NUM, HRATE_MARGIN_USER_NUM,HRATE_ENABLE_USER_PERCENT, DXP_TYPE, TPC_MODE, CALL_AUTH, 
+        /// POWER_CTRL_MODE_NEG, POWER_CTRL_MODE_POS,MAX_POWER_BUDGET, MAX_AVA_POWER,MAX_POWER_BUDGET, MAX_AVA_POWER,MCC_INS_LOADSEL_INDEX, AP_CELL_BASIC_A_TABLE_LOADSEL_INDEX, 
+		/// AP_CELL_BASIC_B_TABLE_LOADSEL_INDEX,AP_CELL_BASIC_C_TABLE_LOADSEL_INDEX, AP_CELL_BASIC_D_TABLE_LOADSEL_INDEX, AP_CELL_BASIC_E_TABLE_LOADSEL_INDEX, 
+		/// AP_IO_CHL_MGM_TABLE_LOADSEL_INDEX,AP_IO_CHL_TABLE_B_LOADSEL_INDEX, AP_IUO_SUPPORT_TABLE_LOADSEL_INDEX, AP_AAL2MAP_TABLE_LOADSEL_INDEX, 
+		/// AP_A3DRD_TABLE_LOADSEL_INDEX,HAND_PARAM_BSC_B_LOADSEL_INDEX, UNLOCK_AND_ADDED_BY_INTERF_B_LOADSEL_INDEX, UNLOCK_AND_ADDED_BY_INTERF_A_LOADSEL_INDEX, 
+		/// RX_POWER_EQUAL_TABLE_LOADSEL_INDEX,SDCCH_INTF_RX_THRE_TABLE_LOADSEL_INDEX, TCH_INTF_RX_THRE_TABLE_LOADSEL_INDEX, CELL_UTIL_COMPUTATION_TABLE_LOADSEL_INDEX, 
+		/// POWER_CTRL_SPEECH_TABLE_LOADSEL_INDEX,PWR_CTRL_DATA_SERVICE_TABLE_LOADSEL_INDEX, POWER_CTRL_DATA_SGV_TABLE_ORG_INDEX, HOREESC_AN_MESTHRSTO_TABLE_LOADSEL_INDEX, 
+		/// RESELSUCFLAG_AN_PARAM_TABLE_LOADSEL_INDEX,HOREESC_A_TABLE_LOADSEL_INDEX, HOREESC_EX_MS_IMP_TABLE_LOADSEL_INDEX, HOREESC_A_EX_MS_TAB_LOADSEL_INDEX, 
+		/// HOREESC_AN_TABLE_LOADSEL_INDEX,HOREESC_AN_DVDA_TABLE_LOADSEL_INDEX, HOREESC_AN_MESTH_TABLE_LOADSEL_INDEX, PCHANNEL_PCO_A_TABLE_LOADSEL_INDEX, 
+		/// PCHANNEL_PCO_AN_TABLE_LOADSEL_INDEX,ECAIF_A_20P_TABLE_LOADSEL_INDEX, ECA_INDEX_INTF_POOL_TABLE_LOADSEL_INDEX, L_ASSIGN_CHSELECT_TABLE_LOADSEL_INDEX, 
+		/// IDLECH_SELI_A_RX_TABLE_LOADSEL_INDEX,IDLECH_SELI_AN_RX_TABLE_LOADSEL_INDEX, A_ACIMEAS_IDLECH_TABLE_LOADSEL_INDEX, ASSIGN_CH_MEAS_TABLE_LOADSEL_INDEX, 
+		/// A_IDIF_CHSELECT_TABLE_LOADSEL_INDEX,AN_IDLECH_RX_SOFTER_TABLE_LOADSEL_INDEX, AN_IDLECH_JOT_F_PARAMTAB_LOADSEL_INDEX, A_IDLECH_JOT_DXP_PARAMTAB_LOADSEL_INDEX, 
+		/// AN_IDLECH_FST_RX_TABLE_LOADSEL_INDEX,AN_CALLCD_ADJUST_PARAMLOADSEL_INDEX, CELL_PROT_LOADSEL_INDEX, DYNFAM_BSC_TABLE_LOADSEL_INDEX, DYNFAM_MSC_TABLE_LOADSEL_INDEX, 
+		/// SAR_BSC_TABLE_LOADSEL_INDEX,SAR_MSC_TABLE_LOADSEL_INDEX, SLTSINTF_FB_TABLE_LOADSEL_INDEX, CELL_A_VAD_AGING_TABLE_LOADSEL_INDEX, 
+		/// CELL_AN_VAD_AGING_TABLE_LOADSEL_INDEX,CELL_A_VAD_GAAS_TABLE_LOADSEL_INDEX, CELL_AN_VAD_GAAS_TABLE_LOADSEL_INDEX, CELL_TCH_HOPPING_TABLE_LOADSEL_INDEX, 
+		/// CELL_EUR_FREQUENCY_TABLE_LOADSEL_INDEX,CLSTR_CELL_MTB_LOADSEL_INDEX, MCCAP_CTRL_LOADSEL_INDEX
+        ///</returns>
+        MDataTable CellSectorInfo(string sectorOid, AlysTime alysTime);
+
+        /// <summary>
+        /// 扇区信道数个数与载频个数不匹配统计
+        /// </summary>
+        /// <param name="sectorOid"></param>
+        /// <param name="alysTime"></param>
+        /// <returns></returns>
+        MDataTable SectorTchBlockCheck(string sectorOid, AlysTime alysTime);
+
+        /// <summary>
+        /// 指定时段内扇区出现walsh阻塞
+        /// </summary>
+        /// <param name="sectorOid">扇区Oid</param>
+        /// <param name="alysTime">指定时段</param>
+        /// <returns>指定时段</returns>
+        MDataTable SectorWalshBlockCheck(string sectorOid, AlysTime alysTime);
+
+        ///<summary>扇区业务分布不合理，指定时段内根据指数统计扇区业务分布合理性. 查询ap.cell_kpi, open.object_cell_sector</summary>
+        ///<param name="sectorOid">扇区Oid</param>
+        ///<param name="alysTime">指定时段</param>
+        ///<returns>
+        ///扇区业务分布不合理，返回各类不同的业务量，返回DataTable包括字段：
+        ///CELLOID, CELLID, TGTCELLOID, TGTCELLID, TGTCELLNAME, TIMESTAMP, CITYID, DISTRICTID, WEIGHTCI, WEIGHTCPA1, WEIGHTCPA2, WEIGHTCPA3
+        ///</returns>
+        MDataTable SectorTrafficPoiseCheck(string sectorOid, AlysTime alysTime);
+        MDataTable SectorTrafficPoiseCheck(string sectorOid, AlysTime alysTime, double area);
+    }
+}

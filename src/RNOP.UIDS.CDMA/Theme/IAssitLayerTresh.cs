@@ -1,0 +1,16 @@
+using RNOP.UIDS.Model.BaseData;
+using RNOP.UIDS.Model;
+using RNOP.UIDS.CDMA.Model.Theme;
+using RNOP.UIDS.CDMA.Model;
+using RNOP.UIDS.BLL.Share.AnalysSpecialCell;
+using RNOP.UIDS.BLL.Share.GIS;
+
+namespace RNOP.UIDS.CDMA.BLL.Theme
+{
+    public enum ATLPriorStrategy
+    {
+        OrderPercent = 0,//按百分比指定信道切换优先顺序
+        SwitchPercent = 1//按切换百分比指定信道切换优先顺序
+    }
+
+}

@@ -1,0 +1,762 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.Common;
+using System.Text;
+using System.Windows.Forms;
+
+using Ralvitor.RNOP.Common.Jobs;
+using RNOP.Framework;
+using RNOP.UIDS.BLL.Share.Utils;
+using RNOP.UIDS.CDMA.BLL.UserAlys;
+using RNOP.UIDS.CDMA.DAL.BaseData;
+using RNOP.UIDS.CDMA.DAL.Theme.Template;
+using RNOP.UIDS.CDMA.Model;
+using RNOP.UIDS.CDMA.Model.BaseData;
+using RNOP.UIDS.CDMA.Model.Conditions;
+using RNOP.UIDS.CustomObjects;
+using RNOP.UIDS.DAL.Share;
+using Ralvitor.RNOP.Common;
+
+namespace RNOP.UIDS.CDMA.DAL.Theme.SWParaOptimize
+{
+	internal abstract class SWAnalysisBase : IWorkComponent
+	{
+		private IJobProgressListener _progressListener;
+
+		private SortedList<double, int> slSWDelayComparison;
+
+		public IJobProgressListener JobProgressListener
+        {
+            get
+            {
+                if (_progressListener == null)
+                {
+                    return ServiceLocator.GetInstance<IJobProgressListener>();
+                }
+                return _progressListener;
+            }
+            set
+            {
+                _progressListener = value;
+            }
+        }
+
+		public abstract DataSet GetSWAnalysisResult(int cityId, ObjFilter objFilter, AlysTime alysTime, double winValueScale, double maxMultiple, double maxGene, double minWinValue, double minDensityScale, double minGene, double nearAddValue);
+
+		public int GetSWValue(double Delay)
+		{
+			int num = -1;
+			if (this.slSWDelayComparison == null)
+			{
+				this.SetComparison();
+			}
+			if ((this.slSWDelayComparison != null) && (this.slSWDelayComparison.Count != 0))
+			{
+				bool flag = true;
+				foreach (KeyValuePair<double, int> keyValuePair in this.slSWDelayComparison)
+				{
+					if (Delay <= keyValuePair.Key)
+					{
+						num = keyValuePair.Value;
+						flag = false;
+						break;
+					}
+				}
+				if (flag)
+				{
+					num = this.slSWDelayComparison.Values[this.slSWDelayComparison.Count - 1];
+				}
+				return num;
+			}
+			return num;
+		}
+
+		private void SetComparison()
+		{
+			try
+			{
+				this.slSWDelayComparison = new SortedList<double, int>();
+				
+					IList<ModCommCfgData> list = ModCommCfgData.GetPlatParaAttrDefList("SWAnalysis");
+					if ((list != null) && (list.Count > 0))
+					{
+						foreach (ModCommCfgData commData in list)
+						{
+							try
+							{
+								this.slSWDelayComparison.Add(double.Parse(commData.ItemValue), int.Parse(commData.ItemText));
+							}
+							catch
+							{
+							}
+						}
+					}
+			}
+			catch (Exception ex)
+			{
+				LogHandle.Error(ex.Message, ex);
+				this.slSWDelayComparison = null;
+			}
+		}
+
+		public MDataTable GetOptimizeResultTable()
+		{
+			MDataTable table = new MDataTable("DTSWAnalysisResult");
+			table.Columns.Add("oid", typeof(string));
+			table.Columns.Add("lcName", typeof(string));
+			
+			table.Columns.Add("curActValue", typeof(int));
+			table.Columns.Add("adviceActValue", typeof(int));
+			table.Columns.Add("remarkAct", typeof(string));
+			table.Columns.Add("curCandValue", typeof(int));
+			table.Columns.Add("adviceCandValue", typeof(int));
+			table.Columns.Add("remarkCand", typeof(string));
+			
+			table.SetupCaptions();
+            return table;
+		}
+
+		public MDataTable GetResultTable()
+		{
+			MDataTable table = new MDataTable("DTSWAnalysis");
+			table.Columns.Add("oid", typeof(string));
+			table.Columns.Add("lcName", typeof(string));
+			table.Columns.Add("relatedBsc", typeof(string));
+			
+			table.Columns.Add("pn", typeof(int));
+			table.Columns.Add("srchWinA", typeof(int));
+			table.Columns.Add("remarkAct", typeof(string));
+			table.Columns.Add("adviceActValue", typeof(int));
+			table.Columns.Add("actMaxValue", typeof(string));
+			table.Columns.Add("actMinValue", typeof(string));
+			table.Columns.Add("actAvgValue", typeof(string));
+			table.Columns.Add("actScale95", typeof(string));
+			table.Columns.Add("actScale96", typeof(string));
+			table.Columns.Add("actScale97", typeof(string));
+			table.Columns.Add("actScale98", typeof(string));
+			table.Columns.Add("actScale99", typeof(string));
+			
+			table.Columns.Add("srchWinN", typeof(int));
+			table.Columns.Add("remarkCand", typeof(string));
+			table.Columns.Add("adviceCandValue", typeof(int));
+			table.Columns.Add("candMaxValue", typeof(string));
+			table.Columns.Add("candMinValue", typeof(string));
+			table.Columns.Add("candAvgValue", typeof(string));
+			table.Columns.Add("candScale95", typeof(string));
+			table.Columns.Add("candScale96", typeof(string));
+			table.Columns.Add("candScale97", typeof(string));
+			table.Columns.Add("candScale98", typeof(string));
+			table.Columns.Add("candScale99", typeof(string));
+			
+			table.SetupCaptions();
+			return table;
+		}
+
+		public MDataTable GetChartTable(string tableName)
+		{
+			MDataTable table = new MDataTable(tableName);
+			table.Columns.Add("scal", typeof(string));
+			table.Columns.Add("actValue", typeof(double));
+			table.Columns.Add("candValue", typeof(double));
+			return table;
+		}
+
+		public MDataTable GetStatChartTable(string tableName)
+		{
+			MDataTable table = new MDataTable(tableName);
+			table.Columns.Add("winValue", typeof(string));
+			table.Columns.Add("actValue", typeof(double));
+			table.Columns.Add("candValue", typeof(double));
+			return table;
+		}
+
+		public MDataTable GetConstringencyChartTable(string tableName)
+		{
+			MDataTable table = new MDataTable(tableName);
+			table.Columns.Add("scale", typeof(string));
+			table.Columns.Add("actValue", typeof(double));
+			table.Columns.Add("candValue", typeof(double));
+			return table;
+		}
+
+		public Dictionary<string, SectorSWPara> GetSectorSWParas(int vendorId, ObjFilter objFilter, DateTime timeStamp)
+		{
+			Dictionary<string, SectorSWPara> dictionary = new Dictionary<string, SectorSWPara>();
+			string tmpSectorTable = (string) null;
+			try
+			{
+				JobProgressListener.ReportWorkProgress("正在准备查询历史参数设置情况...");
+				string sql = "select oid";
+				string name = "SWPara_" + (object)vendorId;
+				IList<ModCommCfgData> platParaAttrDefList = ModCommCfgData.GetPlatParaAttrDefList(name);
+				string str1 = (string) null;
+				if (platParaAttrDefList == null || platParaAttrDefList.Count == 0)
+					return dictionary;
+				PlatParaAttrDef platParaAttrDef;
+				foreach (ModCommCfgData modCommCfgData in (IEnumerable<ModCommCfgData>)platParaAttrDefList)
+				{
+					platParaAttrDef = PlatParaAttrDef.GetById(modCommCfgData.ItemValue);
+					if (platParaAttrDef !=null)
+					{
+						string str2 = sql;
+                        sql = str2 + "," + platParaAttrDef.FieldName + " as \"" + modCommCfgData.ItemText + "\"";
+						if (string.IsNullOrEmpty(str1))
+						{
+							str1 = platParaAttrDef.TableName;
+						}
+					}
+				}
+				sql = sql + " from " + str1 + " a";
+				if (objFilter.BscOid != null && objFilter.BscOid.Length > 0)
+				{
+					sql = sql + " where " + objFilter.GetNeCellWhere();
+				}
+				else if (objFilter.CellOid != null && objFilter.CellOid.Length > 0)
+				{
+					if (objFilter.CellOid.Length < 4)
+					{
+						sql = sql + " where " + objFilter.GetNeCellWhere();
+					}
+					else
+					{
+						tmpSectorTable = AdoNetHelper.Instance.SaveMiddleTempTable(objFilter.CellOid, "tmp_oid", "sector");
+						sql = sql + "," + tmpSectorTable + " b where a.oid=b.tmp_oid";
+					}
+				}
+				else
+				{
+					sql = sql + " where city_id=" + (object)objFilter.CityID[0];
+				}
+				string str3 = sql + " and a.time_stamp=" + AdoNetHelper.Instance.GetDateExpression(timeStamp);
+				DbDataReader dataReader = AdoNetHelper.Instance.GetDataReader(str3);
+				int num = 0;
+				while (dataReader.Read())
+				{
+					if (JobProgressListener.CheckPauseAndAbort())
+					{
+						return dictionary;
+					}
+					SectorSWPara sectorSWPara = new SectorSWPara();
+					sectorSWPara.Oid = dataReader["oid"].ToString();
+					try
+					{
+						if (dataReader["pn"] != DBNull.Value)
+						{
+							sectorSWPara.Pn = new int?(Convert.ToInt32(dataReader["pn"]));
+						}
+					}
+					catch
+					{
+					}
+					try
+					{
+						if (dataReader["pn_inc"] != DBNull.Value)
+						{
+							sectorSWPara.PnInc = new int?(Convert.ToInt32(dataReader["pn_inc"]));
+						}
+					}
+					catch
+					{
+					}
+					try
+					{
+						if (dataReader["srch_win_a"] != DBNull.Value)
+						{
+							sectorSWPara.SwaValue = new int?(Convert.ToInt32(dataReader["srch_win_a"]));
+						}
+					}
+					catch
+					{
+					}
+					try
+					{
+						if (dataReader["srch_win_n"] != DBNull.Value)
+						{
+							sectorSWPara.SwnValue = new int?(Convert.ToInt32(dataReader["srch_win_n"]));
+						}
+					}
+					catch
+					{
+					}
+					if (dictionary.ContainsKey(sectorSWPara.Oid))
+					{
+						dictionary[sectorSWPara.Oid] = sectorSWPara;
+					}
+					else
+					{
+						dictionary.Add(sectorSWPara.Oid, sectorSWPara);
+					}
+					JobProgressListener.ReportWorkProgress("正在准备查询历史参数设置情况，己经获取记录 " + (object)num + " 条记录");
+					++num;
+				}
+			}
+			catch (Exception ex)
+			{
+				LogHandle.Error(ex.Message);
+				return (Dictionary<string, SectorSWPara>) null;
+			}
+			finally
+			{
+				if (!string.IsNullOrEmpty(tmpSectorTable))
+				{
+					try
+					{
+						AdoNetHelper.Instance.DeleteMiddleTempTable(tmpSectorTable);
+					}
+					catch
+					{
+					}
+				}
+			}
+			JobProgressListener.ReportWorkProgress("历史参数设置情况查询完成");
+			return dictionary;
+		}
+
+		public int GetMapCityId(int cityId)
+		{
+			return RNOP.UIDS.CDMA.Model.BaseData.CdlCfgTableCityMapping.GetMappedCityId(cityId);
+		}
+
+		public void FormatTable(DataSet dataSet, DataTable table, IDictionary<string, List<double>> dicActDelay, IDictionary<string, List<double>> dicCandDelay, Dictionary<string, SectorSWPara> dicSwPara, double winValueScale, double maxMultiple, double maxGene, double minWinValue, double minDensityScale, double minGene)
+		{
+			MDataTable maDataTable = GetOptimizeResultTable();
+			double sp = (double) dicSwPara.Count;
+			double done = 0.0;
+			foreach (SectorSWPara sectorSWPara in dicSwPara.Values)
+			{
+				if (JobProgressListener.CheckPauseAndAbort())
+				{
+					return;
+				}
+				DataRow dataRow1 = table.NewRow();
+				DataRow row = maDataTable.NewRow();
+				dataRow1["oid"] = (object)sectorSWPara.Oid;
+				dataRow1["lcName"] = (object)SectorData.GetName(sectorSWPara.Oid);
+				dataRow1["relatedBsc"] = (object)BscData.GetName(SectorData.GetBscOid(sectorSWPara.Oid));
+			
+				if (sectorSWPara.Pn.HasValue)
+					dataRow1["pn"] = (object) sectorSWPara.Pn;
+				if (sectorSWPara.SwaValue.HasValue)
+				{
+					row["curActValue"] = (object)sectorSWPara.SwaValue;
+					dataRow1["srchWinA"] = (object) sectorSWPara.SwaValue;
+				}
+				if (sectorSWPara.SwnValue.HasValue)
+				{
+					dataRow1["srchWinN"] = (object) sectorSWPara.SwnValue;
+					row["curCandValue"] = (object)sectorSWPara.SwnValue;
+				}
+				Dictionary<int, int> dicStatValue1 = new Dictionary<int, int>();
+				Dictionary<int, int> dicStatValue2 = new Dictionary<int, int>();
+				row["oid"] = dataRow1["oid"];
+				row["lcName"] = dataRow1["lcName"];
+				if (dicActDelay.ContainsKey(sectorSWPara.Oid))
+				{
+					double maxValue = 0.0;
+					double minValue = 0.0;
+					double avgValue = 0.0;
+					double adviceValue = -1.0;
+					string remark = "";
+					Dictionary<int, double> dictionary = new Dictionary<int, double>();
+					this.Compute(dicActDelay[sectorSWPara.Oid], (IDictionary<int, double>) dictionary, (IDictionary<int, int>) dicStatValue1, ref maxValue, ref minValue, ref avgValue, sectorSWPara.SwaValue, ref adviceValue, ref remark, winValueScale, maxMultiple, maxGene, minWinValue, minDensityScale, minGene);
+					dataRow1["actMaxValue"] = (object) (maxValue.ToString() + "(" + (object) this.GetSWValue(maxValue) + ")");
+					dataRow1["actMinValue"] = (object) (minValue.ToString() + "(" + (object) this.GetSWValue(minValue) + ")");
+					dataRow1["actAvgValue"] = (object) (avgValue.ToString() + "(" + (object) this.GetSWValue(avgValue) + ")");
+					if (dictionary.ContainsKey(95))
+						dataRow1["actScale95"] = (object) (dictionary[95].ToString() + "(" + (object) this.GetSWValue(dictionary[95]) + ")");
+					if (dictionary.ContainsKey(96))
+						dataRow1["actScale96"] = (object) (dictionary[96].ToString() + "(" + (object) this.GetSWValue(dictionary[96]) + ")");
+					if (dictionary.ContainsKey(97))
+						dataRow1["actScale97"] = (object) (dictionary[97].ToString() + "(" + (object) this.GetSWValue(dictionary[97]) + ")");
+					if (dictionary.ContainsKey(98))
+						dataRow1["actScale98"] = (object) (dictionary[98].ToString() + "(" + (object) this.GetSWValue(dictionary[98]) + ")");
+					if (dictionary.ContainsKey(99))
+						dataRow1["actScale99"] = (object) (dictionary[99].ToString() + "(" + (object) this.GetSWValue(dictionary[99])+ ")");
+					row["remarkAct"] = (object) remark;
+					dataRow1["remarkAct"] = (object) remark;
+					if (adviceValue > -1.0)
+					{
+						row["adviceActValue"] = (object) adviceValue;
+						dataRow1["adviceActValue"] = adviceValue > 15.0 ? (object) 15.0 : (object) adviceValue;
+					}
+				}
+				if (dicCandDelay.ContainsKey(sectorSWPara.Oid))
+				{
+					double maxValue = 0.0;
+					double minValue = 0.0;
+					double avgValue = 0.0;
+					double adviceValue = -1.0;
+					string remark = "";
+					Dictionary<int, double> dictionary = new Dictionary<int, double>();
+					this.Compute(dicCandDelay[sectorSWPara.Oid], (IDictionary<int, double>) dictionary, (IDictionary<int, int>) dicStatValue2, ref maxValue, ref minValue, ref avgValue, sectorSWPara.SwnValue, ref adviceValue, ref remark, winValueScale, maxMultiple, maxGene, minWinValue, minDensityScale, minGene);
+					dataRow1["candMaxValue"] = (object) (maxValue.ToString() + "(" + (object) this.GetSWValue(maxValue) + ")");
+					dataRow1["candMinValue"] = (object) (minValue.ToString() + "(" + (object) this.GetSWValue(minValue) + ")");
+					dataRow1["candAvgValue"] = (object) (avgValue.ToString() + "(" + (object) this.GetSWValue(avgValue) + ")");
+					if (dictionary.ContainsKey(95))
+						dataRow1["candScale95"] = (object) (dictionary[95].ToString() + "(" + (object) this.GetSWValue(dictionary[95]) + ")");
+					if (dictionary.ContainsKey(96))
+						dataRow1["candScale96"] = (object) (dictionary[96].ToString() + "(" + (object) this.GetSWValue(dictionary[96]) + ")");
+					if (dictionary.ContainsKey(97))
+						dataRow1["candScale97"] = (object) (dictionary[97].ToString() + "(" + (object) this.GetSWValue(dictionary[97]) + ")");
+					if (dictionary.ContainsKey(98))
+						dataRow1["candScale98"] = (object) (dictionary[98].ToString() + "(" + (object) this.GetSWValue(dictionary[98]) + ")");
+					if (dictionary.ContainsKey(99))
+						dataRow1["candScale99"] = (object) (dictionary[99].ToString() + "(" + (object) this.GetSWValue(dictionary[99]) + ")");
+					row["remarkCand"] = (object) remark;
+					dataRow1["remarkCand"] = (object) remark;
+					if (adviceValue > -1.0)
+					{
+						row["adviceCandValue"] = (object) adviceValue;
+						dataRow1["adviceCandValue"] = adviceValue > 15.0 ? (object)15.0 : (object)adviceValue;
+					}
+				}
+				maDataTable.Rows.Add(row);
+				this.AddChartTable(dataSet, (IDictionary<int, int>) dicStatValue1, (IDictionary<int, int>) dicStatValue2, 0, sectorSWPara.Oid);
+				table.Rows.Add(dataRow1);
+				JobProgressListener.ReportWorkProgress("正在计算搜索窗大小，己经完成" + (done / sp).ToString("0.00%"), (int) (done / sp * 100.0));
+				++done;
+			}
+			JobProgressListener.ReportWorkProgress("正在计算搜索窗大小，己经完成100", 100);
+			dataSet.Tables.Add(table);
+			dataSet.Tables.Add((DataTable)maDataTable);
+		}
+
+		public void FormatTable(DataSet dataSet, double nearAddValue)
+		{
+			try
+			{
+				if (dataSet.Tables.Contains("DTSWAnalysisResult"))
+				{
+					foreach (DataRow row in dataSet.Tables["DTSWAnalysisResult"].Rows)
+					{
+						if ((row["adviceActValue"] != DBNull.Value) && (row["adviceCandValue"] == DBNull.Value))
+						{
+							double num = Convert.ToInt32(row["adviceActValue"]) + nearAddValue;
+							if (num > 15.0)
+							{
+								num = 15.0;
+							}
+							row["adviceCandValue"] = num;
+						}
+					}
+				}
+				if (dataSet.Tables.Contains("DTSWAnalysis"))
+				{
+					foreach (DataRow row2 in dataSet.Tables["DTSWAnalysis"].Rows)
+					{
+						if ((row2["adviceActValue"] != DBNull.Value) && (row2["adviceCandValue"] == DBNull.Value))
+						{
+							double num2 = Convert.ToInt32(row2["adviceActValue"]) + nearAddValue;
+							if (num2 > 15.0)
+							{
+								num2 = 15.0;
+							}
+							row2["adviceCandValue"] = num2;
+						}
+					}
+				}
+			}
+			catch (Exception exception)
+			{
+				LogHandle.Error(exception.Message, exception);
+			}
+		}
+
+		public void Compute(List<double> lstChip, IDictionary<int, double> dicScaleValue, IDictionary<int, int> dicStatValue, ref double maxValue, ref double minValue, ref double avgValue, int? curValue, ref double adviceValue, ref string remark, double winValueScale, double maxMultiple, double maxGene, double minWinValue, double minDensityScale, double minGene)
+		{
+			if ((lstChip != null) && (lstChip.Count != 0))
+			{
+				try
+				{
+					lstChip.Sort();
+					maxValue = lstChip[lstChip.Count - 1];
+					minValue = lstChip[0];
+					double num = 0.0;
+					List<int> list = new List<int>();
+					foreach (double num2 in lstChip)
+					{
+						int key = (int) num2;
+						int sWValue = this.GetSWValue(key);
+						list.Add(sWValue);
+						if (dicStatValue.ContainsKey(sWValue))
+						{
+							dicStatValue[sWValue]++;
+						}
+						else
+						{
+							int num3 = 1;
+							dicStatValue.Add(sWValue, 1);
+							while ((sWValue != 0) && ((sWValue - num3) >= 0))
+							{
+								if (dicStatValue.ContainsKey(sWValue - num3))
+								{
+									break;
+								}
+								dicStatValue.Add(sWValue - num3, 0);
+								num3++;
+							}
+						}
+						num += key;
+					}
+					avgValue = Math.Round((double) (num / ((double) lstChip.Count)), 4);
+					for (double num5 = 0.95; num5 <= 1.0; num5 += 0.01)
+					{
+						int index = (int) Math.Round((double) (((double) lstChip.Count) * num5), 1);
+						int num7 = (int) (num5 * 100.0);
+						if (!dicScaleValue.ContainsKey(num7))
+						{
+							if (index == lstChip.Count)
+							{
+								index--;
+							}
+							dicScaleValue.Add(num7, lstChip[index]);
+						}
+					}
+					if (curValue.HasValue && (list.Count != 0))
+					{
+						int num8 = 0;
+						if (winValueScale >= 1.0)
+						{
+							num8 = list.Count - 1;
+						}
+						else
+						{
+							num8 = (int) ((list.Count * winValueScale) + 1.0);
+						}
+						if (num8 >= list.Count)
+						{
+							num8 = list.Count - 1;
+						}
+						double num9 = list[num8];
+						if (num9 == 0.0)
+						{
+							num9 = 1.0;
+						}
+						if (((int) ((num9 * maxMultiple) + 0.5)) < curValue.Value)
+						{
+							remark = "当前设置过大";
+							adviceValue = (int) ((num9 * maxGene) + 0.5);
+						}
+						else if (num9 > curValue.Value)
+						{
+							remark = "当前设置过小";
+							adviceValue = (int) ((num9 * minGene) + 0.5);
+						}
+						else
+						{
+							if (num9 == curValue.Value)
+							{
+								num9 -= minWinValue;
+								if (num9 < 0.0)
+								{
+									num9 = 0.0;
+								}
+								list.Sort();
+								double num10 = 0.0;
+								foreach (int num11 in list)
+								{
+									int key = num11;
+									if ((key >= num9) && (key <= (num9 + minWinValue)))
+									{
+										num10 += 1.0;
+									}
+								}
+								if ((num10 / ((double) list.Count)) > minDensityScale)
+								{
+									if (num9 == 0.0)
+									{
+										num9 = 1.0;
+									}
+									remark = "当前设置过小";
+									adviceValue = (int) (((num9 + minWinValue) * minGene) + 0.5);
+									return;
+								}
+							}
+							remark = "当前设置正常";
+							adviceValue = (double) curValue;
+						}
+					}
+				}
+				catch (Exception exception)
+				{
+					Console.WriteLine(exception.Message);
+				}
+			}
+		}
+
+		public void AddChartTable(DataSet dataSet, IDictionary<int, double> dictionary, string tableName)
+		{
+			if ((dictionary != null) && (dictionary.Count != 0))
+			{
+				if (dataSet == null)
+				{
+					dataSet = new DataSet();
+				}
+				if (!dataSet.Tables.Contains(tableName))
+				{
+					dataSet.Tables.Add((DataTable)this.GetChartTable(tableName));
+					foreach (KeyValuePair<int, double> pair in dictionary)
+					{
+						DataRow row = dataSet.Tables[tableName].NewRow();
+						row["scal"] = pair.Key;
+						row["actValue"] = pair.Value;
+						dataSet.Tables[tableName].Rows.Add(row);
+					}
+				}
+				else
+				{
+					foreach (DataRow row2 in dataSet.Tables[tableName].Rows)
+					{
+						int key = Convert.ToInt32(row2["scal"]);
+						if (dictionary.ContainsKey(key))
+						{
+							row2["candValue"] = dictionary[key];
+						}
+					}
+				}
+			}
+		}
+
+		public void AddChartTable(DataSet dataSet, IDictionary<int, int> dicAct, IDictionary<int, int> dicCand, int ho, string tableName)
+		{
+			if (((dicAct != null) && (dicAct.Count != 0)) || ((dicCand != null) && (dicCand.Count != 0)))
+			{
+				if (dataSet == null)
+				{
+					dataSet = new DataSet();
+				}
+				double num = 0.0;
+				double num2 = 0.0;
+				foreach (KeyValuePair<int, int> pair in dicAct)
+				{
+					num += pair.Value;
+				}
+				foreach (KeyValuePair<int, int> pair2 in dicCand)
+				{
+					num2 += pair2.Value;
+				}
+				if (!dataSet.Tables.Contains(tableName + "_stat"))
+				{
+					dataSet.Tables.Add((DataTable)this.GetStatChartTable(tableName + "_stat"));
+				}
+				tableName = tableName.Replace("_stat", "_constringe");
+				if (!dataSet.Tables.Contains(tableName + "_constringe"))
+				{
+					dataSet.Tables.Add((DataTable)this.GetConstringencyChartTable(tableName + "_constringe"));
+				}
+				double num3 = 0.0;
+				double num4 = 0.0;
+				for (int i = 0; i < 16; i++)
+				{
+					if ((dicAct.ContainsKey(i) || dicCand.ContainsKey(i)))
+					{
+						DataRow a = dataSet.Tables[tableName + "_stat"].NewRow();
+						a["winValue"] = i;
+						if (dicAct.ContainsKey(i))
+						{
+							a["actValue"] = dicAct[i];
+						}
+						if (dicCand.ContainsKey(i))
+						{
+							a["candValue"] = dicCand[i];
+						}
+						dataSet.Tables[tableName + "_stat"].Rows.Add(a);
+						a = dataSet.Tables[tableName + "_constringe"].NewRow();
+						a["scale"] = i;
+						if ((num > 0.0) && dicAct.ContainsKey(i))
+						{
+							num3 += dicAct[i];
+							a["actValue"] = Math.Round(((num3 / num) * 100.0), 2);
+						}
+						if ((num2 > 0.0) && dicCand.ContainsKey(i))
+						{
+							num4 += dicCand[i];
+							a["candValue"] = Math.Round(((num4 / num2) * 100.0), 2);
+						}
+						dataSet.Tables[tableName + "_constringe"].Rows.Add(a);
+					}
+				}
+			}
+		}
+
+		public static double GetDataCount(string sql)
+		{
+			double num = 0.0;
+			try
+			{
+				DbDataReader dataReader = AdoNetHelper.Instance.GetDataReader(sql);
+				if (dataReader.Read())
+				{
+					num = dataReader.GetInt32(0);
+				}
+			}
+			catch (Exception exception)
+			{
+				LogHandle.Error(exception.Message, exception);
+			}
+			return num;
+		}
+
+		public string GetCdlSql(int cityId, ObjFilter objFilter, AlysTime alysTime, int vendorId)
+		{
+			StringBuilder builder = new StringBuilder("select ");
+			IList<CdlCfgAlysData> cdlCfgAlysDataList = CdlCfgAlysData.GetCdlCfgAlysDataList("SW_CDL_COUNTER", new int?(vendorId), null, null, null, null);
+			string tableName = "";
+			try
+			{
+				foreach (CdlCfgAlysData data in cdlCfgAlysDataList)
+				{
+					if (!string.IsNullOrEmpty(data.Alias))
+					{
+						CdlCounterDef def = CdlCounterDef.GetById(data.Alias);
+						if (def != null)
+						{
+							if (string.IsNullOrEmpty(tableName))
+							{
+								tableName = def.TableName.Replace("[cityId]", this.GetMapCityId(cityId).ToString());
+							}
+							builder.Append("a." + def.FieldName + " as \"" + data.Content + "\",");
+						}
+					}
+				}
+				builder.Append("a.init_sector_oid,a.last_sector_oid from " + tableName + " a");
+				if ((objFilter.BscOid != null) && (objFilter.BscOid.Length > 0))
+				{
+					builder.Append(" where " + objFilter.GetNeCellWhere().Replace("related_bsc", "init_bsc_oid"));
+				}
+				else if ((objFilter.CellOid != null) && (objFilter.CellOid.Length > 0))
+				{
+					if (objFilter.CellOid.Length < 4)
+					{
+						builder.Append(" where " + objFilter.GetNeCellWhere().Replace("oid", "init_sector_oid"));
+					}
+					else
+					{
+						string str2 = AdoNetHelper.Instance.SaveMiddleTempTable(objFilter.CellOid, "tmp_oid", "sector");
+						builder.Append("," + str2 + " t where a.init_sector_oid=t.tmp_oid");
+					}
+				}
+				else
+				{
+					builder.Append(" where 1=1");
+				}
+				if ((alysTime.Hours == null) || (alysTime.Hours.Length == 0))
+				{
+					builder.Append(" and a.call_start_time>=" + AdoNetHelper.Instance.GetDateTimeExpression(alysTime.StartDate));
+					builder.Append(" and a.call_start_time<" + AdoNetHelper.Instance.GetDateTimeExpression(alysTime.EndDate));
+				}
+				else
+				{
+					builder.Append(" and " + alysTime.GetTimeWhere("s_hour", "call_start_time", "call_start_time"));
+				}
+			}
+			catch (Exception exception)
+			{
+				LogHandle.Error(exception.Message, exception);
+				return null;
+			}
+			return builder.ToString();
+		}
+	}
+}

@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+using ELVOLIX.UIDS.CDMA.DAL.CfcValues;
+using ELVOLIX.UIDS.CustomObjects;
+using ELVOLIX.Framework.Attributes;
+
+namespace ELVOLIX.UIDS.CDMA.BLL.CfcValues
+{
+    [ServiceImplementation()]
+    public class CfcParaBLL : ICfcParaBLL
+    {
+        private readonly CfcParaDAL _dal = new CfcParaDAL();
+        #region ICfcParaBLL 成员
+        public MDataTable GetCFCSorts(int vendorId)
+        {
+            return _dal.GetCFCSorts(vendorId);
+        }
+
+        public MDataTable GetCFCValue(int vendorId,int sortId)
+        {
+            return _dal.GetCFCValue(vendorId, sortId);
+        }
+
+        public bool AddCfcValue(List<CfcValue> cfcModel)
+        {
+            return _dal.AddCfcValue(cfcModel);
+        }
+        public bool DelCfcValue(List<CfcValue> cfcModel)
+        {
+            return _dal.DelCfcValue(cfcModel);
+        }
+        #endregion
+    }
+}

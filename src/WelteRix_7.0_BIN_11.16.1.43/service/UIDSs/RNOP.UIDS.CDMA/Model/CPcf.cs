@@ -1,0 +1,12 @@
+using RNOP.UIDS.CustomObjects.Mapper;
+
+namespace RNOP.UIDS.CDMA.Model
+{
+    [TableMap("pcf_c", CacheScope.UserSpan)]
+    public class CPcf
+    {
+        public CPcf()
+        {
+        }
+    }
+}
