@@ -4,7 +4,7 @@ using ELVOLIX.UIDS.Share.Model;
 
 namespace ELVOLIX.UIDS.CDMA.DAL.BaseData
 {
-    [ELVOLIX.Framework.Attributes.ServiceImplementation(typeof(ELVOLIX.UIDS.Share.DAL.BaseData.ICellData))]
+    [RNOP.Framework.Attributes.ServiceImplementation(typeof(ELVOLIX.UIDS.Share.DAL.BaseData.ICellData))]
     class CellDataImpl : ELVOLIX.UIDS.Share.DAL.BaseData.ICellData
     {
         #region ICellData 成员

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using ELVOLIX.Framework;
-using ELVOLIX.Framework.Attributes;
+using RNOP.Framework;
+using RNOP.Framework.Attributes;
 using ELVOLIX.UIDS.BLL.Share;
 using ELVOLIX.UIDS.CDMA.BLL.UserAlys;
 

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using ELVOLIX.UIDS.CDMA.DAL.CfcValues;
 using ELVOLIX.UIDS.CustomObjects;
-using ELVOLIX.Framework.Attributes;
+using RNOP.Framework.Attributes;
 
 namespace ELVOLIX.UIDS.CDMA.BLL.CfcValues
 {

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 
-using ELVOLIX.Framework;
-using ELVOLIX.Framework.Attributes;
+using RNOP.Framework;
+using RNOP.Framework.Attributes;
 using ELVOLIX.UIDS.CustomObjects;
 using ELVOLIX.UIDS.CustomObjects.Mapper;
 using ELVOLIX.UIDS.Model;

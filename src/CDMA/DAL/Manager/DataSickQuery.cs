@@ -12,7 +12,7 @@ using Org.Mentalis.Files;
 using ELVOLIX.UIDS.DAL.Share.BaseData;
 using ELVOLIX.UIDS.Model.Share.Manager;
 using System.IO;
-using ELVOLIX.Framework;
+using RNOP.Framework;
 using ELVOLIX.UIDS.Utils.Logging;
 
 namespace ELVOLIX.UIDS.CDMA.DAL.Manager

@@ -3,7 +3,7 @@ using ELVOLIX.UIDS.CustomObjects.Mapper;
 using ELVOLIX.UIDS.CustomObjects.Attributes;
 using ELVOLIX.UIDS.Model;
 using ELVOLIX.UIDS.CustomObjects;
-using ELVOLIX.Framework;
+using RNOP.Framework;
 
 namespace ELVOLIX.UIDS.CDMA.BLL.CDL
 {

@@ -1,7 +1,7 @@
 using System;
 
 using ELVOLIX.UIDS.CustomObjects.Mapper;
-using ELVOLIX.Framework;
+using RNOP.Framework;
 using ELVOLIX.UIDS.Model;
 
 namespace ELVOLIX.UIDS.CDMA.Model

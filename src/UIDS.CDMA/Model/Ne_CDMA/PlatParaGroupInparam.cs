@@ -1,4 +1,4 @@
-using ELVOLIX.Framework;
+using RNOP.Framework;
 using ELVOLIX.UIDS.CustomObjects.Mapper;
 using System.Collections.Generic;
 

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Data;
-using ELVOLIX.Framework;
+using RNOP.Framework;
 using ELVOLIX.UIDS.CDMA.Model.BaseData;
 using ELVOLIX.UIDS.CustomObjects;
 using ELVOLIX.UIDS.CustomObjects.Mapper;

@@ -3,7 +3,7 @@ using ELVOLIX.UIDS.CustomObjects;
 using ELVOLIX.UIDS.CustomObjects.Mapper;
 using ELVOLIX.UIDS.DAL;
 using ELVOLIX.UIDS.DAL.Share;
-using ELVOLIX.Framework;
+using RNOP.Framework;
 
 namespace ELVOLIX.UIDS.CDMA.Model.BaseData
 {

@@ -4,7 +4,7 @@ using ELVOLIX.UIDS.CustomObjects.Mapper;
 using ELVOLIX.UIDS.Model;
 using ELVOLIX.UIDS.DAL;
 using ELVOLIX.UIDS.DAL.Share;
-using ELVOLIX.Framework;
+using RNOP.Framework;
 
 namespace ELVOLIX.UIDS.CDMA.Model.BaseData {
     /// <summary>

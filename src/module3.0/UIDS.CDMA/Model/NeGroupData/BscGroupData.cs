@@ -5,7 +5,7 @@ using ELVOLIX.UIDS.CDMA.Model.BaseData;
 using ELVOLIX.UIDS.CDMA.DAL.BaseData;
 using ELVOLIX.UIDS.CustomObjects;
 using ELVOLIX.UIDS.DAL;
-using ELVOLIX.Framework;
+using RNOP.Framework;
 using ELVOLIX.UIDS.DAL.Share;
 
 namespace ELVOLIX.UIDS.CDMA.Model.NeGroupData
