@@ -1,17 +1,30 @@
 using System;
+using System.Configuration;
+using System.Data.Common;
+using System.IO;
+using System.Linq;
+using System.Reflection;
 using Ralvitor.RNOP.Common.Jobs;
 using RNOP.Framework;
+using RNOP.UIDS.DAL.Share;
 
 namespace RNOP.UIDS.CDMA.Host
 {
     /// <summary>
-    /// 程序入口：注册服务，然后执行命令行给出的命令
+    /// 程序入口：注册服务、连接数据库，然后执行命令行给出的命令
     /// </summary>
     public static class Program
     {
         public const string Usage =
 @"用法: RNOP.UIDS.CDMA.exe <命令> [参数...]
-  (无参数)        显示本帮助和注册的服务数";
+  (无参数)                         显示本帮助和注册的服务数
+  call <服务> <方法> [参数...]     调用服务的方法并输出结果
+        <服务>: 接口名或类名（如 INeClusetMgr）；参数按方法的参数顺序给出：
+        -          null
+        1,2,3      数组或列表（[] 为空）
+        2010-06-01 / 2010-06-01T08:00   日期时间
+        名称或数值 枚举
+        属性=值;属性=值   对象（如 CityID=1;CluetName=簇1），属性名不区分大小写";
 
         public static int Main(string[] args)
         {
@@ -22,19 +35,77 @@ namespace RNOP.UIDS.CDMA.Host
                 Console.WriteLine("已注册 {0} 个服务实现", count);
                 return 0;
             }
-            Console.Error.WriteLine("未知命令: " + args[0]);
+            try
+            {
+                switch (args[0])
+                {
+                    case "call":
+                        if (args.Length < 3)
+                            break;
+                        Printer.Print(Call(args[1], args[2], args.Skip(3).ToArray()), Console.Out);
+                        return 0;
+                }
+            }
+            catch (Exception ex)
+            {
+                while (ex is TargetInvocationException && ex.InnerException != null)
+                    ex = ex.InnerException;
+                Console.Error.WriteLine("错误: " + ex.Message);
+                return 1;
+            }
+            Console.Error.WriteLine("命令不正确: " + string.Join(" ", args));
             Console.WriteLine(Usage);
             return 1;
         }
 
         /// <summary>
-        /// 注册进度监听器和程序集中的全部服务实现，返回注册的实现个数
+        /// 注册进度监听器和程序集中的全部服务实现，按App.config连接数据库；返回注册的实现个数
         /// </summary>
         public static int Start()
         {
             Console.OutputEncoding = new System.Text.UTF8Encoding(false);
+            if (ConfigurationManager.GetSection("log4net") != null)
+                log4net.Config.XmlConfigurator.Configure();
             ServiceLocator.RegisterInstance<IJobProgressListener>(new JobProgressListenerToConsole());
-            return ServiceLocator.Register(typeof(Program).Assembly);
+            int count = ServiceLocator.Register(typeof(Program).Assembly);
+            ConnectionStringSettings settings = ConfigurationManager.ConnectionStrings["RNOP"];
+            if (settings != null)
+                OpenDatabase(DbProviderFactories.GetFactory(settings.ProviderName), settings.ConnectionString);
+            return count;
+        }
+
+        /// <summary>
+        /// 连接数据库；数据库文件不存在时用Database/schema.sql和seed.sql创建
+        /// </summary>
+        public static void OpenDatabase(DbProviderFactory factory, string connectionString)
+        {
+            AdoNetHelper.Configure(factory, connectionString);
+            DbConnectionStringBuilder builder = new DbConnectionStringBuilder { ConnectionString = connectionString };
+            string file = (string)builder["Data Source"];
+            if (File.Exists(file))
+                return;
+            string scripts = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Database");
+            AdoNetHelper.Instance.DoExecute(File.ReadAllText(Path.Combine(scripts, "schema.sql")));
+            AdoNetHelper.Instance.DoExecute(File.ReadAllText(Path.Combine(scripts, "seed.sql")));
+        }
+
+        /// <summary>
+        /// 调用服务（注册的接口名或类名，或程序集中的类名）的方法
+        /// </summary>
+        public static object Call(string service, string method, string[] args)
+        {
+            Type serviceType = ServiceLocator.FindService(service)
+                ?? typeof(Program).Assembly.GetTypes().FirstOrDefault(t => t.Name == service || t.FullName == service);
+            if (serviceType == null)
+                throw new ArgumentException("找不到服务" + service);
+            Type type = ServiceLocator.GetImplementation(serviceType, null) ?? serviceType;
+            object[] values;
+            MethodInfo target = Arguments.Bind(type.GetMethods().Where(m => m.Name == method), args, out values);
+            if (target == null)
+                throw new ArgumentException(string.Format("{0}没有能接受这些参数的方法{1}，可用的有:\n{2}", type.Name, method,
+                    string.Join("\n", type.GetMethods().Where(m => m.Name == method).Select(m => "  " + m))));
+            object instance = target.IsStatic ? null : ServiceLocator.GetInstance(serviceType);
+            return target.Invoke(instance, values);
         }
     }
 }

@@ -1,0 +1,1 @@
+-- Configuration the code looks up by a fixed key. Network data is the user's input and never ships.

@@ -1,0 +1,106 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+
+namespace RNOP.UIDS.CDMA.Host
+{
+    /// <summary>
+    /// 把命令行的参数文本转成方法参数的类型
+    /// </summary>
+    public static class Arguments
+    {
+        /// <summary>
+        /// 转换规则：- 为null；枚举用名称或数值；日期为2010-06-01或2010-06-01T08:00；
+        /// 数组和列表用逗号分隔（[]为空）；对象为"属性=值;属性=值"，属性名不区分大小写。
+        /// </summary>
+        public static object Convert(string text, Type type)
+        {
+            if (text == "-" && (!type.IsValueType || Nullable.GetUnderlyingType(type) != null))
+                return null;
+            type = Nullable.GetUnderlyingType(type) ?? type;
+            if (type == typeof(string) || type == typeof(object))
+                return text;
+            if (type.IsEnum)
+                return Enum.Parse(type, text, true);
+            if (type == typeof(DateTime))
+                return DateTime.Parse(text, CultureInfo.InvariantCulture);
+            if (type.IsPrimitive || type == typeof(decimal))
+                return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+            Type element = ElementType(type);
+            if (element != null)
+            {
+                string[] items = text == "[]" || text == "" ? new string[0] : text.Split(',');
+                Array array = Array.CreateInstance(element, items.Length);
+                for (int i = 0; i < items.Length; i++)
+                    array.SetValue(Convert(items[i], element), i);
+                if (type.IsArray)
+                    return array;
+                IList list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(element));
+                foreach (object item in array)
+                    list.Add(item);
+                return list;
+            }
+            object obj = Activator.CreateInstance(type, true);
+            foreach (string pair in text.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                int eq = pair.IndexOf('=');
+                if (eq < 0)
+                    throw new ArgumentException("对象参数应为 属性=值;属性=值: " + text);
+                string name = pair.Substring(0, eq).Trim();
+                string value = pair.Substring(eq + 1);
+                const BindingFlags flags = BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase;
+                PropertyInfo property = type.GetProperty(name, flags);
+                FieldInfo field = type.GetField(name, flags);
+                if (property != null && property.CanWrite)
+                    property.SetValue(obj, Convert(value, property.PropertyType), null);
+                else if (field != null)
+                    field.SetValue(obj, Convert(value, field.FieldType));
+                else
+                    throw new ArgumentException(type.Name + "没有可设置的属性" + name);
+            }
+            return obj;
+        }
+
+        /// <summary>
+        /// 数组或泛型列表接口（IList、List、ICollection、IEnumerable）的元素类型，其他类型为null
+        /// </summary>
+        private static Type ElementType(Type type)
+        {
+            if (type.IsArray)
+                return type.GetElementType();
+            if (type.IsGenericType)
+            {
+                Type definition = type.GetGenericTypeDefinition();
+                if (definition == typeof(List<>) || definition == typeof(IList<>) || definition == typeof(ICollection<>) || definition == typeof(IEnumerable<>))
+                    return type.GetGenericArguments()[0];
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// 按声明顺序找第一个参数个数相同且参数都能转换的方法，返回转换后的参数
+        /// </summary>
+        public static MethodInfo Bind(IEnumerable<MethodInfo> candidates, string[] args, out object[] values)
+        {
+            foreach (MethodInfo method in candidates)
+            {
+                ParameterInfo[] parameters = method.GetParameters();
+                if (parameters.Length != args.Length)
+                    continue;
+                try
+                {
+                    values = parameters.Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
+                    return method;
+                }
+                catch (Exception ex) when (ex is FormatException || ex is ArgumentException || ex is InvalidCastException || ex is OverflowException || ex is MissingMethodException)
+                {
+                }
+            }
+            values = null;
+            return null;
+        }
+    }
+}

@@ -1,0 +1,79 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+
+namespace RNOP.UIDS.CDMA.Host
+{
+    /// <summary>
+    /// 把结果写成制表符分隔的文本：表、列表和对象每项一行，简单值原样输出
+    /// </summary>
+    public static class Printer
+    {
+        public static void Print(object value, TextWriter writer)
+        {
+            if (value is DataSet)
+            {
+                foreach (DataTable table in ((DataSet)value).Tables)
+                    Print(table, writer);
+            }
+            else if (value is DataTable)
+            {
+                DataTable table = (DataTable)value;
+                writer.WriteLine("# " + table.TableName);
+                writer.WriteLine(string.Join("\t", table.Columns.Cast<DataColumn>().Select(c => c.ColumnName)));
+                foreach (DataRow row in table.Rows)
+                    writer.WriteLine(string.Join("\t", row.ItemArray.Select(Text)));
+            }
+            else if (value is IDictionary)
+            {
+                foreach (DictionaryEntry entry in (IDictionary)value)
+                    writer.WriteLine(Text(entry.Key) + "\t" + Text(entry.Value));
+            }
+            else if (value is IEnumerable && !(value is string))
+            {
+                bool header = true;
+                foreach (object item in (IEnumerable)value)
+                {
+                    PrintObject(item, writer, header);
+                    header = false;
+                }
+            }
+            else
+            {
+                PrintObject(value, writer, true);
+            }
+        }
+
+        private static void PrintObject(object value, TextWriter writer, bool header)
+        {
+            if (IsSimple(value))
+            {
+                writer.WriteLine(Text(value));
+                return;
+            }
+            PropertyInfo[] properties = value.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
+                .Where(p => p.GetIndexParameters().Length == 0).ToArray();
+            if (header)
+                writer.WriteLine(string.Join("\t", properties.Select(p => p.Name)));
+            writer.WriteLine(string.Join("\t", properties.Select(p => Text(p.GetValue(value, null)))));
+        }
+
+        private static bool IsSimple(object value)
+        {
+            return value == null || value is string || value is DateTime || value.GetType().IsPrimitive || value is decimal || value is Enum;
+        }
+
+        private static string Text(object value)
+        {
+            if (value == null || value is DBNull)
+                return "";
+            if (value is DateTime)
+                return ((DateTime)value).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+            return Convert.ToString(value, CultureInfo.InvariantCulture);
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace RNOP.UIDS.CustomObjects
+{
+    /// <summary>
+    /// 业务网络类型：1X或EV-DO
+    /// </summary>
+    public enum ServiceTypes
+    {
+        OneX,
+        EvDO
+    }
+}

@@ -1,0 +1,47 @@
+// Stand-in for the Oracle server: turns the few Oracle constructs that SQLite lacks into SQLite's.
+using System.Text;
+using System.Text.RegularExpressions;
+
+namespace RNOP.Stubs.Oracle
+{
+    public static class OracleSql
+    {
+        private static readonly Regex Sysdate = new Regex(@"\bsysdate\b(?!\s*\()", RegexOptions.IgnoreCase);
+        private static readonly Regex SelectRownum = new Regex(@"\bselect\s+rownum\b", RegexOptions.IgnoreCase);
+        private static readonly Regex RownumLimit = new Regex(@"\b(where|and)\s+rownum\s*(<=|<)\s*(\d+)", RegexOptions.IgnoreCase);
+
+        /// <summary>
+        /// Rewrites, outside string literals: bare sysdate to sysdate(); "select rownum" to a row number;
+        /// "where/and rownum &lt;= N" to a LIMIT at the end of the statement.
+        /// </summary>
+        public static string Rewrite(string sql)
+        {
+            if (sql == null)
+                return null;
+            StringBuilder result = new StringBuilder();
+            string limit = null;
+            string[] parts = sql.Split('\'');
+            for (int i = 0; i < parts.Length; i++)
+            {
+                string part = parts[i];
+                if (i % 2 == 0)
+                {
+                    part = Sysdate.Replace(part, "sysdate()");
+                    part = SelectRownum.Replace(part, "select row_number() over ()");
+                    part = RownumLimit.Replace(part, m =>
+                    {
+                        int n = int.Parse(m.Groups[3].Value);
+                        limit = (m.Groups[2].Value == "<" ? n - 1 : n).ToString();
+                        return m.Groups[1].Value + " 1=1";
+                    });
+                }
+                if (i > 0)
+                    result.Append('\'');
+                result.Append(part);
+            }
+            if (limit != null)
+                result.Append(" limit ").Append(limit);
+            return result.ToString();
+        }
+    }
+}
