@@ -7,6 +7,7 @@ using System.Reflection;
 using Ralvitor.RNOP.Common.Jobs;
 using RNOP.Framework;
 using RNOP.UIDS.DAL.Share;
+using RNOP.UIDS.Share.BLL.SyntheticAnalysis;
 
 namespace RNOP.UIDS.CDMA.Host
 {
@@ -24,7 +25,11 @@ namespace RNOP.UIDS.CDMA.Host
         1,2,3      数组或列表（[] 为空）
         2010-06-01 / 2010-06-01T08:00   日期时间
         名称或数值 枚举
-        属性=值;属性=值   对象（如 CityID=1;CluetName=簇1），属性名不区分大小写";
+        属性=值;属性=值   对象（如 CityID=1;CluetName=簇1），属性名不区分大小写
+  flow <模块>[,<模块>...] [--<上下文属性> <值>]... [--set <模块>.<参数>=<值>]...
+        在同一个分析上下文上依次执行模块，结果分类不是第一个分类时停止。上下文属性：
+        --ObjectFilter 'CityID=1;CellOid=S1,S2'   --AnalysisTime 'StartDate=2010-06-01;EndDate=2010-06-07;Hours=8,9'
+        --CarrFreq 283   --DataTimeStamp 2010-06-07；--set 按参数缺省值的类型转换";
 
         public static int Main(string[] args)
         {
@@ -43,6 +48,11 @@ namespace RNOP.UIDS.CDMA.Host
                         if (args.Length < 3)
                             break;
                         Printer.Print(Call(args[1], args[2], args.Skip(3).ToArray()), Console.Out);
+                        return 0;
+                    case "flow":
+                        if (args.Length < 2 || args.Length % 2 != 0)
+                            break;
+                        PrintFlow(Flow(args[1].Split(','), args.Skip(2).ToArray()), Console.Out);
                         return 0;
                 }
             }
@@ -106,6 +116,53 @@ namespace RNOP.UIDS.CDMA.Host
                     string.Join("\n", type.GetMethods().Where(m => m.Name == method).Select(m => "  " + m))));
             object instance = target.IsStatic ? null : ServiceLocator.GetInstance(serviceType);
             return target.Invoke(instance, values);
+        }
+
+        /// <summary>
+        /// 在一个分析上下文（AnalysisContext）上执行模块流程。options为成对的 --上下文属性 值 或 --set 模块.参数=值
+        /// </summary>
+        public static ResultsCollection Flow(string[] moduleKeys, string[] options)
+        {
+            Type contextType = typeof(Program).Assembly.GetType("RNOP.UIDS.CDMA.BLL.Theme.Synthetic.AnalysisContext", true);
+            AbstractContext context = (AbstractContext)Activator.CreateInstance(contextType);
+            ModuleFlow flow = new ModuleFlow(moduleKeys);
+            for (int i = 0; i < options.Length; i += 2)
+            {
+                string name = options[i].TrimStart('-');
+                string value = options[i + 1];
+                if (name == "set")
+                {
+                    int dot = value.IndexOf('.'), eq = value.IndexOf('=');
+                    if (dot < 0 || eq < dot)
+                        throw new ArgumentException("--set 应为 模块.参数=值: " + value);
+                    flow.SetConfigValue(value.Substring(0, dot), value.Substring(dot + 1, eq - dot - 1), value.Substring(eq + 1));
+                    continue;
+                }
+                PropertyInfo property = contextType.GetProperty(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
+                if (property == null)
+                    throw new ArgumentException("分析上下文没有属性" + name);
+                property.SetValue(context, Arguments.Convert(value, property.PropertyType), null);
+            }
+            return flow.Execute(context);
+        }
+
+        /// <summary>
+        /// 输出每个已执行模块的结果分类、结果说明和结果内容
+        /// </summary>
+        public static void PrintFlow(ResultsCollection results, TextWriter writer)
+        {
+            foreach (IModule module in results.ExecutedModules)
+            {
+                ResultUnit result = results[module];
+                writer.WriteLine("== {0} ({1}): {2}", module.Info.Key, module.Info.DisplayName,
+                    module.Info.ResultCategories[ModuleFlow.GetCategory(result) - 1]);
+                if (!string.IsNullOrEmpty(result.ResultDescription))
+                    writer.WriteLine(result.ResultDescription);
+                if (result is DataSetResultUnit)
+                    Printer.Print(((DataSetResultUnit)result).Content, writer);
+                else if (result is KeyValueResultUnit)
+                    Printer.Print(((KeyValueResultUnit)result).Content, writer);
+            }
         }
     }
 }

@@ -55,7 +55,7 @@ namespace RNOP.UIDS.CDMA.Tests
         [Fact]
         public void RegistrationFormsResolveAsDeclared()
         {
-            Assert.Equal(5, ServiceLocator.Register(typeof(ServiceLocatorTests).Assembly));
+            Assert.Equal(9, ServiceLocator.Register(typeof(ServiceLocatorTests).Assembly));
 
             // no argument: the class and all its interfaces, one shared instance
             IPlainService plain = ServiceLocator.GetInstance<IPlainService>();
