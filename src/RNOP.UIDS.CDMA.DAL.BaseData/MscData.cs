@@ -3,13 +3,9 @@ using System.Data;
 using RNOP.UIDS.CDMA.Model;
 using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.UIDS.CustomObjects;
-using RNOP.UIDS.CustomObjects.Persistence;
 using RNOP.UIDS.CustomObjects.Mapper;
 using RNOP.UIDS.DAL.Share.BaseData;
-using RNOP.CommonDbManager.DbFactory;
-using RNOP.UIDS.CDMA.Utils;
 using RNOP.UIDS.Utils;
-using RNOP.CommonDbManager.SqlSeparation;
 using RNOP.Framework;
 
 

@@ -8,11 +8,13 @@ namespace RNOP.Stubs.Oracle
     {
         private static readonly Regex Sysdate = new Regex(@"\bsysdate\b(?!\s*\()", RegexOptions.IgnoreCase);
         private static readonly Regex SelectRownum = new Regex(@"\bselect\s+rownum\b", RegexOptions.IgnoreCase);
+        private static readonly Regex DateDifference = new Regex(@"\(\s*(nvl\(\s*[\w.]+\s*,\s*sysdate\(\)\s*\))\s*-\s*([\w.]+)\s*\)", RegexOptions.IgnoreCase);
         private static readonly Regex RownumLimit = new Regex(@"\b(where|and)\s+rownum\s*(<=|<)\s*(\d+)", RegexOptions.IgnoreCase);
 
         /// <summary>
         /// Rewrites, outside string literals: bare sysdate to sysdate(); "select rownum" to a row number;
-        /// "where/and rownum &lt;= N" to a LIMIT at the end of the statement.
+        /// "where/and rownum &lt;= N" to a LIMIT at the end of the statement; the difference of two dates
+        /// "(nvl(x,sysdate)-y)" to days, as Oracle counts it.
         /// </summary>
         public static string Rewrite(string sql)
         {
@@ -27,6 +29,7 @@ namespace RNOP.Stubs.Oracle
                 if (i % 2 == 0)
                 {
                     part = Sysdate.Replace(part, "sysdate()");
+                    part = DateDifference.Replace(part, "(julianday($1) - julianday($2))");
                     part = SelectRownum.Replace(part, "select row_number() over ()");
                     part = RownumLimit.Replace(part, m =>
                     {

@@ -6,6 +6,7 @@ using RNOP.UIDS.Model.Share.BaseData;
 using RNOP.UIDS.CustomObjects;
 using System.Data;
 using RNOP.UIDS.DAL.Share.BaseData;
+using RNOP.UIDS.CDMA.BLL.BaseData;
 
 namespace RNOP.UIDS.CDMA.DAL.BaseData
 {
@@ -394,7 +395,7 @@ namespace RNOP.UIDS.CDMA.DAL.BaseData
         {
             if (paras.Length == 1)
             {
-                RNOP.UIDS.Model.Share.Vendor v= CityData.GetVendor(paras[0].ToString());
+                RNOP.UIDS.Model.Share.BaseData.Vendor v= CityData.GetVendor(paras[0].ToString());
                 if (v != null)
                     return v.VendorName;
             }

@@ -6,8 +6,6 @@ namespace RNOP.UIDS.CDMA.DAL.BaseData
 {
     using System;
     using System.Data;
-    using RNOP.UIDS.DAL.CDMA.Model;
-    using ConnString = RNOP.UIDS.DAL.BaseData.BaseData;
     using RNOP.UIDS.CustomObjects;
     using RNOP.UIDS.CustomObjects.Mapper;
     using RNOP.Framework;
@@ -16,7 +14,6 @@ namespace RNOP.UIDS.CDMA.DAL.BaseData
     using RNOP.UIDS.CDMA.Model;
     using System.Data.Common;
     using RNOP.UIDS.Model.Share;
-    using RNOP.UIDS.CustomObjects.DataAccess;
     using RNOP.UIDS.CDMA.BLL.Objects;
 
     /// <summary>
@@ -111,7 +108,7 @@ namespace RNOP.UIDS.CDMA.DAL.BaseData
         #endregion
 
 
-        public static MDataTable FindSectors(RNOP.UIDS.Share.Model.City city)
+        public static MDataTable FindSectors(RNOP.UIDS.Model.Share.City city)
         {
             string filterStr = " city_id={0} ";
             filterStr = string.Format(filterStr, city.CityId);
@@ -254,114 +251,6 @@ namespace RNOP.UIDS.CDMA.DAL.BaseData
         /// <param name="filter">小区过滤条件</param>
         /// <returns>查询出的小区列表</returns>
         public static MDataTable FindSectors(RNOP.UIDS.Share.Model.ObjFilterShare filter)
-        {
-            if (filter == null)
-            {
-                return null;
-            }
-
-            StringBuilder fileString = new StringBuilder();
-
-            //根据传入的过滤条件参数组成SQL语句
-
-            if (filter.BscOid != null && filter.BscOid.Length > 0)
-            {
-                fileString.Append(" related_bsc in (");
-                foreach (string item in filter.BscOid)
-                {
-                    fileString.Append("'" + EscapeSql(item) + "',");
-                }
-                fileString.Remove(fileString.Length - 1, 1);
-                fileString.Append(") and");
-            }
-            if (filter.BtsOid != null && filter.BtsOid.Length > 0)
-            {
-                fileString.Append(" related_bts in (");
-                foreach (string item in filter.BtsOid)
-                {
-                    fileString.Append("'" + EscapeSql(item) + "',");
-                }
-                fileString.Remove(fileString.Length - 1, 1);
-                fileString.Append(") and");
-            }
-            if (filter.CellOid != null && filter.CellOid.Length > 0)
-            {
-                fileString.Append(" oid in (");
-                foreach (string item in filter.CellOid)
-                {
-                    fileString.Append("'" + EscapeSql(item) + "',");
-                }
-                fileString.Remove(fileString.Length - 1, 1);
-                fileString.Append(") and");
-            }
-            if (filter.CityID != null && filter.CityID.Length > 0)
-            {
-                fileString.Append(" city_id in (");
-                foreach (uint item in filter.CityID)
-                {
-                    fileString.Append(item + ",");
-                }
-                fileString.Remove(fileString.Length - 1, 1);
-                fileString.Append(") and");
-            }
-            if (filter.DistrictID != null && filter.DistrictID.Length > 0)
-            {
-                fileString.Append(" district_id in (");
-                foreach (uint item in filter.DistrictID)
-                {
-                    fileString.Append(item + ",");
-                }
-                fileString.Remove(fileString.Length - 1, 1);
-                fileString.Append(") and");
-            }
-            if (filter.GeoAreaID != null && filter.GeoAreaID.Length > 0)
-            {
-                fileString.Append(" geo_area_id in (");
-                foreach (uint item in filter.GeoAreaID)
-                {
-                    fileString.Append(item + ",");
-                }
-                fileString.Remove(fileString.Length - 1, 1);
-                fileString.Append(") and");
-            }
-            if (filter.VendorID != null && filter.VendorID.Length > 0)
-            {
-                fileString.Append(" vendor_id in (");
-                foreach (uint item in filter.VendorID)
-                {
-                    fileString.Append(item + ",");
-                }
-                fileString.Remove(fileString.Length - 1, 1);
-                fileString.Append(") and");
-            }
-
-            if (filter.MscOid != null && filter.MscOid.Length > 0)
-            {
-                fileString.Append(" related_msc in (");
-                foreach (string item in filter.MscOid)
-                {
-                    fileString.Append("'" + EscapeSql(item) + "',");
-                }
-                fileString.Remove(fileString.Length - 1, 1);
-                fileString.Append(") and");
-            }
-
-            if (filter.OmcOid != null && filter.OmcOid.Length > 0)
-            {
-                fileString.Append(" related_omc in (");
-                foreach (string item in filter.OmcOid)
-                {
-                    fileString.Append("'" + EscapeSql(item) + "',");
-                }
-                fileString.Remove(fileString.Length - 1, 1);
-                fileString.Append(") and");
-            }
-
-            fileString.Append(" 1=1");
-            return GetSectorList(fileString.ToString());
-        }
-
-        public static MDataTable FindSectors(RNOP.UIDS.Model.Share.ObjFilterShare filter)
         {
             if (filter == null)
             {

@@ -1,10 +1,10 @@
 using System;
 
-using ELVOLIX.UIDS.CustomObjects.Mapper;
+using RNOP.UIDS.CustomObjects.Mapper;
 using RNOP.Framework;
-using ELVOLIX.UIDS.Model;
+using RNOP.UIDS.Model;
 
-namespace ELVOLIX.UIDS.CDMA.Model
+namespace RNOP.UIDS.CDMA.Model
 {
 
     /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using RNOP.UIDS.CustomObjects.Mapper;
+using RNOP.UIDS.Model.Share;
 using RNOP.UIDS.Model.Share.BaseData;
 using RNOP.UIDS.Model;
 

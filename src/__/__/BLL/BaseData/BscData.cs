@@ -1,10 +1,9 @@
 using System.Data;
 using RNOP.UIDS.CDMA.Model;
-using RNOP.UIDS.CDMA.Constant;
+using RNOP.UIDS.Model.Share;
 using RNOP.UIDS.Model.Share.BaseData;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.CustomObjects.Mapper;
-using RNOP.UIDS.BLL.BaseData;
 using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.Framework;
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using RNOP.UIDS.CustomObjects.Mapper;
 using RNOP.UIDS.Model;
+using RNOP.UIDS.Model.Share;
 using RNOP.UIDS.Model.Share.BaseData;
 using RNOP.Framework;
 namespace RNOP.UIDS.CDMA.Model

@@ -3,31 +3,17 @@
 using System;
 using System.Data;
 
-using Ralvitor.RNOP.DBCM.Business;
-using Ralvitor.RNOP.DBCM.Oracle;
 
 using Ralvitor.RNOP.Common.GlobalConst;
 
-using Ralvitor.RNOP.Common.Area;
-using MetarExpression;
 
-using RNOP.UIDS.CDMA.DAL.Pool;
 
 using RNOP.UIDS.Model.Share.Objects;
 
 using RNOP.UIDS.CustomObjects;
-using RNOP.UIDS.BIZ.CDMA;
-using Ralvitor.RNOP.Common.Common;
 
-using RNOP.UIDS.DAL.Share.Collections;
-using RNOP.UIDS.DAL.Share.UncPerson;
-using RNOP.UIDS.CDMA.DAL.Basedata;
 
-using RNOP.UIDS.Model.Share.Layers;
-using RNOP.UIDS.Model.Share.Charts;
 
-using RNOP.UIDS.BIZ.Share;
-using RNOP.Common;
 using RNOP.UIDS.CustomObjects.Mapper;
 using RNOP.Framework;
 #endregion

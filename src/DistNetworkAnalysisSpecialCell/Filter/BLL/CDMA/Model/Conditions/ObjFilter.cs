@@ -7,7 +7,6 @@ using System.Data;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.CDMA.DAL.BaseData;
-using RNOP.UIDS.CDMA.Transform;
 
 namespace RNOP.UIDS.CDMA.Model.Conditions
 {

@@ -1,0 +1,21 @@
+using System;
+using RNOP.UIDS.DAL.Share;
+
+namespace RNOP.UIDS.Model.Share.BaseData
+{
+    /// <summary>
+    /// OMC数据（当前网元表necur_omc_c）
+    /// </summary>
+    public class OmcData
+    {
+        /// <summary>
+        /// OMC的中文名；没有该OMC或名称为空时返回oid
+        /// </summary>
+        public static string GetName(string oid)
+        {
+            object name = AdoNetHelper.Instance.ExecuteScalar(
+                "select lc_name from necur_omc_c where oid='" + (oid ?? "").Replace("'", "''") + "'");
+            return name == null || name is DBNull || name.ToString().Length == 0 ? oid : name.ToString();
+        }
+    }
+}

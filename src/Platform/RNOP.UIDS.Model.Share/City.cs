@@ -1,0 +1,59 @@
+using System;
+using RNOP.Framework;
+using RNOP.UIDS.CustomObjects.Mapper;
+using RNOP.UIDS.Model;
+
+namespace RNOP.UIDS.Model.Share
+{
+    /// <summary>
+    /// 地市（表cfg_city）：键值为地市ID，名称为地市名称
+    /// </summary>
+    [TableMap("cfg_city", CacheScope.Global)]
+    public class City : BaseObject, IEntityWithKey
+    {
+        private static readonly IEntityBuilder Builder = ServiceLocator.GetInstance<IEntityBuilder>();
+
+        public City()
+        {
+        }
+
+        public City(string name, object key)
+            : base(name, key)
+        {
+        }
+
+        /// <summary>
+        /// 按地市ID取地市，没有时返回null
+        /// </summary>
+        public static City GetById(int cityId)
+        {
+            return Builder.GetOne<City>(cityId);
+        }
+
+        /// <summary>地市ID</summary>
+        [FieldMap("city_id", IsKey = true)]
+        public int CityId
+        {
+            get { return ObjectKey == null ? 0 : Convert.ToInt32(ObjectKey); }
+            set { ObjectKey = value; }
+        }
+
+        /// <summary>地市名称</summary>
+        [FieldMap("city_name")]
+        public string CityName
+        {
+            get { return ObjectName; }
+            set { ObjectName = value; }
+        }
+
+        public string Key
+        {
+            get { return CityId.ToString(); }
+        }
+
+        public override string ToString()
+        {
+            return CityName;
+        }
+    }
+}

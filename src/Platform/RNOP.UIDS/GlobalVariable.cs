@@ -1,0 +1,18 @@
+using System;
+
+namespace RNOP.UIDS
+{
+    /// <summary>
+    /// 全局设置
+    /// </summary>
+    public static class GlobalVariable
+    {
+        /// <summary>
+        /// 配置文件（如AdjOptimizeColorSettings.xml）所在的目录，即程序目录，以目录分隔符结尾
+        /// </summary>
+        public static string ConfigFilePath
+        {
+            get { return AppDomain.CurrentDomain.BaseDirectory; }
+        }
+    }
+}
