@@ -2,35 +2,19 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 
-using RNOP.UIDS.CDMA.BLL.Conditions;
-using RNOP.UIDS.CDMA.BLL.Reports;
-using RNOP.UIDS.CDMA.BLL.Common;
 using RNOP.UIDS.CDMA.Model.Conditions;
-using RNOP.UIDS.CDMA.Model.Reports;
-using RNOP.UIDS.CDMA.Model.Common;
 
 using RNOP.UIDS.Share.BLL.SyntheticAnalysis;
 using RNOP.UIDS.CustomObjects;
-using RNOP.Framework.UI.Gis.Layers;
 
-using RNOP.UIDS.DAL.Share.GISData;
-using RNOP.UIDS.Printing.Thematic;
 
-using RNOP.UIDS.CustomObjects.Common;
-using RNOP.UIDS.Printing.Configuration;
 
 using Ralvitor.RNOP.Common.Jobs;
 
-using RNOP.UIDS.Share.Printing;
-using RNOP.UIDS.Printing.Standard;
 
-using RNOP.UIDS.Printing.Reports;
-using RNOP.UIDS.CustomObjects.Condition;
 
 #region imported namespaces.
-using RNOP.UIDS.Printing.Core;
 using System.Drawing.Imaging;
-using RNOP.Common.Utils;
 using RNOP.UIDS.Model;
 using RNOP.UIDS.BLL.Share;
 using RNOP.UIDS.CDMA.BLL.BaseData;

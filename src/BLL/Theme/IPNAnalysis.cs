@@ -1,7 +1,6 @@
 using System;
 using RNOP.UIDS.Share.Model;
 using RNOP.UIDS.CDMA.Model.Conditions;
-using RNOP.UIDS.Share.Model.Conditions;
 using RNOP.UIDS.CustomObjects;
 
 

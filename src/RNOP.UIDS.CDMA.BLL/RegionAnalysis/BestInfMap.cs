@@ -7,8 +7,6 @@ using RNOP.UIDS.CDMA.DAL.BaseData;
 using Ralvitor.RNOP.Common.Jobs;
 using RNOP.UIDS.CDMA.BLL.Theme.CallDropAnalysis;
 using RNOP.UIDS.CustomObjects;
-using Ralvitor.RNOP.Common.CollectionUtilities;
-using RNOP.UIDS.CDMA.BLL.Theme.FactAnalysis;
 using RNOP.UIDS.CDMA.Model.BaseData;
 
 namespace RNOP.UIDS.CDMA.BLL.RegionAnalysis

@@ -1,4 +1,3 @@
-using RNOP.UIDS.Model.Share.Entity;
 using RNOP.UIDS.CustomObjects.Mapper;
 
 namespace RNOP.UIDS.CDMA.Model

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using RNOP.UIDS.Model.BaseData;
-using RNOP.UIDS.Model.Objects;
-using RNOP.UIDS.Model.Manager;
 using System.Data;
 using RNOP.UIDS.CDMA.Model;
 using RNOP.UIDS.CDMA.Model.Conditions;

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using RNOP.UIDS.CustomObjects;
-using RNOP.UIDS.BLL.RegionAnalysis.Model;
 
 namespace RNOP.UIDS.CDMA.BLL.RegionAnalysis
 {

@@ -1,9 +1,5 @@
-using RNOP.UIDS.Model.BaseData;
 using RNOP.UIDS.Model;
-using RNOP.UIDS.CDMA.Model.Theme;
 using RNOP.UIDS.CDMA.Model;
-using RNOP.UIDS.BLL.Share.AnalysSpecialCell;
-using RNOP.UIDS.BLL.Share.GIS;
 
 namespace RNOP.UIDS.CDMA.BLL.Theme
 {

@@ -1,5 +1,3 @@
-using RNOP.UIDS.CDMA.Utils;
-using RNOP.UIDS.CDMA.BLL.Configuration;
 
 
 

@@ -4,22 +4,12 @@ using RNOP.Framework;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.CustomObjects.Mapper;
 using RNOP.UIDS.DAL.Share;
-using Framework.Data.Model;
-using RNOP.UIDS.Share.Model.BaseData;
 using RNOP.UIDS.CDMA.Model;
 using RNOP.UIDS.Share.Model;
-using RNOP.UIDS.CDMA.BLL.CachedTables;
-using RNOP.UIDS.CDMA.DAL.ParameterModel;
-using Ralvitor.RNOP.Common.Data;
-using RNOP.UIDS.CDMA.DAL.CacheTable;
-using RNOP.UIDS.CDMA.BLL.Theme.NeiOptimize;
 using RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize;
 using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.UIDS.CDMA.DAL.BaseData;
-using RNOP.UIDS.BLL.Theme.Cached;
-using RNOP.UIDS.CDMA.Model.Conditions.Express;
 using System.IO;
-using RNOP.UIDS.CDMA.BLL.SqlParser;
 
 namespace RNOP.UIDS.CDMA.BLL.Theme.LocErrorCheck
 {

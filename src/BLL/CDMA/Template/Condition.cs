@@ -2,8 +2,6 @@
 
 using System;
 using RNOP.UIDS.CustomObjects;
-using RNOP.UIDS.CDMA.Model.Analysis;
-using RNOP.UIDS.Model.Share.System;
 using CDMAModel = RNOP.UIDS.CDMA.Model;
 
 #endregion

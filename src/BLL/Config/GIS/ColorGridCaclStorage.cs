@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using RNOP.UIDS.CDMA.BLL.Theme.PilotPollution;
-using RNOP.UIDS.CDMA.BLL.Config.GIS;
 
 namespace RNOP.UIDS.CDMA.BLL.GIS
 {

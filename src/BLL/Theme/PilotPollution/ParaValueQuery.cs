@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using RNOP.UIDS.DAL.Theme.PilotPollution;
 using RNOP.UIDS.Share.Model;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.CustomObjects;

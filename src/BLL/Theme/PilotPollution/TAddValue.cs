@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using RNOP.UIDS.Share.Model;
-using RNOP.UIDS.CDMA.DAL.Theme.PilotPollution;
-using RNOP.UIDS.Share.Model.Conditions;
-using RNOP.UIDS.CDMA.Model.Paras;
 using RNOP.UIDS.CDMA.Model;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.CDMA.Model.Conditions;

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using RNOP.UIDS.Model;
 using RNOP.UIDS.CustomObjects;
-using RNOP.Common;
-using RNOP.UIDS.ModelView;
 using Ralvitor.RNOP.Common.Jobs;
 
 namespace RNOP.UIDS.CDMA.BLL.Theme

@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using Ralvitor.RNOP.Common.Jobs;
-using RNOP.Common;
 using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.Model;
-using RNOP.UIDS.ModelView;
 
 namespace RNOP.UIDS.CDMA.BLL.Theme
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.Model;
 using RNOP.UIDS.CDMA.Model.BaseData;
-using RNOP.UIDS.BLL.Share.BaseData;
 
 namespace RNOP.UIDS.CDMA.BLL.GpsOne
 {

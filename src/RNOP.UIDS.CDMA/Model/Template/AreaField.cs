@@ -1,6 +1,4 @@
-using Ralvitor.RNOP.Common.Data;
 using RNOP.UIDS.CDMA.DAL.BaseData;
-using Ralvitor.RNOP.Common.Text;
 using RNOP.UIDS.CDMA.DAL.DataQuery;
 using RNOP.UIDS.CDMA.Model.BaseData;
 

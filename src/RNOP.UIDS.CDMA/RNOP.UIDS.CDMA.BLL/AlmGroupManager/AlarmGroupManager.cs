@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using RNOP.UIDS.CDMA.Model.AlmGroupManager;
 using RNOP.UIDS.CDMA.DAL.AlmGroupManager;
 using RNOP.UIDS.CDMA.Model.Conditions;
 

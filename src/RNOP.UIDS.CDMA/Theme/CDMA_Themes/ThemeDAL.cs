@@ -1,10 +1,3 @@
-using RNOP.UIDS.CDMA.BLL.Theme.Defines;
-using RalviTor.DBAccess;
-using Ralvitor.RNOP.Common.OracleClient;
-using Ralvitor.RNOP.Analysis.Theme.Enums;
-using Ralvitor.RNOP.Analysis.Theme.Models.Theme;
-using Ralvitor.RNOP.Analysis.Theme.Service;
-using RalviTor.UIDS.Common;
 
 namespace RNOP.UIDS.CDMA.BLL.Theme
 {

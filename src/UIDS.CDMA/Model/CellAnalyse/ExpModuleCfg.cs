@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using RNOP.UIDS.CustomObjects.Mapper;
 using RNOP.Framework;
 using RNOP.UIDS.CustomObjects;
-using RNOP.UIDS.DAL.BaseData;
 using RNOP.UIDS.CDMA.DAL.BaseData;
 using RNOP.UIDS.DAL;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using RNOP.Framework.Attributes;
-using RNOP.UIDS.CDMA.Properties;
 using RNOP.UIDS.Share.BLL.SyntheticAnalysis;
 
 namespace RNOP.UIDS.CDMA.BLL.Theme.Synthetic.ModuleConfig

@@ -4,7 +4,6 @@ using System.Text;
 using RNOP.UIDS.BLL.Share;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.DAL.Share;
-using RNOP.UIDS.CDMA.Model.Reports;
 
 namespace RNOP.UIDS.CDMA.DAL.Theme.PnSitePlan
 {

@@ -1,10 +1,8 @@
 using System;
 using System.Text;
-using RNOP.UIDS.Core;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.CDMA.Model.BaseData;
-using RNOP.UIDS.CDMA.Model.Theme;
 
 namespace RNOP.UIDS.CDMA.DAL.Theme
 {

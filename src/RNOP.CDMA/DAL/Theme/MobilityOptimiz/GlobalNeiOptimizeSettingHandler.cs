@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 using RNOP.UIDS.DAL;
-using RNOP.UIDS.BLL.Theme;
 using RNOP.UIDS.CDMA.BLL.Theme;
 
 namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize

@@ -1,7 +1,5 @@
 using System;
 
-using RNOP.UIDS.DataAccess;
-using RNOP.UIDS.Log;
 using RNOP.UIDS.CustomObjects;
 
 namespace RNOP.UIDS.CDMA.DAL.AlmGroupManager

@@ -2,22 +2,12 @@ using System.Collections.Generic;
 using RNOP.UIDS.Utils;
 using System.Collections;
 using System.Data.SqlClient;
-using RNOP.Common;
 using RNOP.UIDS.Utils.Geography;
-using RNOP.UIDS.BLL.Comoon;
-using RNOP.UIDS.Utils.Exceptions;
-using RNOP.Database;
-using RNOP.UIDS.Utils.DataConvert.Excel;
-using RNOP.Evaluator;
 using RNOP.UIDS.BLL;
 using RNOP.UIDS.CDMA.Model;
-using RNOP.UIDS.BLL.Data;
 using RNOP.UIDS.CDMA.BLL.Objects;
-using RNOP.DAL.Data;
 using RNOP.Framework;
 using RNOP.UIDS.Share.BLL;
-using RNOP.UIDS.Instance.BLL.Data;
-using RNOP.UIDS.Instance.BLL;
 
 namespace RNOP.UIDS.CDMA.BLL.Theme.PilotPollution
 {

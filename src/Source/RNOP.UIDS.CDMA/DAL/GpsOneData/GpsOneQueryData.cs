@@ -1,13 +1,10 @@
 using System;
 using System.Linq;
 using System.Text;
-using RNOP.UIDS.CDMA.BLL.InterfaceCell;
 using RNOP.UIDS.CDMA.Model;
 using RNOP.UIDS.CustomObjects;
-using Ralvitor.RNOP.Common.Data;
 using RNOP.UIDS.DAL;
 using RNOP.Framework;
-using RNOP.UIDS.CDMA.BLL.Theme.BusinessView.GPSOne;
 using RNOP.UIDS.CDMA.Model.BaseData;
 using Ralvitor.RNOP.Common.Jobs;
 

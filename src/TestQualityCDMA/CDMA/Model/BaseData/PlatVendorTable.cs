@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using RNOP.UIDS.CustomObjects.Mapper;
-using RNOP.UIDS.CustomObjects.Domain;
 using RNOP.Framework;
 using RNOP.UIDS.CustomObjects;
-using RNOP.Common.Configuration;
 
 
 namespace RNOP.UIDS.CDMA.Model.BaseData

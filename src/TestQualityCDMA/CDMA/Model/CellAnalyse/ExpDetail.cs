@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using RNOP.UIDS.CustomObjects.Mapper;
-using RNOP.UIDS.CustomObjects.Domain;
 using RNOP.Framework;
 using RNOP.UIDS.CustomObjects;
-using RNOP.UIDS.CDMA.Common;
-using RNOP.UIDS.CustomObjects.Persistence;
 
 namespace RNOP.UIDS.CDMA.Model.CellAnalyse
 {

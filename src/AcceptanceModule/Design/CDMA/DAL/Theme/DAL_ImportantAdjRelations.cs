@@ -5,8 +5,6 @@ using System.Text;
 using RNOP.UIDS.CDMA.Model.BaseData;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.Model.Share.BaseData;
-using RNOP.UIDS.NEModel;
-using RNOP.UIDS.WPLAN;
 
 namespace RNOP.UIDS.CDMA.DAL.Theme
 {

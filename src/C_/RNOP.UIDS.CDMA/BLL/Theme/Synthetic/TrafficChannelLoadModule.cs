@@ -1,5 +1,4 @@
 using Ralvitor.RNOP.Common.Jobs;
-using RNOP.Common;
 using RNOP.Framework.Attributes;
 using RNOP.UIDS.CDMA.BLL.Theme.Synthetic;
 using RNOP.UIDS.CDMA.DAL.BaseData;
@@ -7,9 +6,7 @@ using RNOP.UIDS.CDMA.Model;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.Model.Share.BaseData;
 using RNOP.UIDS.Share.BLL.SyntheticAnalysis;
-using RNOP.UIDS.Share.BLL.SyntheticAnalysis.Attributes;
 using RNOP.UIDS.Share.Model;
-using RNOP.UIDS.Share.Model.Stat;
 using RNOP.UIDS.Utils;
 
 namespace RNOP.UIDS.CDMA.BLL.Theme.Synthetic

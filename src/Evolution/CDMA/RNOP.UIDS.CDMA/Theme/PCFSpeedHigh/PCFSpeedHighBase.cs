@@ -2,7 +2,6 @@ using System;
 using Ralvitor.RNOP.Common.Jobs;
 using RNOP.Framework;
 using RNOP.UIDS.CustomObjects;
-using RNOP.UIDS.CDMA.DAL.Theme.PCFSpeedHigh;
 using RNOP.UIDS.CDMA.Model.Conditions;
 
 namespace RNOP.UIDS.CDMA.BLL.Theme.PCFSpeedHigh

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using RNOP.UIDS.CDMA.BLL.Theme.AlarmDiagnose;
 using RNOP.UIDS.Share.BLL.SyntheticAnalysis;
 using RNOP.Framework.Attributes;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using RNOP.UIDS.CustomObjects.Mapper;
 using RNOP.UIDS.Model;
-using RNOP.UIDS.CDMA.DAL.Base;
 using RNOP.UIDS.DAL.Share;
 using RNOP.Framework;
 namespace RNOP.UIDS.CDMA.DAL.AlmGroupManager

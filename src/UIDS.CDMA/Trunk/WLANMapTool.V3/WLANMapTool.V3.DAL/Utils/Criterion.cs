@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.CDMA.Model;
-using RNOP.UIDS.CDMA.Model.ConfigInfo;
 using System.Windows.Forms;
-using RNOP.UIDS.CheckUtilities;
-using RNOP.UIDS.CDMA.BLL.PublicData;
 using RNOP.UIDS.DAL.Share;
 
 namespace RNOP.UIDS.CDMA.DAL.Utils

@@ -11,7 +11,6 @@ using RNOP.UIDS.Model.Share;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.Share.Model;
 using RNOP.UIDS.Model.Share.BaseData;
-using RNOP.UIDS.Config;
 using RNOP.Framework.Attributes;
 
 namespace RNOP.UIDS.CDMA.BLL.Theme.Synthetic.ModuleConfig

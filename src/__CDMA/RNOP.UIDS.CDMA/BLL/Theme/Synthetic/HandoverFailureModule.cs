@@ -3,13 +3,10 @@ using Ralvitor.RNOP.Common.Jobs;
 using RNOP.Framework.Attributes;
 
 using RNOP.UIDS.Share.BLL.SyntheticAnalysis;
-using RNOP.UIDS.CDMA.BLL.Common;
 
 using RNOP.UIDS.DAL.Share.BaseData;
 using RNOP.UIDS.DAL.Share;
-using RNOP.UIDS.Share.BLL.Conditions;
 
-using RNOP.UIDS.CustomObjects.Condition;
 
 
 #region imported namespaces.

@@ -4,8 +4,6 @@
 
 using System.Collections.Generic;
 
-using RNOP.UIDS.CDMA.DAL.KPI;
-using RNOP.UIDS.CDMA.DAL.Analysis;
 using RNOP.UIDS.Share.BLL.SyntheticAnalysis;
 using RNOP.UIDS.CustomObjects;
 

@@ -1,5 +1,4 @@
 using RNOP.UIDS.CDMA.BLL.UserAlys;
-using RNOP.UIDS.CDMA.BLL.UserAlys.AnalysisSpecialCell.UserAlys;
 using RNOP.UIDS.CDMA.Model;
 using RNOP.UIDS.CDMA.Model.Enums;
 

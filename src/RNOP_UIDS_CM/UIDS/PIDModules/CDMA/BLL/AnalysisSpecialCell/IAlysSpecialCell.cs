@@ -1,6 +1,5 @@
 using Ralvitor.RNOP.Common.Jobs;
 
-using RNOP.Common;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.CDMA.Model.AnalysisSpecialCell;
 

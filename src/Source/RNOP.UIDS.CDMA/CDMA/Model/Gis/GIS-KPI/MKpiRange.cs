@@ -1,9 +1,6 @@
 #region using
 
 
-using RNOP.UIDS.CDMA.DAL.GISKpi;
-using RNOP.UIDS.Model.Share.Charts;
-using RNOP.UIDS.Model.Share.Layers;
 
 #endregion
 
