@@ -24,7 +24,7 @@ namespace RNOP.UIDS.CDMA.Host
             {
                 DataTable table = (DataTable)value;
                 writer.WriteLine("# " + table.TableName);
-                writer.WriteLine(string.Join("\t", table.Columns.Cast<DataColumn>().Select(c => c.ColumnName)));
+                writer.WriteLine(string.Join("\t", table.Columns.Cast<DataColumn>().Select(c => c.Caption)));
                 foreach (DataRow row in table.Rows)
                     writer.WriteLine(string.Join("\t", row.ItemArray.Select(Text)));
             }

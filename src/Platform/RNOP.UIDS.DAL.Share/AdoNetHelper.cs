@@ -196,13 +196,16 @@ namespace RNOP.UIDS.DAL.Share
         }
 
         /// <summary>
-        /// 把一组值保存到新建的临时表的一列中，返回临时表名
+        /// 把一组值保存到新建的临时表的oid列中，返回临时表名；nameHint是表名的提示
         /// </summary>
-        public string SaveMiddleTempTable<T>(IEnumerable<T> values, string column)
+        public string SaveMiddleTempTable<T>(IEnumerable<T> values, string nameHint)
         {
-            return SaveMiddleTempTable(values, column, string.Empty);
+            return SaveMiddleTempTable(values, "oid", nameHint);
         }
 
+        /// <summary>
+        /// 把一组值保存到新建的临时表的指定列中，返回临时表名
+        /// </summary>
         public string SaveMiddleTempTable<T>(IEnumerable<T> values, string column, string nameHint)
         {
             string name = NewTempTableName(nameHint);

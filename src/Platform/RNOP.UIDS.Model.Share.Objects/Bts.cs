@@ -17,6 +17,12 @@ namespace RNOP.UIDS.Model.Share.Objects
             get { return ObjectKey == null ? "" : ObjectKey.ToString(); }
         }
 
+        /// <summary>网元标识</summary>
+        public string OID
+        {
+            get { return Key; }
+        }
+
         /// <summary>经度</summary>
         [FieldMap]
         public double Longitude

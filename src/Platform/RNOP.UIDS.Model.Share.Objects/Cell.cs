@@ -12,5 +12,11 @@ namespace RNOP.UIDS.Model.Share.Objects
         {
             get { return ObjectKey == null ? "" : ObjectKey.ToString(); }
         }
+
+        /// <summary>网元标识</summary>
+        public string OID
+        {
+            get { return Key; }
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using RNOP.Framework;
 using RNOP.UIDS.CustomObjects.Mapper;
 
@@ -21,6 +22,14 @@ namespace RNOP.UIDS.Model.Share
         }
 
         /// <summary>配置键</summary>
+        /// <summary>
+        /// 按属性和值查找配置
+        /// </summary>
+        public static IList<AppConfig> Find(string propertyName, object value)
+        {
+            return Builder.GetList<AppConfig>(QueryCondition.Create<AppConfig>(propertyName, value));
+        }
+
         [FieldMap("app_key", IsKey = true)]
         public string AppKey { get; set; }
 

@@ -12,7 +12,7 @@ namespace RNOP.UIDS
         /// </summary>
         public static string ConfigFilePath
         {
-            get { return AppDomain.CurrentDomain.BaseDirectory; }
+            get { return AppDomain.CurrentDomain.BaseDirectory.TrimEnd(System.IO.Path.DirectorySeparatorChar) + System.IO.Path.DirectorySeparatorChar; }
         }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using RNOP.Common;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.DAL.Share.BaseData;
 using RNOP.UIDS.Model;

@@ -1,6 +1,8 @@
 namespace RNOP.UIDS.CDMA.Model.BaseData
 {
+    using RNOP.Framework;
     using RNOP.UIDS.CustomObjects.Mapper;
+    using RNOP.UIDS.Model.Share.BaseData;
     using System;
     using System.Collections.Generic;
     using System.Data;

@@ -14,7 +14,6 @@ using RNOP.UIDS.DAL;
 using RNOP.UIDS.DAL.Share;
 using RNOP.Framework;
 using RNOP.UIDS.CustomObjects.Mapper;
-using RNOP.UIDS.CDMA.Utils;
 namespace RNOP.UIDS.CDMA.BLL.Utils
 {
     /// <summary>

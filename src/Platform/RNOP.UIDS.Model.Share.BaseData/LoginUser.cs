@@ -1,0 +1,23 @@
+using System;
+
+namespace RNOP.UIDS.Model.Share.BaseData
+{
+    /// <summary>
+    /// 当前登录用户。控制台程序没有登录服务：当前用户为运行程序的操作系统用户。
+    /// </summary>
+    public class LoginUser
+    {
+        private static LoginUser current;
+
+        public static LoginUser Current
+        {
+            get { return current ?? (current = new LoginUser { UserName = Environment.UserName, UserLcName = Environment.UserName }); }
+        }
+
+        /// <summary>用户名</summary>
+        public string UserName { get; set; }
+
+        /// <summary>用户中文名</summary>
+        public string UserLcName { get; set; }
+    }
+}
