@@ -531,3 +531,271 @@ create table cfg_app_config (
     app_value text,
     remark text
 );
+
+-- Performance counters (DataQuery/PmQuery, KPIBase and the 新掉话分析 modules):
+-- plat_pm_counter_def names each counter's table (without granularity suffix) and field;
+-- plat_vendor_table maps vendor, version, level and service type to the hourly perf table;
+-- cdl_cfg_alysdata holds the analysis configuration groups (content = display name, alias = counter id);
+-- perf_<level>_1x_c_hw_v6_3 are hourly, _bh_3 each object's busy hour; perf_net_1x_c_bh_3 (city_id 0 = whole
+-- network) and perf_msc_1x_c_bh_3 give the network, city and MSC busy hours (s_hour of each day).
+create table plat_pm_counter_def (
+    counter_id text,
+    vendor_id integer,
+    version_id integer,
+    vgroup_id integer,
+    table_name text,
+    en_name text,
+    lc_name text,
+    equip_name text,
+    field_ind integer,
+    data_type text,
+    level_id text,
+    unit_id integer,
+    promote_info text,
+    batch_id integer,
+    is_used integer,
+    is_valid integer,
+    formula text,
+    file_colind integer,
+    counter_type integer,
+    common_counter_id text,
+    v_comment text,
+    s_comment text,
+    field_name text,
+    service_type integer,
+    stat_mode integer,
+    formula_comment text
+);
+
+create table plat_vendor_table (
+    vendor_id integer,
+    version_id integer,
+    level_id text,
+    para_table text,
+    perf_table text,
+    cdl_table text,
+    cdl_table_relation text,
+    service_type integer
+);
+
+create table cdl_cfg_alysdata (
+    module_name text,
+    vendor_id integer,
+    version_id integer,
+    content text,
+    alias text,
+    remark text
+);
+
+create table plat_obj_level (
+    level_id text,
+    level_name text
+);
+
+create table perf_sector_1x_c_hw_v6_3 (
+    oid text,
+    lc_name text,
+    city_id integer,
+    district_id integer,
+    related_msc text,
+    related_bsc text,
+    related_bts text,
+    start_time datetime,
+    s_hour integer,
+    F0001 real,
+    F0003 real,
+    F0011 real,
+    F0012 real,
+    F0016 real,
+    F0020 real,
+    F0021 real,
+    F0108 real,
+    F0109 real
+);
+
+create table perf_sector_1x_c_hw_v6_bh_3 (
+    oid text,
+    lc_name text,
+    city_id integer,
+    district_id integer,
+    related_msc text,
+    related_bsc text,
+    related_bts text,
+    start_time datetime,
+    s_hour integer,
+    F0001 real,
+    F0003 real,
+    F0011 real,
+    F0012 real,
+    F0016 real,
+    F0020 real,
+    F0021 real,
+    F0108 real,
+    F0109 real
+);
+
+create table perf_carr_1x_c_hw_v6_3 (
+    oid text,
+    carr_id integer,
+    related_sector text,
+    city_id integer,
+    district_id integer,
+    related_msc text,
+    related_bsc text,
+    related_bts text,
+    start_time datetime,
+    s_hour integer,
+    F0001 real,
+    F0002 real,
+    F0003 real,
+    F0004 real,
+    F0010 real,
+    F0011 real,
+    F0012 real,
+    F0013 real
+);
+
+create table perf_carr_1x_c_hw_v6_bh_3 (
+    oid text,
+    carr_id integer,
+    related_sector text,
+    city_id integer,
+    district_id integer,
+    related_msc text,
+    related_bsc text,
+    related_bts text,
+    start_time datetime,
+    s_hour integer,
+    F0001 real,
+    F0002 real,
+    F0003 real,
+    F0004 real,
+    F0010 real,
+    F0011 real,
+    F0012 real,
+    F0013 real
+);
+
+create table perf_net_1x_c_bh_3 (
+    city_id integer,
+    start_time datetime,
+    s_hour integer
+);
+
+create table perf_msc_1x_c_bh_3 (
+    oid text,
+    start_time datetime,
+    s_hour integer
+);
+
+-- Special congestion (AdjAlarmCheck, CongestionModule, PCFSpeedHigh, ResourceAlys):
+-- AdjAlarmCheck reads the sites of necur_bts_c (longitude, latitude), necur_sector_c and alm_info_history above.
+-- CongestionModule and ResourceAlys read carrier counters summed by related_sector (PmQuery): the counters are
+-- named in plat_pm_counter_def, grouped in cdl_cfg_alysdata 'CongestionAnalysis' (content = name the code reads,
+-- alias = counter id) and in mod_common_cfgdata 'ResourceAlys_COUNTER_<vendor_id>_<version_id>'; the traffic
+-- balance compares the sectors of one site (ne_sector_c). Tables: Huawei v6 perf_carr_1x_c_hw_v6_3 (above) and
+-- perf_carr_1x_c_hw_v6_part2_3, TORTAVIA v3 perf_carr_1x_c_tortavia_v3_3, Alcatel-Lucent perf_carr_1x_c_atl_v32_3.
+-- PCFSpeedHigh: Huawei reads the BSC counter MC0162870529724 of perf_bsc_1x_c_hw_v6_3, TORTAVIA the PCF record
+-- counter ML0260000801032 (cdl_cfg_counter_def) of its city's table cdl_pcf_tortavia_v3_<city_id>, one table a
+-- city, created with the city's records:
+--   create table cdl_pcf_tortavia_v3_1 (oid text, related_bsc text, report_time datetime, fwd_data_volume real);
+-- both divide by the sectors of the BSC in ne_sector_c.
+create table cdl_cfg_counter_def (
+    cdl_id text,
+    vendor_id integer,
+    version_id integer,
+    service_type integer,
+    table_name text,
+    field_name text,
+    field_ind integer,
+    orig_name text,
+    en_name text,
+    lc_name text,
+    vgroup_id integer,
+    data_type text,
+    is_used integer,
+    is_valid integer,
+    is_show integer,
+    help_path text,
+    batch_id integer,
+    v_comment text,
+    s_comment text,
+    remark text
+);
+
+create table perf_carr_1x_c_hw_v6_part2_3 (
+    oid text,
+    carr_id integer,
+    related_sector text,
+    related_sector_lcname text,
+    city_id integer,
+    district_id integer,
+    related_msc text,
+    related_bsc text,
+    related_bts text,
+    start_time datetime,
+    s_hour integer,
+    F0001 real,
+    F0011 real,
+    F0012 real,
+    F0013 real,
+    F0014 real,
+    F0021 real,
+    F0022 real,
+    F0023 real,
+    F0024 real,
+    F0025 real,
+    F0026 real
+);
+
+create table perf_carr_1x_c_tortavia_v3_3 (
+    oid text,
+    carr_id integer,
+    related_sector text,
+    related_sector_lcname text,
+    city_id integer,
+    district_id integer,
+    related_msc text,
+    related_bsc text,
+    related_bts text,
+    start_time datetime,
+    s_hour integer,
+    F0001 real,
+    F0002 real,
+    F0003 real,
+    F0004 real,
+    F0011 real,
+    F0012 real,
+    F0013 real,
+    F0014 real,
+    F0022 real,
+    F0023 real,
+    F0024 real,
+    F0025 real
+);
+
+create table perf_carr_1x_c_atl_v32_3 (
+    oid text,
+    carr_id integer,
+    related_sector text,
+    related_sector_lcname text,
+    city_id integer,
+    district_id integer,
+    related_msc text,
+    related_bsc text,
+    related_bts text,
+    start_time datetime,
+    s_hour integer,
+    F0001 real,
+    F0002 real
+);
+
+create table perf_bsc_1x_c_hw_v6_3 (
+    oid text,
+    lc_name text,
+    city_id integer,
+    related_msc text,
+    start_time datetime,
+    s_hour integer,
+    F0001 real
+);

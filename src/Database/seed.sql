@@ -13,3 +13,131 @@ insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order
     ('QueryAlarm', '原始级别', 'orig_severity', 1, 9),
     ('QueryAlarm', '发生时间', 'occur_time', 1, 10),
     ('QueryAlarm', '清除时间', 'clear_time', 1, 11);
+
+-- Performance counters (DataQuery/PmQuery, KPIBase and the 新掉话分析 modules): Huawei (vendor 1) version 6, 1X.
+-- Counter definitions: table_name without the granularity suffix (_3 hourly, _bh_3 busy hour); unit_id 6 = percent.
+insert into plat_pm_counter_def (counter_id, vendor_id, version_id, table_name, lc_name, field_name, level_id, unit_id, counter_type, service_type, is_used, is_valid) values
+    ('MC0060400000001', 1, 6, 'perf_sector_1x_c_hw_v6', '呼叫尝试次数', 'F0001', 'L00604', null, 1, 1, 1, 1),
+    ('MC0060400000003', 1, 6, 'perf_sector_1x_c_hw_v6', '呼叫建立成功率(%)', 'F0003', 'L00604', 6, 1, 1, 1, 1),
+    ('MC0060400000011', 1, 6, 'perf_sector_1x_c_hw_v6', '切换成功率(%)', 'F0011', 'L00604', 6, 1, 1, 1, 1),
+    ('MC0060400000012', 1, 6, 'perf_sector_1x_c_hw_v6', '切换请求次数(软+硬)', 'F0012', 'L00604', null, 1, 1, 1, 1),
+    ('MC0060400000016', 1, 6, 'perf_sector_1x_c_hw_v6', 'TCH话务量(不含切换)(话音)', 'F0016', 'L00604', null, 1, 1, 1, 1),
+    ('MC0060400000020', 1, 6, 'perf_sector_1x_c_hw_v6', 'TCH掉话次数', 'F0020', 'L00604', null, 1, 1, 1, 1),
+    ('MC0060400000021', 1, 6, 'perf_sector_1x_c_hw_v6', 'TCH掉话率(%)', 'F0021', 'L00604', 6, 1, 1, 1, 1),
+    ('MC0060400000108', 1, 6, 'perf_sector_1x_c_hw_v6', 'CE,PP和WC导致拥塞次数', 'F0108', 'L00604', null, 1, 1, 1, 1),
+    ('MC0060400000109', 1, 6, 'perf_sector_1x_c_hw_v6', 'TCH拥塞率(%)', 'F0109', 'L00604', 6, 1, 1, 1, 1),
+    ('MC0060500000001', 1, 6, 'perf_carr_1x_c_hw_v6', 'CE导致拥塞次数', 'F0001', 'L00605', null, 1, 1, 1, 1),
+    ('MC0060500000002', 1, 6, 'perf_carr_1x_c_hw_v6', 'PP导致拥塞次数', 'F0002', 'L00605', null, 1, 1, 1, 1),
+    ('MC0060500000003', 1, 6, 'perf_carr_1x_c_hw_v6', 'WC导致拥塞次数', 'F0003', 'L00605', null, 1, 1, 1, 1),
+    ('MC0060500000004', 1, 6, 'perf_carr_1x_c_hw_v6', 'TCH占用请求次数', 'F0004', 'L00605', null, 1, 1, 1, 1),
+    ('MC0060500000010', 1, 6, 'perf_carr_1x_c_hw_v6', 'TCH掉话次数', 'F0010', 'L00605', null, 1, 1, 1, 1),
+    ('MC0060500000011', 1, 6, 'perf_carr_1x_c_hw_v6', '弱覆盖掉话次数', 'F0011', 'L00605', null, 1, 1, 1, 1),
+    ('MC0060500000012', 1, 6, 'perf_carr_1x_c_hw_v6', '干扰掉话次数', 'F0012', 'L00605', null, 1, 1, 1, 1),
+    ('MC0060500000013', 1, 6, 'perf_carr_1x_c_hw_v6', '切换失败掉话次数', 'F0013', 'L00605', null, 1, 1, 1, 1);
+
+-- Hourly perf table of each vendor, version, level (L00604 sector, L00605 carrier) and service type (0 = 1X)
+insert into plat_vendor_table (vendor_id, version_id, level_id, perf_table, service_type) values
+    (1, 6, 'L00604', 'perf_sector_1x_c_hw_v6_3', 0),
+    (1, 6, 'L00605', 'perf_carr_1x_c_hw_v6_3', 0);
+
+-- Analysis configuration groups (KPIBase.GetConfigFields: content = display name, alias = counter id);
+-- vendor_id 0 for every vendor, otherwise the vendor's own counters
+insert into cdl_cfg_alysdata (module_name, vendor_id, version_id, content, alias) values
+    ('NewCallDrop_CallDropTopN', 0, 0, '业务信道话务量', 'MC0060400000016'),
+    ('NewCallDrop_CallDropTopN', 0, 0, '业务信道掉话次数', 'MC0060400000020'),
+    ('NewCallDrop_CallDropTopN', 0, 0, '业务信道掉话率(%)', 'MC0060400000021'),
+    ('NewCallDrop_CallSuccessRateTopN', 0, 0, '业务信道话务量', 'MC0060400000016'),
+    ('NewCallDrop_CallSuccessRateTopN', 0, 0, '呼叫尝试次数', 'MC0060400000001'),
+    ('NewCallDrop_CallSuccessRateTopN', 0, 0, '呼叫建立成功率(%)', 'MC0060400000003'),
+    ('NewCallDrop_SwitchTopN', 0, 0, '业务信道话务量', 'MC0060400000016'),
+    ('NewCallDrop_SwitchTopN', 0, 0, '切换请求次数', 'MC0060400000012'),
+    ('NewCallDrop_SwitchTopN', 0, 0, '切换成功率(%)', 'MC0060400000011'),
+    ('NewCallDrop_LowSwitchRate', 0, 0, '切换请求次数', 'MC0060400000012'),
+    ('NewCallDrop_LowSwitchRate', 0, 0, '切换成功率(%)', 'MC0060400000011'),
+    ('NewCallDrop_CongestionTopN_Show', 0, 0, '业务信道话务量', 'MC0060400000016'),
+    ('NewCallDrop_CongestionTopN_Show', 0, 0, '业务信道拥塞次数', 'MC0060400000108'),
+    ('NewCallDrop_CongestionTopN_Show', 0, 0, '业务信道拥塞率(%)', 'MC0060400000109'),
+    ('NewCallDrop_CongestionTopN_Condition', 0, 0, '业务信道拥塞次数', 'MC0060400000108'),
+    ('NewCallDrop_CongestionTopN_Condition', 0, 0, '业务信道拥塞率(%)', 'MC0060400000109'),
+    ('NewCallDrop_CongestionReason', 1, 6, 'CE拥塞次数', 'MC0060500000001'),
+    ('NewCallDrop_CongestionReason', 1, 6, 'PP拥塞次数', 'MC0060500000002'),
+    ('NewCallDrop_CongestionReason', 1, 6, 'WC拥塞次数', 'MC0060500000003'),
+    ('NewCallDrop_CongestionReason_Related', 1, 6, '业务信道占用请求次数', 'MC0060500000004'),
+    ('DropReasonModule', 1, 6, '弱覆盖掉话次数', 'MC0060500000011'),
+    ('DropReasonModule', 1, 6, '干扰掉话次数', 'MC0060500000012'),
+    ('DropReasonModule', 1, 6, '切换失败掉话次数', 'MC0060500000013'),
+    ('DropReasonModule_Condition', 1, 6, '业务信道掉话次数', 'MC0060500000010');
+
+-- Busy hours: what a query does when the real busy hours it asked for are missing (BusyHourHelper)
+insert into cfg_app_config (app_key, app_value, remark) values
+    ('LackRealBusyHourPolicy', 'ResultInEmpty', '查不到实际忙时: ResultInEmpty 结果为空, ResultInAllDayData 取忙时表全部数据, UseDefaultCTBusyHour 用10点和20点');
+
+-- Special congestion (CongestionModule, ResourceAlys, PCFSpeedHigh): Huawei (vendor 1) v6, TORTAVIA (2) v3,
+-- Alcatel-Lucent (4) v32. Carrier counters, summed by related_sector; table_name without the granularity suffix.
+insert into plat_pm_counter_def (counter_id, vendor_id, version_id, table_name, lc_name, field_name, level_id, unit_id, counter_type, service_type, is_used, is_valid) values
+    ('MC0060500000201', 1, 6, 'perf_carr_1x_c_hw_v6_part2', '话务量强度(Erl)', 'F0001', 'L00605', null, 1, 1, 1, 1),
+    ('MC0060500000211', 1, 6, 'perf_carr_1x_c_hw_v6_part2', 'CE不足导致前向SCH降速次数', 'F0011', 'L00605', null, 1, 1, 1, 1),
+    ('MC0060500000212', 1, 6, 'perf_carr_1x_c_hw_v6_part2', 'WalshCode不足导致前向SCH降速次数', 'F0012', 'L00605', null, 1, 1, 1, 1),
+    ('MC0060500000213', 1, 6, 'perf_carr_1x_c_hw_v6_part2', '前向Abis带宽不足导致前向SCH降速次数', 'F0013', 'L00605', null, 1, 1, 1, 1),
+    ('MC0060500000214', 1, 6, 'perf_carr_1x_c_hw_v6_part2', '功率不足导致前向SCH降速次数', 'F0014', 'L00605', null, 1, 1, 1, 1),
+    ('MC0060500000221', 1, 6, 'perf_carr_1x_c_hw_v6_part2', '前向SCH降速到1X成功次数', 'F0021', 'L00605', null, 1, 1, 1, 1),
+    ('MC0060500000222', 1, 6, 'perf_carr_1x_c_hw_v6_part2', '前向SCH降速到2X成功次数', 'F0022', 'L00605', null, 1, 1, 1, 1),
+    ('MC0060500000223', 1, 6, 'perf_carr_1x_c_hw_v6_part2', '前向SCH降速到4X成功次数', 'F0023', 'L00605', null, 1, 1, 1, 1),
+    ('MC0060500000224', 1, 6, 'perf_carr_1x_c_hw_v6_part2', '前向SCH降速到8X成功次数', 'F0024', 'L00605', null, 1, 1, 1, 1),
+    ('MC0060500000225', 1, 6, 'perf_carr_1x_c_hw_v6_part2', '前向SCH降速到16X成功次数', 'F0025', 'L00605', null, 1, 1, 1, 1),
+    ('MC0060500000226', 1, 6, 'perf_carr_1x_c_hw_v6_part2', '前向SCH降速到32X成功次数', 'F0026', 'L00605', null, 1, 1, 1, 1),
+    ('MC0260500000001', 2, 3, 'perf_carr_1x_c_tortavia_v3', 'CE不足导致拥塞的比例', 'F0001', 'L00605', null, 1, 1, 1, 1),
+    ('MC0260500000002', 2, 3, 'perf_carr_1x_c_tortavia_v3', '前向功率不足导致拥塞的比例', 'F0002', 'L00605', null, 1, 1, 1, 1),
+    ('MC0260500000003', 2, 3, 'perf_carr_1x_c_tortavia_v3', 'TCH话务量(Erl)', 'F0003', 'L00605', null, 1, 1, 1, 1),
+    ('MC0260500000004', 2, 3, 'perf_carr_1x_c_tortavia_v3', 'WalshCode不足导致拥塞的比例', 'F0004', 'L00605', null, 1, 1, 1, 1),
+    ('MC0260500000011', 2, 3, 'perf_carr_1x_c_tortavia_v3', 'CE不足导致SCH降速次数', 'F0011', 'L00605', null, 1, 1, 1, 1),
+    ('MC0260500000012', 2, 3, 'perf_carr_1x_c_tortavia_v3', 'WalshCode不足导致SCH降速次数', 'F0012', 'L00605', null, 1, 1, 1, 1),
+    ('MC0260500000013', 2, 3, 'perf_carr_1x_c_tortavia_v3', 'Abis链路容量不足导致SCH降速次数', 'F0013', 'L00605', null, 1, 1, 1, 1),
+    ('MC0260500000014', 2, 3, 'perf_carr_1x_c_tortavia_v3', '功率不足导致SCH降速次数', 'F0014', 'L00605', null, 1, 1, 1, 1),
+    ('MC0260500000022', 2, 3, 'perf_carr_1x_c_tortavia_v3', 'SCH降速到2X成功次数', 'F0022', 'L00605', null, 1, 1, 1, 1),
+    ('MC0260500000023', 2, 3, 'perf_carr_1x_c_tortavia_v3', 'SCH降速到4X成功次数', 'F0023', 'L00605', null, 1, 1, 1, 1),
+    ('MC0260500000024', 2, 3, 'perf_carr_1x_c_tortavia_v3', 'SCH降速到8X成功次数', 'F0024', 'L00605', null, 1, 1, 1, 1),
+    ('MC0260500000025', 2, 3, 'perf_carr_1x_c_tortavia_v3', 'SCH降速到16X成功次数', 'F0025', 'L00605', null, 1, 1, 1, 1),
+    ('MC0460500000001', 4, 32, 'perf_carr_1x_c_atl_v32', 'CE,PP和WC导致拥塞次数', 'F0001', 'L00605', null, 1, 1, 1, 1),
+    ('MC0460500000002', 4, 32, 'perf_carr_1x_c_atl_v32', 'TCH话务量(不含切换)(Erl)', 'F0002', 'L00605', null, 1, 1, 1, 1),
+    ('MC0162870529724', 1, 6, 'perf_bsc_1x_c_hw_v6', 'PCF和BSC之间前向数据量(KB)', 'F0001', 'L00602', null, 1, 1, 1, 1);
+
+-- 拥塞分析 (CongestionAnalysisBase.GetConfigFields): content = the name each vendor's analysis reads, alias = counter id
+insert into cdl_cfg_alysdata (module_name, vendor_id, version_id, content, alias) values
+    ('CongestionAnalysis', 1, 6, '业务信道分配请求次数', 'MC0060500000004'),
+    ('CongestionAnalysis', 1, 6, '信道不足', 'MC0060500000001'),
+    ('CongestionAnalysis', 1, 6, '前向功率不足', 'MC0060500000002'),
+    ('CongestionAnalysis', 1, 6, 'WALSH不足', 'MC0060500000003'),
+    ('CongestionAnalysis', 1, 6, '话务量强度', 'MC0060500000201'),
+    ('CongestionAnalysis', 2, 3, 'CE不足', 'MC0260500000001'),
+    ('CongestionAnalysis', 2, 3, '前向功率不足', 'MC0260500000002'),
+    ('CongestionAnalysis', 2, 3, 'TCH话务量', 'MC0260500000003'),
+    ('CongestionAnalysis', 2, 3, 'WalshCode不足', 'MC0260500000004'),
+    ('CongestionAnalysis', 4, 32, 'CE,PP和WC导致拥塞次数', 'MC0460500000001'),
+    ('CongestionAnalysis', 4, 32, 'TCH话务量(不含切换)', 'MC0460500000002');
+
+-- 数据业务资源分析 (ResourceAlysHW/ResourceAlysTORTAVIA): mod_name ResourceAlys_COUNTER_<vendor_id>_<version_id>,
+-- item_text = the resource or the rate the SCH was reduced to, item_value = counter id
+insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order_id) values
+    ('ResourceAlys_COUNTER_1_6', 'CE', 'MC0060500000211', 1, 1),
+    ('ResourceAlys_COUNTER_1_6', 'WalshCode', 'MC0060500000212', 1, 2),
+    ('ResourceAlys_COUNTER_1_6', 'Abis', 'MC0060500000213', 1, 3),
+    ('ResourceAlys_COUNTER_1_6', 'Power', 'MC0060500000214', 1, 4),
+    ('ResourceAlys_COUNTER_1_6', '1X', 'MC0060500000221', 1, 5),
+    ('ResourceAlys_COUNTER_1_6', '2X', 'MC0060500000222', 1, 6),
+    ('ResourceAlys_COUNTER_1_6', '4X', 'MC0060500000223', 1, 7),
+    ('ResourceAlys_COUNTER_1_6', '8X', 'MC0060500000224', 1, 8),
+    ('ResourceAlys_COUNTER_1_6', '16X', 'MC0060500000225', 1, 9),
+    ('ResourceAlys_COUNTER_1_6', '32X', 'MC0060500000226', 1, 10),
+    ('ResourceAlys_COUNTER_2_3', 'CE', 'MC0260500000011', 1, 1),
+    ('ResourceAlys_COUNTER_2_3', 'WalshCode', 'MC0260500000012', 1, 2),
+    ('ResourceAlys_COUNTER_2_3', 'Abis', 'MC0260500000013', 1, 3),
+    ('ResourceAlys_COUNTER_2_3', 'Power', 'MC0260500000014', 1, 4),
+    ('ResourceAlys_COUNTER_2_3', '2X', 'MC0260500000022', 1, 5),
+    ('ResourceAlys_COUNTER_2_3', '4X', 'MC0260500000023', 1, 6),
+    ('ResourceAlys_COUNTER_2_3', '8X', 'MC0260500000024', 1, 7),
+    ('ResourceAlys_COUNTER_2_3', '16X', 'MC0260500000025', 1, 8);
+
+-- PCF速率 (PCFSpeedHighTORTAVIA): the PCF record counter; [cityId] is replaced by the city's id
+insert into cdl_cfg_counter_def (cdl_id, vendor_id, version_id, service_type, table_name, field_name, lc_name, is_used, is_valid) values
+    ('ML0260000801032', 2, 3, 1, 'cdl_pcf_tortavia_v3_[cityId]', 'fwd_data_volume', 'PCF和BSC之间前向数据量(KB)', 1, 1);

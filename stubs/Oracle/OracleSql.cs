@@ -10,11 +10,14 @@ namespace RNOP.Stubs.Oracle
         private static readonly Regex SelectRownum = new Regex(@"\bselect\s+rownum\b", RegexOptions.IgnoreCase);
         private static readonly Regex DateDifference = new Regex(@"\(\s*(nvl\(\s*[\w.]+\s*,\s*sysdate\(\)\s*\))\s*-\s*([\w.]+)\s*\)", RegexOptions.IgnoreCase);
         private static readonly Regex RownumLimit = new Regex(@"\b(where|and)\s+rownum\s*(<=|<)\s*(\d+)", RegexOptions.IgnoreCase);
+        private static readonly Regex ToCharOpen = new Regex(@"\bto_char\s*\([^()']*,\s*$", RegexOptions.IgnoreCase);
+        private static readonly Regex ToCharNumberComparison = new Regex(@"^(\s*\))(\s*(?:=|<>|!=|<=|>=|<|>)\s*-?\d)");
 
         /// <summary>
         /// Rewrites, outside string literals: bare sysdate to sysdate(); "select rownum" to a row number;
         /// "where/and rownum &lt;= N" to a LIMIT at the end of the statement; the difference of two dates
-        /// "(nvl(x,sysdate)-y)" to days, as Oracle counts it.
+        /// "(nvl(x,sysdate)-y)" to days, as Oracle counts it; "to_char(x,'fmt')=10" to a number comparison, as Oracle
+        /// converts the text to the number ("to_char(x,'fmt')+0=10").
         /// </summary>
         public static string Rewrite(string sql)
         {
@@ -37,6 +40,8 @@ namespace RNOP.Stubs.Oracle
                         limit = (m.Groups[2].Value == "<" ? n - 1 : n).ToString();
                         return m.Groups[1].Value + " 1=1";
                     });
+                    if (i >= 2 && ToCharOpen.IsMatch(parts[i - 2]))
+                        part = ToCharNumberComparison.Replace(part, "$1+0$2");
                 }
                 if (i > 0)
                     result.Append('\'');

@@ -1,16 +1,12 @@
 using System;
 using System.Collections.Generic;
-using Evaluator;
 using Ralvitor.RNOP.Common.Jobs;
-using RNOP.Framework.Extension;
 using RNOP.UIDS.CDMA.BLL.Utils;
 using RNOP.UIDS.CDMA.Model;
 using RNOP.UIDS.CDMA.DAL.DataQuery;
-using RNOP.UIDS.CDMA.DAL.DataQuery.DataQueryUtils;
 using RNOP.UIDS.CDMA.DAL.Template;
 using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.UIDS.CDMA.Model.Template;
-using RNOP.UIDS.CDMA.Model.Template.Enum;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.CDMA.BLL.Theme.Synthetic.AdjAlarmCheck;
 using RNOP.UIDS.Model;

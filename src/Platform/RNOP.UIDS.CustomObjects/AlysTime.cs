@@ -36,7 +36,7 @@ namespace RNOP.UIDS.CustomObjects
         /// <summary>结束日期，该日整天包含在内</summary>
         public DateTime EndDate { get; set; }
 
-        /// <summary>选择的小时（0-23），为空表示全天</summary>
+        /// <summary>选择的小时（0-23），为空表示全天；24以上表示实际忙时（RNOP.UIDS.DAL.Share.BusyHourType）</summary>
         public uint[] Hours { get; set; }
 
         /// <summary>是否选择了小时</summary>
@@ -91,14 +91,16 @@ namespace RNOP.UIDS.CustomObjects
         }
 
         /// <summary>
-        /// 时间条件：startField&gt;=起始日0点 and endField&lt;=结束日23:59:59 [and hourField in (小时)]
+        /// 时间条件：startField&gt;=起始日0点 and endField&lt;=结束日23:59:59 [and hourField in (小时)]。
+        /// 24以上的小时不是钟点而是实际忙时（RNOP.UIDS.DAL.Share.BusyHourType），不进入小时条件
         /// </summary>
         public string GetTimeWhere(string hourField, string startField, string endField)
         {
             string where = GetTimeWhereWithoutHour(startField, endField);
-            if (HasHours && !string.IsNullOrEmpty(hourField))
+            uint[] clockHours = HasHours ? Array.FindAll(Hours, h => h < 24) : new uint[0];
+            if (clockHours.Length > 0 && !string.IsNullOrEmpty(hourField))
             {
-                where += " and " + hourField + " in (" + BasicOperatorHelper.ArrayToSplitedString(Hours, ",") + ")";
+                where += " and " + hourField + " in (" + BasicOperatorHelper.ArrayToSplitedString(clockHours, ",") + ")";
             }
             return where;
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Data;
+using System.Globalization;
 using System.Text;
 
 namespace RNOP.UIDS.CustomObjects
@@ -385,9 +386,26 @@ namespace RNOP.UIDS.CustomObjects
             object[] result = new object[columnNames.Length];
             for (int i = 0; i < columnNames.Length; i++)
             {
-                result[i] = Compute(function + "([" + columnNames[i] + "])", filter);
+                if (function == "Sum" && Columns[columnNames[i]].DataType == typeof(object))
+                    result[i] = SumOfObjectColumn(columnNames[i], filter);
+                else
+                    result[i] = Compute(function + "([" + columnNames[i] + "])", filter);
             }
             return result;
+        }
+
+        /// <summary>
+        /// 类型为object的列（数据库表达式列，如sum(...)的结果）之和：DataTable不能直接对它求和，各值按double相加
+        /// </summary>
+        private object SumOfObjectColumn(string columnName, string filter)
+        {
+            DataTable values = new DataTable();
+            values.Columns.Add("value", typeof(double));
+            foreach (DataRow row in SelectRows(filter, string.Empty))
+            {
+                values.Rows.Add(row[columnName] == DBNull.Value ? DBNull.Value : (object)Convert.ToDouble(row[columnName], CultureInfo.InvariantCulture));
+            }
+            return values.Compute("Sum(value)", string.Empty);
         }
 
         private MDataTable AggregateBy(string function, string[] columnNames, string filter, string[] groupBy)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using RNOP.Framework;
 using RNOP.UIDS.CustomObjects.Mapper;
 using RNOP.UIDS.Model;
@@ -41,6 +42,24 @@ namespace RNOP.UIDS.Model.Share.BaseData
         public string VendorName
         {
             get { return LcName; }
+        }
+
+        /// <summary>
+        /// 厂家在网中使用的版本（表cfg_city_vendor中该厂家的各个版本），按版本ID排序
+        /// </summary>
+        public IList<Version> Versions
+        {
+            get
+            {
+                QueryCondition condition = QueryCondition.Create<CityVendor>("VendorId", VendorId);
+                List<Version> versions = new List<Version>();
+                foreach (CityVendor cityVendor in Builder.GetList<CityVendor>(condition, SortSpec.Create<CityVendor>("VersionId")))
+                {
+                    if (!versions.Exists(v => v.VersionId == cityVendor.VersionId))
+                        versions.Add(new Version(cityVendor.VersionId));
+                }
+                return versions;
+            }
         }
 
         public string Key

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using RNOP.UIDS.CDMA.BLL.Constants;
+using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.CDMA.BLL.Objects;
 using RNOP.UIDS.CDMA.BLL.UserAlys;
 using RNOP.UIDS.CDMA.Model.BaseData;

@@ -6,7 +6,7 @@ using Ralvitor.RNOP.Common.Jobs;
 using RNOP.Framework;
 using RNOP.UIDS.CDMA.DAL.BaseData;
 using RNOP.UIDS.CDMA.DAL.DataQuery;
-using RNOP.UIDS.CDMA.DAL.Theme.CallDropAnalysis;
+using RNOP.UIDS.Model.Share.BaseData;
 using RNOP.UIDS.CDMA.Model;
 using RNOP.UIDS.CDMA.Model.BaseData;
 using RNOP.UIDS.CDMA.Model.Conditions;

@@ -1,14 +1,10 @@
 using System.Collections.Generic;
 using RNOP.UIDS.Share.BLL.SyntheticAnalysis;
-using Ralvitor.RNOP.Common.Collections;
 using RNOP.UIDS.CustomObjects;
 using RNOP.Framework.Attributes;
-using RNOP.UIDS.BLL.Interfaces.Thematics;
 using RNOP.UIDS.BLL;
-using RNOP.UIDS.BLL.Theme.Base;
 using RNOP.UIDS.CDMA.BLL.Theme.CallDropAnalysis;
 using RNOP.UIDS.CDMA.Model.Conditions;
-using RNOP.UIDS.Share.Collections;
 using RNOP.UIDS.CDMA.Model;
 using RNOP.UIDS.CDMA.DAL.BaseData;
 using Ralvitor.RNOP.Common.Jobs;

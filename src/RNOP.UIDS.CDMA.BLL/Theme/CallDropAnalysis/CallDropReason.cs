@@ -11,8 +11,7 @@ using RNOP.UIDS.DAL.Share;
 using System.Windows.Forms;
 using System.Collections;
 using RNOP.Framework;
-using RNOP.UIDS.Share.Model.BaseData;
-using RNOP.UIDS.Share.Model.Conditions;
+using RNOP.UIDS.Model.Share.BaseData;
 
 namespace RNOP.UIDS.CDMA.BLL.Theme.CallDropAnalysis
 {

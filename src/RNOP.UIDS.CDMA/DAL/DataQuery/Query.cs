@@ -1214,7 +1214,7 @@ namespace RNOP.UIDS.CDMA.DAL.DataQuery
                         CMsc mscinst = CMsc.GetById(oid);
                         if (mscinst != null)//city_list_id="0,17,18"
                         {
-                            string[] cityid_list = mscinst.CityIdList.Split(new char[] { ',' });
+                            string[] cityid_list = mscinst.CityList.Split(new char[] { ',' });
                             foreach (string cityid in cityid_list)
                             {
                                 if (int.TryParse(cityid, out intoid))

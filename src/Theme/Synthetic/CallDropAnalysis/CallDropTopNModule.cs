@@ -5,7 +5,6 @@ using RNOP.UIDS.CDMA.BLL.Theme.CallDropAnalysis;
 using System.Drawing;
 using System.Data;
 using RNOP.UIDS.Share.BLL;
-using RNOP.UIDS.CDMA.BLL.Theme.SpecialCell;
 using RNOP.UIDS.CDMA.BLL.Theme.Synthetic.CallDropAnalysis;
 using RNOP.Framework.Attributes;
 using RNOP.Framework;

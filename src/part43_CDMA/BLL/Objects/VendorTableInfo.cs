@@ -77,7 +77,7 @@ namespace RNOP.UIDS.CDMA.BLL.Objects
             IList<CityVendor> cityVendors;
             foreach (uint mcityId in objFilter.CityID)
             {
-                cityVendors = RNOP.UIDS.Share.Model.BaseData.CityVendor.GetCityVendorList((int)mcityId);
+                cityVendors = RNOP.UIDS.Model.Share.BaseData.CityVendor.GetCityVendorList((int)mcityId);
                 foreach (CityVendor cv in cityVendors)
                 {
                     //如果该厂家不包含在mVendors中，则跳到下一个循环

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Ralvitor.RNOP.Common.Jobs;
-using RNOP.Common;
 using RNOP.Framework;
 using RNOP.UIDS.CDMA.DAL.DataQuery;
 using RNOP.UIDS.CDMA.Model.BaseData;
@@ -49,7 +48,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.CallDropAnalysis
 
             //KPI名
             Dictionary<string, string> kpiFields = GetConfigFields("NewCallDrop_LowSwitchRate");
-            int cityId = _objFilter.CityID[0];
+            int cityId = (int)_objFilter.CityID[0];
 
             selects.Add(new DataQueryColumn("oid"));
             selects.Add(new DataQueryColumn("LC_Name"));

@@ -3,11 +3,9 @@ using System.Data;
 using System.Drawing;
 using Ralvitor.RNOP.Common.Jobs;
 using RNOP.Framework.Attributes;
-using RNOP.Framework.Mef;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.Share.BLL.SyntheticAnalysis;
 using RNOP.UIDS.CDMA.BLL.Theme.CallDropAnalysis;
-using RNOP.UIDS.CDMA.Properties;
 using System.Collections.Generic;
 
 namespace RNOP.UIDS.CDMA.BLL.Theme.Synthetic.CallDropAnalysis
@@ -46,8 +44,8 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.Synthetic.CallDropAnalysis
         public override ResultUnit DoExecute()
         {
             //获取上一结果
-            IModule lastmodule = ResultsCollection.ExecutedModules[ResultsCollection.ExecutedModules.Count - 1];
-            String lastKey = lastmodule.Info.Key;
+            IModule lastmodule = ResultsCollection.ExecutedModules.Count > 0 ? ResultsCollection.ExecutedModules[ResultsCollection.ExecutedModules.Count - 1] : null;
+            String lastKey = lastmodule != null ? lastmodule.Info.Key : null;
             if (lastKey != "CongestionTopN")
             {
                 throw new Exception("您的流程图设计有误，拥塞原因分析的上一个元素必须是拥塞TOPN！");

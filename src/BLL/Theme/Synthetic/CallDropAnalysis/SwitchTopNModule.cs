@@ -5,7 +5,6 @@ using System.Drawing;
 using RNOP.UIDS.Share.BLL.SyntheticAnalysis;
 using RNOP.Framework;
 using RNOP.Framework.Attributes;
-using RNOP.Common;
 using RNOP.UIDS.CDMA.BLL.Theme.Synthetic.ModuleConfig;
 using RNOP.UIDS.CDMA.BLL.Theme.Synthetic.CallDropAnalysis;
 using RNOP.UIDS.CDMA.BLL.Theme.CallDropAnalysis;

@@ -6,7 +6,6 @@ using log4net;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.BLL.Share;
 using RNOP.UIDS.BLL.Share.Utils;
-using RNOP.UIDS.CDMA.BLL.Share;
 using RNOP.UIDS.CDMA.BLL.Theme.Synthetic.ResourceAlys;
 using RNOP.UIDS.CDMA.Model;
 using RNOP.UIDS.CDMA.Model.BaseData;

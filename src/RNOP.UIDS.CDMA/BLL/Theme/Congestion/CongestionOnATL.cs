@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.Collections.Generic;
 
-using RNOP.UIDS.DataQuery;
+using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.BLL.Share.GridStat;
 using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.UIDS.CDMA.DAL.DataQuery;

@@ -4,21 +4,12 @@ using System.Data;
 using System.Data.SqlClient;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.DAL.Share;
-using RNOP.Common;
 using RNOP.UIDS.CDMA.DAL.DataQuery;
 using RNOP.UIDS.CDMA.BLL.BaseData;
 using RNOP.UIDS.CDMA.DAL.BaseData;
-using RNOP.UIDS.CDMA.BLL.Theme.LTEAsnOverCoverageAnalysis;
-using RNOP.UIDS.CDMA.BLL.Theme.LTERFPlan;
 
-using RNOP.UIDS.CDMA.Model.Analysis;
 using RNOP.UIDS.CDMA.Model.BaseData;
-using RNOP.UIDS.CDMA.Model.Alarm;
 using RNOP.UIDS.CDMA.Model.Conditions;
-using RNOP.UIDS.CDMA.Model.TemplateModel;
-using RNOP.UIDS.CDMA.Model.Warning;
-using RNOP.UIDS.CDMA.Model.View;
-using RNOP.UIDS.CDMA.Model.Task;
 
 namespace RNOP.UIDS.CDMA.BLL.Theme.Congestion
 {

@@ -15,6 +15,10 @@ namespace RNOP.UIDS.CDMA.Model.BaseData
 	{
 		#region Query
 		private static readonly IEntityBuilder Builder = ServiceLocator.GetInstance<IEntityBuilder>();
+		public static IList<CdlCfgAlysData> GetCdlCfgAlysDataList(string moduleName, int? vendorId)
+		{
+			return GetCdlCfgAlysDataList(moduleName, vendorId, null, null, null, null);
+		}
 		public static IList<CdlCfgAlysData> GetCdlCfgAlysDataList(string moduleName, int? vendorId, int? versionId, string content, string alias, string remark)
 		{
 			QueryCondition condition = QueryCondition.Create<CdlCfgAlysData>();

@@ -1,16 +1,12 @@
-using Framework.Data.Model;
 using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.UIDS.CustomObjects;
 using System;
 using RNOP.UIDS.DAL.Share;
 using System.Data.SqlClient;
-using RNOP.UIDS.CDMA.BLL.CachedTables;
 using RNOP.UIDS.CDMA.DAL.DataQuery;
 using RNOP.UIDS.CDMA.DAL.BaseData;
-using RNOP.UIDS.BLL.Theme.Cached;
 using System.CodeDom.Compiler;
 using Microsoft.CSharp;
-using RNOP.UIDS.CDMA.BLL.SqlParser;
 using RNOP.UIDS.CDMA.Model;
 
 namespace RNOP.UIDS.CDMA.DAL.DataQuery

@@ -76,6 +76,11 @@ namespace RNOP.UIDS.CDMA.Model.BaseData
             return Builder.GetList<PlatVendorTable>(null);
         }
 
+        public static IList<PlatVendorTable> GetPlatVendorTableList()
+        {
+            return GetPlatVendorTableList(null, null, null);
+        }
+
         /// <summary>
         /// 按条件查询策略类型列表
         /// </summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using RNOP.UIDS.CustomObjects;
-using RNOP.UIDS.CDMA.DAL.Theme.PCFSpeedHigh;
 using System.Data;
 using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.Framework;
@@ -46,7 +45,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.PCFSpeedHigh
             }
             else
             {
-                bscOid = filter.BtsOid.ToString();
+                bscOid = filter.BscOid[0];
             }
             strSql.Append(" and oid='" + EscapeSqlValue(bscOid) + "'");
             string sql = strSql.ToString();

@@ -1,6 +1,5 @@
 using System;
 using RNOP.UIDS.CustomObjects;
-using RNOP.UIDS.CDMA.DAL.Theme.PCFSpeedHigh;
 using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.Framework;
 using RNOP.UIDS.DAL;
@@ -44,7 +43,7 @@ and (to_char(t.report_time,'HH24')=10 or to_char(t.report_time,'HH24')=21)";
                 }
                 else
                 {
-                    bscOid = filter.BtsOid.ToString();
+                    bscOid = filter.BscOid[0];
                 }
                 result.Key = "PCF速率(" + CBsc.GetById(bscOid).LcName + ")";
                 string sql1 = "select count(*) from ne_sector_c where related_bsc ='" + EscapeSqlValue(bscOid) + "'";

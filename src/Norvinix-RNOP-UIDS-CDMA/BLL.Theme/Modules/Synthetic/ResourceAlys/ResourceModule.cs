@@ -7,7 +7,7 @@ using RNOP.UIDS.CDMA.DAL.Theme.ResourceAlys;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.Model;
 using RNOP.UIDS.Share.BLL.SyntheticAnalysis;
-using RNOP.UIDS.Share.Model.BaseData;
+using RNOP.UIDS.Model.Share.BaseData;
 
 namespace RNOP.UIDS.CDMA.BLL.Theme.Synthetic.ResourceAlys
 {
@@ -35,7 +35,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.Synthetic.ResourceAlys
             MDataTable[] tbls = new MDataTable[4];
             //这里要根据 各个厂家 取不同数据
             ResourceConfig resourceConfig = GetConfigObjectFromContext();
-            IList<CityVendor> lstCityVendor = CityVendor.GetCityVendorList(Context.ObjectFilter.CityID[0]);
+            IList<CityVendor> lstCityVendor = CityVendor.GetCityVendorList((int)Context.ObjectFilter.CityID[0]);
 
             //形成总表
             foreach (CityVendor cityVendor in lstCityVendor)

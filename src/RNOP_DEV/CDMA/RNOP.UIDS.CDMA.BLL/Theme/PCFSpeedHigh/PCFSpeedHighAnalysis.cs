@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using RNOP.UIDS.Share.Model.BaseData;
+using RNOP.UIDS.Model.Share.BaseData;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.UIDS.Model.Share;

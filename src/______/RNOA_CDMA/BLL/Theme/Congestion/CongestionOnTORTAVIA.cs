@@ -4,9 +4,7 @@ using System.Data;
 
 using RNOP.UIDS.CDMA.DAL.DataQuery;
 using RNOP.UIDS.CustomObjects;
-using RNOP.UIDS.Model.BaseData;
 using RNOP.UIDS.Model;
-using RNOP.UIDS.UI.Common.Analysis.TableSource;
 using RNOP.UIDS.CDMA.Model.Conditions;
 
 namespace RNOP.UIDS.CDMA.BLL.Theme.Congestion
@@ -33,7 +31,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.Congestion
             List<DataQueryColumn> selects = new List<DataQueryColumn>(4);
             DBFunction avg = new DBFunction("avg", true);
 
-            int cityId = _objFilter.CityID[0];
+            int cityId = (int)_objFilter.CityID[0];
 
             selects.Add(new DataQueryColumn("related_sector"));
             foreach (KeyValuePair<string, string> kv in _KPIFields)

@@ -5,7 +5,6 @@ using RNOP.Framework.Attributes;
 using RNOP.UIDS.CustomObjects;
 using System.Drawing;
 using System.Collections.Generic;
-using RNOP.UIDS.Share.Common.Resources;
 
 namespace RNOP.UIDS.CDMA.BLL.Theme.Synthetic.CallDropAnalysis
 {

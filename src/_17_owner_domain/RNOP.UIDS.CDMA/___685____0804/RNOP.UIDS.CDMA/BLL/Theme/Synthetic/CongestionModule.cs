@@ -1,22 +1,16 @@
 using System.Collections.Generic;
 using System.Drawing;
 using Ralvitor.RNOP.Common.Jobs;
-using RNOP.UIDS.Model.Share.ObjFilter;
 using RNOP.UIDS.Share.BLL.SyntheticAnalysis;
 using System.Data;
 using RNOP.UIDS.CDMA.BLL.Theme.Congestion;
 using RNOP.UIDS.CDMA.Model.Conditions;
-using RNOP.UIDS.Share.Model.ObjFilter;
-using RNOP.UIDS.Share.Model.BaseData;
-using RNOP.UIDS.BLL.Share.TitleProvider;
-using RNOP.UIDS.BLL.Share.ThemeAnalysis;
-using RNOP.UIDS.CDMA.BLL.Theme.Common;
+using RNOP.UIDS.Model.Share.BaseData;
 using RNOP.Framework;
 using RNOP.Framework.Attributes;
 using RNOP.UIDS.CDMA.DAL.Theme;
 using RNOP.UIDS.CDMA.DAL;
 using RNOP.UIDS.CDMA.BLL.BaseData;
-using RNOP.UIDS.CDMA.BLL.Theme.Common.TrafficStatistics;
 using RNOP.UIDS.CustomObjects;
 
 namespace RNOP.UIDS.CDMA.BLL.Theme.Synthetic
