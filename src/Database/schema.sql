@@ -799,3 +799,41 @@ create table perf_bsc_1x_c_hw_v6_3 (
     s_hour integer,
     F0001 real
 );
+
+-- Threshold modules (HighRSSI, HighTransmitPower, HighSoftHandover, HighTraffic, HighCongestion, TrafficBalance;
+-- 新掉话分析): HighTraffic, HighCongestion and TrafficBalance read perf_sector_1x_c_hw_v6_3 above (TrafficBalance
+-- compares each cell with the cells of its site, necur_sector_c related_bts, at 8-11 and 20-22 of the data date).
+-- The Huawei v6 sector counters that table lacks are in perf_sector_1x_c_hw_v6_part2_3 (hourly) and _bh_3 (each
+-- cell's busy hour): F0001 主集平均RSSI(dBm), F0002 载频的平均发射功率(dBm), F0003 软切换比例(%), F0004 软切换话务量(Erl).
+-- A module filters by the field name of its counters in every table its group reads: keep a group in one table.
+create table perf_sector_1x_c_hw_v6_part2_3 (
+    oid text,
+    lc_name text,
+    city_id integer,
+    district_id integer,
+    related_msc text,
+    related_bsc text,
+    related_bts text,
+    start_time datetime,
+    s_hour integer,
+    F0001 real,
+    F0002 real,
+    F0003 real,
+    F0004 real
+);
+
+create table perf_sector_1x_c_hw_v6_part2_bh_3 (
+    oid text,
+    lc_name text,
+    city_id integer,
+    district_id integer,
+    related_msc text,
+    related_bsc text,
+    related_bts text,
+    start_time datetime,
+    s_hour integer,
+    F0001 real,
+    F0002 real,
+    F0003 real,
+    F0004 real
+);

@@ -141,3 +141,22 @@ insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order
 -- PCF速率 (PCFSpeedHighTORTAVIA): the PCF record counter; [cityId] is replaced by the city's id
 insert into cdl_cfg_counter_def (cdl_id, vendor_id, version_id, service_type, table_name, field_name, lc_name, is_used, is_valid) values
     ('ML0260000801032', 2, 3, 1, 'cdl_pcf_tortavia_v3_[cityId]', 'fwd_data_volume', 'PCF和BSC之间前向数据量(KB)', 1, 1);
+
+-- Threshold modules (HighRSSI, HighTransmitPower, HighSoftHandover, HighTraffic, HighCongestion, TrafficBalance):
+-- Huawei (vendor 1) v6 sector counters of perf_sector_1x_c_hw_v6_part2; table_name without the granularity suffix.
+insert into plat_pm_counter_def (counter_id, vendor_id, version_id, table_name, lc_name, field_name, level_id, unit_id, counter_type, service_type, is_used, is_valid) values
+    ('MC0060400000201', 1, 6, 'perf_sector_1x_c_hw_v6_part2', '主集平均RSSI(dBm)', 'F0001', 'L00604', null, 1, 1, 1, 1),
+    ('MC0060400000202', 1, 6, 'perf_sector_1x_c_hw_v6_part2', '载频的平均发射功率(dBm)', 'F0002', 'L00604', null, 1, 1, 1, 1),
+    ('MC0060400000203', 1, 6, 'perf_sector_1x_c_hw_v6_part2', '软切换比例(%)', 'F0003', 'L00604', 6, 1, 1, 1, 1),
+    ('MC0060400000204', 1, 6, 'perf_sector_1x_c_hw_v6_part2', '软切换话务量(Erl)', 'F0004', 'L00604', null, 1, 1, 1, 1);
+
+-- Their analysis configuration groups (KPIBase.GetConfigFields, every vendor): content = the name the code reads and
+-- the result column, alias = counter id
+insert into cdl_cfg_alysdata (module_name, vendor_id, version_id, content, alias) values
+    ('NewCallDrop_HighRSSI', 0, 0, '主集平均RSSI', 'MC0060400000201'),
+    ('NewCallDrop_HighTransmitPower', 0, 0, '载频的平均发射功率', 'MC0060400000202'),
+    ('NewCallDrop_HighSoftHandover', 0, 0, '软切换比例', 'MC0060400000203'),
+    ('NewCallDrop_HighSoftHandover', 0, 0, '软切换话务量', 'MC0060400000204'),
+    ('NewCallDrop_HighTraffic', 0, 0, '业务信道话务量', 'MC0060400000016'),
+    ('NewCallDrop_HighCongestion', 0, 0, '业务信道拥塞率(%)', 'MC0060400000109'),
+    ('NewCallDrop_TrafficBalance', 0, 0, '业务信道话务量', 'MC0060400000016');

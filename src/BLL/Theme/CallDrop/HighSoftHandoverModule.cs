@@ -5,7 +5,6 @@ using System.Drawing;
 using RNOP.Framework;
 using RNOP.UIDS.CDMA.BLL.Theme.CallDropAnalysis;
 using RNOP.UIDS.CustomObjects;
-using RNOP.Common.Threading;
 using Ralvitor.RNOP.Common.Jobs;
 
 namespace RNOP.UIDS.CDMA.BLL.Theme.Synthetic.CallDropAnalysis

@@ -7,7 +7,6 @@ using Ralvitor.RNOP.Common.Jobs;
 using RNOP.Framework.Attributes;
 using RNOP.UIDS.Share.BLL.SyntheticAnalysis;
 using RNOP.UIDS.CDMA.BLL.Theme.CallDropAnalysis;
-using RNOP.UIDS.CDMA.DAL.Theme.CallDropAnalysis;
 using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.UIDS.CustomObjects;
 

@@ -4,7 +4,6 @@ using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.Share.BLL.SyntheticAnalysis;
 using RNOP.UIDS.Model.Share;
 using System.Drawing;
-using RNOP.UIDS.Model.Constant;
 using Ralvitor.RNOP.Common.Jobs;
 using RNOP.UIDS.CDMA.BLL.Theme.CallDropAnalysis;
 using System.Data;
