@@ -24,7 +24,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.Congestion
         private MDataTable QueryKPIData()
         {
             JobProgressListener.ReportWorkProgress("准备查询条件");
-            PmQuery query = new PmQuery("related_sector");
+            PmQuery query = new PmQuery(new string[] { "related_sector" });
             List<DataQueryColumn> columns = new List<DataQueryColumn>(4);
             DBFunction func = new DBFunction("avg", true);
             int cityId = (int)_objFilter.CityID[0];
