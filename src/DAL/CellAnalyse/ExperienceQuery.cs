@@ -4,7 +4,6 @@ using System.Data;
 using System.Linq;
 using System.Text;
 using RNOP.Framework;
-using RNOP.UIDS.CDMA.Common;
 using RNOP.UIDS.CDMA.Model.BaseData;
 using RNOP.UIDS.CDMA.Model.CellAnalyse;
 using RNOP.UIDS.CustomObjects;

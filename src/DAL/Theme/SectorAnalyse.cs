@@ -7,12 +7,10 @@ namespace RNOP.UIDS.CDMA.DAL.Theme
 	using System.Text;
 	using RNOP.UIDS.CDMA.DAL;
 	using RNOP.UIDS.CDMA.BLL.UserAlys;
-	using RNOP.UIDS.CDMA.BLL.UserAlys.CdlDefOptions;
 	using RNOP.UIDS.CDMA.Model.BaseData;
 	using RNOP.UIDS.CDMA.Model.Enums;
 	using RNOP.UIDS.CustomObjects;
 	using RNOP.UIDS.DAL.Share;
-	using RNOP.UIDS.DAL.Share.Themes;
 
 	/// <summary>
     /// 扇区分析数据库操作类

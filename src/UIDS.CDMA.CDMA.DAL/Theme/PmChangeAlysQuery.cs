@@ -6,7 +6,6 @@ using RNOP.UIDS.CDMA.Model.BaseData;
 using RNOP.UIDS.CDMA.Model;
 using RNOP.UIDS.CDMA.DAL.DataQuery;
 using RNOP.UIDS.DAL.Share;
-using RNOP.UIDS.CDMA.Model.Theme;
 using RNOP.UIDS.CustomObjects;
 using Ralvitor.RNOP.Common.Jobs;
 using RNOP.UIDS.Model;

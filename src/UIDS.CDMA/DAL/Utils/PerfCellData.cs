@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.CDMA.Model.Conditions;
-using RNOP.UIDS.CDMA.Model.BaseData.LTE;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.CDMA.Model.BaseData;
 

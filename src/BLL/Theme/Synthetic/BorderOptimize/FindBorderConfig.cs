@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using RNOP.UIDS.EricssonCDMA.Theme.BoundaryAndSwitchOptimisation.AdjacentBoundary;
 using RNOP.UIDS.Share.BLL.SyntheticAnalysis;
 using RNOP.Framework.Attributes;
 

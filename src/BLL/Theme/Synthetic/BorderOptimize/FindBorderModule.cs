@@ -3,9 +3,7 @@ using System.Data;
 using System.Drawing;
 using Ralvitor.RNOP.Common.Jobs;
 using RNOP.Framework.Attributes;
-using RNOP.Framework.Mef;
 using RNOP.UIDS.CDMA.BLL.Theme.BorderOptimize;
-using RNOP.UIDS.CDMA.Properties;
 using RNOP.UIDS.Share.BLL.SyntheticAnalysis;
 
 namespace RNOP.UIDS.CDMA.BLL.Theme.Synthetic.BorderOptimize

@@ -10,9 +10,7 @@ using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.CDMA.DAL.BaseData;
 using RNOP.UIDS.CDMA.Model.BaseData;
-using RNOP.UIDS.CDMA.DAL.Theme.Miscellaneous;
 using RNOP.UIDS.CDMA.DAL.Reports;
-using RNOP.UIDS.CDMA.Model.Theme.Miscellaneous;
 
 namespace RNOP.UIDS.CDMA.BLL.Theme.DogusPilotBorderOptimize
 {

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Collections;
 using System.Collections.Generic;
-using log4net;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.BLL.Share;
 using RNOP.UIDS.BLL.Share.Utils;

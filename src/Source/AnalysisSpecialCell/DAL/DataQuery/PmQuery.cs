@@ -6,7 +6,6 @@ using System.Data.SqlClient;
 using RNOP.UIDS.CDMA.DAL.DataQuery;
 using RNOP.UIDS.CDMA.DAL.BaseData;
 using System.CodeDom.Compiler;
-using Microsoft.CSharp;
 using RNOP.UIDS.CDMA.Model;
 
 namespace RNOP.UIDS.CDMA.DAL.DataQuery

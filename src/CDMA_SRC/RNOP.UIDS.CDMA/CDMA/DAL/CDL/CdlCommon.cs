@@ -1,7 +1,6 @@
 using System;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.DAL.Share;
-using RNOP.UIDS.DAL.Share.DbAccess;
 using RNOP.UIDS.CDMA.BLL.CDL;
 using RNOP.UIDS.CDMA.BLL.BaseData;
 using System.Diagnostics;

@@ -14,15 +14,11 @@ using RNOP.UIDS.DAL.Share;
 
 using RNOP.UIDS.BLL;
 using RNOP.UIDS.CDMA.BLL.Theme;
-using RNOP.UIDS.CDMA.BLL.Theme.Import;
 
 using RNOP.UIDS.CDMA.Model.Conditions;
-using RNOP.UIDS.CDMA.Model.Query;
 using RNOP.UIDS.CDMA.Model.BaseData;
 
 using RNOP.UIDS.CDMA.DAL.BaseData;
-using RNOP.UIDS.CDMA.DAL.Analysis;
-using RNOP.UIDS.CDMA.DAL.KPI;
 
 using RNOP.UIDS.CustomObjects;
 

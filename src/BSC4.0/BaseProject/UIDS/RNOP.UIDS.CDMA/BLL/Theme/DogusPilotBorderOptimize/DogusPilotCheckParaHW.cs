@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Data;
 using RNOP.UIDS.DAL;
-using RNOP.UIDS.DAL.Model;
-using RNOP.UIDS.CDMA.DAL.Model;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.UIDS.DAL.Share;
