@@ -1,5 +1,5 @@
-using ELVOLIX.UIDS.CustomObjects;
-using ELVOLIX.UIDS.Share.Model;
+using RNOP.UIDS.CustomObjects;
+using RNOP.UIDS.Share.Model;
 
 
 namespace ELVOLIX.UIDS.CDMA.DAL.BaseData

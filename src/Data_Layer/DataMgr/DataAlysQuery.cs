@@ -1,10 +1,10 @@
 using System;
 using System.Data;
 using System.Text;
-using ELVOLIX.UIDS.Share.Model;
-using ELVOLIX.UIDS.CustomObjects;
-using ELVOLIX.UIDS.Model;
-using ELVOLIX.UIDS.DAL.Share;
+using RNOP.UIDS.Share.Model;
+using RNOP.UIDS.CustomObjects;
+using RNOP.UIDS.Model;
+using RNOP.UIDS.DAL.Share;
 
 namespace ELVOLIX.UIDS.CDMA.DAL.DataMgr
 {

@@ -7,13 +7,13 @@ using RNOSDataFirst.Framework;
 using ELVOLIX.Common.Data;
 using ELVOLIX.Common.DbExcute;
 using ELVOLIX.UIDS.BLL.Share.Sys;
-using ELVOLIX.UIDS.BLL.Share.Utils;
+using RNOP.UIDS.BLL.Share.Utils;
 using ELVOLIX.UIDS.CDMA.DAL.BaseData;
 using ELVOLIX.UIDS.CDMA.Model.BaseData;
 using ELVOLIX.UIDS.CDMA.Model.ComplexModel.Query;
 using ELVOLIX.UIDS.CDMA.Model.Conditions;
-using ELVOLIX.UIDS.CustomObjects;
-using ELVOLIX.UIDS.DAL.Share;
+using RNOP.UIDS.CustomObjects;
+using RNOP.UIDS.DAL.Share;
 
 namespace ELVOLIX.UIDS.CDMA.DAL.Theme.NeiOptimize
 {

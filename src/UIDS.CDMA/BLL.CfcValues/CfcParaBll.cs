@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using ELVOLIX.UIDS.CDMA.DAL.CfcValues;
-using ELVOLIX.UIDS.CustomObjects;
+using RNOP.UIDS.CustomObjects;
 using RNOP.Framework.Attributes;
 
 namespace ELVOLIX.UIDS.CDMA.BLL.CfcValues

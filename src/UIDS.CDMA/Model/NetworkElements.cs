@@ -3,13 +3,13 @@ using System.Collections.Generic;
 
 using RNOP.Framework;
 using RNOP.Framework.Attributes;
-using ELVOLIX.UIDS.CustomObjects;
-using ELVOLIX.UIDS.CustomObjects.Mapper;
-using ELVOLIX.UIDS.Model;
+using RNOP.UIDS.CustomObjects;
+using RNOP.UIDS.CustomObjects.Mapper;
+using RNOP.UIDS.Model;
 using ELVOLIX.UIDS.Share.Model.NetworkElements;
 using ELVOLIX.UIDS.CDMA.DAL.BaseData;
 using SectorTrans = ELVOLIX.UIDS.CDMA.DAL.BaseData.SectorTrans;
-using ELVOLIX.UIDS.DAL.Share.BaseData;
+using RNOP.UIDS.DAL.Share.BaseData;
 using ELVOLIX.UIDS.DAL.Model;
 
 namespace ELVOLIX.UIDS.CDMA.Model

@@ -2,18 +2,18 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Data;
-using ELVOLIX.UIDS.DAL.Share;
+using RNOP.UIDS.DAL.Share;
 using ELVOLIX.UIDS.Model.GSM;
 using ELVOLIX.UIDS.Model.GSM.Conditions;
-using ELVOLIX.UIDS.Model.Share;
-using ELVOLIX.UIDS.Model.Share.BaseData;
-using ELVOLIX.UIDS.CustomObjects;
+using RNOP.UIDS.Model.Share;
+using RNOP.UIDS.Model.Share.BaseData;
+using RNOP.UIDS.CustomObjects;
 using Org.Mentalis.Files;
-using ELVOLIX.UIDS.DAL.Share.BaseData;
+using RNOP.UIDS.DAL.Share.BaseData;
 using ELVOLIX.UIDS.Model.Share.Manager;
 using System.IO;
 using RNOP.Framework;
-using ELVOLIX.UIDS.Utils.Logging;
+using RNOP.UIDS.Utils.Logging;
 
 namespace ELVOLIX.UIDS.CDMA.DAL.Manager
 {

@@ -1,8 +1,7 @@
 using System.Collections.Generic;
-using ELVOLIX.UIDS.CustomObjects.Mapper;
-using ELVOLIX.UIDS.CustomObjects.Attributes;
-using ELVOLIX.UIDS.Model;
-using ELVOLIX.UIDS.CustomObjects;
+using RNOP.UIDS.CustomObjects.Mapper;
+using RNOP.UIDS.Model;
+using RNOP.UIDS.CustomObjects;
 using RNOP.Framework;
 
 namespace ELVOLIX.UIDS.CDMA.BLL.CDL

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Text;
 using System.Data;
 using System.Globalization;
-using ELVOLIX.UIDS.DAL.Share;
-using ELVOLIX.UIDS.Utils.Geography;
-using ELVOLIX.UIDS.CustomObjects;
+using RNOP.UIDS.DAL.Share;
+using RNOP.UIDS.Utils.Geography;
+using RNOP.UIDS.CustomObjects;
 namespace ELVOLIX.UIDS.CDMA.Model.NeGroupData
 {
     /// <summary>

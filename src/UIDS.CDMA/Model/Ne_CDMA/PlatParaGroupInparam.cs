@@ -1,5 +1,5 @@
 using RNOP.Framework;
-using ELVOLIX.UIDS.CustomObjects.Mapper;
+using RNOP.UIDS.CustomObjects.Mapper;
 using System.Collections.Generic;
 
 namespace ELVOLIX.UIDS.CDMA.Model.BaseData

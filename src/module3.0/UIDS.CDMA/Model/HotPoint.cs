@@ -2,12 +2,12 @@ using System.Collections.Generic;
 using System.Data;
 using RNOP.Framework;
 using ELVOLIX.UIDS.CDMA.Model.BaseData;
-using ELVOLIX.UIDS.CustomObjects;
-using ELVOLIX.UIDS.CustomObjects.Mapper;
-using ELVOLIX.UIDS.Model;
-using ELVOLIX.UIDS.DAL;
-using ELVOLIX.UIDS.DAL.Share;
-using ELVOLIX.UIDS.Model.Share;
+using RNOP.UIDS.CustomObjects;
+using RNOP.UIDS.CustomObjects.Mapper;
+using RNOP.UIDS.Model;
+using RNOP.UIDS.DAL;
+using RNOP.UIDS.DAL.Share;
+using RNOP.UIDS.Model.Share;
 
 namespace ELVOLIX.UIDS.CDMA.Model
 {

@@ -3,12 +3,12 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 
-using ELVOLIX.UIDS.DAL.Share;
+using RNOP.UIDS.DAL.Share;
 using ELVOLIX.UIDS.CDMA.Model.Conditions;
-using ELVOLIX.UIDS.BLL.Share.Utils;
+using RNOP.UIDS.BLL.Share.Utils;
 using ELVOLIX.UIDS.CDMA.Model.BaseData;
 using ELVOLIX.UIDS.CDMA.Model;
-using ELVOLIX.UIDS.CustomObjects;
+using RNOP.UIDS.CustomObjects;
 using ELVOLIX.UIDS.CDMA.DAL;
 using ELVOLIX.UIDS.CDMA.DAL.SpecialCell;
 

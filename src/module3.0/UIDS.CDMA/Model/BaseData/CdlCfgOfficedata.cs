@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using ELVOLIX.UIDS.CustomObjects;
-using ELVOLIX.UIDS.CustomObjects.Mapper;
-using ELVOLIX.UIDS.DAL;
-using ELVOLIX.UIDS.DAL.Share;
+using RNOP.UIDS.CustomObjects;
+using RNOP.UIDS.CustomObjects.Mapper;
+using RNOP.UIDS.DAL;
+using RNOP.UIDS.DAL.Share;
 using RNOP.Framework;
 
 namespace ELVOLIX.UIDS.CDMA.Model.BaseData

@@ -1,9 +1,9 @@
 using System.Collections.Generic;
-using ELVOLIX.UIDS.CustomObjects;
-using ELVOLIX.UIDS.CustomObjects.Mapper;
-using ELVOLIX.UIDS.Model;
-using ELVOLIX.UIDS.DAL;
-using ELVOLIX.UIDS.DAL.Share;
+using RNOP.UIDS.CustomObjects;
+using RNOP.UIDS.CustomObjects.Mapper;
+using RNOP.UIDS.Model;
+using RNOP.UIDS.DAL;
+using RNOP.UIDS.DAL.Share;
 using RNOP.Framework;
 
 namespace ELVOLIX.UIDS.CDMA.Model.BaseData {

@@ -3,10 +3,10 @@ using System.Data;
 using System.Linq;
 using ELVOLIX.UIDS.CDMA.Model.BaseData;
 using ELVOLIX.UIDS.CDMA.DAL.BaseData;
-using ELVOLIX.UIDS.CustomObjects;
-using ELVOLIX.UIDS.DAL;
+using RNOP.UIDS.CustomObjects;
+using RNOP.UIDS.DAL;
 using RNOP.Framework;
-using ELVOLIX.UIDS.DAL.Share;
+using RNOP.UIDS.DAL.Share;
 
 namespace ELVOLIX.UIDS.CDMA.Model.NeGroupData
 {

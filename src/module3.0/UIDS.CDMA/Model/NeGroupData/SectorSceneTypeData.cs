@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using ELVOLIX.UIDS.CDMA.Model.BaseData;
-using ELVOLIX.UIDS.CustomObjects;
-using ELVOLIX.UIDS.Model.Share;
+using RNOP.UIDS.CustomObjects;
+using RNOP.UIDS.Model.Share;
 
 namespace ELVOLIX.UIDS.CDMA.Model.NeGroupData
 {

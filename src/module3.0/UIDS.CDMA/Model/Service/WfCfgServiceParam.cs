@@ -1,9 +1,9 @@
 using System;
 using System.Data;
 using System.Collections.Generic;
-using ELVOLIX.UIDS.CustomObjects;
+using RNOP.UIDS.CustomObjects;
 using ELVOLIX.UIDS.DAL.NI;
-using ELVOLIX.UIDS.DAL.Share;
+using RNOP.UIDS.DAL.Share;
 
 namespace ELVOLIX.UIDS.CDMA.Model.Service
 {
