@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using RNOP.UIDS.CDMA.BLL.RegionAnalysis;
 
 namespace ELVOLIX.UIDS.CDMA.BLL.RegionAnalysis
 {
