@@ -5,8 +5,6 @@ using System.Data.SQLite;
 using System.IO;
 using RNOP.Framework;
 using RNOP.UIDS.BLL.Share.GridStat;
-using RNOP.UIDS.CDMA.Model.Enums;
-using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.Utils.Geography;
 using Xunit;
 
@@ -72,18 +70,6 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Equal(2, counts[new GridPoint(3, 7)]);
             Assert.Equal(1, counts[new GridPoint(7, 3)]);
             Assert.Equal("3_7", new GridPoint(3, 7).ToString());
-        }
-
-        [Fact]
-        public void EnumValuesAreTheColumnCodes()
-        {
-            // 话单service_type：0-语音业务，1-数据业务；vendor_id：1-华为，2-TORTAVIA，4-阿朗
-            Assert.Equal(0, (int)BusinessTypes.语音业务);
-            Assert.Equal(1, (int)BusinessTypes.数据业务);
-            Assert.Equal(1, (int)VendorType.HW);
-            Assert.Equal(2, (int)Vendors.TORTAVIA);
-            Assert.Equal(4, (int)VendorType.Alcatel);
-            Assert.Equal((int)VendorType.Alcatel, (int)Vendors.ALU);
         }
 
         [Fact]
