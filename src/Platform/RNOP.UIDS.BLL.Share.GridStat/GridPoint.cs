@@ -7,7 +7,7 @@ namespace RNOP.UIDS.BLL.Share.GridStat
     /// 栅格：行号和列号。栅格从基准点（左上角）起算，行向南、列向东，边长为栅格宽度（米）；
     /// 行列相同即同一栅格，可作字典的键
     /// </summary>
-    public struct GridPoint : IEquatable<GridPoint>
+    public struct GridPoint
     {
         /// <summary>纬度一度的长度（米）</summary>
         private const double MetersPerDegree = Math.PI * GeoUtils.EarthRadius / 180;
@@ -45,21 +45,6 @@ namespace RNOP.UIDS.BLL.Share.GridStat
             double longitude = basePoint.Longitude
                 + (column + 0.5) * gridWidth / (MetersPerDegree * Math.Cos(GeoUtils.ToRadians(basePoint.Latitude)));
             return GeoUtils.IsPointInsidePolygon(new GeoPoint(latitude, longitude), polygon);
-        }
-
-        public bool Equals(GridPoint other)
-        {
-            return row == other.row && column == other.column;
-        }
-
-        public override bool Equals(object obj)
-        {
-            return obj is GridPoint && Equals((GridPoint)obj);
-        }
-
-        public override int GetHashCode()
-        {
-            return row * 397 ^ column;
         }
 
         /// <summary>

@@ -94,7 +94,7 @@ namespace RNOP.UIDS.CustomObjects.Mapper
         /// <summary>
         /// 值的SQL文本：字符串加引号，日期时间用数据库的日期时间表达式，布尔值为1/0，枚举为其数值
         /// </summary>
-        public static string ToSqlValue(object value)
+        private static string ToSqlValue(object value)
         {
             if (value == null || value is DBNull)
                 return "null";

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using RNOP.UIDS.Utils.Geography;
 
 namespace RNOP.UIDS.CustomObjects
 {
@@ -9,9 +10,6 @@ namespace RNOP.UIDS.CustomObjects
     /// </summary>
     public static class BasicOperatorHelper
     {
-        /// <summary>地球半径（公里）</summary>
-        private const double EarthRadius = 6378.137;
-
         /// <summary>
         /// 把数组（或列表）的各项用分隔符连接成字符串
         /// </summary>
@@ -61,13 +59,7 @@ namespace RNOP.UIDS.CustomObjects
         /// </summary>
         public static double GetDistance(double longitude1, double latitude1, double longitude2, double latitude2)
         {
-            double radLat1 = latitude1 * Math.PI / 180;
-            double radLat2 = latitude2 * Math.PI / 180;
-            double a = radLat1 - radLat2;
-            double b = (longitude1 - longitude2) * Math.PI / 180;
-            double s = 2 * Math.Asin(Math.Sqrt(Math.Pow(Math.Sin(a / 2), 2)
-                + Math.Cos(radLat1) * Math.Cos(radLat2) * Math.Pow(Math.Sin(b / 2), 2)));
-            return s * EarthRadius;
+            return GeoUtils.GetDistanceMeters(latitude1, longitude1, latitude2, longitude2) / 1000;
         }
     }
 }

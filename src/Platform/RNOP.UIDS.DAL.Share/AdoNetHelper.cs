@@ -46,7 +46,7 @@ namespace RNOP.UIDS.DAL.Share
         /// <summary>
         /// 打开一个新连接，由调用者关闭
         /// </summary>
-        public DbConnection OpenConnection()
+        private DbConnection OpenConnection()
         {
             if (factory == null)
                 throw new InvalidOperationException("数据库连接未配置");

@@ -12,7 +12,7 @@ namespace RNOP.UIDS.DAL.Share
         /// <summary>
         /// 查不到实际忙时的处理办法的配置键（表cfg_app_config），值为LackRealBusyHourPolicy的成员名
         /// </summary>
-        public const string PolicyConfigKey = "LackRealBusyHourPolicy";
+        private const string PolicyConfigKey = "LackRealBusyHourPolicy";
 
         /// <summary>
         /// 小时是否为实际忙时：有小时且每个都是实际忙时类型的值
