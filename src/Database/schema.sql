@@ -837,3 +837,16 @@ create table perf_sector_1x_c_hw_v6_part2_bh_3 (
     F0003 real,
     F0004 real
 );
+
+-- CDL (call-detail) records: cdl_cfg_counter_def (above) names each vendor's raw table with a [cityId] placeholder
+-- (plat_vendor_table.cdl_table, level L00604); cdl_cfg_table_citymapping lists the cities that have records and the
+-- city id their table is named by. The raw tables are the user's data, one per city and vendor, created with the
+-- city's records, e.g. Huawei v6 of city 1 (Alcatel-Lucent v32: cdl_raw_1x_1_atl32, same columns):
+--   create table cdl_raw_1x_1_hwv6 (call_start_time datetime, time_stamp datetime, s_hour integer, s_5min integer,
+--     city_id integer, omc_oid text, init_bsc_oid text, init_site_oid text, init_sector_oid text, last_sector_oid text,
+--     init_carr_freq integer, last_carr_freq integer, service_type integer, call_type integer, call_len real,
+--     cfc integer, generate_type integer, cur_subscriber_number text, calling_number text, called_number text);
+create table cdl_cfg_table_citymapping (
+    city_id integer,
+    mapping_city_id integer
+);

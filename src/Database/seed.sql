@@ -36,9 +36,10 @@ insert into plat_pm_counter_def (counter_id, vendor_id, version_id, table_name, 
     ('MC0060500000013', 1, 6, 'perf_carr_1x_c_hw_v6', '切换失败掉话次数', 'F0013', 'L00605', null, 1, 1, 1, 1);
 
 -- Hourly perf table of each vendor, version, level (L00604 sector, L00605 carrier) and service type (0 = 1X)
-insert into plat_vendor_table (vendor_id, version_id, level_id, perf_table, service_type) values
-    (1, 6, 'L00604', 'perf_sector_1x_c_hw_v6_3', 0),
-    (1, 6, 'L00605', 'perf_carr_1x_c_hw_v6_3', 0);
+insert into plat_vendor_table (vendor_id, version_id, level_id, perf_table, cdl_table, service_type) values
+    (1, 6, 'L00604', 'perf_sector_1x_c_hw_v6_3', 'cdl_raw_1x_[cityId]_hwv6', 0),
+    (4, 32, 'L00604', null, 'cdl_raw_1x_[cityId]_atl32', 0),
+    (1, 6, 'L00605', 'perf_carr_1x_c_hw_v6_3', null, 0);
 
 -- Analysis configuration groups (KPIBase.GetConfigFields: content = display name, alias = counter id);
 -- vendor_id 0 for every vendor, otherwise the vendor's own counters
@@ -160,3 +161,69 @@ insert into cdl_cfg_alysdata (module_name, vendor_id, version_id, content, alias
     ('NewCallDrop_HighTraffic', 0, 0, '业务信道话务量', 'MC0060400000016'),
     ('NewCallDrop_HighCongestion', 0, 0, '业务信道拥塞率(%)', 'MC0060400000109'),
     ('NewCallDrop_TrafficBalance', 0, 0, '业务信道话务量', 'MC0060400000016');
+
+-- CDL (call-detail) records: the fields every vendor's raw table has under the same name (CdlVendorFields)
+insert into cdl_cfg_alysdata (module_name, vendor_id, version_id, content) values
+    ('CDLCommonFields', 0, 0, 'call_start_time'),
+    ('CDLCommonFields', 0, 0, 'time_stamp'),
+    ('CDLCommonFields', 0, 0, 's_hour'),
+    ('CDLCommonFields', 0, 0, 's_5min'),
+    ('CDLCommonFields', 0, 0, 'city_id'),
+    ('CDLCommonFields', 0, 0, 'omc_oid'),
+    ('CDLCommonFields', 0, 0, 'init_bsc_oid'),
+    ('CDLCommonFields', 0, 0, 'init_site_oid'),
+    ('CDLCommonFields', 0, 0, 'init_sector_oid'),
+    ('CDLCommonFields', 0, 0, 'last_sector_oid'),
+    ('CDLCommonFields', 0, 0, 'init_carr_freq'),
+    ('CDLCommonFields', 0, 0, 'last_carr_freq'),
+    ('CDLCommonFields', 0, 0, 'service_type'),
+    ('CDLCommonFields', 0, 0, 'call_type'),
+    ('CDLCommonFields', 0, 0, 'call_len'),
+    ('CDLCommonFields', 0, 0, 'cfc'),
+    ('CDLCommonFields', 0, 0, 'generate_type'),
+    ('CDLCommonFields', 0, 0, 'cur_subscriber_number'),
+    ('CDLCommonFields', 0, 0, 'calling_number'),
+    ('CDLCommonFields', 0, 0, 'called_number');
+
+-- Their definitions per vendor and version (1X, service_type 0); the raw table is named per city ([cityId])
+insert into cdl_cfg_counter_def (cdl_id, vendor_id, version_id, service_type, table_name, field_name, field_ind, data_type, lc_name, is_used, is_valid, is_show) values
+    ('ML0060000800001', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'call_start_time', 1, 'date', '呼叫开始时间', 1, 1, 1),
+    ('ML0060000800002', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'time_stamp', 2, 'date', '话单时间', 1, 1, 1),
+    ('ML0060000800003', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 's_hour', 3, 'number', '小时', 1, 1, 1),
+    ('ML0060000800004', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 's_5min', 4, 'number', '5分钟段', 1, 1, 1),
+    ('ML0060000800005', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'city_id', 5, 'number', '地市', 1, 1, 1),
+    ('ML0060000800006', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'omc_oid', 6, 'varchar2', 'OMC', 1, 1, 1),
+    ('ML0060000800007', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'init_bsc_oid', 7, 'varchar2', '起始BSC', 1, 1, 1),
+    ('ML0060000800008', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'init_site_oid', 8, 'varchar2', '起始基站', 1, 1, 1),
+    ('ML0060000800009', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'init_sector_oid', 9, 'varchar2', '起始扇区', 1, 1, 1),
+    ('ML0060000800010', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_sector_oid', 10, 'varchar2', '结束扇区', 1, 1, 1),
+    ('ML0060000800011', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'init_carr_freq', 11, 'number', '起始频点', 1, 1, 1),
+    ('ML0060000800012', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_carr_freq', 12, 'number', '结束频点', 1, 1, 1),
+    ('ML0060000800013', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'service_type', 13, 'number', '业务类型', 1, 1, 1),
+    ('ML0060000800014', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'call_type', 14, 'number', '呼叫类型', 1, 1, 1),
+    ('ML0060000800015', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'call_len', 15, 'number', '通话时长(秒)', 1, 1, 1),
+    ('ML0060000800016', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'cfc', 16, 'number', 'CFC', 1, 1, 1),
+    ('ML0060000800017', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'generate_type', 17, 'number', '入口类型', 1, 1, 1),
+    ('ML0060000800018', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'cur_subscriber_number', 18, 'varchar2', '本端号码', 1, 1, 1),
+    ('ML0060000800019', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'calling_number', 19, 'varchar2', '主叫号码', 1, 1, 1),
+    ('ML0060000800020', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'called_number', 20, 'varchar2', '被叫号码', 1, 1, 1),
+    ('ML4320000800001', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'call_start_time', 1, 'date', '呼叫开始时间', 1, 1, 1),
+    ('ML4320000800002', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'time_stamp', 2, 'date', '话单时间', 1, 1, 1),
+    ('ML4320000800003', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 's_hour', 3, 'number', '小时', 1, 1, 1),
+    ('ML4320000800004', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 's_5min', 4, 'number', '5分钟段', 1, 1, 1),
+    ('ML4320000800005', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'city_id', 5, 'number', '地市', 1, 1, 1),
+    ('ML4320000800006', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'omc_oid', 6, 'varchar2', 'OMC', 1, 1, 1),
+    ('ML4320000800007', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'init_bsc_oid', 7, 'varchar2', '起始BSC', 1, 1, 1),
+    ('ML4320000800008', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'init_site_oid', 8, 'varchar2', '起始基站', 1, 1, 1),
+    ('ML4320000800009', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'init_sector_oid', 9, 'varchar2', '起始扇区', 1, 1, 1),
+    ('ML4320000800010', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'last_sector_oid', 10, 'varchar2', '结束扇区', 1, 1, 1),
+    ('ML4320000800011', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'init_carr_freq', 11, 'number', '起始频点', 1, 1, 1),
+    ('ML4320000800012', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'last_carr_freq', 12, 'number', '结束频点', 1, 1, 1),
+    ('ML4320000800013', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'service_type', 13, 'number', '业务类型', 1, 1, 1),
+    ('ML4320000800014', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'call_type', 14, 'number', '呼叫类型', 1, 1, 1),
+    ('ML4320000800015', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'call_len', 15, 'number', '通话时长(秒)', 1, 1, 1),
+    ('ML4320000800016', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'cfc', 16, 'number', 'CFC', 1, 1, 1),
+    ('ML4320000800017', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'generate_type', 17, 'number', '入口类型', 1, 1, 1),
+    ('ML4320000800018', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'cur_subscriber_number', 18, 'varchar2', '本端号码', 1, 1, 1),
+    ('ML4320000800019', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'calling_number', 19, 'varchar2', '主叫号码', 1, 1, 1),
+    ('ML4320000800020', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'called_number', 20, 'varchar2', '被叫号码', 1, 1, 1);

@@ -8,7 +8,6 @@ using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.DAL.Share.BaseData;
-using RNOP.UIDS.Share.DAL.BaseData;
 
 namespace RNOP.UIDS.CDMA.BLL.UserAlys
 {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using RNOP.UIDS.Model.Share.BaseData;
+using RNOP.UIDS.CDMA.Model.BaseData;
 
 namespace RNOP.UIDS.CDMA.DAL.BaseData
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using RNOP.UIDS.CDMA.BLL.Constants;
 using RNOP.UIDS.CDMA.BLL.Objects;
 using RNOP.UIDS.CDMA.BLL.UserAlys;
 using RNOP.Framework;

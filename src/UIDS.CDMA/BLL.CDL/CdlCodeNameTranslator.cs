@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using RNOP.Framework;
 using RNOP.Framework.Attributes;
-using ELVOLIX.UIDS.BLL.Share;
-using ELVOLIX.UIDS.CDMA.BLL.UserAlys;
+using RNOP.UIDS.BLL.Share;
+using RNOP.UIDS.CDMA.BLL.UserAlys;
 
 namespace ELVOLIX.UIDS.CDMA.BLL.CDL
 {

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using RNOP.UIDS.CDMA.BLL.UserAlys;
-using RNOP.UIDS.CDMA.Interface;
-using RNOP.UIDS.Share.Util;
 
 namespace RNOP.UIDS.CDMA.BLL.CDL {
     public class CdlQuerySqlBuilder {

@@ -1,3 +1,5 @@
+using RNOP.Framework;
+
 namespace RNOP.UIDS.CDMA.BLL.UserAlys
 {
     public class CdlAnalysisCondition

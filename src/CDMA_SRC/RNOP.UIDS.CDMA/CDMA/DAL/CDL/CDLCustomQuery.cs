@@ -1,13 +1,7 @@
 using System;
 using RNOP.UIDS.CustomObjects;
-using RNOP.UIDS.CDMA.BLL.RAS;
 using RNOP.UIDS.CDMA.BLL.BaseData;
-using RNOP.UIDS.DAL.Share.DbAccess;
-using RNOP.UIDS.DAL.Share.DataQuery;
 using RNOP.UIDS.DAL.Share.BaseData;
-using RNOP.UIDS.DAL.Share.BaseData.RAS;
-using RNOP.UIDS.CDMA.Model.RAS;
-using RNOP.UIDS.CDMA.Model.CDL;
 using RNOP.UIDS.CDMA.Model.Enums;
 using RNOP.UIDS.CDMA.BLL.CDL;
 using RNOP.Framework;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data;
 
-using RNOP.Common;
 using RNOP.UIDS.Share;
 using RNOP.UIDS.BLL.Share.Utils;
 using Ralvitor.RNOP.Common.Jobs;

@@ -6,10 +6,8 @@ using RNOP.Framework;
 using RNOP.UIDS.CDMA.BLL.UserAlys;
 using RNOP.UIDS.CDMA.Model;
 using RNOP.UIDS.CDMA.Model.Enums;
-using RNOP.UIDS.Config;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.DAL;
-using RNOP.UIDS.DAL.CDMA.Share;
 using RNOP.UIDS.DAL.Share;
 using RNOP.Framework.Attributes;
 

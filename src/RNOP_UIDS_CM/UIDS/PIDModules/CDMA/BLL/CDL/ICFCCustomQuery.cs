@@ -6,8 +6,6 @@ using RNOP.UIDS.CDMA.BLL.UserAlys;
 
 namespace RNOP.UIDS.CDMA.BLL.CDL
 {
-    public delegate string GetTableAlias(CdlCounterDef counterDef);
-
     /// <summary>
     /// 专用指标查询接口
     /// </summary>

@@ -1,4 +1,4 @@
-namespace RNOP.UIDS.CustomObjects
+namespace RNOP.UIDS.CDMA.Model.Enums
 {
     /// <summary>
     /// 业务网络类型：1X或EV-DO
