@@ -850,3 +850,14 @@ create table cdl_cfg_table_citymapping (
     city_id integer,
     mapping_city_id integer
 );
+
+-- Who may see subscriber numbers in CDL results (SubscriberIdProtection): one row per user (the operating-system
+-- user for the console); a passcode is asked for on the console, usage_count counts the granted queries.
+create table mod_cdl_idprotection (
+    user_id text,
+    enabled integer,
+    passcode text,
+    expire_date datetime,
+    allowed_usages integer,
+    usage_count integer
+);

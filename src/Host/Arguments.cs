@@ -43,8 +43,11 @@ namespace RNOP.UIDS.CDMA.Host
                     list.Add(item);
                 return list;
             }
+            string[] pairs = text.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
+            if (type.GetConstructor(Type.EmptyTypes) == null)
+                return Construct(type, pairs);
             object obj = Activator.CreateInstance(type, true);
-            foreach (string pair in text.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+            foreach (string pair in pairs)
             {
                 int eq = pair.IndexOf('=');
                 if (eq < 0)
@@ -62,6 +65,22 @@ namespace RNOP.UIDS.CDMA.Host
                     throw new ArgumentException(type.Name + "没有可设置的属性" + name);
             }
             return obj;
+        }
+
+        /// <summary>
+        /// 没有无参构造函数的对象：用参数名与"名=值"的名相同（不区分大小写）的公共构造函数创建
+        /// </summary>
+        private static object Construct(Type type, string[] pairs)
+        {
+            Dictionary<string, string> values = pairs.Select(p => p.Split(new[] { '=' }, 2))
+                .ToDictionary(p => p[0].Trim(), p => p.Length > 1 ? p[1] : null, StringComparer.OrdinalIgnoreCase);
+            foreach (ConstructorInfo constructor in type.GetConstructors())
+            {
+                ParameterInfo[] parameters = constructor.GetParameters();
+                if (parameters.Length == values.Count && parameters.All(p => values.ContainsKey(p.Name)))
+                    return constructor.Invoke(parameters.Select(p => Convert(values[p.Name], p.ParameterType)).ToArray());
+            }
+            throw new ArgumentException(type.Name + "没有参数为" + string.Join(",", values.Keys) + "的构造函数");
         }
 
         /// <summary>

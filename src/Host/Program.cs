@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using Ralvitor.RNOP.Common.Jobs;
+using Ralvitor.RNOP.Common.Security;
 using RNOP.Framework;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.Share.BLL.SyntheticAnalysis;
@@ -77,6 +78,7 @@ namespace RNOP.UIDS.CDMA.Host
             if (ConfigurationManager.GetSection("log4net") != null)
                 log4net.Config.XmlConfigurator.Configure();
             ServiceLocator.RegisterInstance<IJobProgressListener>(new JobProgressListenerToConsole());
+            ServiceLocator.RegisterInstance<IAuthentication>(new OsUserAuthentication());
             int count = ServiceLocator.Register(typeof(Program).Assembly);
             ConnectionStringSettings settings = ConfigurationManager.ConnectionStrings["RNOP"];
             if (settings != null)

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using RNOP.Framework;
 using Ralvitor.RNOP.Common.Security;
-using Ralvitor.RNOP.Common.UI;
 using RNOP.UIDS.CDMA.DAL.Security;
 using RNOP.UIDS.CDMA.DAL.CDL;
 using RNOP.Framework.Attributes;
