@@ -10,7 +10,6 @@ using RNOP.UIDS.CDMA.Model.BaseData;
 using RNOP.UIDS.CDMA.Model;
 using RNOP.UIDS.Model;
 using RNOP.UIDS.CustomObjects;
-using RNOP.UIDS.CustomObjects.ADO;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.Model.Share.BaseData;
 using Ralvitor.RNOP.Common.Security;
@@ -64,6 +63,8 @@ namespace RNOP.UIDS.CDMA.BLL.CDL
             return Builder.GetList<CdlCfcValueSorts>(cond, sort);
         }
 
+
+        public string Key { get { return VendorId + "," + SortId; } }
 
         public override string ToString()
         {

@@ -861,3 +861,22 @@ create table mod_cdl_idprotection (
     allowed_usages integer,
     usage_count integer
 );
+
+-- CFC value sorts (CfcParaBLL): the sorts of a vendor's CFC values, and the values (with qualifiers) in each sort
+create table cdl_cfc_value_sorts (
+    vendor_id integer,
+    service_type integer,
+    sort_id integer,
+    en_name text,
+    lc_name text,
+    is_custom integer,
+    user_name text,
+    created_time datetime
+);
+
+create table cdl_cfc_value_to_sort (
+    vendor_id integer,
+    cfc integer,
+    cfcq integer,
+    sort_id integer
+);

@@ -11,13 +11,16 @@ namespace RNOP.Stubs.Oracle
         private static readonly Regex DateDifference = new Regex(@"\(\s*(nvl\(\s*[\w.]+\s*,\s*sysdate\(\)\s*\))\s*-\s*([\w.]+)\s*\)", RegexOptions.IgnoreCase);
         private static readonly Regex RownumLimit = new Regex(@"\b(where|and)\s+rownum\s*(<=|<)\s*(\d+)", RegexOptions.IgnoreCase);
         private static readonly Regex ToCharOpen = new Regex(@"\bto_char\s*\([^()']*,\s*$", RegexOptions.IgnoreCase);
+        private static readonly Regex BlockBegin = new Regex(@"^\s*begin\s+(?!transaction\b)", RegexOptions.IgnoreCase);
+        private static readonly Regex BlockEnd = new Regex(@"\bend\s*;\s*$", RegexOptions.IgnoreCase);
         private static readonly Regex ToCharNumberComparison = new Regex(@"^(\s*\))(\s*(?:=|<>|!=|<=|>=|<|>)\s*-?\d)");
 
         /// <summary>
         /// Rewrites, outside string literals: bare sysdate to sysdate(); "select rownum" to a row number;
         /// "where/and rownum &lt;= N" to a LIMIT at the end of the statement; the difference of two dates
         /// "(nvl(x,sysdate)-y)" to days, as Oracle counts it; "to_char(x,'fmt')=10" to a number comparison, as Oracle
-        /// converts the text to the number ("to_char(x,'fmt')+0=10").
+        /// converts the text to the number ("to_char(x,'fmt')+0=10"); an anonymous block "begin s1; s2; end;" to its
+        /// statements.
         /// </summary>
         public static string Rewrite(string sql)
         {
@@ -26,6 +29,12 @@ namespace RNOP.Stubs.Oracle
             StringBuilder result = new StringBuilder();
             string limit = null;
             string[] parts = sql.Split('\'');
+            int last = parts.Length - 1;
+            if (last % 2 == 0 && BlockBegin.IsMatch(parts[0]) && BlockEnd.IsMatch(parts[last]))
+            {
+                parts[last] = BlockEnd.Replace(parts[last], "");
+                parts[0] = BlockBegin.Replace(parts[0], "");
+            }
             for (int i = 0; i < parts.Length; i++)
             {
                 string part = parts[i];

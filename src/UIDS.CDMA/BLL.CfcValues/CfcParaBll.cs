@@ -1,5 +1,6 @@
 using System.Collections.Generic;
-using ELVOLIX.UIDS.CDMA.DAL.CfcValues;
+using RNOP.UIDS.CDMA.DAL.CfcValues;
+using RNOP.UIDS.CDMA.BLL.CfcValues;
 using RNOP.UIDS.CustomObjects;
 using RNOP.Framework.Attributes;
 
