@@ -845,7 +845,8 @@ create table perf_sector_1x_c_hw_v6_part2_bh_3 (
 --   create table cdl_raw_1x_1_hwv6 (call_start_time datetime, time_stamp datetime, s_hour integer, s_5min integer,
 --     city_id integer, omc_oid text, init_bsc_oid text, init_site_oid text, init_sector_oid text, last_sector_oid text,
 --     init_carr_freq integer, last_carr_freq integer, service_type integer, call_type integer, call_len real,
---     cfc integer, generate_type integer, cur_subscriber_number text, calling_number text, called_number text);
+--     cfc integer, generate_type integer, cur_subscriber_number text, calling_number text, called_number text,
+--     init_carr_oid text);
 create table cdl_cfg_table_citymapping (
     city_id integer,
     mapping_city_id integer

@@ -227,3 +227,11 @@ insert into cdl_cfg_counter_def (cdl_id, vendor_id, version_id, service_type, ta
     ('ML4320000800018', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'cur_subscriber_number', 18, 'varchar2', '本端号码', 1, 1, 1),
     ('ML4320000800019', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'calling_number', 19, 'varchar2', '主叫号码', 1, 1, 1),
     ('ML4320000800020', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'called_number', 20, 'varchar2', '被叫号码', 1, 1, 1);
+
+-- 短消息分析 (ShortMsgAlys.QueryShortMsg) also reads the carrier a record starts on: a common field of every vendor's
+-- raw table (column init_carr_oid text), defined for Huawei v6 and Alcatel-Lucent v32
+insert into cdl_cfg_alysdata (module_name, vendor_id, version_id, content) values
+    ('CDLCommonFields', 0, 0, 'init_carr_oid');
+insert into cdl_cfg_counter_def (cdl_id, vendor_id, version_id, service_type, table_name, field_name, field_ind, data_type, lc_name, is_used, is_valid, is_show) values
+    ('ML0060000800201', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'init_carr_oid', 201, 'varchar2', '起始载频', 1, 1, 1),
+    ('ML4320000800201', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'init_carr_oid', 201, 'varchar2', '起始载频', 1, 1, 1);

@@ -1,7 +1,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Data;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 
@@ -14,7 +16,7 @@ namespace RNOP.UIDS.CDMA.Host
     {
         /// <summary>
         /// 转换规则：- 为null；枚举用名称或数值；日期为2010-06-01或2010-06-01T08:00；
-        /// 数组和列表用逗号分隔（[]为空）；对象为"属性=值;属性=值"，属性名不区分大小写（没有无参构造函数时为构造函数的参数名）。
+        /// 数组和列表用逗号分隔（[]为空）；表为制表符分隔的文件名；对象为"属性=值;属性=值"，属性名不区分大小写（没有无参构造函数时为构造函数的参数名）。
         /// </summary>
         public static object Convert(string text, Type type)
         {
@@ -29,6 +31,8 @@ namespace RNOP.UIDS.CDMA.Host
                 return DateTime.Parse(text, CultureInfo.InvariantCulture);
             if (type.IsPrimitive || type == typeof(decimal))
                 return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+            if (typeof(DataTable).IsAssignableFrom(type))
+                return ReadTable(text, type);
             Type element = ElementType(type);
             if (element != null)
             {
@@ -65,6 +69,23 @@ namespace RNOP.UIDS.CDMA.Host
                     throw new ArgumentException(type.Name + "没有可设置的属性" + name);
             }
             return obj;
+        }
+
+        /// <summary>
+        /// 表：制表符分隔的文本文件，如call输出的表（可有"# 表名"行，然后是列名行和数据行）
+        /// </summary>
+        private static DataTable ReadTable(string file, Type type)
+        {
+            DataTable table = (DataTable)Activator.CreateInstance(type);
+            string[] lines = File.ReadAllLines(file).Where(l => l.Length > 0).ToArray();
+            int first = lines.Length > 0 && lines[0].StartsWith("# ") ? 1 : 0;
+            if (first == 1)
+                table.TableName = lines[0].Substring(2);
+            foreach (string column in lines[first].Split('\t'))
+                table.Columns.Add(column);
+            foreach (string line in lines.Skip(first + 1))
+                table.Rows.Add(line.Split('\t'));
+            return table;
         }
 
         /// <summary>

@@ -15,6 +15,12 @@ namespace RNOP.UIDS.CDMA.Host
     {
         public static void Print(object value, TextWriter writer)
         {
+            if (value is IDataReader)
+            {
+                DataTable records = new DataTable();
+                records.Load((IDataReader)value);
+                value = records;
+            }
             if (value is DataSet)
             {
                 foreach (DataTable table in ((DataSet)value).Tables)

@@ -25,6 +25,7 @@ namespace RNOP.UIDS.CDMA.Host
         -          null
         1,2,3      数组或列表（[] 为空）
         2010-06-01 / 2010-06-01T08:00   日期时间
+        文件名     表（制表符分隔，如call输出的表）
         名称或数值 枚举
         属性=值;属性=值   对象（如 CityID=1;CluetName=簇1），属性名不区分大小写
                          没有无参构造函数的类用构造函数的参数名（如 CounterId=ML0060000800016;Op=EqualTo;Value=1）

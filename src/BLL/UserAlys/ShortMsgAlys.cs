@@ -64,7 +64,7 @@ namespace RNOP.UIDS.CDMA.BLL.UserAlys
                 {
                     if (alysTime.Hours.Length == 1)
                     {
-                        alysTime.EndDate = new DateTime(alysTime.EndDate.Year, alysTime.EndDate.Month, alysTime.EndDate.Day, alysTime.Hours[0], 0, 0);
+                        alysTime.EndDate = new DateTime(alysTime.EndDate.Year, alysTime.EndDate.Month, alysTime.EndDate.Day, (int)alysTime.Hours[0], 0, 0);
                         conds.Add("call_start_time", ConditionOp.CloseOpenInterval, alysTime.EndDate, alysTime.EndDate.AddHours(1));
                     }
                     else

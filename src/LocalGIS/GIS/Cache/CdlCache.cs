@@ -22,7 +22,7 @@ namespace RNOP.UIDS.CDMA.BLL.GIS.Cache
 
         static CDLCacheController()
         {
-            CACHEFILEPATH = Environment.CurrentDirectory + "\\data\\cache\\cdlcache";
+            CACHEFILEPATH = Path.Combine(Environment.CurrentDirectory, "data", "cache", "cdlcache");
         }
 
         /// <summary>
