@@ -881,3 +881,52 @@ create table cdl_cfc_value_to_sort (
     cfcq integer,
     sort_id integer
 );
+
+-- CDL user analysis (CdlCommonAlys): the raw tables above (cdl_raw_1x_<city>_hwv6, cdl_raw_1x_<city>_atl32) also have
+-- the common fields of the calling and called numbers' home province and city and of the handset model, and a record
+-- sequence number (查询用户近期话单 returns the records after the greatest one seen; declare it number: it is read as a
+-- decimal); call_len is in milliseconds (用户分析 sums it to hours):
+--   calling_number_province text, calling_number_city text, called_number_province text, called_number_city text,
+--   mobile_manufacture text, cdl_seq number
+-- 大客户组分析 of VIP records reads the VIP records table that mod_common_cfgdata 'VIPUser' names (seed.sql), one per
+-- vendor, the user's data like the raw tables: the VIP columns, then any raw-table columns the query selects, e.g.
+--   create table cdl_raw_1x_vip_hwv6 (vip_imsi text, vip_mdn text, vip_gen_type integer, vip_call_type integer,
+--     vip_another_number text, vip_name text, vip_added_date datetime, call_start_time datetime, s_hour integer,
+--     city_id integer, init_sector_oid text, call_type integer, call_len real, cfc integer,
+--     cur_subscriber_number text, calling_number text, called_number text);
+
+-- CFC (call-failure cause) definitions of each vendor (CfcDef, CFC, Criterion: is_normal 1 = a normal release),
+-- the CFC qualifiers (CFCQ) and the MIN/MSISDN number blocks (CMin, Criterion.MINQuery)
+create table cdl_cfg_cfc_values (
+    vendor_id integer,
+    cfc_value integer,
+    cfc_value_hex text,
+    en_meaning text,
+    lc_meaning text,
+    remark text,
+    additional_info text,
+    cfc_type text,
+    is_normal integer,
+    service_type integer
+);
+
+create table cdl_cfg_cfc_qualifiers (
+    vendor_id integer,
+    qualifier_value integer,
+    en_qualifier text,
+    lc_qualifier text,
+    additional_info text,
+    possible_sec_qualifier text,
+    cfc_value_list text,
+    remark text
+);
+
+create table cdl_cfg_assign_msisdn (
+    min_start integer,
+    min_end integer,
+    msisdn_start integer,
+    msisdn_end integer,
+    ndc integer,
+    city_name text,
+    prov_name text
+);

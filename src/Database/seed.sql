@@ -235,3 +235,39 @@ insert into cdl_cfg_alysdata (module_name, vendor_id, version_id, content) value
 insert into cdl_cfg_counter_def (cdl_id, vendor_id, version_id, service_type, table_name, field_name, field_ind, data_type, lc_name, is_used, is_valid, is_show) values
     ('ML0060000800201', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'init_carr_oid', 201, 'varchar2', '起始载频', 1, 1, 1),
     ('ML4320000800201', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'init_carr_oid', 201, 'varchar2', '起始载频', 1, 1, 1);
+
+-- CDL user analysis (CdlCommonAlys: 用户分析, 违规用户检查) also reads the home province and city of the calling and
+-- called numbers and the handset model of each record: common fields of every vendor's raw table (columns of the
+-- comment at the end of schema.sql), defined for Huawei v6 and Alcatel-Lucent v32
+insert into cdl_cfg_alysdata (module_name, vendor_id, version_id, content) values
+    ('CDLCommonFields', 0, 0, 'calling_number_province'),
+    ('CDLCommonFields', 0, 0, 'calling_number_city'),
+    ('CDLCommonFields', 0, 0, 'called_number_province'),
+    ('CDLCommonFields', 0, 0, 'called_number_city'),
+    ('CDLCommonFields', 0, 0, 'mobile_manufacture');
+insert into cdl_cfg_counter_def (cdl_id, vendor_id, version_id, service_type, table_name, field_name, field_ind, data_type, lc_name, is_used, is_valid, is_show) values
+    ('ML0060000800021', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'calling_number_province', 21, 'varchar2', '主叫号码归属省', 1, 1, 1),
+    ('ML0060000800022', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'calling_number_city', 22, 'varchar2', '主叫号码归属地市', 1, 1, 1),
+    ('ML0060000800023', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'called_number_province', 23, 'varchar2', '被叫号码归属省', 1, 1, 1),
+    ('ML0060000800024', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'called_number_city', 24, 'varchar2', '被叫号码归属地市', 1, 1, 1),
+    ('ML0060000800025', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'mobile_manufacture', 25, 'varchar2', '手机型号', 1, 1, 1),
+    ('ML0060000800026', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'cdl_seq', 26, 'number', '话单序号', 1, 1, 1),
+    ('ML4320000800021', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'calling_number_province', 21, 'varchar2', '主叫号码归属省', 1, 1, 1),
+    ('ML4320000800022', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'calling_number_city', 22, 'varchar2', '主叫号码归属地市', 1, 1, 1),
+    ('ML4320000800023', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'called_number_province', 23, 'varchar2', '被叫号码归属省', 1, 1, 1),
+    ('ML4320000800024', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'called_number_city', 24, 'varchar2', '被叫号码归属地市', 1, 1, 1),
+    ('ML4320000800025', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'mobile_manufacture', 25, 'varchar2', '手机型号', 1, 1, 1),
+    ('ML4320000800026', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'cdl_seq', 26, 'number', '话单序号', 1, 1, 1);
+
+-- 查询用户近期话单 (RecentCdlForUser): the vendor's record sequence field(s), counter ids, comma separated; each call
+-- returns the records after the greatest sequence seen so far
+insert into cdl_cfg_alysdata (module_name, vendor_id, version_id, content, alias) values
+    ('RecentCdlMonitor', 1, 6, 'ML0060000800026', 'SeqField'),
+    ('RecentCdlMonitor', 4, 32, 'ML4320000800026', 'SeqField');
+
+-- 大客户组分析 of VIP records (CdlCommonAlys.QueryCdlByClientGroups9 with isVipDate, VIPCustomerQuery): the VIP
+-- records table of each service type, vendor and version (item_text <1X|DO>_<vendor_id>_<version_id>); its layout is
+-- in the comment at the end of schema.sql
+insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order_id) values
+    ('VIPUser', '1X_1_6', 'cdl_raw_1x_vip_hwv6', 1, 1),
+    ('VIPUser', '1X_4_32', 'cdl_raw_1x_vip_atl32', 1, 2);

@@ -34,6 +34,11 @@ namespace RNOP.UIDS.CDMA.Host
                 foreach (DataRow row in table.Rows)
                     writer.WriteLine(string.Join("\t", row.ItemArray.Select(Text)));
             }
+            else if (value is System.Collections.Generic.IEnumerable<DataTable>)
+            {
+                foreach (DataTable table in (System.Collections.Generic.IEnumerable<DataTable>)value)
+                    Print(table, writer);
+            }
             else if (value is IDictionary)
             {
                 foreach (DictionaryEntry entry in (IDictionary)value)

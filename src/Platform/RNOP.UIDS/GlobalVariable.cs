@@ -1,4 +1,5 @@
 using System;
+using RNOP.UIDS.CustomObjects.Persistence;
 
 namespace RNOP.UIDS
 {
@@ -13,6 +14,16 @@ namespace RNOP.UIDS
         public static string ConfigFilePath
         {
             get { return AppDomain.CurrentDomain.BaseDirectory.TrimEnd(System.IO.Path.DirectorySeparatorChar) + System.IO.Path.DirectorySeparatorChar; }
+        }
+
+        private static readonly PersistenceManager session = new PersistenceManager();
+
+        /// <summary>
+        /// 当前的持久化会话：按[TableEntity]实体查询
+        /// </summary>
+        public static PersistenceManager CurrentSession
+        {
+            get { return session; }
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using RNOP.Framework;
 using RNOP.UIDS.CDMA.BLL.CDL;
 using RNOP.UIDS.CDMA.Model.BaseData;
 using RNOP.UIDS.CDMA.Model.Enums;

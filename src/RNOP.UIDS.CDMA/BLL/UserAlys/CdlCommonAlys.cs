@@ -1,6 +1,7 @@
 using Ralvitor.RNOP.Common.Jobs;
 using RNOP.Framework;
 using RNOP.Framework.Attributes;
+using RNOP.UIDS.CDMA.BLL.BaseData;
 using RNOP.UIDS.CDMA.BLL.CDL;
 using RNOP.UIDS.CDMA.BLL.VIPCustomer;
 using RNOP.UIDS.CDMA.DAL.BaseData;
@@ -12,6 +13,7 @@ using RNOP.UIDS.DAL;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.DAL.Share.BaseData;
 using RNOP.UIDS.CDMA.Model.BaseData;
+using ELVOLIX.UIDS.CDMA.Model.BaseData;
 using RNOP.UIDS.CustomObjects;
 using System;
 using System.Collections.Generic;
@@ -1358,7 +1360,7 @@ namespace RNOP.UIDS.CDMA.BLL.UserAlys
                 {
                     if (alysTime.Hours.Length == 1)
                     {
-                        alysTime.EndDate = new DateTime(alysTime.EndDate.Year, alysTime.EndDate.Month, alysTime.EndDate.Day, alysTime.Hours[0], 0, 0);
+                        alysTime.EndDate = new DateTime(alysTime.EndDate.Year, alysTime.EndDate.Month, alysTime.EndDate.Day, (int)alysTime.Hours[0], 0, 0);
                         cqCondition.Add(CdlCounterDef.CallStartTime, ConditionOp.CloseOpenInterval, alysTime.EndDate, alysTime.EndDate.AddHours(1));
                     }
                     else if (alysTime.Hours.Length > 1)
@@ -1612,11 +1614,11 @@ namespace RNOP.UIDS.CDMA.BLL.UserAlys
                 if (serviceType.Length == 1)
                 {
                     if (serviceType[0] != CfcBusinessTypes.全部)
-                        cqCondition.Add(CdlCounterDef.ServiceType, ((int)serviceType[0]));
+                        cqCondition.Add(CdlRecord.ServiceType, ((int)serviceType[0]));
                 }
                 else
                 {
-                    cqCondition.AddInSetExpression(CdlCounterDef.ServiceType, serviceType);
+                    cqCondition.AddInSetExpression(CdlRecord.ServiceType, serviceType);
                 }
 
 
@@ -2289,7 +2291,7 @@ namespace RNOP.UIDS.CDMA.BLL.UserAlys
                 {
                     if (alysTime.Hours.Length == 1)
                     {
-                        alysTime.EndDate = new DateTime(alysTime.EndDate.Year, alysTime.EndDate.Month, alysTime.EndDate.Day, alysTime.Hours[0], 0, 0);
+                        alysTime.EndDate = new DateTime(alysTime.EndDate.Year, alysTime.EndDate.Month, alysTime.EndDate.Day, (int)alysTime.Hours[0], 0, 0);
                         cqCondition.Add(CdlCounterDef.CallStartTime, ConditionOp.CloseOpenInterval, alysTime.EndDate, alysTime.EndDate.AddHours(1));
                     }
                     else if (alysTime.Hours.Length > 1)
@@ -2698,7 +2700,7 @@ namespace RNOP.UIDS.CDMA.BLL.UserAlys
                 {
                     if (alysTime.Hours.Length == 1)
                     {
-                        alysTime.EndDate = new DateTime(alysTime.EndDate.Year, alysTime.EndDate.Month, alysTime.EndDate.Day, alysTime.Hours[0], 0, 0);
+                        alysTime.EndDate = new DateTime(alysTime.EndDate.Year, alysTime.EndDate.Month, alysTime.EndDate.Day, (int)alysTime.Hours[0], 0, 0);
                         cqCondition.Add(CdlCounterDef.CallStartTime, ConditionOp.CloseOpenInterval, alysTime.EndDate, alysTime.EndDate.AddHours(1));
                     }
                     else if (alysTime.Hours.Length > 1)
@@ -2717,16 +2719,16 @@ namespace RNOP.UIDS.CDMA.BLL.UserAlys
                 {
                     if (serviceType[0] != BusinessTypes.ALL)
                     {
-                        cqCondition.Add(CdlCounterDef.ServiceType, (int)serviceType[0]);
+                        cqCondition.Add(CdlRecord.ServiceType, (int)serviceType[0]);
                     }
                     else
                     {
-                        cqCondition.AddInSetExpression(CdlCounterDef.ServiceType, new BusinessTypes[] { BusinessTypes.语音业务, BusinessTypes.数据业务 });//0-语音业务，1-数据业务
+                        cqCondition.AddInSetExpression(CdlRecord.ServiceType, new BusinessTypes[] { BusinessTypes.语音业务, BusinessTypes.数据业务 });//0-语音业务，1-数据业务
                     }
                 }
                 else
                 {
-                    cqCondition.AddInSetExpression(CdlCounterDef.ServiceType, serviceType);
+                    cqCondition.AddInSetExpression(CdlRecord.ServiceType, serviceType);
                 }
 
                 if (callType.Length == 1)

@@ -5,14 +5,11 @@ using System.Collections;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.CustomObjects.Mapper;
 using RNOP.UIDS.CustomObjects.Persistence;
-using RNOP.UIDS.CustomObjects.Persistence.CommonDomain;
-using RNOP.CommonDbManager.DBFactory;
 using RNOP.UIDS.CDMA.DAL.Utils;
 using RNOP.UIDS.CDMA.Model;
 using System.Collections.Generic;
 using RNOP.UIDS.CDMA.BLL.CDL;
 using RNOP.UIDS.DAL.Share.BaseData;
-using RNOP.CommonDbManager.SqlSeparation;
 using RNOP.Framework.Attributes;
 
 namespace RNOP.UIDS.CDMA.BLL.Utils
@@ -131,7 +128,7 @@ namespace RNOP.UIDS.CDMA.BLL.Utils
         #region CFCQ Query
         public MDataTable CFCQQuery(int? vendorId, int? qualValue, string enQualifier)
         {
-            return RNOP.UIDS.DAL.CDMA.Utils.Criterion.CFCQQuery(vendorId, qualValue, enQualifier);
+            return RNOP.UIDS.CDMA.DAL.Utils.Criterion.CFCQQuery(vendorId, qualValue, enQualifier);
         }
         #endregion CFCQ Query
 
@@ -142,7 +139,7 @@ namespace RNOP.UIDS.CDMA.BLL.Utils
         }
         public MDataTable MINQuery()
         {
-            MDataTable table = GlobalVariable.CurrentSession.RetrieveCustomTable<CfgAssignMsisdn>();
+            MDataTable table = GlobalVariable.CurrentSession.RetrieveCustomTable<CMin>();
             table.TableName = "DTMINQuery";
             table.SetupCaptions();
             return table;
@@ -152,14 +149,14 @@ namespace RNOP.UIDS.CDMA.BLL.Utils
         #region IMSI to MIN
         public string IMSIToMin(string strImsi)
         {
-            return RNOP.UIDS.DAL.CDMA.Utils.Criterion.IMSIToMin(strImsi);
+            return RNOP.UIDS.CDMA.DAL.Utils.Criterion.IMSIToMin(strImsi);
         }
         #endregion IMSI to MIN
 
         #region QualifierQuery
         public MDataTable CFCQQuery(int? vendorId)
         {
-            return RNOP.UIDS.DAL.CDMA.Utils.Criterion.CFCQQuery(vendorId);
+            return RNOP.UIDS.CDMA.DAL.Utils.Criterion.CFCQQuery(vendorId, null, null);
         }
         #endregion QualifierQuery
 

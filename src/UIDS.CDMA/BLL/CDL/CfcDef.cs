@@ -4,7 +4,7 @@ using RNOP.UIDS.Model;
 using RNOP.UIDS.CustomObjects;
 using RNOP.Framework;
 
-namespace ELVOLIX.UIDS.CDMA.BLL.CDL
+namespace RNOP.UIDS.CDMA.BLL.CDL
 {
     [PreloadableEntity("各厂家CFC定义", GroupName = "系统配置数据")]
     [TableMap("cdl_cfg_cfc_values", CacheScope.Both)]

@@ -17,6 +17,27 @@ namespace RNOP.UIDS.CDMA.BLL.UserAlys {
         private static readonly IEntityBuilder Builder = ServiceLocator.GetInstance<IEntityBuilder>();
         #endregion
 
+        #region 公共字段名
+        public const string CurSubcriberNumber = "cur_subscriber_number";
+        public const string CallStartTime = "call_start_time";
+        public const string CallType = "call_type";
+        public const string CallingNumber = "calling_number";
+        public const string CalledNumber = "called_number";
+        public const string Cfc = "cfc";
+        public const string Cfc1Qualifier = "cfc_1_qualifier";
+        public const string CallLen = "call_len";
+        public const string IsDrop = "is_drop";
+        public const string InitBscOid = "init_bsc_oid";
+        public const string InitSectorOid = "init_sector_oid";
+        public const string InitCarrFreq = "init_carr_freq";
+        public const string InitCarrId = "init_carr_id";
+        public const string CallingNumberProvince = "calling_number_province";
+        public const string CallingNumberCity = "calling_number_city";
+        public const string CalledNumberProvince = "called_number_province";
+        public const string CalledNumberCity = "called_number_city";
+        public const string MobileManufacture = "mobile_manufacture";
+        #endregion
+
         #region Find method
         /// <summary>
         /// 获取所有信息
