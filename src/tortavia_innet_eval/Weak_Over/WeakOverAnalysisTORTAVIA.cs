@@ -1,6 +1,5 @@
 using RNOP.UIDS.CustomObjects;
 using System.Data;
-using RNOP.UIDS.BLL.Theme.Base;
 using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.CDMA.BLL.Theme.WeakOver;

@@ -2,11 +2,9 @@ using System.Drawing;
 
 using Ralvitor.RNOP.Common.Jobs;
 
-using RNOP.Common;
 using RNOP.Framework.Attributes;
 using RNOP.Framework;
 
-using RNOP.UIDS.UI.ShareComponents.FileExportHelper;
 using RNOP.UIDS.CDMA.BLL.Theme.WeakOver;
 using RNOP.UIDS.Share.BLL.SyntheticAnalysis;
 using RNOP.UIDS.CustomObjects;

@@ -6,7 +6,7 @@ using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.UIDS.Share.BLL;
 using Ralvitor.RNOP.Common.Jobs;
 using RNOP.Framework;
-using RNOP.UIDS.Share.Model.BaseData;
+using RNOP.UIDS.Model.Share.BaseData;
 
 namespace RNOP.UIDS.CDMA.BLL.Theme.WeakOver
 {

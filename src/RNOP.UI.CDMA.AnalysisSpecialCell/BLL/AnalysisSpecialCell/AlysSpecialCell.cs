@@ -1,7 +1,6 @@
 using Ralvitor.RNOP.Common;
 using Ralvitor.RNOP.Common.Jobs;
 using Ralvitor.RNOP.Common.UI;
-using RNOP.Common;
 using RNOP.Framework;
 using RNOP.Framework.Attributes;
 using RNOP.UIDS.CDMA.Model;
@@ -9,7 +8,6 @@ using RNOP.UIDS.CDMA.Model.AnalysisSpecialCell;
 using RNOP.UIDS.CDMA.Model.Enums;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.DAL;
-using RNOP.UIDS.Logic.CDMA.Share;
 using RNOP.UIDS.Model.Share.BaseData;
 using System;
 using System.Collections.Generic;

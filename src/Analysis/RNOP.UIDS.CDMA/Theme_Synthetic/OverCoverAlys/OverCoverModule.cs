@@ -5,8 +5,6 @@ using RNOP.Framework;
 using RNOP.Framework.Attributes;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.CDMA.DAL.Theme.OverCoverAlys;
-using RNOP.UIDS.Model.GSM.BaseData;
-using RNOP.UIDS.Share.Model.SyntheticAnalysis;
 using System.Data;
 
 namespace RNOP.UIDS.CDMA.BLL.Theme.Synthetic.OverCoverAlys

@@ -9,7 +9,6 @@ using RNOP.UIDS.CDMA.Model.AnalysisSpecialCell;
 using Ralvitor.RNOP.Common.Jobs;
 using RNOP.UIDS.CDMA.BLL.AnalysisSpecialCell;
 using RNOP.UIDS.CDMA.Model;
-using RNOP.UIDS.Utils.Database;
 using RNOP.UIDS.Utils.Geography;
 
 

@@ -12,13 +12,10 @@ using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.UIDS.CDMA.DAL.BaseData;
 using RNOP.UIDS.CDMA.DAL.Theme;
 using RNOP.UIDS.DAL;
-using RNOP.UIDS.CDMA.BLL.PmAlysis;
-using RNOP.UIDS.CDMA.BLL.PageUtility;
-using RNOS.CDMA;
 using RNOP.UIDS.CDMA.BLL.Theme.Synthetic;
 using RNOP.UIDS.CDMA.Model.AnalysisSpecialCell;
 using RNOP.UIDS.CDMA.BLL.AnalysisSpecialCell;
-using RNOP.UIDS.Share.Model.BaseData;
+using RNOP.UIDS.Model.Share.BaseData;
 using RNOP.UIDS.CDMA.BLL.Theme.Synthetic.WeakCoverAlys;
 using RNOP.UIDS.Utils.Geography;
 

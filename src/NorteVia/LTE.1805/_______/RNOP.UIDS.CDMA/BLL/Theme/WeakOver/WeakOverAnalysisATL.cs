@@ -1,6 +1,4 @@
-using RNOP.UIDS.CDMA.BLL.Condition;
 using RNOP.UIDS.CDMA.DAL;
-using RNOP.UIDS.CDMA.DAL.Theme.WeakOver;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.CDMA.Model;
 using RNOP.UIDS.CDMA.Model.Conditions;
