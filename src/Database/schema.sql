@@ -881,3 +881,23 @@ create table cdl_cfc_value_to_sort (
     cfcq integer,
     sort_id integer
 );
+
+-- Coverage analyses read the CDL raw tables through the fields of seed.sql's coverage section; besides the columns above
+-- the raw tables have: Huawei v6 (weak coverage) last_rf_conn1_str .. last_rf_conn3_str, fwd_fer0 .. fwd_fer9,
+-- last_rf_higa1_count .. last_rf_higa3_count, rev_errframe, rev_totframe (real); Alcatel-Lucent v32 last_rf_pilot_strength
+-- (real); both (whole-network coverage) init_sector_lcname text, init_lon, init_lat, init_ecio, init_pilot_oneway_delay
+-- (real). TORTAVIA v3, e.g. city 2:
+--   create table cdl_raw_1x_2_tortaviav3 (call_start_time datetime, s_hour integer, init_sector_oid text,
+--     increase_fpc_cnt real, ftch_average_power real, ftch_max_power real, last_fch_errors_detected real,
+--     last_fch_pwr_meas_frames real, last_act_str0 real, ... last_act_str5 real, first_act_str0 real, ... first_act_str5 real);
+-- 全网覆盖分析 (AlysSpecialCell.QryAlysAllData) judges the records by evaluation templates: each item an expression of
+-- %ec_io% (dB) and %t_space% (metres) and, for the over/weak coverage items, the share of such records a cell needs
+-- (%percent%, 0..1); the template ids are given in the order weak coverage, over coverage, Ec/Io statistics.
+create table mod_evaluation_item (
+    temp_id text,
+    is_user integer,
+    item_id integer,
+    item_remark text,
+    item_expression text,
+    item_threshold_expression text
+);

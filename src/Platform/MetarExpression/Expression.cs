@@ -25,10 +25,11 @@ namespace MetarExpression
         }
 
         /// <summary>
-        /// 计算公式的值，如"12/40*100"得30，"3>2 and 1<2"得True
+        /// 计算公式的值，如"12/40*100"得30，"3>2 and 1<2"或"3>2 && 1<2"得True（&&、||、==同and、or、=）
         /// </summary>
         public object Compute(string formula)
         {
+            formula = formula.Replace("&&", " and ").Replace("||", " or ").Replace("==", "=");
             return new DataTable().Compute(formula, string.Empty);
         }
     }
