@@ -271,6 +271,7 @@ insert into cdl_cfg_alysdata (module_name, vendor_id, version_id, content, alias
 insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order_id) values
     ('VIPUser', '1X_1_6', 'cdl_raw_1x_vip_hwv6', 1, 1),
     ('VIPUser', '1X_4_32', 'cdl_raw_1x_vip_atl32', 1, 2);
+
 -- Coverage analyses. 弱覆盖分析 (WeakOverAnalysis, module WeakCoverage) reads, per vendor of the city, the CDL fields of
 -- cdl_cfg_alysdata 'weakoveranlysis' (content = the name the vendor rule reads, alias = counter id): Huawei v6, TORTAVIA v3
 -- (raw table cdl_raw_1x_[cityId]_tortaviav3) and Alcatel-Lucent v32
