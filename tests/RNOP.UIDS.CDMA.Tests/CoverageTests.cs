@@ -114,6 +114,9 @@ namespace RNOP.UIDS.CDMA.Tests
             ResultUnit result = Run("WeakCoverAlys", "CityID=1");
             Assert.Equal("存在弱覆盖小区", result.ResultDescription);
             Assert.Equal(new[] { "S1:天河1:2:4:50:弱覆盖小区" }, Rows(result, "SectorOID", "SectorName", "CoverNum", "CountNum", "Percent", "CoverType"));
+
+            // 比例阈值20%：S3 四个采样点中一个弱覆盖
+            Assert.Equal(new[] { "S1:2:4", "S3:1:4" }, Rows(Run("WeakCoverAlys", "CityID=1", "--set", "WeakCoverAlys.WeakCoverPercentThreshold=0.2"), "SectorOID", "CoverNum", "CountNum"));
         }
 
         [Fact]

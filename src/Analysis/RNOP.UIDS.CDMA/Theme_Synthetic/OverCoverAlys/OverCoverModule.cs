@@ -65,7 +65,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.Synthetic.OverCoverAlys
         public override ResultUnit DoExecute()
         {
             MDataTable dtOverCoverResult = null;
-            OverCoverConfig config = GetConfigObjectFromContext();
+            OverCoverConfig config = (OverCoverConfig)Config;
             var work=new RNOP.UIDS.CDMA.DAL.Theme.OverCoverAlys.OverCoverAlys(Context.ObjectFilter,Context.AnalysisTime,config);
             work.JobProgressListener = this.JobProgressListener;
             //执行过覆盖查询

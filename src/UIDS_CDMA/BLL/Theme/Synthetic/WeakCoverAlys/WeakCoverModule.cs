@@ -64,7 +64,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.Synthetic.WeakCoverAlys
         public override ResultUnit DoExecute()
         {
             MDataTable moscDt=null;
-            WeakCoverConfig config = GetConfigObjectFromContext();
+            WeakCoverConfig config = (WeakCoverConfig)Config;
             RNOP.UIDS.CDMA.DAL.Theme.WeakCoverAlys.WeakCoverAlys weakCover = new RNOP.UIDS.CDMA.DAL.Theme.WeakCoverAlys.WeakCoverAlys(Context.ObjectFilter,Context.AnalysisTime, config);
             weakCover.JobProgressListener = JobProgressListener;
             moscDt = weakCover.QueryWeakCover();
