@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace RNOP.UIDS
 {
@@ -13,6 +14,21 @@ namespace RNOP.UIDS
         public static string ConfigFilePath
         {
             get { return AppDomain.CurrentDomain.BaseDirectory.TrimEnd(System.IO.Path.DirectorySeparatorChar) + System.IO.Path.DirectorySeparatorChar; }
+        }
+
+        private static readonly IDictionary<string, string> LevelCodes = new Dictionary<string, string>
+        {
+            { "MSCLEVEL", "L00601" }, { "BSCLEVEL", "L00602" }, { "BTSLEVEL", "L00603" },
+            { "SECTORLEVEL", "L00604" }, { "CELLLEVEL", "L00604" }, { "CARRLEVEL", "L00605" }
+        };
+
+        /// <summary>
+        /// 网元级别名称（如SECTORLEVEL）对应的级别ID（如L00604，表plat_obj_level），未知的名称返回null
+        /// </summary>
+        public static string GetLevelCode(string levelName)
+        {
+            string code;
+            return LevelCodes.TryGetValue(levelName, out code) ? code : null;
         }
     }
 }

@@ -2,8 +2,6 @@ using System;
 using System.Data;
 using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.UIDS.CustomObjects;
-using RNOP.UIDS.CDMA.DAL.Theme.NeighbourAly;
-using RNOP.UIDS.CDMA.DAL.Theme.NcellOverload;
 using RNOP.UIDS.DAL.Share;
 using Ralvitor.RNOP.Common.Jobs;
 using RNOP.UIDS.CDMA.DAL.Theme.SWParaOptimize;

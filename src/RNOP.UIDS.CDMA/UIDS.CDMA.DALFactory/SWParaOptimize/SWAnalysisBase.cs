@@ -10,7 +10,7 @@ using RNOP.Framework;
 using RNOP.UIDS.BLL.Share.Utils;
 using RNOP.UIDS.CDMA.BLL.UserAlys;
 using RNOP.UIDS.CDMA.DAL.BaseData;
-using RNOP.UIDS.CDMA.DAL.Theme.Template;
+using RNOP.UIDS.CDMA.BLL.BaseData;
 using RNOP.UIDS.CDMA.Model;
 using RNOP.UIDS.CDMA.Model.BaseData;
 using RNOP.UIDS.CDMA.Model.Conditions;

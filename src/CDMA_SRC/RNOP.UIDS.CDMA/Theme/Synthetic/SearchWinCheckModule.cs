@@ -5,7 +5,6 @@ using Image = System.Drawing.Image;
 using RNOP.UIDS.CDMA.DAL.Theme;
 using RNOP.UIDS.Model.Share.BaseData;
 using System.Data;
-using RNOP.UIDS.CDMA.DAL.Theme.RRegionSummary;
 using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.Framework;
 using RNOP.Framework.Attributes;

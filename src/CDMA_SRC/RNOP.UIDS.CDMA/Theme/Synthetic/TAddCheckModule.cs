@@ -7,7 +7,7 @@ using RNOP.UIDS.Share.BLL.SyntheticAnalysis;
 using Image = System.Drawing.Image;
 using RNOP.UIDS.CDMA.Model.BaseData;
 using RNOP.UIDS.CDMA.DAL.Theme;
-using RNOP.UIDS.Share.Model.BaseData;
+using RNOP.UIDS.Model.Share.BaseData;
 using RNOP.UIDS.BLL.Share.Utils;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.CDMA.DAL.BaseData;

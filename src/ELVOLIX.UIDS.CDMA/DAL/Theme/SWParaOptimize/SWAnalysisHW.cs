@@ -4,16 +4,14 @@ using System.Data;
 using System.Data.Common;
 
 using RNOP.UIDS.DAL.Share;
-using ELVOLIX.UIDS.CDMA.Model.Conditions;
+using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.UIDS.BLL.Share.Utils;
-using ELVOLIX.UIDS.CDMA.Model.BaseData;
-using ELVOLIX.UIDS.CDMA.Model;
+using RNOP.UIDS.CDMA.Model.BaseData;
+using RNOP.UIDS.CDMA.Model;
 using RNOP.UIDS.CustomObjects;
-using ELVOLIX.UIDS.CDMA.DAL;
-using ELVOLIX.UIDS.CDMA.DAL.SpecialCell;
 
 
-namespace ELVOLIX.UIDS.CDMA.DAL.Theme.SWParaOptimize
+namespace RNOP.UIDS.CDMA.DAL.Theme.SWParaOptimize
 {
     /// <summary>
     /// 搜索窗参数优化-旧版 的业务逻辑类。
@@ -35,7 +33,7 @@ namespace ELVOLIX.UIDS.CDMA.DAL.Theme.SWParaOptimize
         /// <param name="minGene">最小上下浮动幅度。</param>
         /// <param name="nearAddValue">近似加值</param>
         /// <returns></returns>
-        public override System.Data.DataSet GetSWAnalysisResult(int cityId, ELVOLIX.UIDS.CDMA.Model.Conditions.ObjFilter objFilter, CustomObjects.AlysTime alysTime, double winValueScale, double maxMultiple, double maxGene, double minWinValue, double minDensityScale, double minGene, double nearAddValue)
+        public override System.Data.DataSet GetSWAnalysisResult(int cityId, RNOP.UIDS.CDMA.Model.Conditions.ObjFilter objFilter, CustomObjects.AlysTime alysTime, double winValueScale, double maxMultiple, double maxGene, double minWinValue, double minDensityScale, double minGene, double nearAddValue)
         {
             DataSet ret = new DataSet();
             try

@@ -4,21 +4,17 @@ using System.Collections;
 using System.Collections.Generic;
 
 using RNOP.UIDS.Utils.Background;
-using RNOP.UIDS.Common;
 using RNOP.UIDS.CustomObjects;
-using RNOP.UIDS.CDMA.Global;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.DAL.Share.BaseData;
 
 using RNOP.UIDS.CDMA.BLL;
 using RNOP.UIDS.CDMA.BLL.CDL;
-using RNOP.UIDS.CDMA.BLL.Common;
 using RNOP.UIDS.CDMA.BLL.UserAlys;
-using RNOP.UIDS.CDMA.BLL.Logging;
-using RNOP.UIDS.CDMA.BLL.DAL;
 using RNOP.UIDS.CDMA.Model;
 using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.UIDS.CDMA.Model.BaseData;
+using RNOP.Framework;
 
 namespace RNOP.UIDS.CDMA.DAL.Theme.ForwardInterfereCheck
 {

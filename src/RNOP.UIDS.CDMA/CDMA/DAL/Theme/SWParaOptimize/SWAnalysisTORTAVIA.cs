@@ -2,12 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
-using RNOP.Common;
-using RNOP.UIDS.Common;
 using RNOP.UIDS.CDMA.Model;
 using RNOP.UIDS.CDMA.Model.Conditions;
-using RNOP.UIDS.CDMA.BLL.Common;
-using RNOP.UIDS.CDMA.DAL.Util;
 using RNOP.UIDS.DAL.Share;
 
 namespace RNOP.UIDS.CDMA.DAL.Theme.SWParaOptimize

@@ -7,8 +7,7 @@ using Ralvitor.RNOP.Common.Jobs;
 
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.CDMA.Model.Conditions;
-using RNOP.UIDS.Share.Model.BaseData;
-using RNOP.UIDS.Share.BLL.BaseData;
+using RNOP.UIDS.Model.Share.BaseData;
 using RNOP.UIDS.Share.BLL.SyntheticAnalysis;
 using RNOP.Framework.Attributes;
 using RNOP.UIDS.CDMA.DAL.Theme.ForwardInterfereCheck;

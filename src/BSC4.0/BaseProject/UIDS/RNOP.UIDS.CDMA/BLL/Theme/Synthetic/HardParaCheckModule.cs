@@ -6,7 +6,7 @@ using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.UIDS.Share.BLL.SyntheticAnalysis;
 using RNOP.Framework.Attributes;
-using RNOP.UIDS.Share.Model.BaseData;
+using RNOP.UIDS.Model.Share.BaseData;
 using RNOP.UIDS.CDMA.BLL.Theme.DogusPilotBorderOptimize;
 using RNOP.UIDS.CDMA.BLL.Theme.CityBorder;
 

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.UIDS.CDMA.Model.BaseData;
-using RNOP.UIDS.Utility;
 using RNOP.UIDS.CDMA.Model.GISKpi;
 using System.Data.SqlClient;
 
