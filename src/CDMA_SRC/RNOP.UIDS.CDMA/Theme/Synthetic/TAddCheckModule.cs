@@ -107,7 +107,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.Synthetic
                                 charts.Add(chart);
                                 if (ds.Tables.Count > 0)
                                 {
-                                    result = new DataSetResultUnit(ModuleInfo, 1, ds, charts);
+                                    result = new DataSetResultUnit(ModuleInfo, 2, ds, charts);
                                 }
                                 else
                                 {

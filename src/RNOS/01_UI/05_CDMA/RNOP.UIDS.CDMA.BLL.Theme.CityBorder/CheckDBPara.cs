@@ -75,7 +75,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.CityBorder
                 string advice = string.Empty;
                 if (dataReader[2].ToString() != "0")
                     advice += "first_list |";
-                if (dataReader[3].ToString() != "0")
+                if (dataReader[3].ToString() != "1")
                     advice += " incriticalcell |";
                 if (dataReader[4].ToString() != "handover")
                     advice += " Handoffmode |";

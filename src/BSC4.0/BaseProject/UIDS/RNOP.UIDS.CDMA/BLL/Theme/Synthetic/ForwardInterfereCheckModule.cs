@@ -11,6 +11,7 @@ using RNOP.UIDS.Model.Share.BaseData;
 using RNOP.UIDS.Share.BLL.SyntheticAnalysis;
 using RNOP.Framework.Attributes;
 using RNOP.UIDS.CDMA.DAL.Theme.ForwardInterfereCheck;
+using RNOP.UIDS.Utils.Background;
 
 namespace RNOP.UIDS.CDMA.BLL.Theme.Synthetic
 {
@@ -81,7 +82,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.Synthetic
                 {                   
                     ForwardInterfereQuery forquery = ForwardInterfereQuery.Create(civendor.VendorId);
                     if (forquery == null) continue;
-                    MDataTable mdt = forquery.ForwardInterfereCheck(cityid, objfilter, Context.CarrFreq, Context.AnalysisTime, Convert.ToDouble(Config.Get("EcioChangeThreshold")), null);
+                    MDataTable mdt = forquery.ForwardInterfereCheck(cityid, objfilter, Context.CarrFreq, Context.AnalysisTime, Convert.ToDouble(Config.Get("EcioChangeThreshold")), new BackgroundProcessWrapper());
                     if(mdt!=null)
                     {
                         ds.Tables[0].Merge(mdt);
