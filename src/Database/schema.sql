@@ -881,3 +881,122 @@ create table cdl_cfc_value_to_sort (
     cfcq integer,
     sort_id integer
 );
+
+-- Parameter checks (SearchWinCheck / ISearchWinQuery, TAddCheck, HardParaCheckModule): plat_para_attrdef names each
+-- parameter's table and field (para_id); plat_vendor_table.para_table is the table of a vendor's level (L00604
+-- sector, L00605 carrier, L00607 neighbour carrier). The vendor parameter tables hold one row per object and day
+-- (time_stamp, the day's date): Huawei v6 para_sector_1x_c_hw_v6 / para_carr_1x_c_hw_v6, TORTAVIA v6
+-- para_sector_1x_c_tortavia_v6 / para_carr_1x_c_tortavia_v6 / para_adjcarr_1x_c_tortavia_v6, Alcatel-Lucent v32
+-- para_sector_1x_c_atl_v32. The search-window analysis and ForwardInterfereCheck also read call records (CDL, above),
+-- fields named in cdl_cfg_counter_def (seed.sql): the search window reads 22 more columns of the Huawei v6 table,
+-- first_/last_psmm_pn_onewaydelay0..5 real and first_/last_psmm_pn_pilotset1..5 integer, and of the Alcatel-Lucent
+-- v32 table, access_/last_rf_chips0..5 real and access_/last_rf_ho1..5 integer; TORTAVIA v6 records are in:
+--   create table cdl_raw_1x_1_tortaviav6 (call_start_time datetime, s_hour integer, init_sector_oid text,
+--     last_sector_oid text, last_carr_freq integer, tfirst_psmmrec_wrefonewaydelay real,
+--     tfirst_psmmrec_awact_phase0..5 real, tlast_psmmrec_wrefonewaydelay real, tlast_psmmrec_awact_phase0..5 real,
+--     dwcaus integer, dwincreasefpccnt real, ucftchaveragepower real, ucftchmaxpower real, ucftchminpower real,
+--     ucfch_errors_detected real, wfch_pwr_meas_frames real, aucact_str0..5 real);
+create table plat_para_attrdef (
+    para_id text,
+    vendor_id integer,
+    version_id integer,
+    vgroup_id integer,
+    table_name text,
+    field_ind integer,
+    field_name text,
+    service_type integer,
+    en_name text,
+    lc_name text,
+    equip_name text,
+    data_type text,
+    level_id text,
+    unit_id integer,
+    health_min text,
+    health_max text,
+    advice_value text,
+    default_value text,
+    step_value text,
+    promote_info text,
+    batch_id integer,
+    is_used integer,
+    is_valid integer,
+    v_comment text
+);
+
+create table para_sector_1x_c_hw_v6 (
+    oid text,
+    time_stamp datetime,
+    lc_name text,
+    city_id integer,
+    district_id integer,
+    related_bsc text,
+    related_bts text,
+    vendor_id integer,
+    version_id integer,
+    t_add real,
+    handoffmode text
+);
+
+create table para_carr_1x_c_hw_v6 (
+    oid text,
+    time_stamp datetime,
+    city_id integer,
+    related_sector text,
+    srch_win_a text,
+    srch_win_n text,
+    hhobplt_sw text,
+    taddhhobplt real,
+    thhobpltabsthrs real,
+    thhobpltrelthrs real,
+    first_list integer,
+    incriticalcell integer
+);
+
+create table para_sector_1x_c_tortavia_v6 (
+    oid text,
+    time_stamp datetime,
+    lc_name text,
+    city_id integer,
+    district_id integer,
+    related_bsc text,
+    related_bts text,
+    vendor_id integer,
+    version_id integer,
+    pn integer,
+    pn_inc integer,
+    srch_win_a integer,
+    srch_win_n integer,
+    t_add real,
+    t_comp_hard_voice integer,
+    t_comp_hard_data integer
+);
+
+create table para_carr_1x_c_tortavia_v6 (
+    oid text,
+    time_stamp datetime,
+    city_id integer,
+    related_sector text,
+    isbeacon integer,
+    incriticalcell integer,
+    cell_pwr real
+);
+
+create table para_adjcarr_1x_c_tortavia_v6 (
+    oid text,
+    time_stamp datetime,
+    city_id integer,
+    related_sector text,
+    tgt_oid text,
+    tgt_related_sector text,
+    nghbr_config integer
+);
+
+create table para_sector_1x_c_atl_v32 (
+    oid text,
+    time_stamp datetime,
+    city_id integer,
+    related_bsc text,
+    pn integer,
+    srch_win_a integer,
+    srch_win_n integer
+);
