@@ -240,6 +240,7 @@ insert into cdl_cfg_counter_def (cdl_id, vendor_id, version_id, service_type, ta
 -- Huawei (1) v6, TORTAVIA (2) v6, Alcatel-Lucent (4) v32
 update plat_vendor_table set para_table = 'para_sector_1x_c_hw_v6' where vendor_id = 1 and version_id = 6 and level_id = 'L00604';
 update plat_vendor_table set para_table = 'para_carr_1x_c_hw_v6' where vendor_id = 1 and version_id = 6 and level_id = 'L00605';
+update plat_vendor_table set para_table = 'para_sector_1x_c_atl_v32' where vendor_id = 4 and version_id = 32 and level_id = 'L00604';
 insert into plat_vendor_table (vendor_id, version_id, level_id, para_table, cdl_table, service_type) values
     (2, 6, 'L00604', 'para_sector_1x_c_tortavia_v6', 'cdl_raw_1x_[cityId]_tortaviav6', 0),
     (2, 6, 'L00605', 'para_carr_1x_c_tortavia_v6', null, 0),
