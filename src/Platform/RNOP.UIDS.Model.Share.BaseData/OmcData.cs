@@ -9,6 +9,14 @@ namespace RNOP.UIDS.Model.Share.BaseData
     public class OmcData
     {
         /// <summary>
+        /// 全部OMC（city_list为其所属地市的列表）
+        /// </summary>
+        public static System.Data.DataTable FindOmces()
+        {
+            return AdoNetHelper.Instance.QueryDataTable("select * from necur_omc_c");
+        }
+
+        /// <summary>
         /// OMC的中文名；没有该OMC或名称为空时返回oid
         /// </summary>
         public static string GetName(string oid)

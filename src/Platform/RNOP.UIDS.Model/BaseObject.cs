@@ -21,6 +21,13 @@ namespace RNOP.UIDS.Model
         /// <summary>对象键值</summary>
         public object ObjectKey { get; set; }
 
+        /// <summary>中文名称，即对象名称</summary>
+        public string ChinaName
+        {
+            get { return ObjectName; }
+            set { ObjectName = value; }
+        }
+
         /// <summary>附加信息</summary>
         public object ObjectTag { get; set; }
     }

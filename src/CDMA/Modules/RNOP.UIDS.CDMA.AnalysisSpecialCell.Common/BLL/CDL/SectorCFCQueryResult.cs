@@ -7,6 +7,7 @@ using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.CustomObjects;
 using System.Data;
 using RNOP.UIDS.Utils.Background;
+using RNOP.Framework;
 using System.Text.RegularExpressions;
 
 namespace RNOP.UIDS.CDMA.BLL.CDL

@@ -3,8 +3,6 @@ using System.IO;
 using System.Collections.Generic;
 using System;
 using System.Data;
-using Ralvitor.RNOP.Common.Utils;
-using Ralvitor.RNOP.Common.Exceptions;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.CDMA.BLL.CDL;
 using RNOP.UIDS.CDMA.Model.Enums;

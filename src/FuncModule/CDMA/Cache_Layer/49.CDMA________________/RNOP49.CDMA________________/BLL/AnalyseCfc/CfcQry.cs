@@ -9,10 +9,8 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Data;
 using RNOP.UIDS.CDMA.BLL.CDL;
-using RNOP.UIDS.CDMA.Interfaces.Management.Model;
 using RNOP.UIDS.CDMA.BLL.AnalyseCfc;
 using Ralvitor.RNOP.Common;
-using Ralvitor.Common;
 
 namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
 {
