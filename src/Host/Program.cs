@@ -29,6 +29,7 @@ namespace RNOP.UIDS.CDMA.Host
         名称或数值 枚举
         属性=值;属性=值   对象（如 CityID=1;CluetName=簇1），属性名不区分大小写
                          没有无参构造函数的类用构造函数的参数名（如 CounterId=ML0060000800016;Op=EqualTo;Value=1）
+        参数之后可接 --then <方法> [参数...]：在返回的对象上再调用该方法，输出它的结果
   flow <模块>[,<模块>...] [--<上下文属性> <值>]... [--set <模块>.<参数>=<值>]...
         在同一个分析上下文上依次执行模块，结果分类不是第一个分类时停止。上下文属性：
         --ObjectFilter 'CityID=1;CellOid=S1,S2'   --AnalysisTime 'StartDate=2010-06-01;EndDate=2010-06-07;Hours=8,9'
@@ -104,7 +105,7 @@ namespace RNOP.UIDS.CDMA.Host
         }
 
         /// <summary>
-        /// 调用服务（注册的接口名或类名，或程序集中的类名）的方法
+        /// 调用服务（注册的接口名或类名，或程序集中的类名）的方法；参数中有 --then 时，在返回的对象上再调用其后的方法
         /// </summary>
         public static object Call(string service, string method, string[] args)
         {
@@ -113,13 +114,20 @@ namespace RNOP.UIDS.CDMA.Host
             if (serviceType == null)
                 throw new ArgumentException("找不到服务" + service);
             Type type = ServiceLocator.GetImplementation(serviceType, null) ?? serviceType;
+            int then = Array.IndexOf(args, "--then");
             object[] values;
-            MethodInfo target = Arguments.Bind(type.GetMethods().Where(m => m.Name == method), args, out values);
+            MethodInfo target = Arguments.Bind(type.GetMethods().Where(m => m.Name == method), then < 0 ? args : args.Take(then).ToArray(), out values);
             if (target == null)
                 throw new ArgumentException(string.Format("{0}没有能接受这些参数的方法{1}，可用的有:\n{2}", type.Name, method,
                     string.Join("\n", type.GetMethods().Where(m => m.Name == method).Select(m => "  " + m))));
             object instance = target.IsStatic ? null : ServiceLocator.GetInstance(serviceType);
-            return target.Invoke(instance, values);
+            object result = target.Invoke(instance, values);
+            if (then < 0)
+                return result;
+            MethodInfo next = Arguments.Bind(result.GetType().GetMethods().Where(m => m.Name == args[then + 1]), args.Skip(then + 2).ToArray(), out values);
+            if (next == null)
+                throw new ArgumentException(string.Format("{0}没有能接受这些参数的方法{1}", result.GetType().Name, args[then + 1]));
+            return next.Invoke(result, values);
         }
 
         /// <summary>
