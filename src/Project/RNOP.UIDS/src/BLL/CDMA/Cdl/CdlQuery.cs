@@ -371,7 +371,7 @@ namespace RNOP.UIDS.CDMA.BLL.CDL
 
 
             if (businessType != BusinessTypes.ALL)
-                condition.Add("service_type", serviceType.GetHashCode());
+                condition.Add("service_type", businessType.GetHashCode());
             if (carrFreq.HasValue)
                 condition.Add("init_carr_freq", carrFreq);
             if (entryType != EntryTypes.ALL)

@@ -31,7 +31,7 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
             CDLSectorType cdlSectorType = CDLSectorType.初始;
             JobProgressListener.ReportWorkProgress("准备数据查询");
 
-            MDataTable mDataTable = CfcQryFunc.QueryCfc(JobProgressListener, cityId, vendorId, versionId, alysTime, isGroup, neOid, cdlSectorType, -1, businessTypes, isNetOneX, null);
+            MDataTable mDataTable = CfcQryFunc.QueryCfc(JobProgressListener, cityId, vendorId, versionId, alysTime, isGroup, neOid, cdlSectorType, -1, businessTypes, isNetOneX, new int[0]);
             return mDataTable;
         }
 
