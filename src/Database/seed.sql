@@ -271,3 +271,31 @@ insert into cdl_cfg_alysdata (module_name, vendor_id, version_id, content, alias
 insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order_id) values
     ('VIPUser', '1X_1_6', 'cdl_raw_1x_vip_hwv6', 1, 1),
     ('VIPUser', '1X_4_32', 'cdl_raw_1x_vip_atl32', 1, 2);
+
+-- CFC analyses (SectorCFCQueryResult, CfcQry of Alcatel-Lucent): the CFC qualifiers of a record, a common field of
+-- every vendor's raw table (cfc_1_qualifier) and Alcatel-Lucent's second qualifier (cfc_2_qualifier)
+insert into cdl_cfg_alysdata (module_name, vendor_id, version_id, content) values
+    ('CDLCommonFields', 0, 0, 'cfc_1_qualifier');
+insert into cdl_cfg_counter_def (cdl_id, vendor_id, version_id, service_type, table_name, field_name, field_ind, data_type, lc_name, is_used, is_valid, is_show) values
+    ('ML0060000800027', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'cfc_1_qualifier', 27, 'number', 'CFC限定值1', 1, 1, 1),
+    ('ML4320000800027', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'cfc_1_qualifier', 27, 'number', 'CFC限定值1', 1, 1, 1),
+    ('ML4320000800028', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'cfc_2_qualifier', 28, 'number', 'CFC限定值2', 1, 1, 1);
+
+-- The same for EV-DO records (service_type 1; SectorCFCQuery9, Query8, CfcQry with isNetOneX false): Huawei v6's DO
+-- raw table per city, cdl_raw_do_[cityId]_hwv6, with these columns
+insert into cdl_cfg_counter_def (cdl_id, vendor_id, version_id, service_type, table_name, field_name, field_ind, data_type, lc_name, is_used, is_valid, is_show) values
+    ('ML0061000800001', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'call_start_time', 1, 'date', '呼叫开始时间', 1, 1, 1),
+    ('ML0061000800002', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'time_stamp', 2, 'date', '话单时间', 1, 1, 1),
+    ('ML0061000800003', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 's_hour', 3, 'number', '小时', 1, 1, 1),
+    ('ML0061000800004', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 's_5min', 4, 'number', '5分钟段', 1, 1, 1),
+    ('ML0061000800005', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'omc_oid', 5, 'varchar2', 'OMC', 1, 1, 1),
+    ('ML0061000800006', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'init_bsc_oid', 6, 'varchar2', '起始BSC', 1, 1, 1),
+    ('ML0061000800007', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'init_site_oid', 7, 'varchar2', '起始基站', 1, 1, 1),
+    ('ML0061000800008', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'init_sector_oid', 8, 'varchar2', '起始扇区', 1, 1, 1),
+    ('ML0061000800009', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_sector_oid', 9, 'varchar2', '结束扇区', 1, 1, 1),
+    ('ML0061000800010', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'init_carr_freq', 10, 'number', '起始频点', 1, 1, 1),
+    ('ML0061000800011', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_carr_freq', 11, 'number', '结束频点', 1, 1, 1),
+    ('ML0061000800012', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'call_len', 12, 'number', '通话时长(秒)', 1, 1, 1),
+    ('ML0061000800013', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'cfc', 13, 'number', 'CFC', 1, 1, 1),
+    ('ML0061000800014', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'cfc_1_qualifier', 14, 'number', 'CFC限定值1', 1, 1, 1),
+    ('ML0061000800015', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'generate_type', 15, 'number', '入口类型', 1, 1, 1);
