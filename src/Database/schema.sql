@@ -930,3 +930,10 @@ create table cdl_cfg_assign_msisdn (
     city_name text,
     prov_name text
 );
+
+-- CFC analyses (CfcQry, CfcAbnormalMon, ICFCCustomQuery): the raw CDL tables above also have the CFC qualifier columns
+-- cfc_1_qualifier integer (every vendor) and cfc_2_qualifier integer (Alcatel-Lucent); Huawei v6's EV-DO records are the
+-- user's table cdl_raw_do_<city>_hwv6 (seed.sql), e.g.
+--   create table cdl_raw_do_1_hwv6 (call_start_time datetime, time_stamp datetime, s_hour integer, s_5min integer,
+--     omc_oid text, init_bsc_oid text, init_site_oid text, init_sector_oid text, last_sector_oid text,
+--     init_carr_freq integer, last_carr_freq integer, call_len real, cfc integer, cfc_1_qualifier integer, generate_type integer);
