@@ -5,7 +5,7 @@ using System.Drawing;
 using RNOP.UIDS.Share.BLL.SyntheticAnalysis;
 using RNOP.Framework;
 using RNOP.Framework.Attributes;
-using RNOP.Common;
+using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.CDMA.BLL.Theme.Synthetic.AdjOptimize;
 using Ralvitor.RNOP.Common.Jobs;
 

@@ -3,15 +3,12 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Text;
-using RNOSDataFirst.Framework;
-using ELVOLIX.Common.Data;
-using ELVOLIX.Common.DbExcute;
-using ELVOLIX.UIDS.BLL.Share.Sys;
+using RNOP;
 using RNOP.UIDS.BLL.Share.Utils;
-using ELVOLIX.UIDS.CDMA.DAL.BaseData;
-using ELVOLIX.UIDS.CDMA.Model.BaseData;
-using ELVOLIX.UIDS.CDMA.Model.ComplexModel.Query;
-using ELVOLIX.UIDS.CDMA.Model.Conditions;
+using RNOP.UIDS.CDMA.DAL.BaseData;
+using RNOP.UIDS.CDMA.Model.BaseData;
+using RNOP.UIDS.CDMA.Model.Conditions;
+using RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.DAL.Share;
 
@@ -962,7 +959,7 @@ namespace ELVOLIX.UIDS.CDMA.DAL.Theme.NeiOptimize
         {
             //准备条件
             this.JobProgressListener.ReportWorkProgress("正在准备网元条件");
-            MDataTable neSectors = ELVOLIX.UIDS.CDMA.DAL.BaseData.SectorData.FindSectors(objFilter);
+            MDataTable neSectors = RNOP.UIDS.CDMA.DAL.BaseData.SectorData.FindSectors(objFilter);
             if (neSectors.Rows.Count == 0)
             {
                 return null;
@@ -1115,7 +1112,7 @@ namespace ELVOLIX.UIDS.CDMA.DAL.Theme.NeiOptimize
         /// <returns>
         /// 数据返回的字段名，请参考本类的 CreateSwitchTimesOnTORTAVIASectorPair返回值的字符串说明
         /// </returns>
-        public ELVOLIX.UIDS.CustomObjects.MDataTable QuerySwitchTimesOnTORTAVIASectorPair(int cityId, string tmpTable, AlysTime time)
+        public RNOP.UIDS.CustomObjects.MDataTable QuerySwitchTimesOnTORTAVIASectorPair(int cityId, string tmpTable, AlysTime time)
         {
             string perfTableName = GetPerfTableName().Trim();
             if (perfTableName.Length == 0)
@@ -1160,7 +1157,7 @@ namespace ELVOLIX.UIDS.CDMA.DAL.Theme.NeiOptimize
             return GetSwitchTimesByExeSql(sql, fieldCaptions);
         }
 
-        public ELVOLIX.UIDS.CustomObjects.MDataTable QuerySwitchTimesOnTORTAVIASectorPair(int cityId, DataTable joinTableData, AlysTime time)
+        public RNOP.UIDS.CustomObjects.MDataTable QuerySwitchTimesOnTORTAVIASectorPair(int cityId, DataTable joinTableData, AlysTime time)
         {
             if (JobProgressListener.CheckPauseAndAbort())
             {

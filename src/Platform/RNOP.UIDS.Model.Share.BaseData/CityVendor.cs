@@ -21,6 +21,20 @@ namespace RNOP.UIDS.Model.Share.BaseData
             return Builder.GetList<CityVendor>(condition, SortSpec.Create<CityVendor>("VendorId"));
         }
 
+        /// <summary>
+        /// 网中使用的厂家（表cfg_city_vendor中出现的厂家），按厂家ID排序
+        /// </summary>
+        public static IList<Vendor> GetVendorList()
+        {
+            List<Vendor> vendors = new List<Vendor>();
+            foreach (CityVendor cityVendor in Builder.GetList<CityVendor>(null, SortSpec.Create<CityVendor>("VendorId")))
+            {
+                if (!vendors.Exists(v => v.VendorId == cityVendor.VendorId))
+                    vendors.Add(Vendor.GetById(cityVendor.VendorId));
+            }
+            return vendors;
+        }
+
         /// <summary>地市ID</summary>
         [FieldMap("city_id")]
         public int CityId { get; set; }

@@ -6,9 +6,7 @@ using RNOP.UIDS.CDMA.Model;
 using RNOP.UIDS.CDMA.Model.BaseData;
 using RNOP.UIDS.CDMA.DAL.Theme;
 using RNOP.UIDS.CDMA.BLL.Theme;
-using RNOP.UIDS.CDMA.Service.Theme.NeObject;
 using RNOP.UIDS.CDMA.Model.Conditions;
-using RNOP.UIDS.CDMA.Service.Theme.ParameterLib;
 using RNOP.UIDS.CustomObjects;
 
 namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using RNOP.Common.Debug;
 using Ralvitor.RNOP.Common.Jobs;
 using RNOP.Framework;
 using RNOP.UIDS.CustomObjects;

@@ -4,6 +4,7 @@ using RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize;
 using RNOP.UIDS.CDMA.Model;
 using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.UIDS.CustomObjects;
+using ELVOLIX.UIDS.CDMA.DAL.Theme.NeiOptimize;
 using System;
 using System.Data;
 

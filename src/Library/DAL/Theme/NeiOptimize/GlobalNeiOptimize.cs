@@ -12,6 +12,7 @@ using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.DAL;
 using RNOP.UIDS.DAL.Share;
+using ELVOLIX.UIDS.CDMA.DAL.Theme.NeiOptimize;
 
 namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
 {

@@ -3,7 +3,6 @@ using System.Data;
 using System.Linq;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.CustomObjects;
-using Rno.UIDS.CustomObjects.Util;
 
 namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
 {

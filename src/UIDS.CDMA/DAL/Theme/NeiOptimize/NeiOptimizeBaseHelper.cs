@@ -6,7 +6,6 @@ using System.Data.Common;
 using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.CDMA.Model;
-using RNOP.UIDS.CDMA.Model.Theme;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.Share.Model;
 using RNOP.UIDS.CDMA.Model.BaseData;
@@ -14,9 +13,7 @@ using Ralvitor.RNOP.Common.Jobs;
 using RNOP.UIDS.CDMA.DAL.BaseData;
 using RNOP.UIDS.BLL.Share.Utils;
 using RNOP.UIDS.Utils.Geography;
-using RNOP.UIDS.Share.Utils.Message.Wrapper;
 using RNOP.Framework;
-using RNOP.UIDS.MariaDBManager;
 
 namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
 {
@@ -59,13 +56,13 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
             AdjLevelType adjLevel = AdjLevelType.Default;
             switch (p_vendorId)
             {
-                case (int)VendorEnum.HW:
+                case (int)VendorType.HW:
                     adjLevel = AdjLevelType.Carr;
                     break;
-                case (int)VendorEnum.TORTAVIA:
+                case (int)VendorType.TORTAVIA:
                     adjLevel = AdjLevelType.Carr;
                     break;
-                case (int)VendorEnum.LUce:
+                case (int)VendorType.Alcatel:
                     adjLevel = AdjLevelType.Sector;
                     break;
                 default:

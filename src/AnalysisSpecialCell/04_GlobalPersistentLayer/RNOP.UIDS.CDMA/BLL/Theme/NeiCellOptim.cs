@@ -3,16 +3,12 @@ using System.Data;
 using System.Collections.Generic;
 using Ralvitor.RNOP.Common.Jobs;
 
-using BaseComponents.Model.Framework;
-using BaseSys.Business;
 using RNOP.Framework;
 using RNOP.Framework.Attributes;
 using RNOP.UIDS.CDMA.Model.Conditions;
 
-using RNOP.Common;
 using RNOP.UIDS.CDMA.DAL.Theme;
 using RNOP.UIDS.CDMA.Model;
-using RNOP.UIDS.CDMA.DAL.ANCSSpecialCell;
 
 namespace RNOP.UIDS.CDMA.BLL.Theme
 {

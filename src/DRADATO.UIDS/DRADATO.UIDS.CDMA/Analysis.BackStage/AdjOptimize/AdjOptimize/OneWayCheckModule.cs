@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 
 using RNOP.Framework;
-using RNOP.Framework.Events;
-using RNOP.Framework.Jobs;
 using RNOP.Framework.Attributes;
 
 using RNOP.UIDS.Share.BLL.SyntheticAnalysis;

@@ -3,14 +3,12 @@ using System.Data.Common;
 
 using Ralvitor.RNOP.Common.Jobs;
 using RNOP.Framework;
-using RNOP.UIDS.CDMA.Common;
 using RNOP.UIDS.CDMA.DAL.BaseData;
 using RNOP.UIDS.CDMA.Model;
 using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.DAL;
 using RNOP.UIDS.DAL.Share;
-using RNOP.UIDS.Shared.Function;
 using System;
 using System.Collections.Generic;
 

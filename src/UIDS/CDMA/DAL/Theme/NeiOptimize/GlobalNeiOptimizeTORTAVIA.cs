@@ -1,12 +1,10 @@
 namespace ELVOLIX.UIDS.CDMA.DAL.Theme.NeiOptimize
 {
-    using ELVOLIX.UIDS.BLL.Share.Core.MDAO;
-    using ELVOLIX.UIDS.BLL.Share.Utils;
-    using ELVOLIX.UIDS.CDMA.BLL.Theme.NeiOptimize;
-    using ELVOLIX.UIDS.CDMA.Model.Theme;
-    using ELVOLIX.UIDS.CustomObjects;
-    using ELVOLIX.UIDS.DAL.Share;
-    using ELVOLIX.UIDS.Model.Share;
+    using RNOP.UIDS.BLL.Share.Utils;
+    using RNOP.UIDS.CustomObjects;
+    using RNOP.UIDS.DAL.Share;
+    using RNOP.UIDS.Model.Share;
+    using RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize;
     using System;
     using System.Collections.Generic;
     using System.Data;

@@ -3,16 +3,15 @@ using System.Collections.Generic;
 using System.Data;
 using System.Text;
 using RNOP.UIDS.BLL.Share.Utils;
-using RNOP.UIDS.Model.Conditions;
 using RNOP.UIDS.CDMA.Model;
 using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.UIDS.CustomObjects;
+using ELVOLIX.UIDS.CDMA.DAL.Theme.NeiOptimize;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.DAL.Share.BaseData;
 using System.Data.Common;
 using RNOP.Framework;
 using RNOP.UIDS.CDMA.DAL.BaseData;
-using RNOP.UIDS.BLL.Impl.Theme.Optimize;
 
 namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
 {

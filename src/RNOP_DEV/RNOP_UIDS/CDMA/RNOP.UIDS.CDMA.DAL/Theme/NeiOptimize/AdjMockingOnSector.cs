@@ -1,14 +1,10 @@
 using System;
 using System.Linq;
 using System.Data;
-using RNOP.UIDS.CDMA.DAL.Base;
 using RNOP.UIDS.DAL.Share;
 using System.Data.SqlClient;
 using RNOP.UIDS.CDMA.Model;
-using CMD = RNOP.UIDS.CDMA.DAL.Theme.SQLStringCreateManger.GetSqlStringManger;
 using RNOP.UIDS.Model;
-using RNOP.Common;
-using RNOP.UIDS.CDMA.DAL.Theme.SQLStringCreateManger;
 using RNOP.UIDS.CustomObjects;
 namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
 {

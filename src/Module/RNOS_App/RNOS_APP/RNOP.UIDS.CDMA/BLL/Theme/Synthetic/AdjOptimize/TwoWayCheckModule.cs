@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using RNOP.UIDS.Share.BLL.SyntheticAnalysis;
 using RNOP.UIDS.CustomObjects;
-using RNOP.UIDS.CDMA.Share;
 using RNOP.Framework.Attributes;
 using Ralvitor.RNOP.Common.Jobs;
 using RNOP.UIDS.Model.Share.BaseData;

@@ -4,12 +4,7 @@ using System.Collections;
 
 using Ralvitor.RNOP.Common.Jobs;
 using RNOP.UIDS.Share.BLL.SyntheticAnalysis;
-using RNOP.UIDS.Share.Model.ObjFilter;
-using RNOP.UIDS.Model.Share.ObjFilter;
 using RNOP.UIDS.Model.Share.BaseData;
-using RNOP.UIDS.BLL.Share.TitleProvider;
-using RNOP.UIDS.BLL.Share.ThemeAnalysis;
-using RNOP.UIDS.CDMA.BLL.Theme.Common;
 using RNOP.Framework.Attributes;
 using System.Data;
 using RNOP.UIDS.CustomObjects;
