@@ -881,3 +881,238 @@ create table cdl_cfc_value_to_sort (
     cfcq integer,
     sort_id integer
 );
+
+-- Neighbour (adjacency) checks (NeiCellOptim): the vendors' adjacency parameter tables, named by
+-- plat_vendor_table.para_table for level L00607 (carrier neighbours; Huawei: same-frequency table, different-frequency
+-- table) and L00611 (sector neighbours, the Alcatel-Lucent default), one row per neighbour relation and time_stamp
+-- (the day of the configuration, 'yyyy-MM-dd 00:00:00'); the switch counts of the neighbour pairs are hourly in the
+-- perf_table of the same rows, their fields in mod_common_cfgdata 'SwitchTimes_1X' (item_text = vendor id).
+-- Cells, PNs and coordinates are read from ne_sector_c (by time_stamp) and necur_sector_c, SID/NID from necur_bts_c.
+create table para_adjcarrsf_1x_c_hw_v6 (
+    oid text,
+    time_stamp datetime,
+    city_id integer,
+    district_id integer,
+    related_msc text,
+    related_bsc text,
+    related_bts text,
+    related_sector text,
+    related_sector_lcname text,
+    sector_id integer,
+    carr_id integer,
+    carr_freq integer,
+    pn integer,
+    adj_no integer,
+    is_extnbr integer,
+    tgt_oid text,
+    tgt_city_id integer,
+    tgt_district_id integer,
+    tgt_related_msc text,
+    tgt_related_bsc text,
+    tgt_related_bts text,
+    tgt_related_sector text,
+    tgt_related_sector_lcname text,
+    tgt_sector_id integer,
+    tgt_carr_id integer,
+    tgt_carr_freq integer,
+    tgt_pn integer,
+    tgt_vendor_id integer
+);
+
+create table para_adjcarrdf_1x_c_hw_v6 (
+    oid text,
+    time_stamp datetime,
+    city_id integer,
+    district_id integer,
+    related_msc text,
+    related_bsc text,
+    related_bts text,
+    related_sector text,
+    related_sector_lcname text,
+    sector_id integer,
+    carr_id integer,
+    carr_freq integer,
+    pn integer,
+    adj_no integer,
+    is_extnbr integer,
+    tgt_oid text,
+    tgt_city_id integer,
+    tgt_district_id integer,
+    tgt_related_msc text,
+    tgt_related_bsc text,
+    tgt_related_bts text,
+    tgt_related_sector text,
+    tgt_related_sector_lcname text,
+    tgt_sector_id integer,
+    tgt_carr_id integer,
+    tgt_carr_freq integer,
+    tgt_pn integer,
+    tgt_vendor_id integer
+);
+
+create table para_adjcarr_1x_c_tortavia_v3 (
+    oid text,
+    time_stamp datetime,
+    city_id integer,
+    district_id integer,
+    related_msc text,
+    related_bsc text,
+    related_bts text,
+    related_sector text,
+    related_sector_lcname text,
+    sector_id integer,
+    carr_id integer,
+    carr_freq integer,
+    pn integer,
+    adj_no integer,
+    is_extnbr integer,
+    tgt_oid text,
+    tgt_city_id integer,
+    tgt_district_id integer,
+    tgt_related_msc text,
+    tgt_related_bsc text,
+    tgt_related_bts text,
+    tgt_related_sector text,
+    tgt_related_sector_lcname text,
+    tgt_sector_id integer,
+    tgt_carr_id integer,
+    tgt_carr_freq integer,
+    tgt_pn integer,
+    tgt_vendor_id integer
+);
+
+create table para_adjsector_1x_c_tortavia_v3 (
+    oid text,
+    time_stamp datetime,
+    city_id integer,
+    district_id integer,
+    lc_name text,
+    related_msc text,
+    related_bsc text,
+    related_bts text,
+    sector_id integer,
+    pn integer,
+    adj_no integer,
+    is_extnbr integer,
+    tgt_oid text,
+    tgt_lc_name text,
+    tgt_city_id integer,
+    tgt_district_id integer,
+    tgt_related_msc text,
+    tgt_related_bsc text,
+    tgt_related_bts text,
+    tgt_sector_id integer,
+    tgt_pn integer,
+    tgt_vendor_id integer
+);
+
+-- Alcatel-Lucent (sector neighbours, and carrier neighbours): the neighbour priority column is named by
+-- mod_common_cfgdata 'ATLAdjCellPriorField'
+create table para_adjsector_1x_c_atl_v32 (
+    oid text,
+    time_stamp datetime,
+    city_id integer,
+    district_id integer,
+    lc_name text,
+    related_msc text,
+    related_bsc text,
+    related_bts text,
+    sector_id integer,
+    pn integer,
+    adj_no integer,
+    adj_prior real,
+    is_extnbr integer,
+    tgt_oid text,
+    tgt_lc_name text,
+    tgt_city_id integer,
+    tgt_district_id integer,
+    tgt_related_msc text,
+    tgt_related_bsc text,
+    tgt_related_bts text,
+    tgt_sector_id integer,
+    tgt_pn integer,
+    tgt_vendor_id integer
+);
+
+create table para_adjcarr_1x_c_atl_v32 (
+    oid text,
+    time_stamp datetime,
+    city_id integer,
+    district_id integer,
+    related_msc text,
+    related_bsc text,
+    related_bts text,
+    related_sector text,
+    related_sector_lcname text,
+    sector_id integer,
+    carr_id integer,
+    carr_freq integer,
+    pn integer,
+    adj_no integer,
+    adj_prior real,
+    is_extnbr integer,
+    tgt_oid text,
+    tgt_city_id integer,
+    tgt_district_id integer,
+    tgt_related_msc text,
+    tgt_related_bsc text,
+    tgt_related_bts text,
+    tgt_related_sector text,
+    tgt_related_sector_lcname text,
+    tgt_sector_id integer,
+    tgt_carr_id integer,
+    tgt_carr_freq integer,
+    tgt_pn integer,
+    tgt_vendor_id integer
+);
+
+create table perf_adjcarr_1x_c_hw_v6_3 (
+    oid text,
+    related_sector text,
+    carr_freq integer,
+    related_bsc text,
+    tgt_oid text,
+    tgt_related_sector text,
+    tgt_carr_freq integer,
+    tgt_related_bsc text,
+    city_id integer,
+    start_time datetime,
+    s_hour integer,
+    F0001 real
+);
+
+create table perf_adjcarr_1x_c_tortavia_v3_3 (
+    oid text,
+    related_sector text,
+    related_sector_lcname text,
+    related_bsc text,
+    tgt_oid text,
+    tgt_related_sector text,
+    tgt_related_sector_lcname text,
+    tgt_related_bsc text,
+    city_id integer,
+    start_time datetime,
+    s_hour integer,
+    F0001 real,
+    F0002 real
+);
+
+create table perf_adjsector_1x_c_atl_v32_3 (
+    oid text,
+    related_bsc text,
+    tgt_oid text,
+    tgt_related_bsc text,
+    city_id integer,
+    start_time datetime,
+    s_hour integer,
+    F0001 real
+);
+
+-- Important neighbour relations: the neighbour relation check marks them (is_imp_adj)
+create table mod_para_imp_adj (
+    city_id integer,
+    oid text,
+    related_sector text,
+    carr_freq integer,
+    tgt_oid text
+);

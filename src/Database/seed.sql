@@ -235,3 +235,18 @@ insert into cdl_cfg_alysdata (module_name, vendor_id, version_id, content) value
 insert into cdl_cfg_counter_def (cdl_id, vendor_id, version_id, service_type, table_name, field_name, field_ind, data_type, lc_name, is_used, is_valid, is_show) values
     ('ML0060000800201', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'init_carr_oid', 201, 'varchar2', '起始载频', 1, 1, 1),
     ('ML4320000800201', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'init_carr_oid', 201, 'varchar2', '起始载频', 1, 1, 1);
+
+-- Neighbour checks (NeiCellOptim): adjacency parameter tables (L00607 carrier neighbours, Huawei "same frequency,
+-- different frequency"; L00611 sector neighbours) and the switch-count perf table of each vendor; the switch-count
+-- fields (field|alias|caption, item_text = vendor id) and the Alcatel-Lucent neighbour priority column
+insert into plat_vendor_table (vendor_id, version_id, level_id, para_table, perf_table, service_type) values
+    (1, 6, 'L00607', 'para_adjcarrsf_1x_c_hw_v6,para_adjcarrdf_1x_c_hw_v6', 'perf_adjcarr_1x_c_hw_v6_3', 0),
+    (2, 3, 'L00607', 'para_adjcarr_1x_c_tortavia_v3', 'perf_adjcarr_1x_c_tortavia_v3_3', 0),
+    (2, 3, 'L00611', 'para_adjsector_1x_c_tortavia_v3', null, 0),
+    (4, 32, 'L00607', 'para_adjcarr_1x_c_atl_v32', null, 0),
+    (4, 32, 'L00611', 'para_adjsector_1x_c_atl_v32', 'perf_adjsector_1x_c_atl_v32_3', 0);
+insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order_id) values
+    ('SwitchTimes_1X', '1', 'F0001|switch_times|切换请求次数', 1, 1),
+    ('SwitchTimes_1X', '2', 'F0001|soft_switch_times|软切换请求次数,F0002|hard_switch_times|硬切换请求次数', 1, 2),
+    ('SwitchTimes_1X', '4', 'F0001|switch_times|切换请求次数', 1, 3),
+    ('ATLAdjCellPriorField', 'adj_prior', 'adj_prior', 1, 1);
