@@ -376,7 +376,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
             }
             MDataTable result = new MDataTable();
             string paraTableName = GetParaTableName().Split(',')[0];
-            sql = string.Format(sql, GetParaTableName(), timeStampString,
+            sql = string.Format(sql, paraTableName, timeStampString,
                 cellOid == null ? null : cellOid.Replace("'", "''"), adjCellPriorColName);
 
             JobProgressListener.ReportWorkProgress("正在查询正向邻区... ...");
