@@ -170,12 +170,22 @@ namespace RNOP.UIDS.CustomObjects
         }
 
         /// <summary>
-        /// 取排好序的新表，排序相同的行先后不变
+        /// 取排好序的新表，排序相同的行先后不变；计算列在新表中是存着算出值的普通列，可以改写
         /// </summary>
         /// <param name="sort">排序，如"col1 desc,col2"</param>
         public MDataTable Sort(string sort)
         {
-            return BuildTable(SelectRows(string.Empty, sort));
+            DataRow[] rows = SelectRows(string.Empty, sort);
+            MDataTable result = Clone();
+            foreach (DataColumn column in result.Columns)
+            {
+                if (column.Expression.Length > 0)
+                {
+                    column.Expression = string.Empty;
+                    column.ReadOnly = false;
+                }
+            }
+            return result.BuildTable(rows);
         }
 
         /// <summary>
