@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -35,7 +36,7 @@ namespace RNOP.UIDS.CDMA.Tests
                 foreach (KeyValuePair<string, int> cell in Pn)
                 {
                     string oid = prefix + cell.Key;
-                    double lon = 113.3 + Lon[int.Parse(cell.Key)];
+                    string lon = (113.3 + Lon[int.Parse(cell.Key)]).ToString(CultureInfo.InvariantCulture);
                     TestDatabase.Execute(
                         string.Format("insert into necur_bts_c (oid, lc_name, city_id, related_bsc, sid, nid, longitude, latitude) values ('B{0}','B{0}',{1},'BSC{1}','13824','{1}',{2},23.1)", oid, city, lon),
                         string.Format("insert into necur_sector_c (oid, lc_name, city_id, related_bsc, related_bts, vendor_id, pn, longitude, latitude) values ('{0}','{0}',{1},'BSC{1}','B{0}',{2},{3},{4},23.1)", oid, city, vendor, cell.Value, lon));
