@@ -882,6 +882,75 @@ create table cdl_cfc_value_to_sort (
     sort_id integer
 );
 
+-- CDL user analysis (CdlCommonAlys): the raw tables above (cdl_raw_1x_<city>_hwv6, cdl_raw_1x_<city>_atl32) also have
+-- the common fields of the calling and called numbers' home province and city and of the handset model, and a record
+-- sequence number (查询用户近期话单 returns the records after the greatest one seen; declare it number: it is read as a
+-- decimal); call_len is in milliseconds (用户分析 sums it to hours):
+--   calling_number_province text, calling_number_city text, called_number_province text, called_number_city text,
+--   mobile_manufacture text, cdl_seq number
+-- 大客户组分析 of VIP records reads the VIP records table that mod_common_cfgdata 'VIPUser' names (seed.sql), one per
+-- vendor, the user's data like the raw tables: the VIP columns, then any raw-table columns the query selects, e.g.
+--   create table cdl_raw_1x_vip_hwv6 (vip_imsi text, vip_mdn text, vip_gen_type integer, vip_call_type integer,
+--     vip_another_number text, vip_name text, vip_added_date datetime, call_start_time datetime, s_hour integer,
+--     city_id integer, init_sector_oid text, call_type integer, call_len real, cfc integer,
+--     cur_subscriber_number text, calling_number text, called_number text);
+
+-- CFC (call-failure cause) definitions of each vendor (CfcDef, CFC, Criterion: is_normal 1 = a normal release),
+-- the CFC qualifiers (CFCQ) and the MIN/MSISDN number blocks (CMin, Criterion.MINQuery)
+create table cdl_cfg_cfc_values (
+    vendor_id integer,
+    cfc_value integer,
+    cfc_value_hex text,
+    en_meaning text,
+    lc_meaning text,
+    remark text,
+    additional_info text,
+    cfc_type text,
+    is_normal integer,
+    service_type integer
+);
+
+create table cdl_cfg_cfc_qualifiers (
+    vendor_id integer,
+    qualifier_value integer,
+    en_qualifier text,
+    lc_qualifier text,
+    additional_info text,
+    possible_sec_qualifier text,
+    cfc_value_list text,
+    remark text
+);
+
+create table cdl_cfg_assign_msisdn (
+    min_start integer,
+    min_end integer,
+    msisdn_start integer,
+    msisdn_end integer,
+    ndc integer,
+    city_name text,
+    prov_name text
+);
+
+-- Coverage analyses read the CDL raw tables through the fields of seed.sql's coverage section; besides the columns above
+-- the raw tables have: Huawei v6 (weak coverage) last_rf_conn1_str .. last_rf_conn3_str, fwd_fer0 .. fwd_fer9,
+-- last_rf_higa1_count .. last_rf_higa3_count, rev_errframe, rev_totframe (real); Alcatel-Lucent v32 last_rf_pilot_strength
+-- (real); both (whole-network coverage) init_sector_lcname text, init_lon, init_lat, init_ecio, init_pilot_oneway_delay
+-- (real). TORTAVIA v3, e.g. city 2:
+--   create table cdl_raw_1x_2_tortaviav3 (call_start_time datetime, s_hour integer, init_sector_oid text,
+--     increase_fpc_cnt real, ftch_average_power real, ftch_max_power real, last_fch_errors_detected real,
+--     last_fch_pwr_meas_frames real, last_act_str0 real, ... last_act_str5 real, first_act_str0 real, ... first_act_str5 real);
+-- 全网覆盖分析 (AlysSpecialCell.QryAlysAllData) judges the records by evaluation templates: each item an expression of
+-- %ec_io% (dB) and %t_space% (metres) and, for the over/weak coverage items, the share of such records a cell needs
+-- (%percent%, 0..1); the template ids are given in the order weak coverage, over coverage, Ec/Io statistics.
+create table mod_evaluation_item (
+    temp_id text,
+    is_user integer,
+    item_id integer,
+    item_remark text,
+    item_expression text,
+    item_threshold_expression text
+);
+
 -- Neighbour (adjacency) checks (NeiCellOptim): the vendors' adjacency parameter tables, named by
 -- plat_vendor_table.para_table for level L00607 (carrier neighbours; Huawei: same-frequency table, different-frequency
 -- table) and L00611 (sector neighbours, the Alcatel-Lucent default), one row per neighbour relation and time_stamp

@@ -236,6 +236,163 @@ insert into cdl_cfg_counter_def (cdl_id, vendor_id, version_id, service_type, ta
     ('ML0060000800201', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'init_carr_oid', 201, 'varchar2', '起始载频', 1, 1, 1),
     ('ML4320000800201', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'init_carr_oid', 201, 'varchar2', '起始载频', 1, 1, 1);
 
+-- CDL user analysis (CdlCommonAlys: 用户分析, 违规用户检查) also reads the home province and city of the calling and
+-- called numbers and the handset model of each record: common fields of every vendor's raw table (columns of the
+-- comment at the end of schema.sql), defined for Huawei v6 and Alcatel-Lucent v32
+insert into cdl_cfg_alysdata (module_name, vendor_id, version_id, content) values
+    ('CDLCommonFields', 0, 0, 'calling_number_province'),
+    ('CDLCommonFields', 0, 0, 'calling_number_city'),
+    ('CDLCommonFields', 0, 0, 'called_number_province'),
+    ('CDLCommonFields', 0, 0, 'called_number_city'),
+    ('CDLCommonFields', 0, 0, 'mobile_manufacture');
+insert into cdl_cfg_counter_def (cdl_id, vendor_id, version_id, service_type, table_name, field_name, field_ind, data_type, lc_name, is_used, is_valid, is_show) values
+    ('ML0060000800021', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'calling_number_province', 21, 'varchar2', '主叫号码归属省', 1, 1, 1),
+    ('ML0060000800022', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'calling_number_city', 22, 'varchar2', '主叫号码归属地市', 1, 1, 1),
+    ('ML0060000800023', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'called_number_province', 23, 'varchar2', '被叫号码归属省', 1, 1, 1),
+    ('ML0060000800024', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'called_number_city', 24, 'varchar2', '被叫号码归属地市', 1, 1, 1),
+    ('ML0060000800025', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'mobile_manufacture', 25, 'varchar2', '手机型号', 1, 1, 1),
+    ('ML0060000800026', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'cdl_seq', 26, 'number', '话单序号', 1, 1, 1),
+    ('ML4320000800021', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'calling_number_province', 21, 'varchar2', '主叫号码归属省', 1, 1, 1),
+    ('ML4320000800022', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'calling_number_city', 22, 'varchar2', '主叫号码归属地市', 1, 1, 1),
+    ('ML4320000800023', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'called_number_province', 23, 'varchar2', '被叫号码归属省', 1, 1, 1),
+    ('ML4320000800024', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'called_number_city', 24, 'varchar2', '被叫号码归属地市', 1, 1, 1),
+    ('ML4320000800025', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'mobile_manufacture', 25, 'varchar2', '手机型号', 1, 1, 1),
+    ('ML4320000800026', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'cdl_seq', 26, 'number', '话单序号', 1, 1, 1);
+
+-- 查询用户近期话单 (RecentCdlForUser): the vendor's record sequence field(s), counter ids, comma separated; each call
+-- returns the records after the greatest sequence seen so far
+insert into cdl_cfg_alysdata (module_name, vendor_id, version_id, content, alias) values
+    ('RecentCdlMonitor', 1, 6, 'ML0060000800026', 'SeqField'),
+    ('RecentCdlMonitor', 4, 32, 'ML4320000800026', 'SeqField');
+
+-- 大客户组分析 of VIP records (CdlCommonAlys.QueryCdlByClientGroups9 with isVipDate, VIPCustomerQuery): the VIP
+-- records table of each service type, vendor and version (item_text <1X|DO>_<vendor_id>_<version_id>); its layout is
+-- in the comment at the end of schema.sql
+insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order_id) values
+    ('VIPUser', '1X_1_6', 'cdl_raw_1x_vip_hwv6', 1, 1),
+    ('VIPUser', '1X_4_32', 'cdl_raw_1x_vip_atl32', 1, 2);
+
+-- Coverage analyses. 弱覆盖分析 (WeakOverAnalysis, module WeakCoverage) reads, per vendor of the city, the CDL fields of
+-- cdl_cfg_alysdata 'weakoveranlysis' (content = the name the vendor rule reads, alias = counter id): Huawei v6, TORTAVIA v3
+-- (raw table cdl_raw_1x_[cityId]_tortaviav3) and Alcatel-Lucent v32
+insert into plat_vendor_table (vendor_id, version_id, level_id, perf_table, cdl_table, service_type) values
+    (2, 3, 'L00604', null, 'cdl_raw_1x_[cityId]_tortaviav3', 0);
+insert into cdl_cfg_counter_def (cdl_id, vendor_id, version_id, service_type, table_name, field_name, field_ind, data_type, lc_name, is_used, is_valid, is_show) values
+    ('ML0060000800301', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_rf_conn1_str', 301, 'number', '最后射频连接1导频强度', 1, 1, 1),
+    ('ML0060000800302', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_rf_conn2_str', 302, 'number', '最后射频连接2导频强度', 1, 1, 1),
+    ('ML0060000800303', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_rf_conn3_str', 303, 'number', '最后射频连接3导频强度', 1, 1, 1),
+    ('ML0060000800304', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'fwd_fer0', 304, 'number', '前向FER0', 1, 1, 1),
+    ('ML0060000800305', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'fwd_fer1', 305, 'number', '前向FER1', 1, 1, 1),
+    ('ML0060000800306', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'fwd_fer2', 306, 'number', '前向FER2', 1, 1, 1),
+    ('ML0060000800307', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'fwd_fer3', 307, 'number', '前向FER3', 1, 1, 1),
+    ('ML0060000800308', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'fwd_fer4', 308, 'number', '前向FER4', 1, 1, 1),
+    ('ML0060000800309', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'fwd_fer5', 309, 'number', '前向FER5', 1, 1, 1),
+    ('ML0060000800310', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'fwd_fer6', 310, 'number', '前向FER6', 1, 1, 1),
+    ('ML0060000800311', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'fwd_fer7', 311, 'number', '前向FER7', 1, 1, 1),
+    ('ML0060000800312', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'fwd_fer8', 312, 'number', '前向FER8', 1, 1, 1),
+    ('ML0060000800313', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'fwd_fer9', 313, 'number', '前向FER9', 1, 1, 1),
+    ('ML0060000800314', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_rf_higa1_count', 314, 'number', '最后射频HIGA1次数', 1, 1, 1),
+    ('ML0060000800315', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_rf_higa2_count', 315, 'number', '最后射频HIGA2次数', 1, 1, 1),
+    ('ML0060000800316', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_rf_higa3_count', 316, 'number', '最后射频HIGA3次数', 1, 1, 1),
+    ('ML0060000800317', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'rev_errframe', 317, 'number', '反向误帧数', 1, 1, 1),
+    ('ML0060000800318', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'rev_totframe', 318, 'number', '反向总帧数', 1, 1, 1),
+    ('ML4320000800301', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'last_rf_pilot_strength', 301, 'number', '最后射频导频强度', 1, 1, 1),
+    ('ML0260000800001', 2, 3, 0, 'cdl_raw_1x_[cityId]_tortaviav3', 'call_start_time', 1, 'date', '呼叫开始时间', 1, 1, 1),
+    ('ML0260000800003', 2, 3, 0, 'cdl_raw_1x_[cityId]_tortaviav3', 's_hour', 3, 'number', '小时', 1, 1, 1),
+    ('ML0260000800009', 2, 3, 0, 'cdl_raw_1x_[cityId]_tortaviav3', 'init_sector_oid', 9, 'varchar2', '起始扇区', 1, 1, 1),
+    ('ML0260000800301', 2, 3, 0, 'cdl_raw_1x_[cityId]_tortaviav3', 'increase_fpc_cnt', 301, 'number', '非导频源增加导频次数', 1, 1, 1),
+    ('ML0260000800302', 2, 3, 0, 'cdl_raw_1x_[cityId]_tortaviav3', 'ftch_average_power', 302, 'number', '前向业务信道平均功率', 1, 1, 1),
+    ('ML0260000800303', 2, 3, 0, 'cdl_raw_1x_[cityId]_tortaviav3', 'ftch_max_power', 303, 'number', '前向业务信道最大功率', 1, 1, 1),
+    ('ML0260000800304', 2, 3, 0, 'cdl_raw_1x_[cityId]_tortaviav3', 'last_fch_errors_detected', 304, 'number', '前向FCH误帧数', 1, 1, 1),
+    ('ML0260000800305', 2, 3, 0, 'cdl_raw_1x_[cityId]_tortaviav3', 'last_fch_pwr_meas_frames', 305, 'number', '前向FCH测量帧数', 1, 1, 1),
+    ('ML0260000800306', 2, 3, 0, 'cdl_raw_1x_[cityId]_tortaviav3', 'last_act_str0', 306, 'number', '最后一次激活集导频0强度', 1, 1, 1),
+    ('ML0260000800307', 2, 3, 0, 'cdl_raw_1x_[cityId]_tortaviav3', 'last_act_str1', 307, 'number', '最后一次激活集导频1强度', 1, 1, 1),
+    ('ML0260000800308', 2, 3, 0, 'cdl_raw_1x_[cityId]_tortaviav3', 'last_act_str2', 308, 'number', '最后一次激活集导频2强度', 1, 1, 1),
+    ('ML0260000800309', 2, 3, 0, 'cdl_raw_1x_[cityId]_tortaviav3', 'last_act_str3', 309, 'number', '最后一次激活集导频3强度', 1, 1, 1),
+    ('ML0260000800310', 2, 3, 0, 'cdl_raw_1x_[cityId]_tortaviav3', 'last_act_str4', 310, 'number', '最后一次激活集导频4强度', 1, 1, 1),
+    ('ML0260000800311', 2, 3, 0, 'cdl_raw_1x_[cityId]_tortaviav3', 'last_act_str5', 311, 'number', '最后一次激活集导频5强度', 1, 1, 1),
+    ('ML0260000800312', 2, 3, 0, 'cdl_raw_1x_[cityId]_tortaviav3', 'first_act_str0', 312, 'number', '第一次激活集导频0强度', 1, 1, 1),
+    ('ML0260000800313', 2, 3, 0, 'cdl_raw_1x_[cityId]_tortaviav3', 'first_act_str1', 313, 'number', '第一次激活集导频1强度', 1, 1, 1),
+    ('ML0260000800314', 2, 3, 0, 'cdl_raw_1x_[cityId]_tortaviav3', 'first_act_str2', 314, 'number', '第一次激活集导频2强度', 1, 1, 1),
+    ('ML0260000800315', 2, 3, 0, 'cdl_raw_1x_[cityId]_tortaviav3', 'first_act_str3', 315, 'number', '第一次激活集导频3强度', 1, 1, 1),
+    ('ML0260000800316', 2, 3, 0, 'cdl_raw_1x_[cityId]_tortaviav3', 'first_act_str4', 316, 'number', '第一次激活集导频4强度', 1, 1, 1),
+    ('ML0260000800317', 2, 3, 0, 'cdl_raw_1x_[cityId]_tortaviav3', 'first_act_str5', 317, 'number', '第一次激活集导频5强度', 1, 1, 1);
+insert into cdl_cfg_alysdata (module_name, vendor_id, version_id, content, alias) values
+    ('weakoveranlysis', 1, 6, 'LAST_RF_CONN1_STR', 'ML0060000800301'),
+    ('weakoveranlysis', 1, 6, 'LAST_RF_CONN2_STR', 'ML0060000800302'),
+    ('weakoveranlysis', 1, 6, 'LAST_RF_CONN3_STR', 'ML0060000800303'),
+    ('weakoveranlysis', 1, 6, 'FWD_FER0', 'ML0060000800304'),
+    ('weakoveranlysis', 1, 6, 'FWD_FER1', 'ML0060000800305'),
+    ('weakoveranlysis', 1, 6, 'FWD_FER2', 'ML0060000800306'),
+    ('weakoveranlysis', 1, 6, 'FWD_FER3', 'ML0060000800307'),
+    ('weakoveranlysis', 1, 6, 'FWD_FER4', 'ML0060000800308'),
+    ('weakoveranlysis', 1, 6, 'FWD_FER5', 'ML0060000800309'),
+    ('weakoveranlysis', 1, 6, 'FWD_FER6', 'ML0060000800310'),
+    ('weakoveranlysis', 1, 6, 'FWD_FER7', 'ML0060000800311'),
+    ('weakoveranlysis', 1, 6, 'FWD_FER8', 'ML0060000800312'),
+    ('weakoveranlysis', 1, 6, 'FWD_FER9', 'ML0060000800313'),
+    ('weakoveranlysis', 1, 6, 'LAST_RF_HIGA1_COUNT', 'ML0060000800314'),
+    ('weakoveranlysis', 1, 6, 'LAST_RF_HIGA2_COUNT', 'ML0060000800315'),
+    ('weakoveranlysis', 1, 6, 'LAST_RF_HIGA3_COUNT', 'ML0060000800316'),
+    ('weakoveranlysis', 1, 6, 'REV_ERRFRAME', 'ML0060000800317'),
+    ('weakoveranlysis', 1, 6, 'REV_TOTFRAME', 'ML0060000800318'),
+    ('weakoveranlysis', 4, 32, 'last_rf_pilot_strength', 'ML4320000800301'),
+    ('weakoveranlysis', 2, 3, 'DSPM.atCECReportData.dwIncreaseFPCCnt', 'ML0260000800301'),
+    ('weakoveranlysis', 2, 3, 'DSPM.atCECReportData.ucFTCHAveragePower', 'ML0260000800302'),
+    ('weakoveranlysis', 2, 3, 'DSPM.atCECReportData.ucFTCHMaxPower', 'ML0260000800303'),
+    ('weakoveranlysis', 2, 3, 'DSPM.tLast_PMRMRec.ucFCH_Errors_Detected', 'ML0260000800304'),
+    ('weakoveranlysis', 2, 3, 'DSPM.tLast_PMRMRec.wFCH_Pwr_Meas_Frames', 'ML0260000800305'),
+    ('weakoveranlysis', 2, 3, 'DSPM.tLast_PSMMRec.aucAct_Str.aucAct_Str0', 'ML0260000800306'),
+    ('weakoveranlysis', 2, 3, 'DSPM.tLast_PSMMRec.aucAct_Str.aucAct_Str1', 'ML0260000800307'),
+    ('weakoveranlysis', 2, 3, 'DSPM.tLast_PSMMRec.aucAct_Str.aucAct_Str2', 'ML0260000800308'),
+    ('weakoveranlysis', 2, 3, 'DSPM.tLast_PSMMRec.aucAct_Str.aucAct_Str3', 'ML0260000800309'),
+    ('weakoveranlysis', 2, 3, 'DSPM.tLast_PSMMRec.aucAct_Str.aucAct_Str4', 'ML0260000800310'),
+    ('weakoveranlysis', 2, 3, 'DSPM.tLast_PSMMRec.aucAct_Str.aucAct_Str5', 'ML0260000800311'),
+    ('weakoveranlysis', 2, 3, 'DSPM.tFirst_PSMMRec.aucAct_Str.aucAct_Str0', 'ML0260000800312'),
+    ('weakoveranlysis', 2, 3, 'DSPM.tFirst_PSMMRec.aucAct_Str.aucAct_Str1', 'ML0260000800313'),
+    ('weakoveranlysis', 2, 3, 'DSPM.tFirst_PSMMRec.aucAct_Str.aucAct_Str2', 'ML0260000800314'),
+    ('weakoveranlysis', 2, 3, 'DSPM.tFirst_PSMMRec.aucAct_Str.aucAct_Str3', 'ML0260000800315'),
+    ('weakoveranlysis', 2, 3, 'DSPM.tFirst_PSMMRec.aucAct_Str.aucAct_Str4', 'ML0260000800316'),
+    ('weakoveranlysis', 2, 3, 'DSPM.tFirst_PSMMRec.aucAct_Str.aucAct_Str5', 'ML0260000800317');
+
+-- 全网覆盖分析 (AlysSpecialCell; modules WeakCoverAlys, OverCoverAlys): the CDL fields of each vendor in mod_common_cfgdata
+-- 'AlysSpecialCell_CDL_COUNTER_<vendor_id>_<version_id>' (item_text = field, item_value = counter id); the sample's position,
+-- Ec/Io, cell name and one-way pilot delay are common fields of the raw tables
+insert into cdl_cfg_alysdata (module_name, vendor_id, version_id, content) values
+    ('CDLCommonFields', 0, 0, 'init_sector_lcname'),
+    ('CDLCommonFields', 0, 0, 'init_lon'),
+    ('CDLCommonFields', 0, 0, 'init_lat'),
+    ('CDLCommonFields', 0, 0, 'init_ecio'),
+    ('CDLCommonFields', 0, 0, 'init_pilot_oneway_delay');
+insert into cdl_cfg_counter_def (cdl_id, vendor_id, version_id, service_type, table_name, field_name, field_ind, data_type, lc_name, is_used, is_valid, is_show) values
+    ('ML0060000800401', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'init_sector_lcname', 401, 'varchar2', '起始扇区名称', 1, 1, 1),
+    ('ML0060000800402', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'init_lon', 402, 'number', '起始经度', 1, 1, 1),
+    ('ML0060000800403', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'init_lat', 403, 'number', '起始纬度', 1, 1, 1),
+    ('ML0060000800404', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'init_ecio', 404, 'number', '起始Ec/Io', 1, 1, 1),
+    ('ML0060000800405', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'init_pilot_oneway_delay', 405, 'number', '起始导频单向时延', 1, 1, 1),
+    ('ML4320000800401', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'init_sector_lcname', 401, 'varchar2', '起始扇区名称', 1, 1, 1),
+    ('ML4320000800402', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'init_lon', 402, 'number', '起始经度', 1, 1, 1),
+    ('ML4320000800403', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'init_lat', 403, 'number', '起始纬度', 1, 1, 1),
+    ('ML4320000800404', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'init_ecio', 404, 'number', '起始Ec/Io', 1, 1, 1),
+    ('ML4320000800405', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'init_pilot_oneway_delay', 405, 'number', '起始导频单向时延', 1, 1, 1);
+insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order_id) values
+    ('AlysSpecialCell_CDL_COUNTER_1_6', 'call_start_time', 'ML0060000800001', 1, 1),
+    ('AlysSpecialCell_CDL_COUNTER_1_6', 'init_sector_oid', 'ML0060000800009', 1, 2),
+    ('AlysSpecialCell_CDL_COUNTER_1_6', 'init_site_oid', 'ML0060000800008', 1, 3),
+    ('AlysSpecialCell_CDL_COUNTER_1_6', 'init_carr_freq', 'ML0060000800011', 1, 4),
+    ('AlysSpecialCell_CDL_COUNTER_1_6', 'init_sector_lcname', 'ML0060000800401', 1, 5),
+    ('AlysSpecialCell_CDL_COUNTER_1_6', 'init_lon', 'ML0060000800402', 1, 6),
+    ('AlysSpecialCell_CDL_COUNTER_1_6', 'init_lat', 'ML0060000800403', 1, 7),
+    ('AlysSpecialCell_CDL_COUNTER_1_6', 'init_ecio', 'ML0060000800404', 1, 8),
+    ('AlysSpecialCell_CDL_COUNTER_4_32', 'call_start_time', 'ML4320000800001', 1, 1),
+    ('AlysSpecialCell_CDL_COUNTER_4_32', 'init_sector_oid', 'ML4320000800009', 1, 2),
+    ('AlysSpecialCell_CDL_COUNTER_4_32', 'init_site_oid', 'ML4320000800008', 1, 3),
+    ('AlysSpecialCell_CDL_COUNTER_4_32', 'init_carr_freq', 'ML4320000800011', 1, 4),
+    ('AlysSpecialCell_CDL_COUNTER_4_32', 'init_sector_lcname', 'ML4320000800401', 1, 5),
+    ('AlysSpecialCell_CDL_COUNTER_4_32', 'init_lon', 'ML4320000800402', 1, 6),
+    ('AlysSpecialCell_CDL_COUNTER_4_32', 'init_lat', 'ML4320000800403', 1, 7),
+    ('AlysSpecialCell_CDL_COUNTER_4_32', 'init_ecio', 'ML4320000800404', 1, 8);
+
 -- Neighbour checks (NeiCellOptim): adjacency parameter tables (L00607 carrier neighbours, Huawei "same frequency,
 -- different frequency"; L00611 sector neighbours) and the switch-count perf table of each vendor; the switch-count
 -- fields (field|alias|caption, item_text = vendor id) and the Alcatel-Lucent neighbour priority column
