@@ -396,8 +396,7 @@ update plat_vendor_table set para_table = 'para_carr_1x_c_hw_v6' where vendor_id
 update plat_vendor_table set para_table = 'para_sector_1x_c_atl_v32' where vendor_id = 4 and version_id = 32 and level_id = 'L00604';
 insert into plat_vendor_table (vendor_id, version_id, level_id, para_table, cdl_table, service_type) values
     (2, 6, 'L00604', 'para_sector_1x_c_tortavia_v6', 'cdl_raw_1x_[cityId]_tortaviav6', 0),
-    (2, 6, 'L00605', 'para_carr_1x_c_tortavia_v6', null, 0),
-    (2, 6, 'L00607', 'para_adjcarr_1x_c_tortavia_v6', null, 0);
+    (2, 6, 'L00605', 'para_carr_1x_c_tortavia_v6', null, 0);
 insert into plat_para_attrdef (para_id, vendor_id, version_id, table_name, field_name, lc_name, level_id, service_type, is_used, is_valid) values
     ('MP0160400000001', 1, 6, 'para_sector_1x_c_hw_v6', 't_add', 'T_ADD', 'L00604', 0, 1, 1),
     ('MP0160400000002', 1, 6, 'para_sector_1x_c_hw_v6', 'handoffmode', '切换模式', 'L00604', 0, 1, 1),
@@ -419,7 +418,7 @@ insert into plat_para_attrdef (para_id, vendor_id, version_id, table_name, field
     ('MP0260500000001', 2, 6, 'para_carr_1x_c_tortavia_v6', 'isbeacon', '伪导频', 'L00605', 0, 1, 1),
     ('MP0260500000002', 2, 6, 'para_carr_1x_c_tortavia_v6', 'incriticalcell', '边界小区', 'L00605', 0, 1, 1),
     ('MP0260500000004', 2, 6, 'para_carr_1x_c_tortavia_v6', 'cell_pwr', '载频输出功率', 'L00605', 0, 1, 1),
-    ('MP0260700000001', 2, 6, 'para_adjcarr_1x_c_tortavia_v6', 'nghbr_config', '邻区配置', 'L00607', 0, 1, 1),
+    ('MP0260700000001', 2, 6, 'para_adjcarr_1x_c_tortavia_v3', 'nghbr_config', '邻区配置', 'L00607', 0, 1, 1),
     ('MP4320400000001', 4, 32, 'para_sector_1x_c_atl_v32', 'pn', 'PN', 'L00604', 0, 1, 1),
     ('MP4320400000002', 4, 32, 'para_sector_1x_c_atl_v32', 'srch_win_a', '激活集和候选集搜索窗', 'L00604', 0, 1, 1),
     ('MP4320400000003', 4, 32, 'para_sector_1x_c_atl_v32', 'srch_win_n', '邻集搜索窗', 'L00604', 0, 1, 1);
@@ -658,3 +657,18 @@ insert into cdl_cfg_counter_def (cdl_id, vendor_id, version_id, service_type, ta
     ('ML0061000800013', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'cfc', 13, 'number', 'CFC', 1, 1, 1),
     ('ML0061000800014', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'cfc_1_qualifier', 14, 'number', 'CFC限定值1', 1, 1, 1),
     ('ML0061000800015', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'generate_type', 15, 'number', '入口类型', 1, 1, 1);
+
+-- Neighbour checks (NeiCellOptim): adjacency parameter tables (L00607 carrier neighbours, Huawei "same frequency,
+-- different frequency"; L00611 sector neighbours) and the switch-count perf table of each vendor; the switch-count
+-- fields (field|alias|caption, item_text = vendor id) and the Alcatel-Lucent neighbour priority column
+insert into plat_vendor_table (vendor_id, version_id, level_id, para_table, perf_table, service_type) values
+    (1, 6, 'L00607', 'para_adjcarrsf_1x_c_hw_v6,para_adjcarrdf_1x_c_hw_v6', 'perf_adjcarr_1x_c_hw_v6_3', 0),
+    (2, 3, 'L00607', 'para_adjcarr_1x_c_tortavia_v3', 'perf_adjcarr_1x_c_tortavia_v3_3', 0),
+    (2, 3, 'L00611', 'para_adjsector_1x_c_tortavia_v3', null, 0),
+    (4, 32, 'L00607', 'para_adjcarr_1x_c_atl_v32', null, 0),
+    (4, 32, 'L00611', 'para_adjsector_1x_c_atl_v32', 'perf_adjsector_1x_c_atl_v32_3', 0);
+insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order_id) values
+    ('SwitchTimes_1X', '1', 'F0001|switch_times|切换请求次数', 1, 1),
+    ('SwitchTimes_1X', '2', 'F0001|soft_switch_times|软切换请求次数,F0002|hard_switch_times|硬切换请求次数', 1, 2),
+    ('SwitchTimes_1X', '4', 'F0001|switch_times|切换请求次数', 1, 3),
+    ('ATLAdjCellPriorField', 'adj_prior', 'adj_prior', 1, 1);

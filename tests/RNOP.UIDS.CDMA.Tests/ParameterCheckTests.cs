@@ -264,7 +264,7 @@ namespace RNOP.UIDS.CDMA.Tests
                 "insert into para_carr_1x_c_tortavia_v6 (oid, time_stamp, city_id, related_sector, isbeacon, incriticalcell, cell_pwr) values " +
                 "('C21a'," + Day + ",2,'S21',1,1,20),('C21b'," + Day + ",2,'S21',0,0,30),('C22a'," + Day + ",2,'S22',1,1,25),('C22b'," + Day + ",2,'S22',0,0,30)",
                 "insert into para_sector_1x_c_tortavia_v6 (oid, time_stamp, city_id, t_comp_hard_voice, t_comp_hard_data) values ('S21'," + Day + ",2,4,4),('S22'," + Day + ",2,4,4)",
-                "insert into para_adjcarr_1x_c_tortavia_v6 (oid, time_stamp, city_id, related_sector, tgt_oid, tgt_related_sector, nghbr_config) values " +
+                "insert into para_adjcarr_1x_c_tortavia_v3 (oid, time_stamp, city_id, related_sector, tgt_oid, tgt_related_sector, nghbr_config) values " +
                 "('A1'," + Day + ",2,'S21','C22b','S22',2),('A2'," + Day + ",2,'S22','C21b','S21',2)");
             Func<string[]> errors = () =>
             {
@@ -276,7 +276,7 @@ namespace RNOP.UIDS.CDMA.Tests
             // 4：伪导频功率不小于邻区普通载频的最小功率；3：邻区配置不为2；2：硬切换T_COMP不为4；1：伪导频与边界小区标志不一致
             TestDatabase.Execute("update para_carr_1x_c_tortavia_v6 set cell_pwr = 30 where oid = 'C22a'");
             Assert.Equal(new[] { "S22:基本载频的输出功率不应该比伪导频的输出功率小" }, errors());
-            TestDatabase.Execute("update para_adjcarr_1x_c_tortavia_v6 set nghbr_config = 1 where oid = 'A2'");
+            TestDatabase.Execute("update para_adjcarr_1x_c_tortavia_v3 set nghbr_config = 1 where oid = 'A2'");
             Assert.Equal(new[] { "S21:参数 nghbr_config 配置错误" }, errors());
             TestDatabase.Execute("update para_sector_1x_c_tortavia_v6 set t_comp_hard_data = 2 where oid = 'S22'");
             Assert.Equal(new[] { "S22:参数 t_comp_hard_voice 或者 t_comp_hard_data 配置错误" }, errors());
