@@ -133,7 +133,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme {
             //获取参数类型表表名
             StringBuilder strSql = new StringBuilder(300);
 
-            int cdmaVendorId = RNOP.UIDS.Share.Model.BaseData.CityVendor.GetCityVendorList((int)objFilter.CityID[0])[0].VendorId;
+            int cdmaVendorId = RNOP.UIDS.Model.Share.BaseData.CityVendor.GetCityVendorList((int)objFilter.CityID[0])[0].VendorId;
             string tableName = GetAdjCarrParaTableName(cdmaVendorId);
             MDataTable dtTemp1 = RNOP.UIDS.CDMA.DAL.BaseData.SectorData.FindSectors(objFilter);
             //创建临时表

@@ -1,7 +1,7 @@
 using Ralvitor.RNOP.Common.Jobs;
 using RNOP.Framework;
 using RNOP.UIDS.Utils.Security;
-using RNOS.AddressService;
+using RNOP.Stubs.Rnos;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

@@ -3,15 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.CDMA.Model.Conditions;
-using RNOP.UIDS.BLL.Theme.LocErrorCheck;
 using RNOP.UIDS.CDMA.Model;
 using System.Data;
 using RNOP.UIDS.BLL.Share.Theme.LocErrorCheck;
-using RNOP.UIDS.Share.BLL.Theme.Definition;
-using LocErrclass;
-using LocErrClass;
-using RNOP.UIDS.CDMA.BLL.CachedTables;
-using RNOP.UIDS.BLL.Theme.Cached;
 
 namespace RNOP.UIDS.CDMA.BLL.Theme.LocErrorCheck
 {

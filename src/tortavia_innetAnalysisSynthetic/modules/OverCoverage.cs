@@ -1,17 +1,12 @@
 using System.Collections.Generic;
 using Ralvitor.RNOP.Common.Jobs;
 using RNOP.Framework.Attributes;
-using RNOP.UIDS.BLL.Thematic;
 using RNOP.UIDS.CDMA.BLL.Theme.OverCover;
 using RNOP.UIDS.CDMA.DAL.Theme;
 using RNOP.UIDS.BLL;
 using RNOP.UIDS.CustomObjects;
-using RNOP.UIDS.BLL.Theme.Base;
 using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.UIDS.Share.BLL.SyntheticAnalysis;
-using Ralvitor.RNOP.Common.Collections;
-using RNOP.UIDS.CDMA.DAL.Theme.Interference;
-using RNOP.UIDS.Share.Collections;
 
 namespace RNOP.UIDS.CDMA.BLL.Theme.Synthetic
 {

@@ -9,6 +9,8 @@ using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.CDMA.DAL.BaseData;
 using RNOP.UIDS.DAL.Share.BaseData;
 using RNOP.UIDS.Model.Share;
+using RNOP.UIDS.Model.Share.BaseData;
+using RNOP.UIDS.CDMA.BLL.BaseData;
 
 namespace RNOP.UIDS.CDMA.BLL.Theme.LocErrorCheck
 {

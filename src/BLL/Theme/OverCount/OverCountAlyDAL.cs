@@ -4,7 +4,6 @@ using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.CDMA.DAL.Theme.OverCountAly;
 
 using Ralvitor.RNOP.Common.Jobs;
-using RNOP.Common;
 using RNOP.Framework;
 
 

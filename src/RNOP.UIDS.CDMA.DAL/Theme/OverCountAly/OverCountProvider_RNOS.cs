@@ -1,19 +1,12 @@
-using RNOP.Common;
-using RNOP.Common.DB;
-using RNOP.Common.Queries;
 using RNOP.UIDS.CDMA.Model.BaseData;
 using RNOP.UIDS.CDMA.Model.Conditions;
-using RNOP.UIDS.CDMA.Model.Theme.PublicParam;
-using RNOP.UIDS.CDMA.Utils.SqlResource;
 using RNOP.UIDS.CDMA.Utils.RNOSWrapper;
 using RNOP.UIDS.CDMA.Utils;
 using RNOS = RNOP.UIDS.CDMA.Utils.RNOSWrapper;
 using RNOP.Framework;
 using RNOP.UIDS.Model;
-using RNOP.UIDS.Model.SqlGenerator;
 using RNOP.UIDS.CustomObjects;
 using Ralvitor.RNOP.Common.Jobs;
-using RNOP.UIDS.DAL.SqlGenerator;
 
 namespace RNOP.UIDS.CDMA.DAL.Theme.OverCountAly
 {

@@ -2,14 +2,10 @@ using System;
 using System.Collections.Generic;
 using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.UIDS.CDMA.Model;
-using RNOP.UIDS.CDMA.BLL.Population;
 using RNOP.UIDS.CustomObjects;
-using RNOP.UIDS.BLL.CDMA.Population;
 using RNOP.UIDS.CDMA.Model.Enums;
-using RNOP.UIDS.Share.BLL.UserTag;
 using RNOP.Framework;
-using RNOP.UIDS.Share.Model.Enums;
-using RNOP.UIDS.Share.Model.BaseData;
+using RNOP.UIDS.Model.Share.BaseData;
 
 namespace RNOP.UIDS.CDMA.BLL.Theme.OverCover
 {

@@ -6,9 +6,7 @@ using RNOP.UIDS.CustomObjects.Mapper;
 using RNOP.UIDS.Utils.Logger;
 using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.Framework;
-using RNOP.UIDS.Share.Model.Conditions;
-using RNOP.UIDS.Share.Model.BaseData;
-using RNOP.UIDS.CDMA.Model.Base;
+using RNOP.UIDS.Model.Share.BaseData;
 
 
 namespace RNOP.UIDS.CDMA.Model.BaseData
@@ -193,6 +191,11 @@ namespace RNOP.UIDS.CDMA.Model.BaseData
         public static IList<CfgCarrFreqDefine> GetCarrFreqsByCity(int cityId, int? carrId)
         {
             return GetCarrFreqsByCity(cityId, carrId, null);
+        }
+
+        public static IList<CfgCarrFreqDefine> GetCarrFreqsByCity(int cityId)
+        {
+            return GetCarrFreqsByCity(cityId, null, null);
         }
 
         public static IList<CfgCarrFreqDefine> GetCarrFreqsByCity(int cityId, int sysType, int? carrId)

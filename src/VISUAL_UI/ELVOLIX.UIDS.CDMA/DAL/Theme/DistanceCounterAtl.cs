@@ -1,6 +1,6 @@
-using ELVOLIX.UIDS.BLL.Theme;
+using RNOP.UIDS.CDMA.DAL.Theme;
 
-namespace ELVOLIX.UIDS.CDMA.DAL.Theme
+namespace RNOP.UIDS.CDMA.DAL.Theme
 {
     class DistanceCounterAtl : IDistanceCounter
     {

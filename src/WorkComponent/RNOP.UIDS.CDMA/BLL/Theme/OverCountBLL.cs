@@ -4,24 +4,19 @@ using System.Linq;
 using System.Text;
 using RNOP.UIDS.BLL.Share;
 using RNOP.UIDS.CDMA.DAL;
-using RNOP.UIDS.CoreApi.Share;
 
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.DAL;
 using Ralvitor.RNOP.Common;
-using RNOP.UIDS.Shared.Utils;
 
-using RNOP.Framework.Utils.BaseData;
 using System.Data;
 using RNOP.UIDS.Model;
 using Ralvitor.RNOP.Common.Jobs;
-using Ralvitor.RNOP.Common.Logging;
 using RNOP.Framework.Attributes;
 using RNOP.Framework;
 
 using RNOP.UIDS.BLL.Share.Utils;
 using RNOP.UIDS.CDMA.Model.BaseData;
-using RNOP.UIDS.DAL.ViewModels;
 using RNOP.UIDS.CDMA.DAL.Theme;
 namespace RNOP.UIDS.CDMA.BLL.Theme
 {

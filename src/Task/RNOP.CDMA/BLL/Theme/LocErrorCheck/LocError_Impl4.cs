@@ -1,18 +1,15 @@
 using System.Collections.Generic;
 using RNOP.UIDS.CDMA.Model.Conditions;
-using RNOP.UIDS.CDMA.Model.Perf;
 using RNOP.UIDS.BLL.Share.Theme.LocErrorCheck;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.DAL.Share.BaseData;
 using RNOP.UIDS.DAL.CDMA;
-using RNOP.UIDS.DAL.CDMA.BaseData;
 using RNOP.UIDS.CDMA.Model.BaseData;
 using RNOP.UIDS.CDMA.DAL.BaseData;
-using RNOP.UIDS.CDMA.DAL.Performance;
-using RNOP.UIDS.CDMA.DAL.Misc;
 using RNOP.UIDS.Model.Share;
 using System.Diagnostics;
+using RNOP.UIDS.CDMA.BLL.BaseData;
 
 namespace RNOP.UIDS.CDMA.BLL.Theme.LocErrorCheck
 {

@@ -4,7 +4,9 @@ namespace RNOP.UIDS.CDMA.BLL.Utils
     using RNOP.UIDS.CDMA.DAL.Utils;
     using RNOP.UIDS.CDMA.Model.Conditions;
     using RNOP.UIDS.CustomObjects;
+    using RNOP.Framework.Attributes;
 
+    [ServiceImplementation]
     public class PerfData : IPerfData
     {
         /// <summary>

@@ -4,7 +4,6 @@ using System.Data;
 using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.UIDS.CDMA.BLL.Objects;
 using RNOP.UIDS.CustomObjects;
-using RNOP.UIDS.Share.Utility;
 using RNOP.UIDS.CDMA.DAL.Theme;
 using RNOP.UIDS.CDMA.Model;
 using RNOP.UIDS.CDMA.DAL;
