@@ -34,6 +34,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.OverCover
             
             foreach (string oid in filter.CellOid)
             {
+                sectorsInDis = null;
                 foreach (CityVendor v in cityvendorlist)
                 {
                     JobProgressListener.ReportWorkProgress("正在计算小区接入用户总数");
