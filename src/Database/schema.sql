@@ -1302,3 +1302,43 @@ create table mod_para_imp_adj (
     carr_freq integer,
     tgt_oid text
 );
+
+-- Cell and sector analyses (Specialties): repeaters of the sectors (GetZfzInfo: the repeater's position and its site's,
+-- ne_bts_c, on the same time_stamp), the carrier frequencies each vendor uses (CfgCarrFreqDefine; sys_type 0 1X), the
+-- Huawei v6 sector-pair switch counts (AdjSwitchCount; table and count column named in cdl_cfg_alysdata 'DTAdjSwitchCount',
+-- is_nbr 1 when the target is a configured neighbour). The access distance (CellConnDistance, SectorConnDistance) reads
+-- the raw CDL tables, which also have the columns vendor_id integer, version_id integer and init_pilot_str real; the
+-- carrier pollution (CarrPolluteAlys) reads their pollution columns named in cdl_cfg_alysdata 'DTCarrPolluteAlys':
+-- Huawei v6 init_/last_nrf3_ho .. nrf5_ho integer (handoffs to the polluting sector), init_/last_nrf3_paf .. nrf5_paf
+-- integer (its sector number), init_/last_nrf3_site .. nrf5_site text (its OMC site id), found in necur_sector_c by
+-- omc_oid (related_omc), sector_no and omc_siteid
+create table ne_repeater_c (
+    oid text,
+    time_stamp datetime,
+    lc_name text,
+    city_id integer,
+    related_bts text,
+    related_sector text,
+    longitude real,
+    latitude real,
+    to_sector_dist real
+);
+
+create table cfg_carrfreq_define (
+    vendor_id integer,
+    version_id integer,
+    carr_id integer,
+    carr_freq integer,
+    sys_type integer
+);
+
+create table perf_adjsector_1x_c_hw_v6_3 (
+    oid text,
+    related_bts text,
+    tgt_oid text,
+    is_nbr integer,
+    city_id integer,
+    start_time datetime,
+    s_hour integer,
+    F0001 real
+);

@@ -672,3 +672,55 @@ insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order
     ('SwitchTimes_1X', '2', 'F0001|soft_switch_times|软切换请求次数,F0002|hard_switch_times|硬切换请求次数', 1, 2),
     ('SwitchTimes_1X', '4', 'F0001|switch_times|切换请求次数', 1, 3),
     ('ATLAdjCellPriorField', 'adj_prior', 'adj_prior', 1, 1);
+
+-- Cell and sector analyses (Specialties): the access distance reads each record's vendor, version and first pilot
+-- (common fields of the raw tables) and, for TORTAVIA v6, the common fields it needs besides those above
+insert into cdl_cfg_alysdata (module_name, vendor_id, version_id, content) values
+    ('CDLCommonFields', 0, 0, 'vendor_id'),
+    ('CDLCommonFields', 0, 0, 'version_id'),
+    ('CDLCommonFields', 0, 0, 'init_pilot_str');
+insert into cdl_cfg_counter_def (cdl_id, vendor_id, version_id, service_type, table_name, field_name, field_ind, data_type, lc_name, is_used, is_valid, is_show) values
+    ('ML0060000800501', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'vendor_id', 501, 'number', '厂家', 1, 1, 1),
+    ('ML0060000800502', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'version_id', 502, 'number', '版本', 1, 1, 1),
+    ('ML0060000800503', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'init_pilot_str', 503, 'number', '起始导频强度', 1, 1, 1),
+    ('ML4320000800501', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'vendor_id', 501, 'number', '厂家', 1, 1, 1),
+    ('ML4320000800502', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'version_id', 502, 'number', '版本', 1, 1, 1),
+    ('ML4320000800503', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'init_pilot_str', 503, 'number', '起始导频强度', 1, 1, 1),
+    ('ML0260000800501', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'vendor_id', 501, 'number', '厂家', 1, 1, 1),
+    ('ML0260000800502', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'version_id', 502, 'number', '版本', 1, 1, 1),
+    ('ML0260000800503', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'init_pilot_str', 503, 'number', '起始导频强度', 1, 1, 1),
+    ('ML0260000800504', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'init_carr_freq', 504, 'number', '起始频点', 1, 1, 1),
+    ('ML0260000800505', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'cfc', 505, 'number', 'CFC', 1, 1, 1),
+    ('ML0260000800506', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'cur_subscriber_number', 506, 'varchar2', '本端号码', 1, 1, 1),
+    ('ML0260000800507', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'init_lon', 507, 'number', '起始经度', 1, 1, 1),
+    ('ML0260000800508', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'init_lat', 508, 'number', '起始纬度', 1, 1, 1),
+    ('ML0260000800509', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'init_pilot_oneway_delay', 509, 'number', '起始导频单向时延', 1, 1, 1),
+    ('ML0260000800510', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'service_type', 510, 'number', '业务类型', 1, 1, 1);
+-- the Huawei v6 sector-pair switch counts (AdjSwitchCount) and the pollution columns of the raw table (CarrPolluteAlys:
+-- I = the start of the call, L = its end; the hand-off count is an expression, the others columns of the table cdl)
+insert into cdl_cfg_alysdata (module_name, vendor_id, version_id, content, alias) values
+    ('DTAdjSwitchCount', 1, 6, 'perf_adjsector_1x_c_hw_v6_3', 'TableName'),
+    ('DTAdjSwitchCount', 1, 6, 'F0001', 'CountColName'),
+    ('DTCarrPolluteAlys', 1, 6, 'cdl_raw_1x_[cityId]_hwv6', 'TableName'),
+    ('DTCarrPolluteAlys', 1, 6, 'init_carr_freq', 'ICarrFreqColName'),
+    ('DTCarrPolluteAlys', 1, 6, 'init_sector_oid', 'ISectorOidColName'),
+    ('DTCarrPolluteAlys', 1, 6, 'cdl.init_nrf3_ho', 'INrf3Ho'),
+    ('DTCarrPolluteAlys', 1, 6, 'init_nrf3_paf', 'INrf3Paf'),
+    ('DTCarrPolluteAlys', 1, 6, 'init_nrf3_site', 'INrf3Site'),
+    ('DTCarrPolluteAlys', 1, 6, 'cdl.init_nrf4_ho', 'INrf4Ho'),
+    ('DTCarrPolluteAlys', 1, 6, 'init_nrf4_paf', 'INrf4Paf'),
+    ('DTCarrPolluteAlys', 1, 6, 'init_nrf4_site', 'INrf4Site'),
+    ('DTCarrPolluteAlys', 1, 6, 'cdl.init_nrf5_ho', 'INrf5Ho'),
+    ('DTCarrPolluteAlys', 1, 6, 'init_nrf5_paf', 'INrf5Paf'),
+    ('DTCarrPolluteAlys', 1, 6, 'init_nrf5_site', 'INrf5Site'),
+    ('DTCarrPolluteAlys', 1, 6, 'last_carr_freq', 'LCarrFreqColName'),
+    ('DTCarrPolluteAlys', 1, 6, 'last_sector_oid', 'LSectorOidColName'),
+    ('DTCarrPolluteAlys', 1, 6, 'cdl.last_nrf3_ho', 'LNrf3Ho'),
+    ('DTCarrPolluteAlys', 1, 6, 'last_nrf3_paf', 'LNrf3Paf'),
+    ('DTCarrPolluteAlys', 1, 6, 'last_nrf3_site', 'LNrf3Site'),
+    ('DTCarrPolluteAlys', 1, 6, 'cdl.last_nrf4_ho', 'LNrf4Ho'),
+    ('DTCarrPolluteAlys', 1, 6, 'last_nrf4_paf', 'LNrf4Paf'),
+    ('DTCarrPolluteAlys', 1, 6, 'last_nrf4_site', 'LNrf4Site'),
+    ('DTCarrPolluteAlys', 1, 6, 'cdl.last_nrf5_ho', 'LNrf5Ho'),
+    ('DTCarrPolluteAlys', 1, 6, 'last_nrf5_paf', 'LNrf5Paf'),
+    ('DTCarrPolluteAlys', 1, 6, 'last_nrf5_site', 'LNrf5Site');

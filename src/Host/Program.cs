@@ -29,7 +29,7 @@ namespace RNOP.UIDS.CDMA.Host
         名称或数值 枚举
         属性=值;属性=值   对象（如 CityID=1;CluetName=簇1），属性名不区分大小写
                          没有无参构造函数的类用构造函数的参数名（如 CounterId=ML0060000800016;Op=EqualTo;Value=1）
-        参数之后可接 --then <方法> [参数...]：在返回的对象上再调用该方法，输出它的结果
+        参数之后可接 --then <方法> [参数...]：在返回的对象（它没有该方法时在服务）上再调用该方法，输出它的结果
   flow <模块>[,<模块>...] [--<上下文属性> <值>]... [--set <模块>.<参数>=<值>]...
         在同一个分析上下文上依次执行模块，结果分类不是第一个分类时停止。上下文属性：
         --ObjectFilter 'CityID=1;CellOid=S1,S2'   --AnalysisTime 'StartDate=2010-06-01;EndDate=2010-06-07;Hours=8,9'
@@ -124,10 +124,12 @@ namespace RNOP.UIDS.CDMA.Host
             object result = target.Invoke(instance, values);
             if (then < 0)
                 return result;
-            MethodInfo next = Arguments.Bind(result.GetType().GetMethods().Where(m => m.Name == args[then + 1]), args.Skip(then + 2).ToArray(), out values);
+            // 返回的对象没有该方法时，在服务上调用（服务保留了上一次调用的结果，如载频污染的详情）
+            object owner = result != null && result.GetType().GetMethods().Any(m => m.Name == args[then + 1]) ? result : instance;
+            MethodInfo next = Arguments.Bind(owner.GetType().GetMethods().Where(m => m.Name == args[then + 1]), args.Skip(then + 2).ToArray(), out values);
             if (next == null)
-                throw new ArgumentException(string.Format("{0}没有能接受这些参数的方法{1}", result.GetType().Name, args[then + 1]));
-            return next.Invoke(result, values);
+                throw new ArgumentException(string.Format("{0}没有能接受这些参数的方法{1}", owner.GetType().Name, args[then + 1]));
+            return next.Invoke(owner, values);
         }
 
         /// <summary>
