@@ -157,7 +157,7 @@ namespace RNOP.UIDS.CDMA.DAL.CellAnalyse
                 {
                     sbSql.Append("update mod_expdb_detail");
                     sbSql.Append(" set ");
-                    sbSql.Append("time_stamp='" + expDetail.TimeStamp + "',");
+                    sbSql.Append("time_stamp=" + AdoNetHelper.Instance.GetDateTimeExpression(expDetail.TimeStamp) + ",");
                     sbSql.Append("user_name='" + Escape(expDetail.UserName) + "',");
                     sbSql.Append("category_id=" + expDetail.CategoryId + ",");
                     sbSql.Append("sub_category_id=" + expDetail.SubCategoryId + ",");
@@ -220,7 +220,7 @@ namespace RNOP.UIDS.CDMA.DAL.CellAnalyse
 
                 if (expDetail.TimeStamp != DateTime.MinValue)
                 {
-                    sbSql.Append(" time_stamp ='" + expDetail.TimeStamp + "' and");
+                    sbSql.Append(" time_stamp =" + AdoNetHelper.Instance.GetDateTimeExpression(expDetail.TimeStamp) + " and");
                 }
 
                 if (!string.IsNullOrEmpty(expDetail.UserName))
