@@ -1342,3 +1342,73 @@ create table perf_adjsector_1x_c_hw_v6_3 (
     s_hour integer,
     F0001 real
 );
+
+-- Location-error check (LocErrorChk): the hourly sector counters of every vendor (perf_sector_1x_c_3 above, read by
+-- CellPerfRecordTCHTraffic: F0022 traffic as the second best server, F0023 traffic, F0119 switch attempts, F0120 switch
+-- successes, F0121 their rate);
+-- the distance between neighbours (GetLocError5Table) reads the first configuration (serial_no 0) of each relation
+-- in the carrier-neighbour table of the city's vendor (plat_vendor_table L00607), e.g. Alcatel-Lucent v32's
+alter table perf_sector_1x_c_3 add column district_id integer;
+alter table perf_sector_1x_c_3 add column related_msc text;
+alter table perf_sector_1x_c_3 add column F0022 real;
+alter table perf_sector_1x_c_3 add column F0119 real;
+alter table perf_sector_1x_c_3 add column F0120 real;
+alter table perf_sector_1x_c_3 add column F0121 real;
+alter table para_adjcarr_1x_c_atl_v32 add column serial_no integer;
+
+-- Overloaded network elements (OverCountBLL, through the RNOS query service whose stand-in is this database): Huawei
+-- v6 EV-DO hourly carrier counters, the table and field of each counter named in plat_pm_counter_def; the average
+-- number of users is in the second table, joined on oid and start_time
+create table perf_carr_do_c_hw_v6_3 (
+    oid text,
+    related_sector text,
+    related_sector_lcname text,
+    related_bsc text,
+    city_id integer,
+    start_time datetime,
+    s_hour integer,
+    F0001 real,
+    F0004 real,
+    F0005 real
+);
+
+create table perf_carr_do_c_hw_v6_part2_3 (
+    oid text,
+    related_sector text,
+    related_bsc text,
+    city_id integer,
+    start_time datetime,
+    s_hour integer,
+    F0001 real
+);
+
+-- Experience database (Experiense, AnalysisModuleExperience): the entries (net_type 3 = 1X, the one the modules'
+-- explanations read; categories and sub-categories are plat_dict types 500 and 501) and the entry that explains each
+-- module result (mod_name = sub_mod_name = module key, location_no = result category)
+create table mod_expdb_detail (
+    exp_id integer,
+    net_type integer,
+    time_stamp datetime,
+    user_name text,
+    service_type text,
+    vendor_id integer,
+    version_id integer,
+    category_id integer,
+    sub_category_id integer,
+    order_id integer,
+    is_valid integer,
+    scene text,
+    cause text,
+    solution text,
+    remark text
+);
+
+create table mod_expdb_modulecfg (
+    mod_name text,
+    sub_mod_name text,
+    location_no integer,
+    exp_id integer,
+    order_id integer,
+    disp_type integer,
+    remark text
+);

@@ -724,3 +724,16 @@ insert into cdl_cfg_alysdata (module_name, vendor_id, version_id, content, alias
     ('DTCarrPolluteAlys', 1, 6, 'cdl.last_nrf5_ho', 'LNrf5Ho'),
     ('DTCarrPolluteAlys', 1, 6, 'last_nrf5_paf', 'LNrf5Paf'),
     ('DTCarrPolluteAlys', 1, 6, 'last_nrf5_site', 'LNrf5Site');
+
+-- Overloaded network elements (OverCountBLL, Huawei only): the counters offered (mod_common_cfgdata 'OverloadCount_1',
+-- item_text = name, item_value = counter id) and their definitions; the analysis names these four counters itself
+insert into plat_pm_counter_def (counter_id, vendor_id, version_id, table_name, lc_name, field_name, level_id, unit_id, counter_type, service_type, is_used, is_valid) values
+    ('MC0169260050001', 1, 6, 'perf_carr_do_c_hw_v6', '用户平均速率(kbps)', 'F0001', 'L00605', null, 1, 2, 1, 1),
+    ('MC0169260050004', 1, 6, 'perf_carr_do_c_hw_v6', 'DRC平均申请速率(kbps)', 'F0004', 'L00605', null, 1, 2, 1, 1),
+    ('MC0169260050005', 1, 6, 'perf_carr_do_c_hw_v6', '前向时隙占用率(%)', 'F0005', 'L00605', null, 1, 2, 1, 1),
+    ('MC0161654517294', 1, 6, 'perf_carr_do_c_hw_v6_part2', '平均激活用户数', 'F0001', 'L00605', null, 1, 2, 1, 1);
+insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order_id) values
+    ('OverloadCount_1', '用户平均速率(kbps)', 'MC0169260050001', 1, 1),
+    ('OverloadCount_1', 'DRC平均申请速率(kbps)', 'MC0169260050004', 1, 2),
+    ('OverloadCount_1', '前向时隙占用率(%)', 'MC0169260050005', 1, 3),
+    ('OverloadCount_1', '平均激活用户数', 'MC0161654517294', 1, 4);
