@@ -950,3 +950,175 @@ create table mod_evaluation_item (
     item_expression text,
     item_threshold_expression text
 );
+
+-- Parameter query and checks (ParaQuery, ParaCheck): plat_para_attrdef names each parameter's table, field (field_ind
+-- N is column FNNNN, field_name the same column) and level; plat_para_vgroup groups them (vgroup_id), plat_para_group is
+-- a user's own grouping; plat_vendor_table.para_table is the table of a vendor's level (L00602 BSC, L00604 sector,
+-- L00605 carrier). The vendor parameter tables hold one row per object and day (time_stamp, the day's date;
+-- serial_no 0 the current row); mod_para_check lists the parameters to check with their healthy range
+-- (health_value_scope: a~b, or values separated by commas) and advised value.
+create table plat_para_attrdef (
+    para_id text,
+    vendor_id integer,
+    version_id integer,
+    vgroup_id integer,
+    table_name text,
+    field_ind integer,
+    field_name text,
+    service_type integer,
+    en_name text,
+    lc_name text,
+    equip_name text,
+    data_type text,
+    level_id text,
+    unit_id integer,
+    health_min text,
+    health_max text,
+    advice_value text,
+    default_value text,
+    step_value text,
+    promote_info text,
+    batch_id integer,
+    is_used integer,
+    is_valid integer,
+    v_comment text
+);
+
+create table plat_para_vgroup (
+    vgroup_id integer,
+    vgroup_name text,
+    parent_id integer,
+    sys_group_id text,
+    vendor_id integer,
+    version_id integer,
+    order_id integer,
+    promote_info text,
+    v_comment text,
+    s_comment text
+);
+
+create table plat_para_group (
+    group_id integer,
+    group_name text,
+    parent_id integer,
+    vendor_id integer,
+    version_id integer,
+    level_id text,
+    order_id integer,
+    promote_info text,
+    v_comment text,
+    s_comment text
+);
+
+create table plat_para_formula_def (
+    para_id text,
+    vendor_id integer,
+    version_id integer,
+    lc_name text,
+    equip_name text,
+    level_id text,
+    class text,
+    formula text,
+    formula_comment text,
+    min_value text,
+    max_value text,
+    health_min text,
+    health_max text,
+    default_value text,
+    unit text,
+    remark text
+);
+
+create table plat_para_attrdef_fj (
+    parent_name text,
+    vendor_id integer,
+    service_type integer
+);
+
+create table mod_para_check (
+    para_id text,
+    vendor_id integer,
+    version_id integer,
+    service_type integer,
+    level_id text,
+    para_lc_name text,
+    para_en_name text,
+    group_lcname text,
+    group_enname text,
+    health_value_scope text,
+    advice_value text,
+    default_value text,
+    is_valid integer,
+    rmeark text
+);
+
+create table mod_para_optimize (
+    city_id integer,
+    oid text,
+    para_id text,
+    para_value text,
+    advice_value text,
+    time_stamp datetime
+);
+
+create table para_bsc_1x_c_hw_v6 (
+    oid text,
+    time_stamp datetime,
+    serial_no integer,
+    lc_name text,
+    city_id integer,
+    related_msc text,
+    vendor_id integer,
+    version_id integer,
+    F0001 integer,
+    F0002 text
+);
+
+create table para_sector_1x_c_hw_v6 (
+    oid text,
+    time_stamp datetime,
+    serial_no integer,
+    lc_name text,
+    city_id integer,
+    district_id integer,
+    related_msc text,
+    related_bsc text,
+    related_bts text,
+    vendor_id integer,
+    version_id integer,
+    t_add real,
+    handoffmode text,
+    F0001 integer,
+    F0002 integer,
+    F0003 integer,
+    F0004 integer
+);
+
+create table para_carr_1x_c_hw_v6 (
+    oid text,
+    time_stamp datetime,
+    serial_no integer,
+    city_id integer,
+    district_id integer,
+    related_msc text,
+    related_bsc text,
+    related_bts text,
+    related_sector text,
+    related_sector_lcname text,
+    carr_id integer,
+    carr_freq integer,
+    srch_win_a text,
+    srch_win_n text,
+    hhobplt_sw text,
+    taddhhobplt real,
+    thhobpltabsthrs real,
+    thhobpltrelthrs real,
+    first_list integer,
+    incriticalcell integer,
+    F0001 integer,
+    F0002 text,
+    F0003 text,
+    F0004 integer,
+    F0005 integer,
+    F0007 text
+);

@@ -392,3 +392,35 @@ insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order
     ('AlysSpecialCell_CDL_COUNTER_4_32', 'init_lon', 'ML4320000800402', 1, 6),
     ('AlysSpecialCell_CDL_COUNTER_4_32', 'init_lat', 'ML4320000800403', 1, 7),
     ('AlysSpecialCell_CDL_COUNTER_4_32', 'init_ecio', 'ML4320000800404', 1, 8);
+
+-- Parameter query and checks (ParaQuery, ParaCheck): object levels, Huawei (vendor 1) v6 parameter tables, their
+-- parameter groups and definitions (field_ind N is column FNNNN of the table), and the columns ParaQuery shows before
+-- the parameters of each level (mod_name ParaQuery, item_text = level)
+insert into plat_obj_level (level_id, level_name) values
+    ('L00601', 'MSC'), ('L00602', 'BSC'), ('L00603', '基站'), ('L00604', '扇区'), ('L00605', '载频'),
+    ('L00607', '载频邻区'), ('L00608', '外部载频'), ('L00611', '扇区邻区');
+update plat_vendor_table set para_table = 'para_sector_1x_c_hw_v6' where vendor_id = 1 and version_id = 6 and level_id = 'L00604';
+update plat_vendor_table set para_table = 'para_carr_1x_c_hw_v6' where vendor_id = 1 and version_id = 6 and level_id = 'L00605';
+insert into plat_vendor_table (vendor_id, version_id, level_id, para_table, service_type) values
+    (1, 6, 'L00602', 'para_bsc_1x_c_hw_v6', 0);
+insert into plat_para_vgroup (vgroup_id, vgroup_name, parent_id, vendor_id, version_id, order_id) values
+    (1, 'BSC参数', 0, 1, 6, 1),
+    (2, '扇区参数', 0, 1, 6, 2),
+    (3, '载频参数', 0, 1, 6, 3);
+insert into plat_para_attrdef (para_id, vendor_id, version_id, vgroup_id, table_name, field_ind, field_name, en_name, lc_name, data_type, level_id, service_type, is_used, is_valid) values
+    ('MP0160200100001', 1, 6, 1, 'para_bsc_1x_c_hw_v6', 1, 'F0001', 'BSC_MSCID', 'MSCID', 'number', 'L00602', 0, 1, 1),
+    ('MP0160200100002', 1, 6, 1, 'para_bsc_1x_c_hw_v6', 2, 'F0002', 'BSC_BSCIP', 'BSC IP地址', 'varchar2', 'L00602', 0, 1, 1),
+    ('MP0160400100001', 1, 6, 2, 'para_sector_1x_c_hw_v6', 1, 'F0001', 'CELL_PN', 'PN', 'number', 'L00604', 0, 1, 1),
+    ('MP0160400100002', 1, 6, 2, 'para_sector_1x_c_hw_v6', 2, 'F0002', 'CELL_LAC', '位置区码', 'number', 'L00604', 0, 1, 1),
+    ('MP0160400100003', 1, 6, 2, 'para_sector_1x_c_hw_v6', 3, 'F0003', 'CELL_NID', '网络识别码', 'number', 'L00604', 0, 1, 1),
+    ('MP0160400100004', 1, 6, 2, 'para_sector_1x_c_hw_v6', 4, 'F0004', 'CELL_SID', '系统识别码', 'number', 'L00604', 0, 1, 1),
+    ('MP0160500100001', 1, 6, 3, 'para_carr_1x_c_hw_v6', 1, 'F0001', 'PLTCH_PLTCHGAIN', '导频信道增益', 'number', 'L00605', 0, 1, 1),
+    ('MP0160500100002', 1, 6, 3, 'para_carr_1x_c_hw_v6', 2, 'F0002', 'CCLMFLG', '信道列表消息标志', 'varchar2', 'L00605', 0, 1, 1),
+    ('MP0160500100003', 1, 6, 3, 'para_carr_1x_c_hw_v6', 3, 'F0003', 'ECCLMFLG', '扩展信道列表消息标志', 'varchar2', 'L00605', 0, 1, 1),
+    ('MP0160500100004', 1, 6, 3, 'para_carr_1x_c_hw_v6', 4, 'F0004', 'SRCH_WIN_A', '激活集搜索窗', 'number', 'L00605', 0, 1, 1),
+    ('MP0160500100005', 1, 6, 3, 'para_carr_1x_c_hw_v6', 5, 'F0005', 'T_ADD', '导频加入门限', 'number', 'L00605', 0, 1, 1),
+    ('MP0160500100007', 1, 6, 3, 'para_carr_1x_c_hw_v6', 7, 'F0007', 'CDMA1XCH_IFBCDMACH', '是否伪导频', 'varchar2', 'L00605', 0, 1, 1);
+insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order_id) values
+    ('ParaQuery', 'L00602', 'oid,time_stamp,city_id', 1, 1),
+    ('ParaQuery', 'L00604', 'oid,time_stamp,city_id,related_bsc,related_bts', 1, 2),
+    ('ParaQuery', 'L00605', 'oid,time_stamp,city_id,related_bsc,related_bts,related_sector,carr_id,carr_freq', 1, 3);

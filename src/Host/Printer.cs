@@ -39,6 +39,11 @@ namespace RNOP.UIDS.CDMA.Host
                 foreach (DataTable table in (System.Collections.Generic.IEnumerable<DataTable>)value)
                     Print(table, writer);
             }
+            else if (HoldsTables(value))
+            {
+                foreach (MemberInfo member in Members(value))
+                    Print(Value(member, value), writer);
+            }
             else if (value is IDictionary)
             {
                 foreach (DictionaryEntry entry in (IDictionary)value)
@@ -66,11 +71,33 @@ namespace RNOP.UIDS.CDMA.Host
                 writer.WriteLine(Text(value));
                 return;
             }
-            PropertyInfo[] properties = value.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
-                .Where(p => p.GetIndexParameters().Length == 0).ToArray();
+            MemberInfo[] members = Members(value);
             if (header)
-                writer.WriteLine(string.Join("\t", properties.Select(p => p.Name)));
-            writer.WriteLine(string.Join("\t", properties.Select(p => Text(p.GetValue(value, null)))));
+                writer.WriteLine(string.Join("\t", members.Select(m => m.Name)));
+            writer.WriteLine(string.Join("\t", members.Select(m => Text(Value(m, value)))));
+        }
+
+        /// <summary>
+        /// 对象的公共属性和字段
+        /// </summary>
+        private static MemberInfo[] Members(object value)
+        {
+            return value.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.GetIndexParameters().Length == 0)
+                .Cast<MemberInfo>().Concat(value.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance)).ToArray();
+        }
+
+        private static object Value(MemberInfo member, object value)
+        {
+            return member is PropertyInfo ? ((PropertyInfo)member).GetValue(value, null) : ((FieldInfo)member).GetValue(value);
+        }
+
+        /// <summary>
+        /// 公共属性和字段都是表或表的数组的对象（如核查结果），逐个输出这些表
+        /// </summary>
+        private static bool HoldsTables(object value)
+        {
+            Type[] types = IsSimple(value) ? new Type[0] : Members(value).Select(m => m is PropertyInfo ? ((PropertyInfo)m).PropertyType : ((FieldInfo)m).FieldType).ToArray();
+            return types.Length > 0 && types.All(t => typeof(DataTable).IsAssignableFrom(t) || typeof(System.Collections.Generic.IEnumerable<DataTable>).IsAssignableFrom(t));
         }
 
         private static bool IsSimple(object value)

@@ -176,6 +176,11 @@ namespace RNOP.UIDS.DAL.Share
         #region 中间临时表
 
         /// <summary>
+        /// 已建而未删除的临时表名
+        /// </summary>
+        public readonly List<string> tmpTableNames = new List<string>();
+
+        /// <summary>
         /// 把表的全部列保存到新建的临时表，返回临时表名
         /// </summary>
         public string SaveMiddleTempTable(DataTable table)
@@ -220,7 +225,10 @@ namespace RNOP.UIDS.DAL.Share
         {
             foreach (string name in tableNames.Split(','))
                 if (name.Trim().Length > 0)
+                {
                     DoExecute("drop table if exists " + name.Trim());
+                    tmpTableNames.Remove(name.Trim());
+                }
         }
 
         private static string NewTempTableName(string hint)
@@ -260,6 +268,7 @@ namespace RNOP.UIDS.DAL.Share
                 }
                 transaction.Commit();
             }
+            tmpTableNames.Add(name);
         }
 
         private static string SqlType(Type type)

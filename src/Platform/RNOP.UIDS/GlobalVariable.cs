@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using RNOP.UIDS.CustomObjects.Persistence;
 
 namespace RNOP.UIDS
@@ -24,6 +25,21 @@ namespace RNOP.UIDS
         public static PersistenceManager CurrentSession
         {
             get { return session; }
+        }
+
+        private static readonly IDictionary<string, string> LevelCodes = new Dictionary<string, string>
+        {
+            { "MSCLEVEL", "L00601" }, { "BSCLEVEL", "L00602" }, { "BTSLEVEL", "L00603" },
+            { "SECTORLEVEL", "L00604" }, { "CELLLEVEL", "L00604" }, { "CARRLEVEL", "L00605" }, { "ADJLEVEL", "L00607" }
+        };
+
+        /// <summary>
+        /// 网元级别名称（如SECTORLEVEL）对应的级别ID（如L00604，表plat_obj_level），未知的名称返回null
+        /// </summary>
+        public static string GetLevelCode(string levelName)
+        {
+            string code;
+            return LevelCodes.TryGetValue(levelName, out code) ? code : null;
         }
     }
 }

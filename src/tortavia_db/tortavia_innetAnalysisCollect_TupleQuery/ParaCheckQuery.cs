@@ -7,9 +7,9 @@ using RNOP.UIDS.DAL.Share;
 using RNOP.Framework;
 using System.Data;
 using RNOP.UIDS.CustomObjects;
+using RNOP.UIDS.Model.Share;
 using RNOP.UIDS.Model.Share.BaseData;
 using RNOP.UIDS.CDMA.Model;
-using RNOP.UIDS.CDMA.BLL.Security;
 
 namespace RNOP.UIDS.CDMA.DAL.Theme
 {

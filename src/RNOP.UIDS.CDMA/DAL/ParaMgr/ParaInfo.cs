@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
-using RNOP.UIDS.CDMA.Model.CustomObj;
+using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.Model;
-using RNOP.UIDS.Model.Share.Entity;
 using System.Data;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.Model.Share.PlatTables;
@@ -250,7 +249,6 @@ namespace RNOP.UIDS.CDMA.DAL.ParaMgr
             DataTable dt = AdoNetHelper.Instance.QueryDataTable(sql);
             if (dt.Rows.Count < 1)
                 LogHandle.Info("获取参数分布失败！参考SQL: " + sql);
-            MDataTable rstMTable = MDataTable.TableToMTable(dt);
             dt.Columns.Add(new DataColumn("所占比例", typeof(double)));
             int total = 0;
             foreach (DataRow dr in dt.Rows)
@@ -263,6 +261,7 @@ namespace RNOP.UIDS.CDMA.DAL.ParaMgr
                 pro = Convert.ToDouble(dr[dt.Columns.Count - 2]) / Convert.ToDouble(total);
                 dr["所占比例"] = pro.ToString();
             }
+            MDataTable rstMTable = MDataTable.TableToMTable(dt);
             rstMTable.TableName = "DTStatResult";
             rstMTable.SetupCaptions();
             return rstMTable;

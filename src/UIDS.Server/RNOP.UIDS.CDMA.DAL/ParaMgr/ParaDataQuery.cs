@@ -5,8 +5,6 @@ using System.Linq;
 using System.Text;
 using System.Data;
 using System.Data.Common;
-using Ralvitor.RNOP.Common.Exceptions;
-using RNOP.UIDS.CSBLL.ParaCheck;
 using RNOP.UIDS.CDMA.Model.BaseData;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.Model;
@@ -14,15 +12,12 @@ using RNOP.UIDS.BLL.Share.Utils;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.Model.Share.PlatTables;
 using Ralvitor.RNOP.Common.Jobs;
-using RNOP.UIDS.BLL.Share.BaseData;
 using RNOP.UIDS.DAL.Share.BaseData;
-using RNOP.UIDS.CSBLL.CSBaseData;
-using RNOP.UIDS.BLL.GSM;
 using RNOP.UIDS.CDMA.Model;
 using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.UIDS.CDMA.DAL.BaseData;
 using RNOP.UIDS.CDMA.DAL.DataQuery;
-using RNOP.UIDS.Model.UserManage;
+using RNOP.UIDS.CDMA.DAL.Theme;
 
 namespace RNOP.UIDS.CDMA.DAL.ParaMgr
 {
@@ -78,7 +73,7 @@ namespace RNOP.UIDS.CDMA.DAL.ParaMgr
                 List<ParaTableField> TableField = new List<ParaTableField>();
                 //配置项：0、小区级 1、载扇级  data_level 对应取表类别  para_type 
                 int nParaType = 0;
-                nParaType = CodeBook.ToInt(equipQueryCondition.ParaType.ObjectKey);
+                nParaType = CounterData.ToInt(equipQueryCondition.ParaType.ObjectKey);
 
                 List<BaseObject> lstField = ParaInfo.GetParaFields(vendorID, versionID, levelID, nParaType, groupMode);
 
@@ -167,7 +162,7 @@ namespace RNOP.UIDS.CDMA.DAL.ParaMgr
                 List<ParaTableField> TableField = new List<ParaTableField>();
                 //配置项：0、小区级 1、载扇级  data_level 对应取表类别  para_type 
                 int nParaType = 0;
-                nParaType = CodeBook.ToInt(paraQueryCondition.ParaType.ObjectKey);
+                nParaType = CounterData.ToInt(paraQueryCondition.ParaType.ObjectKey);
                 List<BaseObject> lstField = ParaInfo.GetParaFields(vendorID, versionID, levelID, nParaType, groupMode);
 
                 if (lstField.Count == 0) return ParaTable;
@@ -1221,7 +1216,7 @@ namespace RNOP.UIDS.CDMA.DAL.ParaMgr
         /// <returns>城市Id和城市名</returns>
         public static MDataTable GetCityByVendor(int vendorId)
         {
-            string sql = "select city_id,c.city_name from cfg_city_vendor a inner join cfg_vendor b on a.vendor_id = b.vendor_id inner join cfg_city c on a.city_id = c.city_id where a.vendor_id = "+vendorId;
+            string sql = "select a.city_id,c.city_name from cfg_city_vendor a inner join cfg_vendor b on a.vendor_id = b.vendor_id inner join cfg_city c on a.city_id = c.city_id where a.vendor_id = "+vendorId;
             MDataTable dt = new MDataTable();
             AdoNetHelper.Instance.Fill(sql, dt);
             return dt;

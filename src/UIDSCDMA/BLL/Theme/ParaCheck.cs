@@ -13,6 +13,7 @@ using RNOP.UIDS.CDMA.Model.BaseData;
 using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.UIDS.CDMA.Model.ParaCheck;
 using RNOP.UIDS.Model.Share;
+using RNOP.UIDS.Share.Model;
 using RNOP.UIDS.CDMA.DAL.BaseData;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.CDMA.DAL.Theme;

@@ -1,0 +1,19 @@
+using System.Data;
+
+namespace RNOP.UIDS.DAL.Share.BaseData
+{
+    /// <summary>
+    /// 参数定义（plat_para_attrdef）
+    /// </summary>
+    public class ParaTables
+    {
+        /// <summary>
+        /// 参数的定义行，没有该参数时为null
+        /// </summary>
+        public static DataRow GetPara(string paraId)
+        {
+            DataTable table = AdoNetHelper.Instance.QueryDataTable("select * from plat_para_attrdef where para_id='" + (paraId ?? "").Replace("'", "''") + "'");
+            return table.Rows.Count > 0 ? table.Rows[0] : null;
+        }
+    }
+}
