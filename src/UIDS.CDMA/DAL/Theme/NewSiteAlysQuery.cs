@@ -13,6 +13,7 @@ using RNOP.UIDS.CustomObjects.Mapper;
 using RNOP.UIDS.CDMA.DAL.DataQuery;
 using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.UIDS.CDMA.Model.BaseData;
+using RNOP.UIDS.CDMA.Model.Enums;
 using RNOP.UIDS.Model;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.BLL.Share.Utils;
@@ -207,7 +208,7 @@ where  serial_no=0";
                             if (dc.Caption.StartsWith("MC"))
                             {
                                 int? unitId = PlatPmCounterDef.GetById(dc.Caption).UnitId;
-                                if(unitId==(int)CounterUnit.Percent&&unitId!=null)
+                                if(unitId==(int)PmCounterUnitTypes.PERCENT&&unitId!=null)
                                 {
                                     newRow[dc.Caption] = CalculateResult(_mdt, dc.Caption, "avg");
                                 }
