@@ -16,7 +16,7 @@ namespace RNOP.UIDS.CDMA.Host
     {
         /// <summary>
         /// 转换规则：- 为null；枚举用名称或数值；日期为2010-06-01或2010-06-01T08:00；
-        /// 数组和列表用逗号分隔（[]为空）；表为制表符分隔的文件名；对象为"属性=值;属性=值"，属性名不区分大小写（没有无参构造函数时为构造函数的参数名）。
+        /// 数组和列表用逗号分隔（[]为空）；表和行的列表为制表符分隔的文件名；对象为"属性=值;属性=值"，属性名不区分大小写（没有无参构造函数时为构造函数的参数名）。
         /// </summary>
         public static object Convert(string text, Type type)
         {
@@ -34,6 +34,8 @@ namespace RNOP.UIDS.CDMA.Host
             if (typeof(DataTable).IsAssignableFrom(type))
                 return ReadTable(text, type);
             Type element = ElementType(type);
+            if (element == typeof(DataRow))
+                return ReadTable(text, typeof(DataTable)).Rows.Cast<DataRow>().ToList();
             if (element != null)
             {
                 string[] items = text == "[]" || text == "" ? new string[0] : text.Split(',');
