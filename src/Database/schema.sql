@@ -1122,3 +1122,29 @@ create table para_carr_1x_c_hw_v6 (
     F0005 integer,
     F0007 text
 );
+
+-- Parameter checks (ParaCheck) on Huawei v6: the external carriers each BSC defines (def_bsc_oid; oid, related_* are
+-- the carrier's own, F0001.. its PN, LAC, MSCID, BSC IP, NID, SID and pseudo-pilot setting as defined there). The
+-- pilot-beacon and external-parameter checks read the neighbours through NeiCellOptim (para_adjcarrsf_1x_c_hw_v6).
+create table para_extcarr_c_hw_v6 (
+    def_bsc_oid text,
+    oid text,
+    time_stamp datetime,
+    serial_no integer,
+    city_id integer,
+    vendor_id integer,
+    related_msc text,
+    related_omc text,
+    related_bsc text,
+    related_bts text,
+    related_sector text,
+    carr_id integer,
+    carr_freq integer,
+    F0001 integer,
+    F0002 integer,
+    F0003 integer,
+    F0004 text,
+    F0005 integer,
+    F0006 integer,
+    F0007 text
+);

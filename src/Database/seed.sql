@@ -424,3 +424,44 @@ insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order
     ('ParaQuery', 'L00602', 'oid,time_stamp,city_id', 1, 1),
     ('ParaQuery', 'L00604', 'oid,time_stamp,city_id,related_bsc,related_bts', 1, 2),
     ('ParaQuery', 'L00605', 'oid,time_stamp,city_id,related_bsc,related_bts,related_sector,carr_id,carr_freq', 1, 3);
+
+-- Parameter checks (ParaCheck) on Huawei (vendor 1) v6: the external carriers' parameter table and definitions, and the
+-- parameters each check reads (mod_name ..._1 = vendor 1; item_value = para_id): the multi-carrier check
+-- (MultiCarrierParaCheck_1, s_comment = name), the pilot-beacon check (PilotBeacon_1, item_text the role) and the
+-- external-parameter check (ExtParaCheck_ExtPara_1, _BscPara_1, _SectorPara_1, _CarrPara_1)
+insert into plat_vendor_table (vendor_id, version_id, level_id, para_table, service_type) values
+    (1, 6, 'L00608', 'para_extcarr_c_hw_v6', 0);
+insert into plat_para_vgroup (vgroup_id, vgroup_name, parent_id, vendor_id, version_id, order_id) values
+    (4, '外部载频参数', 0, 1, 6, 4);
+insert into plat_para_attrdef (para_id, vendor_id, version_id, vgroup_id, table_name, field_ind, field_name, en_name, lc_name, data_type, level_id, service_type, is_used, is_valid) values
+    ('MP0160800100001', 1, 6, 4, 'para_extcarr_c_hw_v6', 1, 'F0001', 'OUTCDMACH_PN', '外部载频PN', 'number', 'L00608', 0, 1, 1),
+    ('MP0160800100002', 1, 6, 4, 'para_extcarr_c_hw_v6', 2, 'F0002', 'OUTCDMACH_LAC', '外部载频位置区码', 'number', 'L00608', 0, 1, 1),
+    ('MP0160800100003', 1, 6, 4, 'para_extcarr_c_hw_v6', 3, 'F0003', 'OUTCDMACH_MSCID', '外部载频MSCID', 'number', 'L00608', 0, 1, 1),
+    ('MP0160800100004', 1, 6, 4, 'para_extcarr_c_hw_v6', 4, 'F0004', 'OUTCDMACH_BSCIP', '外部载频BSC IP地址', 'varchar2', 'L00608', 0, 1, 1),
+    ('MP0160800100005', 1, 6, 4, 'para_extcarr_c_hw_v6', 5, 'F0005', 'OUTCDMACH_NID', '外部载频网络识别码', 'number', 'L00608', 0, 1, 1),
+    ('MP0160800100006', 1, 6, 4, 'para_extcarr_c_hw_v6', 6, 'F0006', 'OUTCDMACH_SID', '外部载频系统识别码', 'number', 'L00608', 0, 1, 1),
+    ('MP0160800100007', 1, 6, 4, 'para_extcarr_c_hw_v6', 7, 'F0007', 'OUTCDMACH_IFBCDMACH', '外部载频是否伪导频', 'varchar2', 'L00608', 0, 1, 1);
+insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, s_comment, order_id) values
+    ('MultiCarrierParaCheck_1', 'CDMA1XCH_IFBCDMACH', 'MP0160500100007', 1, '是否伪导频', 1),
+    ('MultiCarrierParaCheck_1', 'PLTCH_PLTCHGAIN', 'MP0160500100001', 1, '导频信道增益', 2),
+    ('MultiCarrierParaCheck_1', 'SRCH_WIN_A', 'MP0160500100004', 1, '激活集搜索窗', 3),
+    ('MultiCarrierParaCheck_1', 'T_ADD', 'MP0160500100005', 1, '导频加入门限', 4),
+    ('PilotBeacon_1', 'CCLMFLG', 'MP0160500100002', 1, null, 1),
+    ('PilotBeacon_1', 'ECCLMFLG', 'MP0160500100003', 1, null, 2),
+    ('PilotBeacon_1', 'PLTCH_PLTCHGAIN', 'MP0160500100001', 1, null, 3),
+    ('PilotBeacon_1', 'IFBCDMACH', 'MP0160500100007', 1, null, 4),
+    ('PilotBeacon_1', 'EXTCARR_IFBCDMACH', 'MP0160800100007', 1, null, 5),
+    ('ExtParaCheck_ExtPara_1', 'OUTCDMACH_PN', 'MP0160800100001', 1, null, 1),
+    ('ExtParaCheck_ExtPara_1', 'OUTCDMACH_LAC', 'MP0160800100002', 1, null, 2),
+    ('ExtParaCheck_ExtPara_1', 'OUTCDMACH_MSCID', 'MP0160800100003', 1, null, 3),
+    ('ExtParaCheck_ExtPara_1', 'OUTCDMACH_BSCIP', 'MP0160800100004', 1, null, 4),
+    ('ExtParaCheck_ExtPara_1', 'OUTCDMACH_NID', 'MP0160800100005', 1, null, 5),
+    ('ExtParaCheck_ExtPara_1', 'OUTCDMACH_SID', 'MP0160800100006', 1, null, 6),
+    ('ExtParaCheck_ExtPara_1', 'OUTCDMACH_IFBCDMACH', 'MP0160800100007', 1, null, 7),
+    ('ExtParaCheck_BscPara_1', 'BSC_MSCID', 'MP0160200100001', 1, null, 1),
+    ('ExtParaCheck_BscPara_1', 'BSC_BSCIP', 'MP0160200100002', 1, null, 2),
+    ('ExtParaCheck_SectorPara_1', 'CELL_PN', 'MP0160400100001', 1, null, 1),
+    ('ExtParaCheck_SectorPara_1', 'CELL_LAC', 'MP0160400100002', 1, null, 2),
+    ('ExtParaCheck_SectorPara_1', 'CELL_NID', 'MP0160400100003', 1, null, 3),
+    ('ExtParaCheck_SectorPara_1', 'CELL_SID', 'MP0160400100004', 1, null, 4),
+    ('ExtParaCheck_CarrPara_1', 'CDMA1XCH_IFBCDMACH', 'MP0160500100007', 1, null, 1);

@@ -774,9 +774,9 @@ namespace RNOP.UIDS.CDMA.BLL.Theme
                 string[] tmpBscIds;
                 objFilter.BscOid = new string[] { bscOid };
                 tmpBscIds = new string[] { "" };
-                MDataTable dtEntity = null;
                 foreach (KeyValuePair<String, List<String>> kvp in paraLevelDic)
                 {
+                    MDataTable dtEntity = null;
 
                     if (kvp.Key == GlobalVariable.GetLevelCode("SECTORLEVEL"))
                     {
