@@ -63,11 +63,11 @@ namespace RNOP.UIDS.CDMA.DAL.Theme
             if (bscOidList != null && bscOidList != "")
             {
                 innerCarrSql += " and a.def_bsc_oid in(" + bscOidList + ")";
-                innerCarrSql += "and not exists (select 1 from para_adjcarrsf_1x_c_hw_v6 b  where b.time_stamp > " + AdoNetHelper.Instance.GetDateExpression(timeStamp) + " and b.related_bsc in(" + bscOidList + ") and a.oid=b.tgt_oid )";
+                innerCarrSql += "and not exists (select 1 from para_adjcarrsf_1x_c_hw_v6 b  where b.time_stamp >= " + AdoNetHelper.Instance.GetDateExpression(timeStamp) + " and b.related_bsc in(" + bscOidList + ") and a.oid=b.tgt_oid )";
             }
             else
             {
-                innerCarrSql += "and not exists (select 1 from para_adjcarrsf_1x_c_hw_v6 b  where b.time_stamp > " + AdoNetHelper.Instance.GetDateExpression(timeStamp) + " and a.oid=b.tgt_oid )";
+                innerCarrSql += "and not exists (select 1 from para_adjcarrsf_1x_c_hw_v6 b  where b.time_stamp >= " + AdoNetHelper.Instance.GetDateExpression(timeStamp) + " and a.oid=b.tgt_oid )";
             }
             //执行
             IDatabase dcDatabase = ServiceLocator.GetInstance<IDatabase>();
