@@ -273,10 +273,8 @@ insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order
     ('VIPUser', '1X_4_32', 'cdl_raw_1x_vip_atl32', 1, 2);
 
 -- Coverage analyses. 弱覆盖分析 (WeakOverAnalysis, module WeakCoverage) reads, per vendor of the city, the CDL fields of
--- cdl_cfg_alysdata 'weakoveranlysis' (content = the name the vendor rule reads, alias = counter id): Huawei v6, TORTAVIA v3
--- (raw table cdl_raw_1x_[cityId]_tortaviav3) and Alcatel-Lucent v32
-insert into plat_vendor_table (vendor_id, version_id, level_id, perf_table, cdl_table, service_type) values
-    (2, 3, 'L00604', null, 'cdl_raw_1x_[cityId]_tortaviav3', 0);
+-- cdl_cfg_alysdata 'weakoveranlysis' (content = the name the vendor rule reads, alias = counter id): Huawei v6, TORTAVIA v6
+-- (raw table cdl_raw_1x_[cityId]_tortaviav6, plat_vendor_table below) and Alcatel-Lucent v32
 insert into cdl_cfg_counter_def (cdl_id, vendor_id, version_id, service_type, table_name, field_name, field_ind, data_type, lc_name, is_used, is_valid, is_show) values
     ('ML0060000800301', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_rf_conn1_str', 301, 'number', '最后射频连接1导频强度', 1, 1, 1),
     ('ML0060000800302', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_rf_conn2_str', 302, 'number', '最后射频连接2导频强度', 1, 1, 1),
@@ -297,26 +295,24 @@ insert into cdl_cfg_counter_def (cdl_id, vendor_id, version_id, service_type, ta
     ('ML0060000800317', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'rev_errframe', 317, 'number', '反向误帧数', 1, 1, 1),
     ('ML0060000800318', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'rev_totframe', 318, 'number', '反向总帧数', 1, 1, 1),
     ('ML4320000800301', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'last_rf_pilot_strength', 301, 'number', '最后射频导频强度', 1, 1, 1),
-    ('ML0260000800001', 2, 3, 0, 'cdl_raw_1x_[cityId]_tortaviav3', 'call_start_time', 1, 'date', '呼叫开始时间', 1, 1, 1),
-    ('ML0260000800003', 2, 3, 0, 'cdl_raw_1x_[cityId]_tortaviav3', 's_hour', 3, 'number', '小时', 1, 1, 1),
-    ('ML0260000800009', 2, 3, 0, 'cdl_raw_1x_[cityId]_tortaviav3', 'init_sector_oid', 9, 'varchar2', '起始扇区', 1, 1, 1),
-    ('ML0260000800301', 2, 3, 0, 'cdl_raw_1x_[cityId]_tortaviav3', 'increase_fpc_cnt', 301, 'number', '非导频源增加导频次数', 1, 1, 1),
-    ('ML0260000800302', 2, 3, 0, 'cdl_raw_1x_[cityId]_tortaviav3', 'ftch_average_power', 302, 'number', '前向业务信道平均功率', 1, 1, 1),
-    ('ML0260000800303', 2, 3, 0, 'cdl_raw_1x_[cityId]_tortaviav3', 'ftch_max_power', 303, 'number', '前向业务信道最大功率', 1, 1, 1),
-    ('ML0260000800304', 2, 3, 0, 'cdl_raw_1x_[cityId]_tortaviav3', 'last_fch_errors_detected', 304, 'number', '前向FCH误帧数', 1, 1, 1),
-    ('ML0260000800305', 2, 3, 0, 'cdl_raw_1x_[cityId]_tortaviav3', 'last_fch_pwr_meas_frames', 305, 'number', '前向FCH测量帧数', 1, 1, 1),
-    ('ML0260000800306', 2, 3, 0, 'cdl_raw_1x_[cityId]_tortaviav3', 'last_act_str0', 306, 'number', '最后一次激活集导频0强度', 1, 1, 1),
-    ('ML0260000800307', 2, 3, 0, 'cdl_raw_1x_[cityId]_tortaviav3', 'last_act_str1', 307, 'number', '最后一次激活集导频1强度', 1, 1, 1),
-    ('ML0260000800308', 2, 3, 0, 'cdl_raw_1x_[cityId]_tortaviav3', 'last_act_str2', 308, 'number', '最后一次激活集导频2强度', 1, 1, 1),
-    ('ML0260000800309', 2, 3, 0, 'cdl_raw_1x_[cityId]_tortaviav3', 'last_act_str3', 309, 'number', '最后一次激活集导频3强度', 1, 1, 1),
-    ('ML0260000800310', 2, 3, 0, 'cdl_raw_1x_[cityId]_tortaviav3', 'last_act_str4', 310, 'number', '最后一次激活集导频4强度', 1, 1, 1),
-    ('ML0260000800311', 2, 3, 0, 'cdl_raw_1x_[cityId]_tortaviav3', 'last_act_str5', 311, 'number', '最后一次激活集导频5强度', 1, 1, 1),
-    ('ML0260000800312', 2, 3, 0, 'cdl_raw_1x_[cityId]_tortaviav3', 'first_act_str0', 312, 'number', '第一次激活集导频0强度', 1, 1, 1),
-    ('ML0260000800313', 2, 3, 0, 'cdl_raw_1x_[cityId]_tortaviav3', 'first_act_str1', 313, 'number', '第一次激活集导频1强度', 1, 1, 1),
-    ('ML0260000800314', 2, 3, 0, 'cdl_raw_1x_[cityId]_tortaviav3', 'first_act_str2', 314, 'number', '第一次激活集导频2强度', 1, 1, 1),
-    ('ML0260000800315', 2, 3, 0, 'cdl_raw_1x_[cityId]_tortaviav3', 'first_act_str3', 315, 'number', '第一次激活集导频3强度', 1, 1, 1),
-    ('ML0260000800316', 2, 3, 0, 'cdl_raw_1x_[cityId]_tortaviav3', 'first_act_str4', 316, 'number', '第一次激活集导频4强度', 1, 1, 1),
-    ('ML0260000800317', 2, 3, 0, 'cdl_raw_1x_[cityId]_tortaviav3', 'first_act_str5', 317, 'number', '第一次激活集导频5强度', 1, 1, 1);
+    ('ML0260000800009', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'init_sector_oid', 9, 'varchar2', '起始扇区', 1, 1, 1),
+    ('ML0260000800301', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'increase_fpc_cnt', 301, 'number', '非导频源增加导频次数', 1, 1, 1),
+    ('ML0260000800302', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'ftch_average_power', 302, 'number', '前向业务信道平均功率', 1, 1, 1),
+    ('ML0260000800303', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'ftch_max_power', 303, 'number', '前向业务信道最大功率', 1, 1, 1),
+    ('ML0260000800304', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'last_fch_errors_detected', 304, 'number', '前向FCH误帧数', 1, 1, 1),
+    ('ML0260000800305', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'last_fch_pwr_meas_frames', 305, 'number', '前向FCH测量帧数', 1, 1, 1),
+    ('ML0260000800306', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'last_act_str0', 306, 'number', '最后一次激活集导频0强度', 1, 1, 1),
+    ('ML0260000800307', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'last_act_str1', 307, 'number', '最后一次激活集导频1强度', 1, 1, 1),
+    ('ML0260000800308', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'last_act_str2', 308, 'number', '最后一次激活集导频2强度', 1, 1, 1),
+    ('ML0260000800309', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'last_act_str3', 309, 'number', '最后一次激活集导频3强度', 1, 1, 1),
+    ('ML0260000800310', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'last_act_str4', 310, 'number', '最后一次激活集导频4强度', 1, 1, 1),
+    ('ML0260000800311', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'last_act_str5', 311, 'number', '最后一次激活集导频5强度', 1, 1, 1),
+    ('ML0260000800312', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'first_act_str0', 312, 'number', '第一次激活集导频0强度', 1, 1, 1),
+    ('ML0260000800313', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'first_act_str1', 313, 'number', '第一次激活集导频1强度', 1, 1, 1),
+    ('ML0260000800314', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'first_act_str2', 314, 'number', '第一次激活集导频2强度', 1, 1, 1),
+    ('ML0260000800315', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'first_act_str3', 315, 'number', '第一次激活集导频3强度', 1, 1, 1),
+    ('ML0260000800316', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'first_act_str4', 316, 'number', '第一次激活集导频4强度', 1, 1, 1),
+    ('ML0260000800317', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'first_act_str5', 317, 'number', '第一次激活集导频5强度', 1, 1, 1);
 insert into cdl_cfg_alysdata (module_name, vendor_id, version_id, content, alias) values
     ('weakoveranlysis', 1, 6, 'LAST_RF_CONN1_STR', 'ML0060000800301'),
     ('weakoveranlysis', 1, 6, 'LAST_RF_CONN2_STR', 'ML0060000800302'),
@@ -337,23 +333,23 @@ insert into cdl_cfg_alysdata (module_name, vendor_id, version_id, content, alias
     ('weakoveranlysis', 1, 6, 'REV_ERRFRAME', 'ML0060000800317'),
     ('weakoveranlysis', 1, 6, 'REV_TOTFRAME', 'ML0060000800318'),
     ('weakoveranlysis', 4, 32, 'last_rf_pilot_strength', 'ML4320000800301'),
-    ('weakoveranlysis', 2, 3, 'DSPM.atCECReportData.dwIncreaseFPCCnt', 'ML0260000800301'),
-    ('weakoveranlysis', 2, 3, 'DSPM.atCECReportData.ucFTCHAveragePower', 'ML0260000800302'),
-    ('weakoveranlysis', 2, 3, 'DSPM.atCECReportData.ucFTCHMaxPower', 'ML0260000800303'),
-    ('weakoveranlysis', 2, 3, 'DSPM.tLast_PMRMRec.ucFCH_Errors_Detected', 'ML0260000800304'),
-    ('weakoveranlysis', 2, 3, 'DSPM.tLast_PMRMRec.wFCH_Pwr_Meas_Frames', 'ML0260000800305'),
-    ('weakoveranlysis', 2, 3, 'DSPM.tLast_PSMMRec.aucAct_Str.aucAct_Str0', 'ML0260000800306'),
-    ('weakoveranlysis', 2, 3, 'DSPM.tLast_PSMMRec.aucAct_Str.aucAct_Str1', 'ML0260000800307'),
-    ('weakoveranlysis', 2, 3, 'DSPM.tLast_PSMMRec.aucAct_Str.aucAct_Str2', 'ML0260000800308'),
-    ('weakoveranlysis', 2, 3, 'DSPM.tLast_PSMMRec.aucAct_Str.aucAct_Str3', 'ML0260000800309'),
-    ('weakoveranlysis', 2, 3, 'DSPM.tLast_PSMMRec.aucAct_Str.aucAct_Str4', 'ML0260000800310'),
-    ('weakoveranlysis', 2, 3, 'DSPM.tLast_PSMMRec.aucAct_Str.aucAct_Str5', 'ML0260000800311'),
-    ('weakoveranlysis', 2, 3, 'DSPM.tFirst_PSMMRec.aucAct_Str.aucAct_Str0', 'ML0260000800312'),
-    ('weakoveranlysis', 2, 3, 'DSPM.tFirst_PSMMRec.aucAct_Str.aucAct_Str1', 'ML0260000800313'),
-    ('weakoveranlysis', 2, 3, 'DSPM.tFirst_PSMMRec.aucAct_Str.aucAct_Str2', 'ML0260000800314'),
-    ('weakoveranlysis', 2, 3, 'DSPM.tFirst_PSMMRec.aucAct_Str.aucAct_Str3', 'ML0260000800315'),
-    ('weakoveranlysis', 2, 3, 'DSPM.tFirst_PSMMRec.aucAct_Str.aucAct_Str4', 'ML0260000800316'),
-    ('weakoveranlysis', 2, 3, 'DSPM.tFirst_PSMMRec.aucAct_Str.aucAct_Str5', 'ML0260000800317');
+    ('weakoveranlysis', 2, 6, 'DSPM.atCECReportData.dwIncreaseFPCCnt', 'ML0260000800301'),
+    ('weakoveranlysis', 2, 6, 'DSPM.atCECReportData.ucFTCHAveragePower', 'ML0260000800302'),
+    ('weakoveranlysis', 2, 6, 'DSPM.atCECReportData.ucFTCHMaxPower', 'ML0260000800303'),
+    ('weakoveranlysis', 2, 6, 'DSPM.tLast_PMRMRec.ucFCH_Errors_Detected', 'ML0260000800304'),
+    ('weakoveranlysis', 2, 6, 'DSPM.tLast_PMRMRec.wFCH_Pwr_Meas_Frames', 'ML0260000800305'),
+    ('weakoveranlysis', 2, 6, 'DSPM.tLast_PSMMRec.aucAct_Str.aucAct_Str0', 'ML0260000800306'),
+    ('weakoveranlysis', 2, 6, 'DSPM.tLast_PSMMRec.aucAct_Str.aucAct_Str1', 'ML0260000800307'),
+    ('weakoveranlysis', 2, 6, 'DSPM.tLast_PSMMRec.aucAct_Str.aucAct_Str2', 'ML0260000800308'),
+    ('weakoveranlysis', 2, 6, 'DSPM.tLast_PSMMRec.aucAct_Str.aucAct_Str3', 'ML0260000800309'),
+    ('weakoveranlysis', 2, 6, 'DSPM.tLast_PSMMRec.aucAct_Str.aucAct_Str4', 'ML0260000800310'),
+    ('weakoveranlysis', 2, 6, 'DSPM.tLast_PSMMRec.aucAct_Str.aucAct_Str5', 'ML0260000800311'),
+    ('weakoveranlysis', 2, 6, 'DSPM.tFirst_PSMMRec.aucAct_Str.aucAct_Str0', 'ML0260000800312'),
+    ('weakoveranlysis', 2, 6, 'DSPM.tFirst_PSMMRec.aucAct_Str.aucAct_Str1', 'ML0260000800313'),
+    ('weakoveranlysis', 2, 6, 'DSPM.tFirst_PSMMRec.aucAct_Str.aucAct_Str2', 'ML0260000800314'),
+    ('weakoveranlysis', 2, 6, 'DSPM.tFirst_PSMMRec.aucAct_Str.aucAct_Str3', 'ML0260000800315'),
+    ('weakoveranlysis', 2, 6, 'DSPM.tFirst_PSMMRec.aucAct_Str.aucAct_Str4', 'ML0260000800316'),
+    ('weakoveranlysis', 2, 6, 'DSPM.tFirst_PSMMRec.aucAct_Str.aucAct_Str5', 'ML0260000800317');
 
 -- 全网覆盖分析 (AlysSpecialCell; modules WeakCoverAlys, OverCoverAlys): the CDL fields of each vendor in mod_common_cfgdata
 -- 'AlysSpecialCell_CDL_COUNTER_<vendor_id>_<version_id>' (item_text = field, item_value = counter id); the sample's position,
@@ -393,14 +389,296 @@ insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order
     ('AlysSpecialCell_CDL_COUNTER_4_32', 'init_lat', 'ML4320000800403', 1, 7),
     ('AlysSpecialCell_CDL_COUNTER_4_32', 'init_ecio', 'ML4320000800404', 1, 8);
 
+-- Parameter checks: parameter definitions (plat_para_attrdef) and each vendor's parameter tables (plat_vendor_table):
+-- Huawei (1) v6, TORTAVIA (2) v6, Alcatel-Lucent (4) v32
+update plat_vendor_table set para_table = 'para_sector_1x_c_hw_v6' where vendor_id = 1 and version_id = 6 and level_id = 'L00604';
+update plat_vendor_table set para_table = 'para_carr_1x_c_hw_v6' where vendor_id = 1 and version_id = 6 and level_id = 'L00605';
+update plat_vendor_table set para_table = 'para_sector_1x_c_atl_v32' where vendor_id = 4 and version_id = 32 and level_id = 'L00604';
+insert into plat_vendor_table (vendor_id, version_id, level_id, para_table, cdl_table, service_type) values
+    (2, 6, 'L00604', 'para_sector_1x_c_tortavia_v6', 'cdl_raw_1x_[cityId]_tortaviav6', 0),
+    (2, 6, 'L00605', 'para_carr_1x_c_tortavia_v6', null, 0);
+insert into plat_para_attrdef (para_id, vendor_id, version_id, table_name, field_name, lc_name, level_id, service_type, is_used, is_valid) values
+    ('MP0160400000001', 1, 6, 'para_sector_1x_c_hw_v6', 't_add', 'T_ADD', 'L00604', 0, 1, 1),
+    ('MP0160400000002', 1, 6, 'para_sector_1x_c_hw_v6', 'handoffmode', '切换模式', 'L00604', 0, 1, 1),
+    ('MP0160500000001', 1, 6, 'para_carr_1x_c_hw_v6', 'srch_win_a', '激活集和候选集搜索窗', 'L00605', 0, 1, 1),
+    ('MP0160500000002', 1, 6, 'para_carr_1x_c_hw_v6', 'srch_win_n', '邻集搜索窗', 'L00605', 0, 1, 1),
+    ('MP0160500000003', 1, 6, 'para_carr_1x_c_hw_v6', 'hhobplt_sw', '伪导频硬切换开关', 'L00605', 0, 1, 1),
+    ('MP0160500000004', 1, 6, 'para_carr_1x_c_hw_v6', 'taddhhobplt', '伪导频硬切换服务载频门限(dB)', 'L00605', 0, 1, 1),
+    ('MP0160500000005', 1, 6, 'para_carr_1x_c_hw_v6', 'thhobpltabsthrs', '伪导频硬切换绝对门限(dB)', 'L00605', 0, 1, 1),
+    ('MP0160500000006', 1, 6, 'para_carr_1x_c_hw_v6', 'thhobpltrelthrs', '伪导频硬切换相对门限(dB)', 'L00605', 0, 1, 1),
+    ('MP0160500000007', 1, 6, 'para_carr_1x_c_hw_v6', 'first_list', '第一邻区列表', 'L00605', 0, 1, 1),
+    ('MP0160500000008', 1, 6, 'para_carr_1x_c_hw_v6', 'incriticalcell', '边界小区', 'L00605', 0, 1, 1),
+    ('MP0260400000001', 2, 6, 'para_sector_1x_c_tortavia_v6', 't_add', 'T_ADD', 'L00604', 0, 1, 1),
+    ('MP0260400000003', 2, 6, 'para_sector_1x_c_tortavia_v6', 'pn', 'PN', 'L00604', 0, 1, 1),
+    ('MP0260400000004', 2, 6, 'para_sector_1x_c_tortavia_v6', 'pn_inc', 'PN增量', 'L00604', 0, 1, 1),
+    ('MP0260400000005', 2, 6, 'para_sector_1x_c_tortavia_v6', 'srch_win_a', '激活集和候选集搜索窗', 'L00604', 0, 1, 1),
+    ('MP0260400000006', 2, 6, 'para_sector_1x_c_tortavia_v6', 'srch_win_n', '邻集搜索窗', 'L00604', 0, 1, 1),
+    ('MP0260400000007', 2, 6, 'para_sector_1x_c_tortavia_v6', 't_comp_hard_voice', '语音硬切换T_COMP', 'L00604', 0, 1, 1),
+    ('MP0260400000008', 2, 6, 'para_sector_1x_c_tortavia_v6', 't_comp_hard_data', '数据硬切换T_COMP', 'L00604', 0, 1, 1),
+    ('MP0260500000001', 2, 6, 'para_carr_1x_c_tortavia_v6', 'isbeacon', '伪导频', 'L00605', 0, 1, 1),
+    ('MP0260500000002', 2, 6, 'para_carr_1x_c_tortavia_v6', 'incriticalcell', '边界小区', 'L00605', 0, 1, 1),
+    ('MP0260500000004', 2, 6, 'para_carr_1x_c_tortavia_v6', 'cell_pwr', '载频输出功率', 'L00605', 0, 1, 1),
+    ('MP0260700000001', 2, 6, 'para_adjcarr_1x_c_tortavia_v3', 'nghbr_config', '邻区配置', 'L00607', 0, 1, 1),
+    ('MP4320400000001', 4, 32, 'para_sector_1x_c_atl_v32', 'pn', 'PN', 'L00604', 0, 1, 1),
+    ('MP4320400000002', 4, 32, 'para_sector_1x_c_atl_v32', 'srch_win_a', '激活集和候选集搜索窗', 'L00604', 0, 1, 1),
+    ('MP4320400000003', 4, 32, 'para_sector_1x_c_atl_v32', 'srch_win_n', '邻集搜索窗', 'L00604', 0, 1, 1);
+
+-- T_ADD设置检查 (TAddCheckModule): the T_ADD parameter of each vendor's sector table
+insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order_id) values
+    ('TAddCheck', 'T_ADD', 'MP0160400000001', 1, 1),
+    ('TAddCheck', 'T_ADD', 'MP0260400000001', 1, 2);
+
+-- 搜索窗口分析 (SWAnalysisBase): SWAnalysis maps a delay in chips (item_value, the largest delay of the window) to
+-- the search-window code (item_text); SWPara_<vendor_id> names the search-window parameters (item_text = the name the
+-- code reads, item_value = para_id); SW_CDL_COUNTER the call-record fields (content = the name the code reads,
+-- alias = cdl_id)
+insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order_id) values
+    ('SWAnalysis', '0', '4', 1, 1),
+    ('SWAnalysis', '1', '6', 1, 2),
+    ('SWAnalysis', '2', '8', 1, 3),
+    ('SWAnalysis', '3', '10', 1, 4),
+    ('SWAnalysis', '4', '14', 1, 5),
+    ('SWAnalysis', '5', '20', 1, 6),
+    ('SWAnalysis', '6', '28', 1, 7),
+    ('SWAnalysis', '7', '40', 1, 8),
+    ('SWAnalysis', '8', '60', 1, 9),
+    ('SWAnalysis', '9', '80', 1, 10),
+    ('SWAnalysis', '10', '100', 1, 11),
+    ('SWAnalysis', '11', '130', 1, 12),
+    ('SWAnalysis', '12', '160', 1, 13),
+    ('SWAnalysis', '13', '226', 1, 14),
+    ('SWAnalysis', '14', '320', 1, 15),
+    ('SWAnalysis', '15', '452', 1, 16),
+    ('SWPara_1', 'srch_win_a', 'MP0160500000001', 1, 1),
+    ('SWPara_1', 'srch_win_n', 'MP0160500000002', 1, 2),
+    ('SWPara_2', 'pn', 'MP0260400000003', 1, 3),
+    ('SWPara_2', 'pn_inc', 'MP0260400000004', 1, 4),
+    ('SWPara_2', 'srch_win_a', 'MP0260400000005', 1, 5),
+    ('SWPara_2', 'srch_win_n', 'MP0260400000006', 1, 6),
+    ('SWPara_4', 'pn', 'MP4320400000001', 1, 7),
+    ('SWPara_4', 'srch_win_a', 'MP4320400000002', 1, 8),
+    ('SWPara_4', 'srch_win_n', 'MP4320400000003', 1, 9);
+
+-- Their call-record fields: extra columns of the Huawei v6 and Alcatel-Lucent v32 raw tables; TORTAVIA v6
+-- records are in cdl_raw_1x_[cityId]_tortaviav6 with the common fields call_start_time, s_hour, last_sector_oid,
+-- last_carr_freq (and init_sector_oid, read by name) and the fields of the search window and of ForwardInterfereCheck
+insert into cdl_cfg_counter_def (cdl_id, vendor_id, version_id, service_type, table_name, field_name, field_ind, data_type, lc_name, is_used, is_valid, is_show) values
+    ('ML0060000800101', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'first_psmm_pn_onewaydelay0', 101, 'number', 'first_psmm_pn_onewaydelay0', 1, 1, 1),
+    ('ML0060000800102', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'first_psmm_pn_onewaydelay1', 102, 'number', 'first_psmm_pn_onewaydelay1', 1, 1, 1),
+    ('ML0060000800103', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'first_psmm_pn_onewaydelay2', 103, 'number', 'first_psmm_pn_onewaydelay2', 1, 1, 1),
+    ('ML0060000800104', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'first_psmm_pn_onewaydelay3', 104, 'number', 'first_psmm_pn_onewaydelay3', 1, 1, 1),
+    ('ML0060000800105', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'first_psmm_pn_onewaydelay4', 105, 'number', 'first_psmm_pn_onewaydelay4', 1, 1, 1),
+    ('ML0060000800106', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'first_psmm_pn_onewaydelay5', 106, 'number', 'first_psmm_pn_onewaydelay5', 1, 1, 1),
+    ('ML0060000800107', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'first_psmm_pn_pilotset1', 107, 'number', 'first_psmm_pn_pilotset1', 1, 1, 1),
+    ('ML0060000800108', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'first_psmm_pn_pilotset2', 108, 'number', 'first_psmm_pn_pilotset2', 1, 1, 1),
+    ('ML0060000800109', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'first_psmm_pn_pilotset3', 109, 'number', 'first_psmm_pn_pilotset3', 1, 1, 1),
+    ('ML0060000800110', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'first_psmm_pn_pilotset4', 110, 'number', 'first_psmm_pn_pilotset4', 1, 1, 1),
+    ('ML0060000800111', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'first_psmm_pn_pilotset5', 111, 'number', 'first_psmm_pn_pilotset5', 1, 1, 1),
+    ('ML0060000800112', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_psmm_pn_onewaydelay0', 112, 'number', 'last_psmm_pn_onewaydelay0', 1, 1, 1),
+    ('ML0060000800113', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_psmm_pn_onewaydelay1', 113, 'number', 'last_psmm_pn_onewaydelay1', 1, 1, 1),
+    ('ML0060000800114', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_psmm_pn_onewaydelay2', 114, 'number', 'last_psmm_pn_onewaydelay2', 1, 1, 1),
+    ('ML0060000800115', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_psmm_pn_onewaydelay3', 115, 'number', 'last_psmm_pn_onewaydelay3', 1, 1, 1),
+    ('ML0060000800116', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_psmm_pn_onewaydelay4', 116, 'number', 'last_psmm_pn_onewaydelay4', 1, 1, 1),
+    ('ML0060000800117', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_psmm_pn_onewaydelay5', 117, 'number', 'last_psmm_pn_onewaydelay5', 1, 1, 1),
+    ('ML0060000800118', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_psmm_pn_pilotset1', 118, 'number', 'last_psmm_pn_pilotset1', 1, 1, 1),
+    ('ML0060000800119', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_psmm_pn_pilotset2', 119, 'number', 'last_psmm_pn_pilotset2', 1, 1, 1),
+    ('ML0060000800120', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_psmm_pn_pilotset3', 120, 'number', 'last_psmm_pn_pilotset3', 1, 1, 1),
+    ('ML0060000800121', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_psmm_pn_pilotset4', 121, 'number', 'last_psmm_pn_pilotset4', 1, 1, 1),
+    ('ML0060000800122', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_psmm_pn_pilotset5', 122, 'number', 'last_psmm_pn_pilotset5', 1, 1, 1),
+    ('ML4320000800101', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'access_rf_chips0', 101, 'number', 'access_rf_chips0', 1, 1, 1),
+    ('ML4320000800102', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'access_rf_chips1', 102, 'number', 'access_rf_chips1', 1, 1, 1),
+    ('ML4320000800103', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'access_rf_chips2', 103, 'number', 'access_rf_chips2', 1, 1, 1),
+    ('ML4320000800104', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'access_rf_chips3', 104, 'number', 'access_rf_chips3', 1, 1, 1),
+    ('ML4320000800105', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'access_rf_chips4', 105, 'number', 'access_rf_chips4', 1, 1, 1),
+    ('ML4320000800106', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'access_rf_chips5', 106, 'number', 'access_rf_chips5', 1, 1, 1),
+    ('ML4320000800107', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'access_rf_ho1', 107, 'number', 'access_rf_ho1', 1, 1, 1),
+    ('ML4320000800108', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'access_rf_ho2', 108, 'number', 'access_rf_ho2', 1, 1, 1),
+    ('ML4320000800109', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'access_rf_ho3', 109, 'number', 'access_rf_ho3', 1, 1, 1),
+    ('ML4320000800110', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'access_rf_ho4', 110, 'number', 'access_rf_ho4', 1, 1, 1),
+    ('ML4320000800111', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'access_rf_ho5', 111, 'number', 'access_rf_ho5', 1, 1, 1),
+    ('ML4320000800112', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'last_rf_chips0', 112, 'number', 'last_rf_chips0', 1, 1, 1),
+    ('ML4320000800113', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'last_rf_chips1', 113, 'number', 'last_rf_chips1', 1, 1, 1),
+    ('ML4320000800114', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'last_rf_chips2', 114, 'number', 'last_rf_chips2', 1, 1, 1),
+    ('ML4320000800115', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'last_rf_chips3', 115, 'number', 'last_rf_chips3', 1, 1, 1),
+    ('ML4320000800116', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'last_rf_chips4', 116, 'number', 'last_rf_chips4', 1, 1, 1),
+    ('ML4320000800117', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'last_rf_chips5', 117, 'number', 'last_rf_chips5', 1, 1, 1),
+    ('ML4320000800118', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'last_rf_ho1', 118, 'number', 'last_rf_ho1', 1, 1, 1),
+    ('ML4320000800119', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'last_rf_ho2', 119, 'number', 'last_rf_ho2', 1, 1, 1),
+    ('ML4320000800120', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'last_rf_ho3', 120, 'number', 'last_rf_ho3', 1, 1, 1),
+    ('ML4320000800121', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'last_rf_ho4', 121, 'number', 'last_rf_ho4', 1, 1, 1),
+    ('ML4320000800122', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'last_rf_ho5', 122, 'number', 'last_rf_ho5', 1, 1, 1),
+    ('ML0260000800001', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'call_start_time', 1, 'date', '呼叫开始时间', 1, 1, 1),
+    ('ML0260000800002', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 's_hour', 2, 'number', '小时', 1, 1, 1),
+    ('ML0260000800003', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'last_sector_oid', 3, 'varchar2', '结束扇区', 1, 1, 1),
+    ('ML0260000800004', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'last_carr_freq', 4, 'number', '结束频点', 1, 1, 1),
+    ('ML0260000800101', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'tfirst_psmmrec_wrefonewaydelay', 101, 'number', 'tFirst_PSMMRec_wRefOneWayDelay', 1, 1, 1),
+    ('ML0260000800102', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'tfirst_psmmrec_awact_phase0', 102, 'number', 'tFirst_PSMMRec_awAct_Phase0', 1, 1, 1),
+    ('ML0260000800103', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'tfirst_psmmrec_awact_phase1', 103, 'number', 'tFirst_PSMMRec_awAct_Phase1', 1, 1, 1),
+    ('ML0260000800104', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'tfirst_psmmrec_awact_phase2', 104, 'number', 'tFirst_PSMMRec_awAct_Phase2', 1, 1, 1),
+    ('ML0260000800105', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'tfirst_psmmrec_awact_phase3', 105, 'number', 'tFirst_PSMMRec_awAct_Phase3', 1, 1, 1),
+    ('ML0260000800106', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'tfirst_psmmrec_awact_phase4', 106, 'number', 'tFirst_PSMMRec_awAct_Phase4', 1, 1, 1),
+    ('ML0260000800107', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'tfirst_psmmrec_awact_phase5', 107, 'number', 'tFirst_PSMMRec_awAct_Phase5', 1, 1, 1),
+    ('ML0260000800108', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'tlast_psmmrec_wrefonewaydelay', 108, 'number', 'tLast_PSMMRec_wRefOneWayDelay', 1, 1, 1),
+    ('ML0260000800109', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'tlast_psmmrec_awact_phase0', 109, 'number', 'tLast_PSMMRec_awAct_Phase0', 1, 1, 1),
+    ('ML0260000800110', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'tlast_psmmrec_awact_phase1', 110, 'number', 'tLast_PSMMRec_awAct_Phase1', 1, 1, 1),
+    ('ML0260000800111', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'tlast_psmmrec_awact_phase2', 111, 'number', 'tLast_PSMMRec_awAct_Phase2', 1, 1, 1),
+    ('ML0260000800112', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'tlast_psmmrec_awact_phase3', 112, 'number', 'tLast_PSMMRec_awAct_Phase3', 1, 1, 1),
+    ('ML0260000800113', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'tlast_psmmrec_awact_phase4', 113, 'number', 'tLast_PSMMRec_awAct_Phase4', 1, 1, 1),
+    ('ML0260000800114', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'tlast_psmmrec_awact_phase5', 114, 'number', 'tLast_PSMMRec_awAct_Phase5', 1, 1, 1),
+    ('ML0260000800201', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'dwcaus', 201, 'number', '释放原因', 1, 1, 1),
+    ('ML0260000800202', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'dwincreasefpccnt', 202, 'number', '覆盖干扰触发上报次数', 1, 1, 1),
+    ('ML0260000800203', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'ucftchaveragepower', 203, 'number', 'FCH前向平均功率', 1, 1, 1),
+    ('ML0260000800204', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'ucftchmaxpower', 204, 'number', 'FCH前向最大功率', 1, 1, 1),
+    ('ML0260000800205', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'ucftchminpower', 205, 'number', 'FCH前向最小功率', 1, 1, 1),
+    ('ML0260000800206', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'ucfch_errors_detected', 206, 'number', 'FCH误帧数', 1, 1, 1),
+    ('ML0260000800207', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'wfch_pwr_meas_frames', 207, 'number', 'FCH测量帧数', 1, 1, 1),
+    ('ML0260000800208', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'aucact_str0', 208, 'number', '激活集导频强度0', 1, 1, 1),
+    ('ML0260000800209', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'aucact_str1', 209, 'number', '激活集导频强度1', 1, 1, 1),
+    ('ML0260000800210', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'aucact_str2', 210, 'number', '激活集导频强度2', 1, 1, 1),
+    ('ML0260000800211', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'aucact_str3', 211, 'number', '激活集导频强度3', 1, 1, 1),
+    ('ML0260000800212', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'aucact_str4', 212, 'number', '激活集导频强度4', 1, 1, 1),
+    ('ML0260000800213', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'aucact_str5', 213, 'number', '激活集导频强度5', 1, 1, 1);
+insert into cdl_cfg_alysdata (module_name, vendor_id, version_id, content, alias) values
+    ('SW_CDL_COUNTER', 1, 6, 'first_psmm_pn_onewaydelay0', 'ML0060000800101'),
+    ('SW_CDL_COUNTER', 1, 6, 'first_psmm_pn_onewaydelay1', 'ML0060000800102'),
+    ('SW_CDL_COUNTER', 1, 6, 'first_psmm_pn_onewaydelay2', 'ML0060000800103'),
+    ('SW_CDL_COUNTER', 1, 6, 'first_psmm_pn_onewaydelay3', 'ML0060000800104'),
+    ('SW_CDL_COUNTER', 1, 6, 'first_psmm_pn_onewaydelay4', 'ML0060000800105'),
+    ('SW_CDL_COUNTER', 1, 6, 'first_psmm_pn_onewaydelay5', 'ML0060000800106'),
+    ('SW_CDL_COUNTER', 1, 6, 'first_psmm_pn_pilotset1', 'ML0060000800107'),
+    ('SW_CDL_COUNTER', 1, 6, 'first_psmm_pn_pilotset2', 'ML0060000800108'),
+    ('SW_CDL_COUNTER', 1, 6, 'first_psmm_pn_pilotset3', 'ML0060000800109'),
+    ('SW_CDL_COUNTER', 1, 6, 'first_psmm_pn_pilotset4', 'ML0060000800110'),
+    ('SW_CDL_COUNTER', 1, 6, 'first_psmm_pn_pilotset5', 'ML0060000800111'),
+    ('SW_CDL_COUNTER', 1, 6, 'last_psmm_pn_onewaydelay0', 'ML0060000800112'),
+    ('SW_CDL_COUNTER', 1, 6, 'last_psmm_pn_onewaydelay1', 'ML0060000800113'),
+    ('SW_CDL_COUNTER', 1, 6, 'last_psmm_pn_onewaydelay2', 'ML0060000800114'),
+    ('SW_CDL_COUNTER', 1, 6, 'last_psmm_pn_onewaydelay3', 'ML0060000800115'),
+    ('SW_CDL_COUNTER', 1, 6, 'last_psmm_pn_onewaydelay4', 'ML0060000800116'),
+    ('SW_CDL_COUNTER', 1, 6, 'last_psmm_pn_onewaydelay5', 'ML0060000800117'),
+    ('SW_CDL_COUNTER', 1, 6, 'last_psmm_pn_pilotset1', 'ML0060000800118'),
+    ('SW_CDL_COUNTER', 1, 6, 'last_psmm_pn_pilotset2', 'ML0060000800119'),
+    ('SW_CDL_COUNTER', 1, 6, 'last_psmm_pn_pilotset3', 'ML0060000800120'),
+    ('SW_CDL_COUNTER', 1, 6, 'last_psmm_pn_pilotset4', 'ML0060000800121'),
+    ('SW_CDL_COUNTER', 1, 6, 'last_psmm_pn_pilotset5', 'ML0060000800122'),
+    ('SW_CDL_COUNTER', 4, 32, 'access_rf_chips0', 'ML4320000800101'),
+    ('SW_CDL_COUNTER', 4, 32, 'access_rf_chips1', 'ML4320000800102'),
+    ('SW_CDL_COUNTER', 4, 32, 'access_rf_chips2', 'ML4320000800103'),
+    ('SW_CDL_COUNTER', 4, 32, 'access_rf_chips3', 'ML4320000800104'),
+    ('SW_CDL_COUNTER', 4, 32, 'access_rf_chips4', 'ML4320000800105'),
+    ('SW_CDL_COUNTER', 4, 32, 'access_rf_chips5', 'ML4320000800106'),
+    ('SW_CDL_COUNTER', 4, 32, 'access_rf_ho1', 'ML4320000800107'),
+    ('SW_CDL_COUNTER', 4, 32, 'access_rf_ho2', 'ML4320000800108'),
+    ('SW_CDL_COUNTER', 4, 32, 'access_rf_ho3', 'ML4320000800109'),
+    ('SW_CDL_COUNTER', 4, 32, 'access_rf_ho4', 'ML4320000800110'),
+    ('SW_CDL_COUNTER', 4, 32, 'access_rf_ho5', 'ML4320000800111'),
+    ('SW_CDL_COUNTER', 4, 32, 'last_rf_chips0', 'ML4320000800112'),
+    ('SW_CDL_COUNTER', 4, 32, 'last_rf_chips1', 'ML4320000800113'),
+    ('SW_CDL_COUNTER', 4, 32, 'last_rf_chips2', 'ML4320000800114'),
+    ('SW_CDL_COUNTER', 4, 32, 'last_rf_chips3', 'ML4320000800115'),
+    ('SW_CDL_COUNTER', 4, 32, 'last_rf_chips4', 'ML4320000800116'),
+    ('SW_CDL_COUNTER', 4, 32, 'last_rf_chips5', 'ML4320000800117'),
+    ('SW_CDL_COUNTER', 4, 32, 'last_rf_ho1', 'ML4320000800118'),
+    ('SW_CDL_COUNTER', 4, 32, 'last_rf_ho2', 'ML4320000800119'),
+    ('SW_CDL_COUNTER', 4, 32, 'last_rf_ho3', 'ML4320000800120'),
+    ('SW_CDL_COUNTER', 4, 32, 'last_rf_ho4', 'ML4320000800121'),
+    ('SW_CDL_COUNTER', 4, 32, 'last_rf_ho5', 'ML4320000800122'),
+    ('SW_CDL_COUNTER', 2, 6, 'tFirst_PSMMRec_wRefOneWayDelay', 'ML0260000800101'),
+    ('SW_CDL_COUNTER', 2, 6, 'tFirst_PSMMRec_awAct_Phase0', 'ML0260000800102'),
+    ('SW_CDL_COUNTER', 2, 6, 'tFirst_PSMMRec_awAct_Phase1', 'ML0260000800103'),
+    ('SW_CDL_COUNTER', 2, 6, 'tFirst_PSMMRec_awAct_Phase2', 'ML0260000800104'),
+    ('SW_CDL_COUNTER', 2, 6, 'tFirst_PSMMRec_awAct_Phase3', 'ML0260000800105'),
+    ('SW_CDL_COUNTER', 2, 6, 'tFirst_PSMMRec_awAct_Phase4', 'ML0260000800106'),
+    ('SW_CDL_COUNTER', 2, 6, 'tFirst_PSMMRec_awAct_Phase5', 'ML0260000800107'),
+    ('SW_CDL_COUNTER', 2, 6, 'tLast_PSMMRec_wRefOneWayDelay', 'ML0260000800108'),
+    ('SW_CDL_COUNTER', 2, 6, 'tLast_PSMMRec_awAct_Phase0', 'ML0260000800109'),
+    ('SW_CDL_COUNTER', 2, 6, 'tLast_PSMMRec_awAct_Phase1', 'ML0260000800110'),
+    ('SW_CDL_COUNTER', 2, 6, 'tLast_PSMMRec_awAct_Phase2', 'ML0260000800111'),
+    ('SW_CDL_COUNTER', 2, 6, 'tLast_PSMMRec_awAct_Phase3', 'ML0260000800112'),
+    ('SW_CDL_COUNTER', 2, 6, 'tLast_PSMMRec_awAct_Phase4', 'ML0260000800113'),
+    ('SW_CDL_COUNTER', 2, 6, 'tLast_PSMMRec_awAct_Phase5', 'ML0260000800114'),
+    ('ForwardInterfereCheck', 2, 6, 'BSSAP.tCommonData.dwCaus', 'ML0260000800201'),
+    ('ForwardInterfereCheck', 2, 6, 'DSPM.atCECReportData.dwIncreaseFPCCnt', 'ML0260000800202'),
+    ('ForwardInterfereCheck', 2, 6, 'DSPM.atCECReportData.ucFTCHAveragePower', 'ML0260000800203'),
+    ('ForwardInterfereCheck', 2, 6, 'DSPM.atCECReportData.ucFTCHMaxPower', 'ML0260000800204'),
+    ('ForwardInterfereCheck', 2, 6, 'DSPM.atCECReportData.ucFTCHMinPower', 'ML0260000800205'),
+    ('ForwardInterfereCheck', 2, 6, 'DSPM.tCommCallInfo.ucFCH_Errors_Detected', 'ML0260000800206'),
+    ('ForwardInterfereCheck', 2, 6, 'DSPM.tLast_PMRMRec.wFCH_Pwr_Meas_Frames', 'ML0260000800207'),
+    ('ForwardInterfereCheck', 2, 6, 'DSPM.tLast_PSMMRec.aucAct_Str.aucAct_Str0', 'ML0260000800208'),
+    ('ForwardInterfereCheck', 2, 6, 'DSPM.tLast_PSMMRec.aucAct_Str.aucAct_Str1', 'ML0260000800209'),
+    ('ForwardInterfereCheck', 2, 6, 'DSPM.tLast_PSMMRec.aucAct_Str.aucAct_Str2', 'ML0260000800210'),
+    ('ForwardInterfereCheck', 2, 6, 'DSPM.tLast_PSMMRec.aucAct_Str.aucAct_Str3', 'ML0260000800211'),
+    ('ForwardInterfereCheck', 2, 6, 'DSPM.tLast_PSMMRec.aucAct_Str.aucAct_Str4', 'ML0260000800212'),
+    ('ForwardInterfereCheck', 2, 6, 'DSPM.tLast_PSMMRec.aucAct_Str.aucAct_Str5', 'ML0260000800213');
+
+-- 硬切换参数检查 (HardParaCheckModule): DogusPilotCheckPara names each vendor's pseudo-pilot parameters (content = the
+-- name the code reads, alias = para_id), DogusPilotBorder the switch marking a pseudo-pilot carrier (Huawei 'ON',
+-- TORTAVIA 1), CityBorderParaCheck the three hard-handover parameters of CheckDBPara (Huawei)
+insert into cdl_cfg_alysdata (module_name, vendor_id, version_id, content, alias) values
+    ('DogusPilotCheckPara', 1, 6, 'CDMA1XCH_HHOBPLT_TADDHHOBPLT', 'MP0160500000004'),
+    ('DogusPilotCheckPara', 1, 6, 'CDMA1XCH_HHOBPLT_THHOBPLTABSTHRS', 'MP0160500000005'),
+    ('DogusPilotCheckPara', 1, 6, 'CDMA1XCH_HHOBPLT_THHOBPLTRELTHRS', 'MP0160500000006'),
+    ('DogusPilotBorder', 1, 6, 'hhobplt_sw', 'MP0160500000003'),
+    ('DogusPilotCheckPara', 2, 6, 'isbeacon', 'MP0260500000001'),
+    ('DogusPilotCheckPara', 2, 6, 'incriticalcell', 'MP0260500000002'),
+    ('DogusPilotCheckPara', 2, 6, 'cell_pwr', 'MP0260500000004'),
+    ('DogusPilotCheckPara', 2, 6, 't_comp_hard_voice', 'MP0260400000007'),
+    ('DogusPilotCheckPara', 2, 6, 't_comp_hard_data', 'MP0260400000008'),
+    ('DogusPilotCheckPara', 2, 6, 'nghbr_config', 'MP0260700000001'),
+    ('DogusPilotBorder', 2, 6, 'isbeacon', 'MP0260500000001'),
+    ('CityBorderParaCheck', 1, 6, 'first_list', 'MP0160500000007'),
+    ('CityBorderParaCheck', 1, 6, 'incriticalcell', 'MP0160500000008'),
+    ('CityBorderParaCheck', 1, 6, 'handoffmode', 'MP0160400000002');
+
+-- CFC analyses (SectorCFCQueryResult, CfcQry of Alcatel-Lucent): the CFC qualifiers of a record, a common field of
+-- every vendor's raw table (cfc_1_qualifier) and Alcatel-Lucent's second qualifier (cfc_2_qualifier)
+insert into cdl_cfg_alysdata (module_name, vendor_id, version_id, content) values
+    ('CDLCommonFields', 0, 0, 'cfc_1_qualifier');
+insert into cdl_cfg_counter_def (cdl_id, vendor_id, version_id, service_type, table_name, field_name, field_ind, data_type, lc_name, is_used, is_valid, is_show) values
+    ('ML0060000800027', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'cfc_1_qualifier', 27, 'number', 'CFC限定值1', 1, 1, 1),
+    ('ML4320000800027', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'cfc_1_qualifier', 27, 'number', 'CFC限定值1', 1, 1, 1),
+    ('ML4320000800028', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'cfc_2_qualifier', 28, 'number', 'CFC限定值2', 1, 1, 1);
+
+-- The same for EV-DO records (service_type 1; SectorCFCQuery9, Query8, CfcQry with isNetOneX false): Huawei v6's DO
+-- raw table per city, cdl_raw_do_[cityId]_hwv6, with these columns
+insert into cdl_cfg_counter_def (cdl_id, vendor_id, version_id, service_type, table_name, field_name, field_ind, data_type, lc_name, is_used, is_valid, is_show) values
+    ('ML0061000800001', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'call_start_time', 1, 'date', '呼叫开始时间', 1, 1, 1),
+    ('ML0061000800002', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'time_stamp', 2, 'date', '话单时间', 1, 1, 1),
+    ('ML0061000800003', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 's_hour', 3, 'number', '小时', 1, 1, 1),
+    ('ML0061000800004', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 's_5min', 4, 'number', '5分钟段', 1, 1, 1),
+    ('ML0061000800005', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'omc_oid', 5, 'varchar2', 'OMC', 1, 1, 1),
+    ('ML0061000800006', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'init_bsc_oid', 6, 'varchar2', '起始BSC', 1, 1, 1),
+    ('ML0061000800007', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'init_site_oid', 7, 'varchar2', '起始基站', 1, 1, 1),
+    ('ML0061000800008', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'init_sector_oid', 8, 'varchar2', '起始扇区', 1, 1, 1),
+    ('ML0061000800009', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_sector_oid', 9, 'varchar2', '结束扇区', 1, 1, 1),
+    ('ML0061000800010', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'init_carr_freq', 10, 'number', '起始频点', 1, 1, 1),
+    ('ML0061000800011', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_carr_freq', 11, 'number', '结束频点', 1, 1, 1),
+    ('ML0061000800012', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'call_len', 12, 'number', '通话时长(秒)', 1, 1, 1),
+    ('ML0061000800013', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'cfc', 13, 'number', 'CFC', 1, 1, 1),
+    ('ML0061000800014', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'cfc_1_qualifier', 14, 'number', 'CFC限定值1', 1, 1, 1),
+    ('ML0061000800015', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'generate_type', 15, 'number', '入口类型', 1, 1, 1);
+
+-- Neighbour checks (NeiCellOptim): adjacency parameter tables (L00607 carrier neighbours, Huawei "same frequency,
+-- different frequency"; L00611 sector neighbours) and the switch-count perf table of each vendor; the switch-count
+-- fields (field|alias|caption, item_text = vendor id) and the Alcatel-Lucent neighbour priority column
+insert into plat_vendor_table (vendor_id, version_id, level_id, para_table, perf_table, service_type) values
+    (1, 6, 'L00607', 'para_adjcarrsf_1x_c_hw_v6,para_adjcarrdf_1x_c_hw_v6', 'perf_adjcarr_1x_c_hw_v6_3', 0),
+    (2, 3, 'L00607', 'para_adjcarr_1x_c_tortavia_v3', 'perf_adjcarr_1x_c_tortavia_v3_3', 0),
+    (2, 3, 'L00611', 'para_adjsector_1x_c_tortavia_v3', null, 0),
+    (4, 32, 'L00607', 'para_adjcarr_1x_c_atl_v32', null, 0),
+    (4, 32, 'L00611', 'para_adjsector_1x_c_atl_v32', 'perf_adjsector_1x_c_atl_v32_3', 0);
+insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order_id) values
+    ('SwitchTimes_1X', '1', 'F0001|switch_times|切换请求次数', 1, 1),
+    ('SwitchTimes_1X', '2', 'F0001|soft_switch_times|软切换请求次数,F0002|hard_switch_times|硬切换请求次数', 1, 2),
+    ('SwitchTimes_1X', '4', 'F0001|switch_times|切换请求次数', 1, 3),
+    ('ATLAdjCellPriorField', 'adj_prior', 'adj_prior', 1, 1);
+
 -- Parameter query and checks (ParaQuery, ParaCheck): object levels, Huawei (vendor 1) v6 parameter tables, their
 -- parameter groups and definitions (field_ind N is column FNNNN of the table), and the columns ParaQuery shows before
 -- the parameters of each level (mod_name ParaQuery, item_text = level)
 insert into plat_obj_level (level_id, level_name) values
     ('L00601', 'MSC'), ('L00602', 'BSC'), ('L00603', '基站'), ('L00604', '扇区'), ('L00605', '载频'),
     ('L00607', '载频邻区'), ('L00608', '外部载频'), ('L00611', '扇区邻区');
-update plat_vendor_table set para_table = 'para_sector_1x_c_hw_v6' where vendor_id = 1 and version_id = 6 and level_id = 'L00604';
-update plat_vendor_table set para_table = 'para_carr_1x_c_hw_v6' where vendor_id = 1 and version_id = 6 and level_id = 'L00605';
 insert into plat_vendor_table (vendor_id, version_id, level_id, para_table, service_type) values
     (1, 6, 'L00602', 'para_bsc_1x_c_hw_v6', 0);
 insert into plat_para_vgroup (vgroup_id, vgroup_name, parent_id, vendor_id, version_id, order_id) values
