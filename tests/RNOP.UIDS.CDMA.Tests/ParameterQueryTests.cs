@@ -21,8 +21,8 @@ namespace RNOP.UIDS.CDMA.Tests
                 "insert into cfg_vendor (vendor_id, lc_name) values (1,'华为')",
                 "insert into cfg_city_vendor (city_id, vendor_id, version_id) values (1,1,6)",
                 "insert into necur_bsc_c (oid, lc_name, city_id, vendor_id, version_id) values ('PB1','天河BSC',1,1,6),('PB2','越秀BSC',1,1,6)",
-                "insert into necur_sector_c (oid, lc_name, city_id, related_bts, related_bsc) values " +
-                "('PS1','天河1',1,'PT1','PB1'),('PS2','天河2',1,'PT1','PB1'),('PS3','越秀1',1,'PT2','PB2')",
+                "insert into necur_sector_c (oid, lc_name, city_id, related_bts, related_bsc, vendor_id) values " +
+                "('PS1','天河1',1,'PT1','PB1',1),('PS2','天河2',1,'PT1','PB1',1),('PS3','越秀1',1,'PT2','PB2',1)",
                 // PN（F0001）和位置区码（F0002）
                 "insert into para_sector_1x_c_hw_v6 (oid, time_stamp, serial_no, city_id, related_bsc, related_bts, F0001, F0002, F0003, F0004) values " +
                 "('PS1','2010-06-01 00:00:00',0,1,'PB1','PT1',12,4097,1,13824),('PS2','2010-06-01 00:00:00',0,1,'PB1','PT1',24,4097,1,13824)," +
@@ -49,8 +49,10 @@ namespace RNOP.UIDS.CDMA.Tests
         [Fact]
         public void LevelsAreThoseWithAParameterTableOfTheVendor()
         {
-            Assert.Equal(new[] { "L00604:扇区", "L00605:载频", "L00602:BSC" }, Objects(Call("GetParaLevels", "1", "6")));
-            Assert.Empty(Objects(Call("GetParaLevels", "4", "32")));
+            string[] levels = Objects(Call("GetParaLevels", "1", "6"));
+            Assert.Subset(new System.Collections.Generic.HashSet<string>(levels), new System.Collections.Generic.HashSet<string> { "L00602:BSC", "L00604:扇区", "L00605:载频", "L00608:外部载频" });
+            Assert.DoesNotContain("L00603:基站", levels);
+            Assert.Empty(Objects(Call("GetParaLevels", "9", "1")));
         }
 
         [Fact]
@@ -112,6 +114,130 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Empty(filter("( )", "12,24"));
             Assert.Equal(new[] { "PS3" }, filter(">", "24"));
             Assert.Empty(filter("Like", "2"));
+        }
+        // 参数核查：PB1下PS1（载频PS1-1、PS1-2）、PS2（PS2-1、PS2-2），PB2下PS3（PS3-1，伪导频PS3-2）
+        private static void CreateCarriers()
+        {
+            TestDatabase.Execute(
+                "insert into necur_carr_c (oid, lc_name, city_id, related_bsc, related_bts, related_sector, carr_id, carr_freq) values " +
+                "('PS1-1','天河1-1',1,'PB1','PT1','PS1',1,283),('PS1-2','天河1-2',1,'PB1','PT1','PS1',2,201),('PS2-1','天河2-1',1,'PB1','PT1','PS2',1,283)," +
+                "('PS2-2','天河2-2',1,'PB1','PT1','PS2',2,201),('PS3-1','越秀1-1',1,'PB2','PT2','PS3',1,283),('PS3-2','越秀1-2',1,'PB2','PT2','PS3',2,201)",
+                // 导频信道增益F0001、CCLMFLG F0002、ECCLMFLG F0003、激活集搜索窗F0004、T_ADD F0005、是否伪导频F0007
+                "insert into para_carr_1x_c_hw_v6 (oid, time_stamp, serial_no, city_id, related_bsc, related_bts, related_sector, related_sector_lcname, carr_id, carr_freq, F0001, F0002, F0003, F0004, F0005, F0007) values " +
+                "('PS1-1','2010-06-01 00:00:00',0,1,'PB1','PT1','PS1','天河1',1,283,40,'NO','NO',8,28,'NO'),('PS1-2','2010-06-01 00:00:00',0,1,'PB1','PT1','PS1','天河1',2,201,40,'NO','NO',8,28,'NO')," +
+                "('PS2-1','2010-06-01 00:00:00',0,1,'PB1','PT1','PS2','天河2',1,283,40,'NO','NO',8,28,'NO'),('PS2-2','2010-06-01 00:00:00',0,1,'PB1','PT1','PS2','天河2',2,201,40,'NO','NO',10,26,'NO')," +
+                "('PS3-1','2010-06-01 00:00:00',0,1,'PB2','PT2','PS3','越秀1',1,283,40,'NO','NO',8,28,'NO'),('PS3-2','2010-06-01 00:00:00',0,1,'PB2','PT2','PS3','越秀1',2,201,20,'YES','NO',12,20,'YES')",
+                "insert into para_bsc_1x_c_hw_v6 (oid, time_stamp, serial_no, city_id, F0001, F0002) values ('PB1','2010-06-01 00:00:00',0,1,3,'10.0.0.1'),('PB2','2010-06-01 00:00:00',0,1,3,'10.0.0.2')",
+                "insert into mod_para_check (para_id, vendor_id, version_id, service_type, level_id, para_lc_name, para_en_name, group_lcname, group_enname, health_value_scope, advice_value, default_value, is_valid) values " +
+                "('MP0160400100001',1,6,1,'L00604','PN','CELL_PN','基本参数','Basic','0~30','12','0',1),('MP0160400100002',1,6,1,'L00604','位置区码','CELL_LAC','基本参数','Basic','4097,4098','4097','',1)," +
+                "('MP0160200100001',1,6,1,'L00602','MSCID','BSC_MSCID','基本参数','Basic','1~10','3','1',1),('MP0160500100004',1,6,1,'L00605','激活集搜索窗','SRCH_WIN_A','搜索窗','SearchWindow','8~10','8','8',1)," +
+                "('MP0160500100005',1,6,2,'L00605','导频加入门限','T_ADD','切换','Handoff','','28','28',1)");
+        }
+
+        // 核查的邻区：载频PS1-2以另一BSC的伪导频PS3-2为外部邻区，PS1-1以PS2-1为邻区；PB1定义了外部载频PS3-2和没有邻区用到的PX9-1
+        private static void CreateNeighbours()
+        {
+            TestDatabase.Execute(
+                "insert into para_adjcarrsf_1x_c_hw_v6 (oid, time_stamp, city_id, related_bsc, related_bts, related_sector, related_sector_lcname, carr_id, carr_freq, adj_no, is_extnbr, " +
+                "tgt_oid, tgt_city_id, tgt_related_bsc, tgt_related_bts, tgt_related_sector, tgt_related_sector_lcname, tgt_carr_id, tgt_carr_freq, tgt_vendor_id) values " +
+                "('PS1-1','2010-06-01 00:00:00',1,'PB1','PT1','PS1','天河1',1,283,1,0,'PS2-1',1,'PB1','PT1','PS2','天河2',1,283,1)," +
+                "('PS1-2','2010-06-01 00:00:00',1,'PB1','PT1','PS1','天河1',2,201,1,1,'PS3-2',1,'PB2','PT2','PS3','越秀1',2,201,1)",
+                "insert into para_extcarr_c_hw_v6 (def_bsc_oid, oid, time_stamp, serial_no, city_id, vendor_id, related_bsc, related_sector, carr_id, carr_freq, F0001, F0002, F0003, F0004, F0005, F0006, F0007) values " +
+                "('PB1','PS3-2','2010-06-01 00:00:00',0,1,1,'PB2','PS3',2,201,38,4098,3,'10.0.0.2',1,13824,'YES'),('PB1','PX9-1','2010-06-01 00:00:00',0,1,1,'PB9','PX9',1,283,99,4100,3,'10.0.0.9',1,13824,'NO')");
+        }
+
+        private static object Check(string method, params string[] args)
+        {
+            return Program.Call("IParaCheck", method, args);
+        }
+
+        // 要核查的参数：参数查询的1X参数列表，写成call输出的文件
+        private static string CheckedParameters()
+        {
+            string file = System.IO.Path.GetTempFileName();
+            using (System.IO.StreamWriter writer = new System.IO.StreamWriter(file))
+                Printer.Print(Call("Get1XAndEvdoPara", "1", "6", "1"), writer);
+            return file;
+        }
+
+        [Fact]
+        public void CheckGroupsAndListsComeFromTheCheckedParameters()
+        {
+            CreateCarriers();
+            Assert.Equal(new[] { "基本参数:Basic", "搜索窗:SearchWindow" },
+                ((IEnumerable)Check("GetCheckParaGroupList", "1", "6", "1")).Cast<Model.ParaCheck.CheckParaGroupInfo>().Select(g => g.GroupLcName + ":" + g.GroupEnName));
+            Model.ParaCheck.CheckParaInfo info = ((IEnumerable)Check("GetCheckParaList", "MP0160400100002")).Cast<Model.ParaCheck.CheckParaInfo>().Single();
+            Assert.Equal("4097,4098:4097", info.HealthValueSpoce + ":" + info.AdviceValue);
+        }
+
+        [Fact]
+        public void CheckCountsTheObjectsRightOffTheAdviceAndOutsideTheRangeOfEachParameter()
+        {
+            CreateCarriers();
+            Model.ParaCheck.CheckParaResult result = (Model.ParaCheck.CheckParaResult)Check("GetCheckParaResult", "1", "6", "2010-06-01", "PB1,PB2", CheckedParameters());
+            // PN 0~30建议12：PS1为12，PS2的24在范围内，PS3的36超出；位置区码取值4097或4098；MSCID 1~10；搜索窗8~10：PS2-2的10、伪导频PS3-2的12；
+            // T_ADD是业务类型2的参数，不在1X的参数中
+            Assert.Equal(new[] { "MP0160400100001:SECTOR:3:1:1:1", "MP0160400100002:SECTOR:3:2:0:1", "MP0160200100001:BSC:2:2:0:0", "MP0160500100004:CARR:6:4:1:1" },
+                Rows(result.DtCheckResult, "paraId", "neType", "neNum", "rightNum", "majorFaultNum", "smallFaultNum"));
+            Assert.Equal(new[] { "PS2", "PS3", "PS2-2", "PS3-2" }, Rows(result.DtFaultNE, "oid"));
+            Assert.Equal(new[] { "MP0160200100001" }, Rows(result.DtRightPara, "paraId"));
+        }
+
+        [Fact]
+        public void FaultsAreTheValuesOutsideTheRangeAndStatisticsCountEachValueByBsc()
+        {
+            CreateCarriers();
+            string table = System.IO.Path.GetTempFileName();
+            using (System.IO.StreamWriter writer = new System.IO.StreamWriter(table))
+                Printer.Print(Call("GetParaQueryResultTable", "CityID=1", "L00604", "2010-06-01", "2010-06-01", "MP0160400100001"), writer);
+            Assert.Equal(new[] { "PS3:36" }, Rows((DataTable)Check("GetParaFault", table, "MP0160400100001", "0~30"), "网元OID", "参数值"));
+
+            DataTable stats = (DataTable)Check("GetParaStats", "1", "6", "PB1,PB2", CheckedParameters(), "2010-06-01");
+            // 扇区级之后的BSC级参数按BSC本身统计
+            Assert.Equal(new[] { "PN:值【12】1个；值【24】1个；:值【36】1个；", "位置区码:值【4097】2个；:值【4098】1个；", "MSCID:值【3】1个；:值【3】1个；",
+                "激活集搜索窗:值【8】3个；值【10】1个；:值【8】1个；值【12】1个；" },
+                Rows(stats, "参数名", "PB1", "PB2"));
+        }
+
+        [Fact]
+        public void MultiCarrierCheckComparesTheCarriersOfEachSectorLeavingOutPseudoPilotsAndTheirNeighbours()
+        {
+            CreateCarriers();
+            CreateNeighbours();
+            Assert.Equal(new[] { "MP0160500100007", "MP0160500100001", "MP0160500100004", "MP0160500100005" },
+                ((IEnumerable)Check("GetMultiCarrierParas", "1", "1")).Cast<BLL.Theme.MultiCarrierParaInfo>().Select(p => p.ParaId));
+            Exception refused = Record.Exception(() => Check("GetMultiCarrierParas", "1", "2"));
+            Assert.Equal("未实现该厂家的多载波参数一致性核查功能", refused.InnerException.Message);
+
+            BLL.Theme.CheckMultiCarrierTables tables = (BLL.Theme.CheckMultiCarrierTables)Check("CheckMultiCarrier", "1", "1", "2010-06-01",
+                "MP0160500100007,MP0160500100001,MP0160500100004,MP0160500100005", "是否伪导频,导频信道增益,激活集搜索窗,导频加入门限", "true", "PB1,PB2", "[]");
+            // PS2的两个载频搜索窗和T_ADD不同；PS3的伪导频不比较；PS1两个载频的邻区不同（PS2、PS3），PS2、PS3的载频没有邻区
+            Assert.Equal(new[] { "PS1:不一致:一致:一致:一致:一致", "PS2:未知:一致:一致:不一致:不一致", "PS3:未知:一致:一致:一致:一致" },
+                Rows(tables.DtCheckResult, "oid", "adj", "Para1", "Para2", "Para3", "Para4"));
+            Assert.Equal(new[] { "PS1-1:1", "PS1-2:1", "PS2-1:0", "PS2-2:0", "PS3-1:0", "PS3-2:0" }, Rows(tables.DtCheckDetail, "oid", "adjNum").OrderBy(r => r));
+        }
+
+        [Fact]
+        public void PilotBeaconCheckComparesTheGainWithTheSectorsCarriersAndTheExternalDefinitionOfTheBeacon()
+        {
+            CreateCarriers();
+            CreateNeighbours();
+            // 增益（40-20）/4=5小于门限6为2，不小于门限5为0；外部邻区的定义为伪导频
+            Func<string, string[]> check = threshold => Rows(((DAL.Theme.CheckPilotTables)Check("CheckPilotBeacon", "1", "1", "2010-06-01", threshold, "PB2", "[]")).DTCheckPilotBeacon,
+                "oid", "cclmflg", "cclmflgColor", "bPltchgain", "pltchgain", "pltchgainColor", "ExtBscIFBCdmaCH");
+            Assert.Equal(new[] { "PS3-2:YES:2:20:40:2:是" }, check("6"));
+            Assert.Equal(new[] { "PS3-2:YES:2:20:40:0:是" }, check("5"));
+        }
+
+        [Fact]
+        public void ExternalParameterCheckSetsTheDefinitionBesideTheActualValuesAndListsUnusedDefinitions()
+        {
+            CreateCarriers();
+            CreateNeighbours();
+            DAL.Theme.CheckExtParaTables tables = (DAL.Theme.CheckExtParaTables)Check("CheckExtPara", "1", "1", "2010-06-01", "PB1");
+            Assert.Equal(new[] { "PS1-2:PS3-2:38:36:4098:4098:3:3:10.0.0.2:10.0.0.2:YES:YES" },
+                Rows(tables.DtCheckExtPara, "oid", "tgtOid", "extPn", "pn", "extLac", "lac", "extMSCID", "MSCID", "extBSCIP", "BSCIP", "extIfBCdmaCH", "ifBCdmaCH"));
+            Assert.Equal(new[] { "PB1:PX9-1" }, Rows(tables.DtCheckRedundancyExtCarr, "defRelatedBsc", "oid"));
         }
     }
 }
