@@ -16,7 +16,8 @@ namespace RNOP.UIDS.CDMA.Host
     {
         /// <summary>
         /// 转换规则：- 为null；枚举用名称或数值；日期为2010-06-01或2010-06-01T08:00；
-        /// 数组和列表用逗号分隔（[]为空）；表为制表符分隔的文件名；对象为"属性=值;属性=值"，属性名不区分大小写（没有无参构造函数时为构造函数的参数名）。
+        /// 数组和列表用逗号分隔（[]为空）；表为制表符分隔的文件名；对象为"属性=值;属性=值"，属性名不区分大小写（没有无参构造函数时为构造函数的参数名）；
+        /// 列表中的对象和作为值的对象可以写在{}中，其中的逗号和分号属于这个对象。
         /// </summary>
         public static object Convert(string text, Type type)
         {
@@ -36,7 +37,7 @@ namespace RNOP.UIDS.CDMA.Host
             Type element = ElementType(type);
             if (element != null)
             {
-                string[] items = text == "[]" || text == "" ? new string[0] : text.Split(',');
+                string[] items = text == "[]" || text == "" ? new string[0] : Split(text, ',');
                 Array array = Array.CreateInstance(element, items.Length);
                 for (int i = 0; i < items.Length; i++)
                     array.SetValue(Convert(items[i], element), i);
@@ -47,7 +48,9 @@ namespace RNOP.UIDS.CDMA.Host
                     list.Add(item);
                 return list;
             }
-            string[] pairs = text.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
+            if (text.StartsWith("{") && text.EndsWith("}"))
+                text = text.Substring(1, text.Length - 2);
+            string[] pairs = Split(text, ';').Where(p => p.Length > 0).ToArray();
             if (type.GetConstructor(Type.EmptyTypes) == null)
                 return Construct(type, pairs);
             object obj = Activator.CreateInstance(type, true);
@@ -59,7 +62,7 @@ namespace RNOP.UIDS.CDMA.Host
                 string name = pair.Substring(0, eq).Trim();
                 string value = pair.Substring(eq + 1);
                 const BindingFlags flags = BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase;
-                PropertyInfo property = type.GetProperty(name, flags);
+                PropertyInfo property = type.GetProperty(name, BindingFlags.Public | BindingFlags.Instance) ?? type.GetProperty(name, flags);
                 FieldInfo field = type.GetField(name, flags);
                 if (property != null && property.CanWrite)
                     property.SetValue(obj, Convert(value, property.PropertyType), null);
@@ -102,6 +105,29 @@ namespace RNOP.UIDS.CDMA.Host
                     return constructor.Invoke(parameters.Select(p => Convert(values[p.Name], p.ParameterType)).ToArray());
             }
             throw new ArgumentException(type.Name + "没有参数为" + string.Join(",", values.Keys) + "的构造函数");
+        }
+
+        /// <summary>
+        /// 按分隔符拆分，{}中的分隔符不拆
+        /// </summary>
+        private static string[] Split(string text, char separator)
+        {
+            List<string> parts = new List<string>();
+            int depth = 0, start = 0;
+            for (int i = 0; i < text.Length; i++)
+            {
+                if (text[i] == '{')
+                    depth++;
+                else if (text[i] == '}')
+                    depth--;
+                else if (text[i] == separator && depth == 0)
+                {
+                    parts.Add(text.Substring(start, i - start));
+                    start = i + 1;
+                }
+            }
+            parts.Add(text.Substring(start));
+            return parts.ToArray();
         }
 
         /// <summary>

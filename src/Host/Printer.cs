@@ -9,7 +9,7 @@ using System.Reflection;
 namespace RNOP.UIDS.CDMA.Host
 {
     /// <summary>
-    /// 把结果写成制表符分隔的文本：表、列表和对象每项一行，简单值原样输出
+    /// 把结果写成制表符分隔的文本：表、列表和对象每项一行（对象的公共属性和字段），简单值原样输出
     /// </summary>
     public static class Printer
     {
@@ -66,11 +66,11 @@ namespace RNOP.UIDS.CDMA.Host
                 writer.WriteLine(Text(value));
                 return;
             }
-            PropertyInfo[] properties = value.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
-                .Where(p => p.GetIndexParameters().Length == 0).ToArray();
+            MemberInfo[] members = value.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
+                .Where(p => p.GetIndexParameters().Length == 0).Concat<MemberInfo>(value.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance)).ToArray();
             if (header)
-                writer.WriteLine(string.Join("\t", properties.Select(p => p.Name)));
-            writer.WriteLine(string.Join("\t", properties.Select(p => Text(p.GetValue(value, null)))));
+                writer.WriteLine(string.Join("\t", members.Select(m => m.Name)));
+            writer.WriteLine(string.Join("\t", members.Select(m => Text(m is PropertyInfo ? ((PropertyInfo)m).GetValue(value, null) : ((FieldInfo)m).GetValue(value)))));
         }
 
         private static bool IsSimple(object value)

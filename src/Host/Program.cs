@@ -20,7 +20,8 @@ namespace RNOP.UIDS.CDMA.Host
         public const string Usage =
 @"用法: RNOP.UIDS.CDMA.exe <命令> [参数...]
   (无参数)                         显示本帮助和注册的服务数
-  call <服务> <方法> [参数...]     调用服务的方法并输出结果
+  call <服务> <方法> [参数...] [. <方法> [参数...]]...   调用服务的方法并输出结果；“.”之后的方法或属性在上一个返回值上
+                                 （返回值没有这个方法时在上一个方法所在的对象上）调用
         <服务>: 接口名或类名（如 INeClusetMgr）；参数按方法的参数顺序给出：
         -          null
         1,2,3      数组或列表（[] 为空）
@@ -29,6 +30,7 @@ namespace RNOP.UIDS.CDMA.Host
         名称或数值 枚举
         属性=值;属性=值   对象（如 CityID=1;CluetName=簇1），属性名不区分大小写
                          没有无参构造函数的类用构造函数的参数名（如 CounterId=ML0060000800016;Op=EqualTo;Value=1）
+                         列表中或作为值的对象可写在{}中（如 {a=1;b={c=2;d=3}},{a=2;b={c=4;d=5}}）
   flow <模块>[,<模块>...] [--<上下文属性> <值>]... [--set <模块>.<参数>=<值>]...
         在同一个分析上下文上依次执行模块，结果分类不是第一个分类时停止。上下文属性：
         --ObjectFilter 'CityID=1;CellOid=S1,S2'   --AnalysisTime 'StartDate=2010-06-01;EndDate=2010-06-07;Hours=8,9'
@@ -104,7 +106,8 @@ namespace RNOP.UIDS.CDMA.Host
         }
 
         /// <summary>
-        /// 调用服务（注册的接口名或类名，或程序集中的类名）的方法
+        /// 调用服务（注册的接口名或类名，或程序集中的类名）的方法。参数中的"."之后是下一个方法（或属性）及其参数：
+        /// 在上一个方法的返回值上调用；返回值没有这个方法时在上一个方法所在的对象上调用。返回最后一个方法的返回值
         /// </summary>
         public static object Call(string service, string method, string[] args)
         {
@@ -113,13 +116,30 @@ namespace RNOP.UIDS.CDMA.Host
             if (serviceType == null)
                 throw new ArgumentException("找不到服务" + service);
             Type type = ServiceLocator.GetImplementation(serviceType, null) ?? serviceType;
-            object[] values;
-            MethodInfo target = Arguments.Bind(type.GetMethods().Where(m => m.Name == method), args, out values);
-            if (target == null)
-                throw new ArgumentException(string.Format("{0}没有能接受这些参数的方法{1}，可用的有:\n{2}", type.Name, method,
-                    string.Join("\n", type.GetMethods().Where(m => m.Name == method).Select(m => "  " + m))));
-            object instance = target.IsStatic ? null : ServiceLocator.GetInstance(serviceType);
-            return target.Invoke(instance, values);
+            object instance = null;
+            while (true)
+            {
+                int next = Array.IndexOf(args, ".");
+                object[] values;
+                MethodInfo target = Arguments.Bind(type.GetMethods().Where(m => m.Name == method), next < 0 ? args : args.Take(next).ToArray(), out values);
+                if (target == null)
+                    throw new ArgumentException(string.Format("{0}没有能接受这些参数的方法{1}，可用的有:\n{2}", type.Name, method,
+                        string.Join("\n", type.GetMethods().Where(m => m.Name == method).Select(m => "  " + m))));
+                if (instance == null && !target.IsStatic)
+                    instance = ServiceLocator.GetInstance(serviceType);
+                object result = target.Invoke(instance, values);
+                if (next < 0 || next == args.Length - 1)
+                    return result;
+                method = args[next + 1];
+                args = args.Skip(next + 2).ToArray();
+                if (result != null && result.GetType().GetMethods().Any(m => m.Name == method || m.Name == "get_" + method))
+                {
+                    instance = result;
+                    type = result.GetType();
+                }
+                if (!type.GetMethods().Any(m => m.Name == method))
+                    method = "get_" + method;
+            }
         }
 
         /// <summary>
