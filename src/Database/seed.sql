@@ -392,3 +392,18 @@ insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order
     ('AlysSpecialCell_CDL_COUNTER_4_32', 'init_lon', 'ML4320000800402', 1, 6),
     ('AlysSpecialCell_CDL_COUNTER_4_32', 'init_lat', 'ML4320000800403', 1, 7),
     ('AlysSpecialCell_CDL_COUNTER_4_32', 'init_ecio', 'ML4320000800404', 1, 8);
+
+-- Neighbour checks (NeiCellOptim): adjacency parameter tables (L00607 carrier neighbours, Huawei "same frequency,
+-- different frequency"; L00611 sector neighbours) and the switch-count perf table of each vendor; the switch-count
+-- fields (field|alias|caption, item_text = vendor id) and the Alcatel-Lucent neighbour priority column
+insert into plat_vendor_table (vendor_id, version_id, level_id, para_table, perf_table, service_type) values
+    (1, 6, 'L00607', 'para_adjcarrsf_1x_c_hw_v6,para_adjcarrdf_1x_c_hw_v6', 'perf_adjcarr_1x_c_hw_v6_3', 0),
+    (2, 3, 'L00607', 'para_adjcarr_1x_c_tortavia_v3', 'perf_adjcarr_1x_c_tortavia_v3_3', 0),
+    (2, 3, 'L00611', 'para_adjsector_1x_c_tortavia_v3', null, 0),
+    (4, 32, 'L00607', 'para_adjcarr_1x_c_atl_v32', null, 0),
+    (4, 32, 'L00611', 'para_adjsector_1x_c_atl_v32', 'perf_adjsector_1x_c_atl_v32_3', 0);
+insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order_id) values
+    ('SwitchTimes_1X', '1', 'F0001|switch_times|切换请求次数', 1, 1),
+    ('SwitchTimes_1X', '2', 'F0001|soft_switch_times|软切换请求次数,F0002|hard_switch_times|硬切换请求次数', 1, 2),
+    ('SwitchTimes_1X', '4', 'F0001|switch_times|切换请求次数', 1, 3),
+    ('ATLAdjCellPriorField', 'adj_prior', 'adj_prior', 1, 1);
