@@ -10,6 +10,7 @@ using RNOP.UIDS.Share.BLL.SyntheticAnalysis;
 using RNOP.UIDS.CDMA.Model;
 using System.Drawing;
 using RNOP.UIDS.CDMA.BLL.Theme.PilotPollution;
+using RNOP.UIDS.CDMA.Model.Enums;
 
 
 namespace RNOP.UIDS.CDMA.BLL.Theme.Synthetic
@@ -40,7 +41,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.Synthetic
                 Color.White, Color.LightSteelBlue, Color.Black);
         #endregion
 
-        private ServiceType serviceType = ServiceType.OneX;
+        private ServiceTypes serviceType = ServiceTypes.OneX;
         //***构造函数***************
         public PilotPollutionModule(IResultsCollection results)
             : base(moduleInfo, results)
@@ -69,7 +70,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.Synthetic
             PilotPollutionParamsDO.MaxStrongWeakSINRDiffer = float.Parse(Config.Get("MaxStrongWeakSINRDiffer").ToString());
 
             //其它参数
-            serviceType = (ServiceType)Enum.Parse(typeof(ServiceType), Config.Get("ServiceType").ToString());
+            serviceType = (ServiceTypes)Enum.Parse(typeof(ServiceTypes), Config.Get("ServiceType").ToString());
         }
 
         public override ResultUnit DoExecute()

@@ -1185,3 +1185,80 @@ create table mod_para_imp_adj (
     carr_freq integer,
     tgt_oid text
 );
+
+-- Pilot pollution (PilotPollutionCalculator, module PilotPollution) and grid coverage (NetCoveringAnalysis) read call
+-- records (CDL, above) through the fields of seed.sql's pilot pollution section. The Huawei v6 1X raw table also has
+-- the grid of each record (grid_row, grid_col: 10 m squares counted from the city's left-top corner, cfg_city
+-- lon_left_top / lat_left_top), the last sector's site and BSC and the last PSMM's five pilots: strength (0..63,
+-- Ec/Io = -(63 - value) / 2 dB; 0 = none), active-set flag (1 = in the active set), cell id and sector id:
+--   grid_row integer, grid_col integer, last_site_oid text, last_bsc_oid text, last_pilot_str1..5 integer,
+--   last_pilot_inas1..5 integer, last_pilot_cellid1..5 integer, last_pilot_sectorid1..5 integer
+-- Huawei v6 EV-DO records are in their own table, e.g. of city 1 (SINR = -(63 - strength) / 2 dB; pilot set 1 = a
+-- pilot of the active set):
+--   create table cdl_raw_do_1_hwv6 (call_start_time datetime, s_hour integer, init_bsc_oid text, init_site_oid text,
+--     init_sector_oid text, init_carr_freq integer, grid_row integer, grid_col integer, last_do_pilot_str1..5 integer,
+--     last_do_pilotset1..5 integer, last_do_cellid1..5 integer, last_do_sectorid1..5 integer);
+-- The 1X rule compares the pilots with the cell's T_ADD (plat_para_attrdef names its table and field; one row per
+-- sector and day, the day of the analysis' end date).
+alter table cfg_city add lon_left_top real;
+alter table cfg_city add lat_left_top real;
+
+create table plat_para_attrdef (
+    para_id text,
+    vendor_id integer,
+    version_id integer,
+    vgroup_id integer,
+    table_name text,
+    field_ind integer,
+    field_name text,
+    service_type integer,
+    en_name text,
+    lc_name text,
+    equip_name text,
+    data_type text,
+    level_id text,
+    unit_id integer,
+    health_min text,
+    health_max text,
+    advice_value text,
+    default_value text,
+    step_value text,
+    promote_info text,
+    batch_id integer,
+    is_used integer,
+    is_valid integer,
+    v_comment text
+);
+
+create table para_sector_1x_c_hw_v6 (
+    oid text,
+    time_stamp datetime,
+    lc_name text,
+    city_id integer,
+    district_id integer,
+    related_bsc text,
+    related_bts text,
+    vendor_id integer,
+    version_id integer,
+    t_add real,
+    handoffmode text
+);
+
+-- 全网覆盖分析 (NetCoveringAnalysis): the analysis items (cdl_field_name: a common field or a CDL counter id; '*cfc' =
+-- records of an abnormal CFC), vendor 0 version 6 = every vendor
+create table mod_net_covering (
+    cdl_en_name text,
+    cdl_field_name text,
+    cdl_lc_name text,
+    cdl_max_scope real,
+    cdl_min_scope real,
+    con_type integer,
+    is_valid integer,
+    remark text,
+    vendor_id integer,
+    version_id integer,
+    operation_type text,
+    order_id integer,
+    service_type integer,
+    filter_str text
+);

@@ -18,7 +18,7 @@ namespace RNOP.UIDS.CDMA.Tests
         {
             TestDatabase.Create();
             TestDatabase.Execute(
-                "insert into cfg_city values (1, '广州', 44, 1), (2, '深圳', 44, 2)",
+                "insert into cfg_city (city_id, city_name, province_id, order_id) values (1, '广州', 44, 1), (2, '深圳', 44, 2)",
                 "insert into cfg_district values (11, '天河区', 1), (12, '越秀区', 1)",
                 "insert into cfg_vendor values (1, '华为'), (3, '阿朗')",
                 "insert into cfg_city_vendor values (1, 3, 7), (1, 1, 6), (2, 1, 6)",

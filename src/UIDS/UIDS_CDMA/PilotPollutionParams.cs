@@ -35,7 +35,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.PilotPollution
 
         static PilotPollutionParams()
         {
-            path = GlobalVariable.ConfigFilePath + @"\PilotPollution.xml";
+            path = GlobalVariable.ConfigFilePath + "PilotPollution.xml";
 
             LoadConfigData();
         }

@@ -6,6 +6,7 @@ using RNOP.UIDS.CDMA.Model.BaseData;
 using RNOP.UIDS.CDMA.BLL.CDL;
 using RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize;
 using RNOP.UIDS.CDMA.DAL.BaseData;
+using RNOP.UIDS.Share.Model.BaseData;
 
 namespace RNOP.UIDS.CDMA.BLL.Theme.PilotPollution
 {

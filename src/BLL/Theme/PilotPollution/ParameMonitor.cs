@@ -1,6 +1,5 @@
 using System;
 using Ralvitor.RNOP.Common.GlobalConst;
-using RNOP.UIDS.Share.BLL.PilotPollution;
 
 namespace RNOP.UIDS.CDMA.BLL.Theme.PilotPollution
 {

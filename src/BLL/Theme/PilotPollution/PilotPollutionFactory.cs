@@ -1,6 +1,6 @@
 using RNOP.Framework.Attributes;
-using RNOP.UIDS.CDMA.BLL.Theme.Synthetic.PilotPollution;
 using RNOP.UIDS.Share.BLL.SyntheticAnalysis;
+using RNOP.UIDS.CDMA.Model.Enums;
 
 namespace RNOP.UIDS.CDMA.BLL.Theme.PilotPollution
 {
@@ -9,7 +9,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.PilotPollution
     {
         #region IPilotPollutionFactory 成员
 
-        public IPilotPollutionCalculator GetCalculator(ServiceType serviceType)
+        public IPilotPollutionCalculator GetCalculator(ServiceTypes serviceType)
         {
             return new PilotPollutionCalculator(serviceType);
         }

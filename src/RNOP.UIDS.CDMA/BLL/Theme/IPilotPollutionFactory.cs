@@ -1,9 +1,10 @@
 using RNOP.UIDS.CDMA.BLL.Theme.PilotPollution;
+using RNOP.UIDS.CDMA.Model.Enums;
 
 namespace RNOP.UIDS.CDMA.BLL.Theme
 {
     public interface IPilotPollutionFactory
     {
-        IPilotPollutionCalculator GetCalculator(ServiceType serviceType);
+        IPilotPollutionCalculator GetCalculator(ServiceTypes serviceType);
     }
 }

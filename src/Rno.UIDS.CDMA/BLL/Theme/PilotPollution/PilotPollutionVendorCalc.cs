@@ -1,12 +1,10 @@
 using System.Data;
 using System.Collections.Generic;
 using RNOP.UIDS.DAL.Share;
-using RNOP.UIDS.CDMA.BLL.Engine;
 using RNOP.UIDS.CDMA.BLL.CDL;
 using RNOP.UIDS.CDMA.Model;
-using RNOP.Framework.Logger;
-using Rno.UIDS.CustomObjects.Util;
 using RNOP.UIDS.CustomObjects;
+using RNOP.UIDS.CDMA.Model.Enums;
 
 namespace RNOP.UIDS.CDMA.BLL.Theme.PilotPollution
 {
@@ -34,10 +32,10 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.PilotPollution
         }
 
         public static PilotPollutionVendorCalc CreateInstance(int cityId, AlysTime time, int vendorID, int versionID,
-            ServiceType serviceType)
+            ServiceTypes serviceType)
         {
             PilotPollutionVendorCalc instance;
-            if (serviceType == ServiceType.OneX)
+            if (serviceType == ServiceTypes.OneX)
             {
                 instance = new PilotPollutionVendorCalc1X();
             }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using RNOP.UIDS.CDMA.BLL.Theme.PilotPollution;
 using RNOP.UIDS.Share.BLL.SyntheticAnalysis;
 using RNOP.Framework.Attributes;
+using RNOP.UIDS.CDMA.Model.Enums;
 namespace RNOP.UIDS.CDMA.BLL.Theme.Synthetic.ModuleConfig
 {
     [ServiceImplementationAttribute(typeof(IModuleConfig), Name = "PilotPollution")]
@@ -46,8 +47,8 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.Synthetic.ModuleConfig
                 "业务类型",
                 "1X或EVDO",
                 ConfigPropertyTypes.Enum, false,
-                Enum.GetNames(typeof(ServiceType)),
-                ServiceType.OneX
+                Enum.GetNames(typeof(ServiceTypes)),
+                ServiceTypes.OneX
                 );
             list.Add(cp);
             //以下是1X的配置

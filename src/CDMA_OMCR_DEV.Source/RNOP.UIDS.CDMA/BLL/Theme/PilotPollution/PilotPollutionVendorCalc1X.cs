@@ -7,7 +7,6 @@ using RNOP.UIDS.CDMA.DAL.BaseData;
 using RNOP.UIDS.CDMA.Model;
 using RNOP.UIDS.CDMA.Model.BaseData;
 using RNOP.UIDS.DAL.Share;
-using RNOP.UIDS.Core;
 
 namespace RNOP.UIDS.CDMA.BLL.Theme.PilotPollution
 {

@@ -5,21 +5,18 @@ using System.Collections;
 using System.Data.SqlClient;
 using Ralvitor.RNOP.Common;
 using Ralvitor.RNOP.Common.Jobs;
-using RNOP.Common;
 using RNOP.UIDS.CDMA;
 using RNOP.UIDS.CDMA.Model;
-using RNOP.UIDS.CDMA.Model.CDL;
 using RNOP.UIDS.CDMA.BLL.CDL;
 using RNOP.UIDS.CDMA.DAL.CDL;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.Model.Share.BaseData;
+using RNOP.UIDS.Model.Share;
 using RNOP.Framework.Attributes;
 using RNOP.Framework;
 using System.Data;
-using RNOP.UIDS.DAL.Utilities.BatchExecute;
 using RNOP.UIDS.CDMA.Model.Enums;
-using RNOP.UIDS.CDMA.BLL.Theme.Band;
 
 namespace RNOP.UIDS.CDMA.BLL.Theme.PilotPollution {
 
@@ -34,7 +31,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.PilotPollution {
         /// <summary>
         /// 创建对象.
         /// </summary>
-        public PilotPollutionCalculator(ServiceType serviceType) {
+        public PilotPollutionCalculator(ServiceTypes serviceType) {
             _serviceType = serviceType;
         }
 
@@ -54,7 +51,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.PilotPollution {
         /// <summary>
         /// PCIP算法的计算类型,1X还是EVDO
         /// </summary>
-        private ServiceType _serviceType;
+        private ServiceTypes _serviceType;
 
         /// <summary>
         /// 清除之前的数据.
@@ -318,7 +315,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.PilotPollution {
             JobProgressListener.ReportWorkProgress("构造输出字段对象");
 
             #region 构造查询字段对象
-            if (_serviceType == ServiceType.OneX) {
+            if (_serviceType == ServiceTypes.OneX) {
                 _queryCols = new CdlQueryColumns(vendorId, versionId, ServiceTypes.OneX);
                 _queryCondition = new CdlQueryCondition(vendorId, versionId, ServiceTypes.OneX);
             } else {
@@ -343,7 +340,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.PilotPollution {
             string carField = "";
 
             string indColumns = string.Empty;
-            if (PilotPollutionParams.PSMMSamplingPos == PSMMSamplingPos.Inter || _serviceType == ServiceType.EvDO) {
+            if (PilotPollutionParams.PSMMSamplingPos == PSMMSamplingPos.Inter || _serviceType == ServiceTypes.EvDO) {
                 sectorOidField = "init_sector_oid";
                 siteOidField = "init_site_oid";
                 carField = "init_carr_freq";
