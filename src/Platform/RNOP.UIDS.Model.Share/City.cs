@@ -2,6 +2,7 @@ using System;
 using RNOP.Framework;
 using RNOP.UIDS.CustomObjects.Mapper;
 using RNOP.UIDS.Model;
+using RNOP.UIDS.Utils.Geography;
 
 namespace RNOP.UIDS.Model.Share
 {
@@ -44,6 +45,22 @@ namespace RNOP.UIDS.Model.Share
         {
             get { return ObjectName; }
             set { ObjectName = value; }
+        }
+
+        /// <summary>地市栅格区域左上角的经度（话单的栅格行列号从此点起算）</summary>
+        [FieldMap("lon_left_top")]
+        public double LonLeftTop { get; set; }
+
+        /// <summary>地市栅格区域左上角的纬度</summary>
+        [FieldMap("lat_left_top")]
+        public double LatLeftTop { get; set; }
+
+        /// <summary>
+        /// 栅格的基准点：地市栅格区域的左上角
+        /// </summary>
+        public GeoPoint GetBasePoint()
+        {
+            return new GeoPoint(LatLeftTop, LonLeftTop);
         }
 
         public string Key

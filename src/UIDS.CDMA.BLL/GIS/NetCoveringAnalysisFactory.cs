@@ -1,5 +1,3 @@
-using RNOP.UIDS.CDMA.BLL.Constants;
-using RNOP.IndicatorCalculator;
 using RNOP.Framework.Attributes;
 using System.Collections.Generic;
 

@@ -1,12 +1,9 @@
 using System;
 using System.Data;
 using System.Data.OracleClient;
-using RalviTor.IO;
-using RalviTor.Data;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.Model;
 using RNOP.UIDS.Model.Share.BaseData;
-using RNOP.UIDS.Share.Func;
 using RNOP.UIDS.CDMA.BLL.GIS;
 using System.Collections.Generic;
 

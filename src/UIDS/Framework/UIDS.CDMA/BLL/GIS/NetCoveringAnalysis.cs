@@ -20,6 +20,7 @@ using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.DAL;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.Model.Share.BaseData;
+using RNOP.UIDS.Model.Share;
 using RNOP.UIDS.Utils.Geography;
 using RNOP.Framework;
 using RNOP.Framework.Attributes;
