@@ -269,10 +269,10 @@ namespace RNOP.UIDS.CDMA.BLL.GIS
                 _colorSectorResultList.Add(sector, new ColorGridCaclStorage());
 
             caclStorage = _colorSectorResultList[sector] as ColorGridCaclStorage;
+            caclStorage.cdlCount++;
 
             if (!isCdlRowValid) 
             {
-                caclStorage.cdlCount++;
                 return;
             }
 
