@@ -20,8 +20,7 @@ namespace RNOP.UIDS.CDMA.Host
         public const string Usage =
 @"用法: RNOP.UIDS.CDMA.exe <命令> [参数...]
   (无参数)                         显示本帮助和注册的服务数
-  call <服务> <方法> [参数...] [. <方法> [参数...]]...   调用服务的方法并输出结果；“.”之后的方法或属性在上一个返回值上
-                                 （返回值没有这个方法时在上一个方法所在的对象上）调用
+  call <服务> <方法> [参数...]     调用服务的方法并输出结果
         <服务>: 接口名或类名（如 INeClusetMgr）；参数按方法的参数顺序给出：
         -          null
         1,2,3      数组或列表（[] 为空）
@@ -31,6 +30,8 @@ namespace RNOP.UIDS.CDMA.Host
         属性=值;属性=值   对象（如 CityID=1;CluetName=簇1），属性名不区分大小写
                          没有无参构造函数的类用构造函数的参数名（如 CounterId=ML0060000800016;Op=EqualTo;Value=1）
                          列表中或作为值的对象可写在{}中（如 {a=1;b={c=2;d=3}},{a=2;b={c=4;d=5}}）
+        参数之后可接 --then <方法或属性> [参数...]（可接多个）：在返回的对象上再调用该方法，输出最后的结果；
+                         返回值没有这个方法时在上一个方法所在的对象上调用
   flow <模块>[,<模块>...] [--<上下文属性> <值>]... [--set <模块>.<参数>=<值>]...
         在同一个分析上下文上依次执行模块，结果分类不是第一个分类时停止。上下文属性：
         --ObjectFilter 'CityID=1;CellOid=S1,S2'   --AnalysisTime 'StartDate=2010-06-01;EndDate=2010-06-07;Hours=8,9'
@@ -106,8 +107,8 @@ namespace RNOP.UIDS.CDMA.Host
         }
 
         /// <summary>
-        /// 调用服务（注册的接口名或类名，或程序集中的类名）的方法。参数中的"."之后是下一个方法（或属性）及其参数：
-        /// 在上一个方法的返回值上调用；返回值没有这个方法时在上一个方法所在的对象上调用。返回最后一个方法的返回值
+        /// 调用服务（注册的接口名或类名，或程序集中的类名）的方法；参数中有 --then 时，在返回的对象上再调用其后的方法（或属性），
+        /// 可以有多个 --then；返回值没有这个方法时在上一个方法所在的对象上调用。返回最后一个方法的返回值
         /// </summary>
         public static object Call(string service, string method, string[] args)
         {
@@ -119,7 +120,7 @@ namespace RNOP.UIDS.CDMA.Host
             object instance = null;
             while (true)
             {
-                int next = Array.IndexOf(args, ".");
+                int next = Array.IndexOf(args, "--then");
                 object[] values;
                 MethodInfo target = Arguments.Bind(type.GetMethods().Where(m => m.Name == method), next < 0 ? args : args.Take(next).ToArray(), out values);
                 if (target == null)

@@ -76,7 +76,7 @@ namespace RNOP.UIDS.CDMA.Tests
 
         private static Dictionary<string, float> Sectors(string serviceType, string sectors)
         {
-            return Values(Program.Call("IPilotPollutionFactory", "GetCalculator", new[] { serviceType, ".", "CalcForSectors", "1", sectors, Time, "-", ".", "GetAllResult" }));
+            return Values(Program.Call("IPilotPollutionFactory", "GetCalculator", new[] { serviceType, "--then", "CalcForSectors", "1", sectors, Time, "-", "--then", "GetAllResult" }));
         }
 
         // 分组：[0,60)、[60,∞)
@@ -87,7 +87,7 @@ namespace RNOP.UIDS.CDMA.Tests
 
         private static object Coverage(string way, string field, string level, params string[] then)
         {
-            return Program.Call("INetCoveringAnalysisFactory", "GetCalculator", new[] { Groups, ".", "CalcBySectorOids", "1", Time, "-", "初始", way,
+            return Program.Call("INetCoveringAnalysisFactory", "GetCalculator", new[] { Groups, "--then", "CalcBySectorOids", "1", Time, "-", "初始", way,
                 "S1,S2,S3", field, "100", level, "1", "6", "-" }.Concat(then).ToArray());
         }
 
@@ -99,7 +99,7 @@ namespace RNOP.UIDS.CDMA.Tests
 
             Assert.Equal(new Dictionary<string, float> { { "S1", 1 }, { "S2", 0 } }, Sectors("OneX", "S1,S2"));
             Assert.Equal(new Dictionary<string, float> { { "10_20", 1 }, { "12_21", 0 } }, Values(Program.Call("IPilotPollutionFactory", "GetCalculator",
-                new[] { "OneX", ".", "CalcForGrid", "1", "S1,S2", Time, "-", ".", "GetAllGridResult" })));
+                new[] { "OneX", "--then", "CalcForGrid", "1", "S1,S2", Time, "-", "--then", "GetAllGridResult" })));
         }
 
         [Fact]
@@ -126,9 +126,9 @@ namespace RNOP.UIDS.CDMA.Tests
                 "('2010-06-01 11:00:00',11,1,'B1','S2',60,1,118,812), ('2010-06-01 12:00:00',12,1,'B2','S3',120,1,222,204), ('2010-06-01 12:30:00',12,1,'B2','S3',0,9,225,206)");
             const string callLen = "CDLFieldName=call_len;CDLMinScope=0;CDLMaxScope=100000";
 
-            Assert.Equal(new Dictionary<string, float> { { "11_81", 45 }, { "22_20", 60 } }, Values(Coverage("Average", callLen, "Grid", ".", "GetAllGridValue")));
+            Assert.Equal(new Dictionary<string, float> { { "11_81", 45 }, { "22_20", 60 } }, Values(Coverage("Average", callLen, "Grid", "--then", "GetAllGridValue")));
 
-            GlobalStatIndex area = (GlobalStatIndex)Coverage("Average", callLen, "Grid", ".", "ReGroupStat", AroundB1, Groups);
+            GlobalStatIndex area = (GlobalStatIndex)Coverage("Average", callLen, "Grid", "--then", "ReGroupStat", AroundB1, Groups);
             Assert.Equal(new[] { 4f, 180, 45 }, new[] { area.cdlCount, area.amount, area.avgResult });
             Assert.Equal(new[] { 2, 2 }, area.GetSamplingResultList().Values.Select(s => s.groupSamplingCount).ToArray());
         }
@@ -169,17 +169,17 @@ namespace RNOP.UIDS.CDMA.Tests
                 "('2010-06-01 10:00:00',10,1,'B1','S2',200,1,118,812), ('2010-06-01 10:00:00',10,1,'B2','S3',30,9,222,204)");
 
             // 200 is over the item's scope: counted as a record, not as a value
-            GlobalStatIndex stat = (GlobalStatIndex)Coverage("Average", "CDLFieldName=call_len;CDLMinScope=0;CDLMaxScope=100", "Grid", ".", "GlobalStatIndexData");
+            GlobalStatIndex stat = (GlobalStatIndex)Coverage("Average", "CDLFieldName=call_len;CDLMinScope=0;CDLMaxScope=100", "Grid", "--then", "GlobalStatIndexData");
             Assert.Equal(new[] { 5f, 149.5f }, new[] { stat.cdlCount, stat.amount });
             Assert.Equal(new[] { 3, 1 }, stat.GetSamplingResultList().Values.Select(s => s.groupSamplingCount).ToArray());
             Assert.Equal(new Dictionary<string, float> { { "11_81", 119.5f / 3 }, { "22_20", 30 } },
-                Values(Coverage("Average", "CDLFieldName=call_len;CDLMinScope=0;CDLMaxScope=100", "Grid", ".", "GetAllGridValue")));
+                Values(Coverage("Average", "CDLFieldName=call_len;CDLMinScope=0;CDLMaxScope=100", "Grid", "--then", "GetAllGridValue")));
 
             // *cfc: the records of an abnormal CFC over all records of the sector or grid
             const string abnormal = "CDLFieldName=*cfc;CDLMinScope=-1000;CDLMaxScope=1000";
-            DataTable sectors = (DataTable)Coverage("Percent", abnormal, "Sector", ".", "GetAllSectorValue");
+            DataTable sectors = (DataTable)Coverage("Percent", abnormal, "Sector", "--then", "GetAllSectorValue");
             Assert.Equal(new[] { "S1|0.3333333", "S2|0", "S3|1" }, sectors.Rows.Cast<DataRow>().Select(r => r[0] + "|" + ((float)r[1]).ToString("0.#######")).ToArray());
-            Assert.Equal(new Dictionary<string, float> { { "11_81", 0.25f }, { "22_20", 1 } }, Values(Coverage("Percent", abnormal, "Grid", ".", "GetAllGridValue")));
+            Assert.Equal(new Dictionary<string, float> { { "11_81", 0.25f }, { "22_20", 1 } }, Values(Coverage("Percent", abnormal, "Grid", "--then", "GetAllGridValue")));
         }
     }
 }
