@@ -506,7 +506,9 @@ create table cfg_city (
     city_id integer,
     city_name text,
     province_id integer,
-    order_id integer
+    order_id integer,
+    lon_left_top real,
+    lat_left_top real
 );
 
 create table cfg_district (
@@ -1444,4 +1446,37 @@ create table para_extcarr_c_hw_v6 (
     F0005 integer,
     F0006 integer,
     F0007 text
+);
+
+-- Pilot pollution (PilotPollutionCalculator, module PilotPollution) and grid coverage (NetCoveringAnalysis) read call
+-- records (CDL, above) through the fields of seed.sql's pilot pollution section. The Huawei v6 1X raw table also has
+-- the grid of each record (grid_row, grid_col: 10 m squares counted from the city's left-top corner, cfg_city
+-- lon_left_top / lat_left_top), the last sector's site and BSC and the last PSMM's five pilots: strength (0..63,
+-- Ec/Io = -(63 - value) / 2 dB; 0 = none), active-set flag (1 = in the active set), cell id and sector id:
+--   grid_row integer, grid_col integer, last_site_oid text, last_bsc_oid text, last_pilot_str1..5 integer,
+--   last_pilot_inas1..5 integer, last_pilot_cellid1..5 integer, last_pilot_sectorid1..5 integer
+-- Huawei v6's EV-DO table (cdl_raw_do_<city>_hwv6, above) has the grid and the last PSMM's five pilots: SINR
+-- (-(63 - value) / 2 dB), pilot set (1 = a pilot of the active set), cell id and sector id:
+--   grid_row integer, grid_col integer, last_do_pilot_str1..5 integer, last_do_pilotset1..5 integer,
+--   last_do_cellid1..5 integer, last_do_sectorid1..5 integer
+-- The 1X rule compares the pilots with the cell's T_ADD (plat_para_attrdef 'PoiltPollution_T_ADD' of seed.sql; one row
+-- per sector and day, the day of the analysis' end date).
+
+-- 全网覆盖分析 (NetCoveringAnalysis): the analysis items (cdl_field_name: a common field or a CDL counter id; '*cfc' =
+-- records of an abnormal CFC), vendor 0 version 6 = every vendor
+create table mod_net_covering (
+    cdl_en_name text,
+    cdl_field_name text,
+    cdl_lc_name text,
+    cdl_max_scope real,
+    cdl_min_scope real,
+    con_type integer,
+    is_valid integer,
+    remark text,
+    vendor_id integer,
+    version_id integer,
+    operation_type text,
+    order_id integer,
+    service_type integer,
+    filter_str text
 );

@@ -29,7 +29,9 @@ namespace RNOP.UIDS.CDMA.Host
         名称或数值 枚举
         属性=值;属性=值   对象（如 CityID=1;CluetName=簇1），属性名不区分大小写
                          没有无参构造函数的类用构造函数的参数名（如 CounterId=ML0060000800016;Op=EqualTo;Value=1）
-        参数之后可接 --then <方法> [参数...]：在返回的对象上再调用该方法，输出它的结果
+                         列表中或作为值的对象可写在{}中（如 {a=1;b={c=2;d=3}},{a=2;b={c=4;d=5}}）
+        参数之后可接 --then <方法或属性> [参数...]（可接多个）：在返回的对象上再调用该方法，输出最后的结果；
+                         返回值没有这个方法时在上一个方法所在的对象上调用
   flow <模块>[,<模块>...] [--<上下文属性> <值>]... [--set <模块>.<参数>=<值>]...
         在同一个分析上下文上依次执行模块，结果分类不是第一个分类时停止。上下文属性：
         --ObjectFilter 'CityID=1;CellOid=S1,S2'   --AnalysisTime 'StartDate=2010-06-01;EndDate=2010-06-07;Hours=8,9'
@@ -105,7 +107,8 @@ namespace RNOP.UIDS.CDMA.Host
         }
 
         /// <summary>
-        /// 调用服务（注册的接口名或类名，或程序集中的类名）的方法；参数中有 --then 时，在返回的对象上再调用其后的方法
+        /// 调用服务（注册的接口名或类名，或程序集中的类名）的方法；参数中有 --then 时，在返回的对象上再调用其后的方法（或属性），
+        /// 可以有多个 --then；返回值没有这个方法时在上一个方法所在的对象上调用。返回最后一个方法的返回值
         /// </summary>
         public static object Call(string service, string method, string[] args)
         {
@@ -114,20 +117,30 @@ namespace RNOP.UIDS.CDMA.Host
             if (serviceType == null)
                 throw new ArgumentException("找不到服务" + service);
             Type type = ServiceLocator.GetImplementation(serviceType, null) ?? serviceType;
-            int then = Array.IndexOf(args, "--then");
-            object[] values;
-            MethodInfo target = Arguments.Bind(type.GetMethods().Where(m => m.Name == method), then < 0 ? args : args.Take(then).ToArray(), out values);
-            if (target == null)
-                throw new ArgumentException(string.Format("{0}没有能接受这些参数的方法{1}，可用的有:\n{2}", type.Name, method,
-                    string.Join("\n", type.GetMethods().Where(m => m.Name == method).Select(m => "  " + m))));
-            object instance = target.IsStatic ? null : ServiceLocator.GetInstance(serviceType);
-            object result = target.Invoke(instance, values);
-            if (then < 0)
-                return result;
-            MethodInfo next = Arguments.Bind(result.GetType().GetMethods().Where(m => m.Name == args[then + 1]), args.Skip(then + 2).ToArray(), out values);
-            if (next == null)
-                throw new ArgumentException(string.Format("{0}没有能接受这些参数的方法{1}", result.GetType().Name, args[then + 1]));
-            return next.Invoke(result, values);
+            object instance = null;
+            while (true)
+            {
+                int next = Array.IndexOf(args, "--then");
+                object[] values;
+                MethodInfo target = Arguments.Bind(type.GetMethods().Where(m => m.Name == method), next < 0 ? args : args.Take(next).ToArray(), out values);
+                if (target == null)
+                    throw new ArgumentException(string.Format("{0}没有能接受这些参数的方法{1}，可用的有:\n{2}", type.Name, method,
+                        string.Join("\n", type.GetMethods().Where(m => m.Name == method).Select(m => "  " + m))));
+                if (instance == null && !target.IsStatic)
+                    instance = ServiceLocator.GetInstance(serviceType);
+                object result = target.Invoke(instance, values);
+                if (next < 0 || next == args.Length - 1)
+                    return result;
+                method = args[next + 1];
+                args = args.Skip(next + 2).ToArray();
+                if (result != null && result.GetType().GetMethods().Any(m => m.Name == method || m.Name == "get_" + method))
+                {
+                    instance = result;
+                    type = result.GetType();
+                }
+                if (!type.GetMethods().Any(m => m.Name == method))
+                    method = "get_" + method;
+            }
         }
 
         /// <summary>

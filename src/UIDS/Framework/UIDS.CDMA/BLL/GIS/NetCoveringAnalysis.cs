@@ -20,6 +20,7 @@ using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.DAL;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.Model.Share.BaseData;
+using RNOP.UIDS.Model.Share;
 using RNOP.UIDS.Utils.Geography;
 using RNOP.Framework;
 using RNOP.Framework.Attributes;
@@ -268,10 +269,10 @@ namespace RNOP.UIDS.CDMA.BLL.GIS
                 _colorSectorResultList.Add(sector, new ColorGridCaclStorage());
 
             caclStorage = _colorSectorResultList[sector] as ColorGridCaclStorage;
+            caclStorage.cdlCount++;
 
             if (!isCdlRowValid) 
             {
-                caclStorage.cdlCount++;
                 return;
             }
 
