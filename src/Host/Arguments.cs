@@ -16,7 +16,7 @@ namespace RNOP.UIDS.CDMA.Host
     {
         /// <summary>
         /// 转换规则：- 为null；枚举用名称或数值；日期为2010-06-01或2010-06-01T08:00；
-        /// 数组和列表用逗号分隔（[]为空）；表为制表符分隔的文件名；对象为"属性=值;属性=值"，属性名不区分大小写（没有无参构造函数时为构造函数的参数名）。
+        /// 数组和列表用逗号分隔（[]为空）；表为制表符分隔的文件名；字典为"键=值;键=值"；对象为"属性=值;属性=值"，属性名不区分大小写（没有无参构造函数时为构造函数的参数名）。
         /// </summary>
         public static object Convert(string text, Type type)
         {
@@ -48,6 +48,14 @@ namespace RNOP.UIDS.CDMA.Host
                 return list;
             }
             string[] pairs = text.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Dictionary<,>))
+            {
+                IDictionary dictionary = (IDictionary)Activator.CreateInstance(type);
+                Type[] types = type.GetGenericArguments();
+                foreach (string[] pair in pairs.Select(p => p.Split(new[] { '=' }, 2)))
+                    dictionary.Add(Convert(pair[0].Trim(), types[0]), Convert(pair[1], types[1]));
+                return dictionary;
+            }
             if (type.GetConstructor(Type.EmptyTypes) == null)
                 return Construct(type, pairs);
             object obj = Activator.CreateInstance(type, true);

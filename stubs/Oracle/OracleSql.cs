@@ -13,6 +13,8 @@ namespace RNOP.Stubs.Oracle
         private static readonly Regex ToCharOpen = new Regex(@"\bto_char\s*\([^()']*,\s*$", RegexOptions.IgnoreCase);
         private static readonly Regex BlockBegin = new Regex(@"^\s*begin\s+(?!transaction\b)", RegexOptions.IgnoreCase);
         private static readonly Regex BlockEnd = new Regex(@"\bend\s*;\s*$", RegexOptions.IgnoreCase);
+        private static readonly Regex CompoundStart = new Regex(@"^\s*\(\s*select\b", RegexOptions.IgnoreCase);
+        private static readonly Regex ParenthesizedSelect = new Regex(@"(^\s*|\bunion(?:\s+all)?\s*)\(\s*select\b", RegexOptions.IgnoreCase);
         private static readonly Regex ToCharNumberComparison = new Regex(@"^(\s*\))(\s*(?:=|<>|!=|<=|>=|<|>)\s*-?\d)");
 
         /// <summary>
@@ -20,7 +22,8 @@ namespace RNOP.Stubs.Oracle
         /// "where/and rownum &lt;= N" to a LIMIT at the end of the statement; the difference of two dates
         /// "(nvl(x,sysdate)-y)" to days, as Oracle counts it; "to_char(x,'fmt')=10" to a number comparison, as Oracle
         /// converts the text to the number ("to_char(x,'fmt')+0=10"); an anonymous block "begin s1; s2; end;" to its
-        /// statements.
+        /// statements; a statement "(select ...) union all (select ...)" to "select * from (select ...) union all select * from
+        /// (select ...)", as SQLite takes no parenthesised select in a compound.
         /// </summary>
         public static string Rewrite(string sql)
         {
@@ -35,11 +38,14 @@ namespace RNOP.Stubs.Oracle
                 parts[last] = BlockEnd.Replace(parts[last], "");
                 parts[0] = BlockBegin.Replace(parts[0], "");
             }
+            bool compound = CompoundStart.IsMatch(parts[0]);
             for (int i = 0; i < parts.Length; i++)
             {
                 string part = parts[i];
                 if (i % 2 == 0)
                 {
+                    if (compound)
+                        part = ParenthesizedSelect.Replace(part, "$1select * from (select");
                     part = Sysdate.Replace(part, "sysdate()");
                     part = DateDifference.Replace(part, "(julianday($1) - julianday($2))");
                     part = SelectRownum.Replace(part, "select row_number() over ()");

@@ -63,6 +63,19 @@ namespace RNOP.UIDS.DAL.Share
             return command;
         }
 
+        private static DbCommand CreateCommand(DbConnection connection, string sql, DbParameter[] parameters)
+        {
+            DbCommand command = CreateCommand(connection, sql);
+            foreach (DbParameter source in parameters)
+            {
+                DbParameter parameter = command.CreateParameter();
+                parameter.ParameterName = source.ParameterName;
+                parameter.Value = source.Value ?? DBNull.Value;
+                command.Parameters.Add(parameter);
+            }
+            return command;
+        }
+
         #region 执行SQL
 
         /// <summary>
@@ -72,6 +85,19 @@ namespace RNOP.UIDS.DAL.Share
         {
             using (DbConnection connection = OpenConnection())
             using (DbCommand command = CreateCommand(connection, sql))
+            using (DbDataReader reader = command.ExecuteReader())
+            {
+                Load(reader, table);
+            }
+        }
+
+        /// <summary>
+        /// 执行带参数的查询，参数按名称和值传给数据库
+        /// </summary>
+        public void Fill(string sql, DataTable table, DbParameter[] parameters)
+        {
+            using (DbConnection connection = OpenConnection())
+            using (DbCommand command = CreateCommand(connection, sql, parameters))
             using (DbDataReader reader = command.ExecuteReader())
             {
                 Load(reader, table);
@@ -96,6 +122,15 @@ namespace RNOP.UIDS.DAL.Share
         {
             using (DbConnection connection = OpenConnection())
             using (DbCommand command = CreateCommand(connection, sql))
+            {
+                return command.ExecuteNonQuery();
+            }
+        }
+
+        public int DoExecute(string sql, DbParameter[] parameters)
+        {
+            using (DbConnection connection = OpenConnection())
+            using (DbCommand command = CreateCommand(connection, sql, parameters))
             {
                 return command.ExecuteNonQuery();
             }
@@ -175,6 +210,9 @@ namespace RNOP.UIDS.DAL.Share
 
         #region 中间临时表
 
+        /// <summary>本实例建立、尚未删除的临时表名</summary>
+        public readonly List<string> tmpTableNames = new List<string>();
+
         /// <summary>
         /// 把表的全部列保存到新建的临时表，返回临时表名
         /// </summary>
@@ -220,7 +258,10 @@ namespace RNOP.UIDS.DAL.Share
         {
             foreach (string name in tableNames.Split(','))
                 if (name.Trim().Length > 0)
+                {
                     DoExecute("drop table if exists " + name.Trim());
+                    tmpTableNames.Remove(name.Trim());
+                }
         }
 
         private static string NewTempTableName(string hint)
@@ -260,6 +301,7 @@ namespace RNOP.UIDS.DAL.Share
                 }
                 transaction.Commit();
             }
+            tmpTableNames.Add(name);
         }
 
         private static string SqlType(Type type)
