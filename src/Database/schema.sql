@@ -1302,3 +1302,28 @@ create table mod_para_imp_adj (
     carr_freq integer,
     tgt_oid text
 );
+
+-- VIP customers (VIPCustomer, VIPCustomerGroup): the customers, each in a group (belonged_gp_id), and the groups, a
+-- tree by father_id (0 at the top); a group of city 0 is the province's (全省)
+create table cdl_cfg_vip_info (
+    imsi text,
+    mdn text,
+    name text,
+    sex text,
+    hlr_location text,
+    pid text,
+    remark text,
+    added_date datetime,
+    belonged_gp_id integer
+);
+
+create table cdl_cfg_vip_group (
+    gp_id integer,
+    gp_name text,
+    father_id integer,
+    city_id integer,
+    creator text,
+    describe text,
+    remark text
+);
+
