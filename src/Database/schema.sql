@@ -1327,3 +1327,13 @@ create table cdl_cfg_vip_group (
     remark text
 );
 
+-- VIP analysis (VipAnalysis.GetVipAnalysisTable) reads the VIP records table of the vendor (1 cdl_raw_1x_vip_hwv6,
+-- 2 cdl_raw_1x_vip_ztev8, 4 cdl_raw_1x_vip_atl32), the user's data like the raw tables, with these columns
+-- (call_type 0 = outgoing, is_drop 1 = a drop, traffic_erl the call's traffic):
+--   create table cdl_raw_1x_vip_hwv6 (city_id integer, vip_imsi text, vip_mdn text, vip_name text, call_start_time datetime,
+--     call_len real, calling_number text, called_number text, cfc integer, service_type integer, call_type integer,
+--     init_sector_oid text, last_sector_oid text, init_ecio real, last_ecio real, is_drop integer, carr_rvs_rssi real,
+--     traffic_erl real, lon real, lat real, init_lon real, init_lat real, last_lon real, last_lat real,
+--     s_hour integer, time_stamp datetime);
+-- the VIP records query (VIPCustomerQuery) reads the same tables with the VIP columns above (vip_call_type,
+-- vip_another_number ...) and any raw-table columns its counters name.

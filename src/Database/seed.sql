@@ -672,3 +672,7 @@ insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order
     ('SwitchTimes_1X', '2', 'F0001|soft_switch_times|软切换请求次数,F0002|hard_switch_times|硬切换请求次数', 1, 2),
     ('SwitchTimes_1X', '4', 'F0001|switch_times|切换请求次数', 1, 3),
     ('ATLAdjCellPriorField', 'adj_prior', 'adj_prior', 1, 1);
+
+-- VIP records table of TORTAVIA (VIPCustomerQuery; VipAnalysisQuery names the same table for vendor 2)
+insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order_id) values
+    ('VIPUser', '1X_2_6', 'cdl_raw_1x_vip_ztev8', 1, 3);

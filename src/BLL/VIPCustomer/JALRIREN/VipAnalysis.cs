@@ -7,6 +7,7 @@ using RNOP.UIDS.CDMA.Model.Enums;
 using RNOP.UIDS.CustomObjects;
 using C = RNOP.UIDS.CDMA.Model;
 using Ralvitor.RNOP.Common;
+using GlobalConst = Ralvitor.RNOP.Common.GlobalConst;
 using Ralvitor.RNOP.Common.Jobs;
 using RNOP.Framework.Attributes;
 using RNOP.Framework;

@@ -25,6 +25,7 @@ using System.Data;
 using RNOP.UIDS.CDMA.BLL.Utils;
 using DataRow = System.Data.DataRow;
 using DataTable = System.Data.DataTable;
+using VIPCustomerQuery = RNOP.UIDS.CDMA.DAL.VIPCustomer.VIPCustomerQuery;
 using RNOP.UIDS.Share.Model;
 
 namespace RNOP.UIDS.CDMA.BLL.UserAlys

@@ -5,21 +5,13 @@ using System.Text;
 using Ralvitor.RNOP.Common.GlobalConst;
 
 
-using RNOP.UIDS.BIZ.CDMA;
 
 using RNOP.UIDS.DAL.Share;
 
 using RNOP.UIDS.CDMA.Model.Enums;
 using RNOP.UIDS.CustomObjects;
-using RNOP.UIDS.CustomObjects.CustomerColumn;
-using RNOP.UIDS.DAL.Share.Collections;
-using RNOP.UIDS.BIZ.Share;
 
-using RNOP.Common;
-using RNOP.Common.FTP;
-using RNOP.Common.Log;
 
-using Ralvitor.RNOP.Common.Collection;
 using Ralvitor.RNOP.Common.Jobs;
 
 namespace RNOP.UIDS.CDMA.DAL.VIPCustomer

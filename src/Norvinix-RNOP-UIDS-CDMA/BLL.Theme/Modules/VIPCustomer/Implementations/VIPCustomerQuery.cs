@@ -3,7 +3,7 @@ using Ralvitor.RNOP.Common.Jobs;
 using RNOP.Framework.Attributes;
 using RNOP.UIDS.CDMA.Model.BaseData;
 using RNOP.UIDS.CDMA.Model.Conditions;
-using RNOP.UIDS.Share.Model.BaseData;
+using RNOP.UIDS.Model.Share.BaseData;
 using RNOP.UIDS.CustomObjects;
 
 namespace RNOP.UIDS.CDMA.BLL.VIPCustomer
