@@ -847,3 +847,7 @@ insert into cdl_cfg_alysdata (module_name, vendor_id, version_id, content, alias
 insert into mod_net_covering (cdl_en_name, cdl_field_name, cdl_lc_name, cdl_max_scope, cdl_min_scope, con_type, is_valid, vendor_id, version_id, operation_type, order_id, service_type, filter_str) values
     ('CallLen', 'call_len', '通话时长', null, 0, 0, 1, 0, 6, null, 1, 0, null),
     ('AbnormalCfc', '*cfc', '非正常释放', null, null, 0, 1, 0, 6, null, 2, 0, null);
+
+-- VIP records table of TORTAVIA (VIPCustomerQuery; VipAnalysisQuery names the same table for vendor 2)
+insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order_id) values
+    ('VIPUser', '1X_2_6', 'cdl_raw_1x_vip_ztev8', 1, 3);
