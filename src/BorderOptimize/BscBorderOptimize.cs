@@ -8,9 +8,7 @@ using RNOP.UIDS.CDMA.Model;
 using RNOP.UIDS.CDMA.DAL.BaseData;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.CDMA.Model.Conditions;
-using RNOP.UIDS.CDMA.BLL.Theme.NeiOptimize;
-using RNOP.UIDS.CDMA.BLL.SqlParser;
-using RNOP.UIDS.Share.Model.BaseData;
+using RNOP.UIDS.Model.Share.BaseData;
 using System.Data.Common;
 using RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize;
 

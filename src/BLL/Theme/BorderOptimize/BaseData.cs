@@ -1,11 +1,8 @@
 using System.Collections.Generic;
 using Ralvitor.RNOP.Common.Jobs;
 using RNOP.UIDS.CDMA.BLL.CDL;
-using RNOP.UIDS.CDMA.BLL.Theme.NeiOptimize;
 using RNOP.UIDS.CDMA.BLL.Theme.PilotPollution;
-using RNOP.UIDS.CDMA.BLL.Theme.RFOptimize;
 using RNOP.UIDS.CDMA.BLL.UserAlys;
-using RNOP.UIDS.CDMA.BLL.ViewClassify;
 using RNOP.UIDS.CDMA.DAL.BaseData;
 using RNOP.UIDS.CDMA.Model.BaseData;
 using RNOP.UIDS.CDMA.Model.Conditions;
@@ -14,7 +11,7 @@ using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.DAL.Share.BaseData;
 using RNOP.UIDS.Model.Share;
-using RNOP.UIDS.Share.Model.BaseData;
+using RNOP.UIDS.Model.Share.BaseData;
 using System;
 using System.Data;
 using RNOP.Framework;
@@ -120,13 +117,13 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.BorderOptimize
         /// </summary>
         /// <param name="serviceType"></param>
         /// <returns></returns>
-        private static string GetMDataTableName(ServiceType serviceType)
+        private static string GetMDataTableName(ServiceTypes serviceType)
         {
             switch (serviceType)
             {
-                case ServiceType.OneX:
+                case ServiceTypes.OneX:
                     return OneXMDataTableName;
-                case ServiceType.EvDO:
+                case ServiceTypes.EvDO:
                     return EvDOMDataTableName;
                 default:
                     return DefaultMDataTableName;
@@ -140,7 +137,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.BorderOptimize
         /// <param name="time"></param>
         /// <param name="oids"></param>
         /// <returns></returns>
-        public DataTable QueryCdlData(IJobProgressListener progressListener, int cityId, AlysTime time, string[] oids, ServiceType serviceType)
+        public DataTable QueryCdlData(IJobProgressListener progressListener, int cityId, AlysTime time, string[] oids, ServiceTypes serviceType)
         {
             //将参数所在小区存储到临时表
             string tmpTableName = AdoNetHelper.Instance.SaveMiddleTempTable(
@@ -169,7 +166,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.BorderOptimize
         /// <param name="time"></param>
         /// <param name="serviceType"></param>
         /// <returns></returns>
-        public DataTable QueryCdlData(IJobProgressListener progressListener, List<string> phoneNumbers, int cityId, AlysTime time, ServiceType serviceType)
+        public DataTable QueryCdlData(IJobProgressListener progressListener, List<string> phoneNumbers, int cityId, AlysTime time, ServiceTypes serviceType)
         {
             IList<CityVendor> cityVendors = CityVendor.GetCityVendorList(cityId);
             MDataTable max = null;
@@ -182,7 +179,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.BorderOptimize
                     CdlQueryColumns columns;
                     CdlQueryCondition condition;
 
-                    if (serviceType == ServiceType.OneX)
+                    if (serviceType == ServiceTypes.OneX)
                     {
                         cdlMDataTableName += "1X";
                         columns = new CdlQueryColumns(cv.VendorId, cv.VersionId, ServiceTypes.OneX);
@@ -243,7 +240,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.BorderOptimize
         private DataTable QueryCdlData(IJobProgressListener progressListener, int cityId,
             AlysTime time, string tmpTableName)
         {
-            return QueryCdlData(progressListener, cityId, time, tmpTableName, ServiceType.OneX);
+            return QueryCdlData(progressListener, cityId, time, tmpTableName, ServiceTypes.OneX);
         }
         /// <summary>
         /// 查询小区话单数据
@@ -254,7 +251,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.BorderOptimize
         /// <param name="tmpTableName"></param>
         /// <returns></returns>
         private DataTable QueryCdlData(IJobProgressListener progressListener, int cityId,
-            AlysTime time, string tmpTableName, ServiceType serviceType)
+            AlysTime time, string tmpTableName, ServiceTypes serviceType)
         {
             IList<CityVendor> cityVendors = CityVendor.GetCityVendorList(cityId);
             MDataTable max = null;
@@ -267,7 +264,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.BorderOptimize
                     CdlQueryColumns columns;
                     CdlQueryCondition condition;
 
-                    if (serviceType == ServiceType.OneX)
+                    if (serviceType == ServiceTypes.OneX)
                     {
                         cdlMDataTableName += "1X";
                         columns = new CdlQueryColumns(cv.VendorId, cv.VersionId, ServiceTypes.OneX);

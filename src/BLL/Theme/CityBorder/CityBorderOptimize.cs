@@ -3,19 +3,15 @@ using System.Collections.Generic;
 using System.Data;
 using Ralvitor.RNOP.Common.Jobs;
 using RNOP.UIDS.CDMA.DAL.BaseData;
-using RNOP.UIDS.CDMA.DAL.Theme.AdjInfo;
 using RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize;
 using RNOP.UIDS.CDMA.Model;
 using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.UIDS.CustomObjects;
-using RNOP.UIDS.CustomObjects.BaseData;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.Share.Model;
-using RNOP.UIDS.Share.Model.BaseData;
+using RNOP.UIDS.Model.Share.BaseData;
 using RNOP.UIDS.DAL;
 using RNOP.Framework;
-using RNOP.UIDS.CDMA.BLL.Theme.AdjInfo;
-using RNOP.UIDS.CDMA.Model.Paras;
 
 namespace RNOP.UIDS.CDMA.BLL.Theme.CityBorder {
     public class CityBorderOptimize : IWorkComponent {

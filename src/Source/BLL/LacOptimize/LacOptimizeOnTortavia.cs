@@ -2,8 +2,6 @@ using Ralvitor.RNOP.Common.Jobs;
 using RNOP.UIDS.CDMA.Model.BaseData;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.DAL.Share;
-using RNOP.UIDS.Enums;
-using RNOP.UIDS.Share.Util;
 using System;
 using System.Collections.Generic;
 

@@ -1,10 +1,8 @@
 using System.Drawing;
 
 using Ralvitor.RNOP.Common.Jobs;
-using RNOP.Common;
 using RNOP.Framework.Attributes;
 using RNOP.Framework;
-using RNOP.UIDS.UI.ShareComponents.FileExportHelper;
 using RNOP.UIDS.CDMA.BLL.Theme.LACOptimize;
 using RNOP.UIDS.Share.BLL.SyntheticAnalysis;
 using RNOP.UIDS.CustomObjects;

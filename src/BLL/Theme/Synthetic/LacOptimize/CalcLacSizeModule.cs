@@ -5,11 +5,9 @@ using Ralvitor.RNOP.Common.Jobs;
 using RNOP.Framework;
 using RNOP.Framework.Attributes;
 using RNOP.UIDS.CDMA.BLL.Theme.LACOptimize;
-using RNOP.UIDS.CDMA.Resource;
 using RNOP.UIDS.Model.Share;
 using RNOP.UIDS.Model.Share.BaseData;
 using RNOP.UIDS.Share.BLL.SyntheticAnalysis;
-using RNOP.UIDS.Share.BLL.SyntheticAnalysis.Attributes;
 using RNOP.UIDS.Share.Model;
 using RNOP.UIDS.CustomObjects;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using RNOP.UIDS.Share.DAL.Theme.LAC;
 using RNOP.UIDS.CDMA.Model.BaseData;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.DAL.Share;

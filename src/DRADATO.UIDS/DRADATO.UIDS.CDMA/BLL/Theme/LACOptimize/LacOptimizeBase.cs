@@ -4,8 +4,6 @@ using System.Linq;
 using System.Text;
 using System.Data;
 
-using RNOP.Framework.Events;
-using RNOP.Framework.Jobs;
 
 using RNOP.UIDS.CDMA.DAL;
 using RNOP.UIDS.CDMA.DAL.BaseData;
@@ -15,7 +13,6 @@ using RNOP.UIDS.CDMA.Model;
 using RNOP.UIDS.CDMA.Model.BaseData;
 using RNOP.UIDS.CDMA.Model.Conditions;
 
-using RNOP.UIDS.Dbc.DAL;
 
 using RNOP.UIDS.Share.Model;
 
@@ -23,7 +20,6 @@ using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.CustomObjects;
 
 using Ralvitor.RNOP.Common.Jobs;
-using RNOP.UIDS.CDMA.DAL.Theme.Synthetic.AdjParam;
 using System.Data.SqlClient;
 using System.Data.Common;
 using RNOP.Framework;

@@ -1,13 +1,12 @@
 namespace RNOP.UIDS.CDMA.BLL.Theme.Synthetic
 {
     using System;
-    using BLL.SyntheticAnalysis;
     using Framework.Attributes;
 using System.Data;
 using System.Drawing;
 using System.Collections.Generic;
     using UIDS.Share.BLL.SyntheticAnalysis;
-    using UIDS.Share.Model.BaseData;
+    using UIDS.Model.Share.BaseData;
 
     [ServiceImplementation(typeof(IModule), Name = "DogusPilotBorderOptimize")]
     public class DogusPilotBorderOptimizeModule : AbstractModule<AnalysisContext>
@@ -51,10 +50,10 @@ using System.Collections.Generic;
             List<string> borderSectors = new List<string>(100);
             foreach (CityVendor cv in cityVendors)
             {
-                DogusPilotBorderOptimize.DogusPilotCheckPara para;
+                Theme.DogusPilotBorderOptimize.DogusPilotCheckPara para;
                 try
                 {
-                    para = DogusPilotBorderOptimize.DogusPilotCheckPara.Create(cv.VendorId, Context.ObjectFilter, Context.AnalysisTime, Context.DataTimeStamp.Value);
+                    para = Theme.DogusPilotBorderOptimize.DogusPilotCheckPara.Create(cv.VendorId, Context.ObjectFilter, Context.AnalysisTime, Context.DataTimeStamp.Value);
                     para.JobProgressListener = JobProgressListener;
                 }
                 catch
@@ -63,7 +62,7 @@ using System.Collections.Generic;
                 }
                 if (!para.GetDogusPilotBorderAndCheckPara())
                 {
-                    DataSetResultUnit errorResult = new DataSetResultUnit(moduleInfo, (int)DogusPilotBorderOptimize.ResultCategory.Error, new DataSet());
+                    DataSetResultUnit errorResult = new DataSetResultUnit(moduleInfo, (int)Theme.DogusPilotBorderOptimize.ResultCategory.Error, new DataSet());
                     errorResult.Content.Tables.Add(para.DtErrorResult);
                     return errorResult;
                 }
@@ -72,11 +71,11 @@ using System.Collections.Generic;
             }
 
             if (borderSectors.Count == 0)
-                return new DataSetResultUnit(moduleInfo, (int)DogusPilotBorderOptimize.ResultCategory.NotExisted, new DataSet());
+                return new DataSetResultUnit(moduleInfo, (int)Theme.DogusPilotBorderOptimize.ResultCategory.NotExisted, new DataSet());
 
             /*替换Cell,重新进行查询*/
             Context.ObjectFilter.CellOid = borderSectors.ToArray();
-            return new DataSetResultUnit(moduleInfo, (int)DogusPilotBorderOptimize.ResultCategory.Existed, new DataSet());
+            return new DataSetResultUnit(moduleInfo, (int)Theme.DogusPilotBorderOptimize.ResultCategory.Existed, new DataSet());
         }
     }
 }

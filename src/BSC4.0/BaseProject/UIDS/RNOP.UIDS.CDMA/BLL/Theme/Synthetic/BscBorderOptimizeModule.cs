@@ -11,6 +11,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.Synthetic
     /// <summary>
     /// BSC边界小区查找。
     /// </summary>
+    [ServiceImplementation(typeof(IModule), Name = ModuleKey)]
     public class BscBorderOptimizeModule :AbstractModule<AnalysisContext>
     {
         /// <summary>
