@@ -743,13 +743,13 @@ namespace ELVOLIX.UIDS.CDMA.DAL.Theme.NeiOptimize
 
             string sql = @"
                 select distinct a.related_sector,
-                       related_sector_lcname,
+                       related_sector_lcname lc_name,
                        related_bts,
                        related_bsc,
                        related_msc,
                        pn,
                        tgt_related_sector,
-                       tgt_related_sector_lcname,
+                       tgt_related_sector_lcname tgt_lc_name,
                        tgt_related_bts,
                        tgt_related_msc,
                        tgt_pn
@@ -772,14 +772,14 @@ namespace ELVOLIX.UIDS.CDMA.DAL.Theme.NeiOptimize
             string sql = @"
                 select distinct city_id,
                        related_sector,
-                       related_sector_lcname,
+                       related_sector_lcname lc_name,
                        related_bts,
                        related_bsc,
                        related_msc,
                        pn,
                        tgt_city_id,
                        tgt_related_sector,
-                       tgt_related_sector_lcname,
+                       tgt_related_sector_lcname tgt_lc_name,
                        tgt_related_bts,
                        tgt_related_msc,
                        tgt_pn

@@ -618,13 +618,13 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
 
             const string sqlTemplate = @"
                 select distinct a.related_sector,
-                       related_sector_lcname,
+                       related_sector_lcname lc_name,
                        related_bts,
                        related_bsc,
                        related_msc,
                        pn,
                        tgt_related_sector,
-                       tgt_related_sector_lcname,
+                       tgt_related_sector_lcname tgt_lc_name,
                        tgt_related_bts,
                        tgt_related_msc,
                        tgt_pn
@@ -661,14 +661,14 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
             const string sqlTemplate = @"
                 select distinct city_id,
                        related_sector,
-                       related_sector_lcname,
+                       related_sector_lcname lc_name,
                        related_bts,
                        related_bsc,
                        related_msc,
                        pn,
                        tgt_city_id,
                        tgt_related_sector,
-                       tgt_related_sector_lcname,
+                       tgt_related_sector_lcname tgt_lc_name,
                        tgt_related_bts,
                        tgt_related_msc,
                        tgt_pn

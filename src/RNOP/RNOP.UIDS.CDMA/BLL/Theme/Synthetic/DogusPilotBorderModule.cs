@@ -17,6 +17,10 @@ using System.Collections.Generic;
         public const string Description = "伪导频边界问题在实际工程中发现大部分是由参数配置错误导致的。";
         public new const Image Icon = null;
 
+        public static string[] ResultCategories = new string[]{"不存在边界"
+                                                              ,"存在边界"
+                                                              ,"参数检查错误"};
+
         /// <summary>
         /// 结果显示绘图样式
         /// </summary>
@@ -38,10 +42,6 @@ using System.Collections.Generic;
             : base(moduleInfo, results)
         {
         }
-
-        public static string[] ResultCategories = new string[]{"不存在边界"
-                                                              ,"存在边界"
-                                                              ,"参数检查错误"};
 
         public override ResultUnit DoExecute()
         {
