@@ -1302,3 +1302,43 @@ create table mod_para_imp_adj (
     carr_freq integer,
     tgt_oid text
 );
+
+-- LAC optimisation (CalcLacSize, CheckConsistentModule): cdl_cfg_alysdata LACSize_Perf, CheckLacSize and LacRegZone
+-- (seed.sql) name each vendor's parameters (plat_para_attrdef) and its TCH traffic counter: Huawei v6 paging channel
+-- rate mode (1 = 4800 bps) and LAC of the sector table, largest slot cycle index and registration zone of the carrier
+-- table; TORTAVIA v6 all in the sector table. LacTrafficModule sums the traffic of the common hourly sector table
+-- perf_sector_1x_c_3 by the LAC of ne_sector_c.
+alter table para_sector_1x_c_hw_v6 add column sctschm_prat integer;
+alter table para_sector_1x_c_hw_v6 add column lac text;
+alter table para_carr_1x_c_hw_v6 add column spm_maxtsprdidx integer;
+alter table para_carr_1x_c_hw_v6 add column reg_zone text;
+alter table para_sector_1x_c_tortavia_v6 add column pagech_prat integer;
+alter table para_sector_1x_c_tortavia_v6 add column max_slot_cycle_index integer;
+alter table para_sector_1x_c_tortavia_v6 add column ecamrepmaxnum integer;
+alter table para_sector_1x_c_tortavia_v6 add column lac text;
+alter table para_sector_1x_c_tortavia_v6 add column reg_zone text;
+
+create table perf_sector_1x_c_3 (
+    oid text,
+    lc_name text,
+    city_id integer,
+    related_bsc text,
+    related_bts text,
+    start_time datetime,
+    s_hour integer,
+    F0023 real
+);
+
+-- Border optimisation (QueryBaseData): the attribute views of cfg_obj_attr (one row a column of a view of an object
+-- type: cell, para1X of a vendor and version, perf1X), the same table as issue 21's hot spots
+create table cfg_obj_attr (
+    obj_type text,
+    layer text,
+    net_type text,
+    view_name text,
+    table_name text,
+    date_field text,
+    column_name text,
+    caption text,
+    order_id integer
+);

@@ -672,3 +672,53 @@ insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order
     ('SwitchTimes_1X', '2', 'F0001|soft_switch_times|软切换请求次数,F0002|hard_switch_times|硬切换请求次数', 1, 2),
     ('SwitchTimes_1X', '4', 'F0001|switch_times|切换请求次数', 1, 3),
     ('ATLAdjCellPriorField', 'adj_prior', 'adj_prior', 1, 1);
+
+-- LAC optimisation (LacOptimizeOnHW, LacOptimizeOnTortavia; content = the name the code reads, alias = para_id or
+-- counter id): LACSize_Perf the paging channel rate, slot cycle index, TCH traffic and ECAM resends, CheckLacSize the
+-- LAC, LacRegZone the registration zone; LacTraffic (vendor 0, version 6) the traffic of perf_sector_1x_c_3
+insert into plat_para_attrdef (para_id, vendor_id, version_id, table_name, field_name, lc_name, level_id, service_type, is_used, is_valid) values
+    ('MP0160400000011', 1, 6, 'para_sector_1x_c_hw_v6', 'sctschm_prat', '寻呼信道速率模式', 'L00604', 0, 1, 1),
+    ('MP0160400000012', 1, 6, 'para_sector_1x_c_hw_v6', 'lac', '位置区码', 'L00604', 0, 1, 1),
+    ('MP0160500000011', 1, 6, 'para_carr_1x_c_hw_v6', 'spm_maxtsprdidx', '最大时隙周期指数', 'L00605', 0, 1, 1),
+    ('MP0160500000012', 1, 6, 'para_carr_1x_c_hw_v6', 'reg_zone', '登记区', 'L00605', 0, 1, 1),
+    ('MP0260400000011', 2, 6, 'para_sector_1x_c_tortavia_v6', 'pagech_prat', '寻呼信道速率', 'L00604', 0, 1, 1),
+    ('MP0260400000012', 2, 6, 'para_sector_1x_c_tortavia_v6', 'max_slot_cycle_index', '最大时隙周期指数', 'L00604', 0, 1, 1),
+    ('MP0260400000013', 2, 6, 'para_sector_1x_c_tortavia_v6', 'ecamrepmaxnum', 'ECAM最大重发次数', 'L00604', 0, 1, 1),
+    ('MP0260400000014', 2, 6, 'para_sector_1x_c_tortavia_v6', 'lac', '位置区码', 'L00604', 0, 1, 1),
+    ('MP0260400000015', 2, 6, 'para_sector_1x_c_tortavia_v6', 'reg_zone', '登记区', 'L00604', 0, 1, 1);
+insert into plat_pm_counter_def (counter_id, vendor_id, version_id, table_name, lc_name, field_name, level_id, unit_id, counter_type, service_type, is_used, is_valid) values
+    ('MC9960400000023', 0, 6, 'perf_sector_1x_c', 'TCH话务量', 'F0023', 'L00604', null, 1, 1, 1, 1);
+insert into cdl_cfg_alysdata (module_name, vendor_id, version_id, content, alias) values
+    ('LACSize_Perf', 1, 6, 'CELL_SCTSCHM_PRAT', 'MP0160400000011'),
+    ('LACSize_Perf', 1, 6, 'CDMA1XCH_SPM_MAXTSPRDIDX', 'MP0160500000011'),
+    ('LACSize_Perf', 1, 6, 'TCH话务量', 'MC0060400000016'),
+    ('CheckLacSize', 1, 6, 'LACID', 'MP0160400000012'),
+    ('LacRegZone', 1, 6, 'RegZone', 'MP0160500000012'),
+    ('LACSize_Perf', 2, 6, 'pagech_prat', 'MP0260400000011'),
+    ('LACSize_Perf', 2, 6, 'max_slot_cycle_index', 'MP0260400000012'),
+    ('LACSize_Perf', 2, 6, 'TCH话务量', 'MC0260500000003'),
+    ('LACSize_Perf', 2, 6, 'ecamrepmaxnum', 'MP0260400000013'),
+    ('CheckLacSize', 2, 6, 'LACID', 'MP0260400000014'),
+    ('LacRegZone', 2, 6, 'RegZone', 'MP0260400000015'),
+    ('LacTraffic', 0, 6, 'TCH话务量', 'MC9960400000023');
+
+-- Border optimisation (QueryBaseData): the views of the cells' configuration (cell), Huawei v6 parameters (para1X 1 6)
+-- and performance (perf1X; a column MC... is a counter, read by its field)
+insert into cfg_obj_attr (obj_type, layer, net_type, view_name, table_name, date_field, column_name, caption, order_id) values
+    ('cell', '0', '6', '小区网元数据', 'ne_sector_c', 'time_stamp', 'oid', '小区OID', 1),
+    ('cell', '0', '6', '小区网元数据', 'ne_sector_c', 'time_stamp', 'related_bsc', '所属BSC', 2),
+    ('cell', '0', '6', '小区网元数据', 'ne_sector_c', 'time_stamp', 'related_bts', '所属BTS', 3),
+    ('cell', '0', '6', '小区网元数据', 'ne_sector_c', 'time_stamp', 'lc_name', '小区名称', 4),
+    ('cell', '0', '6', '小区网元数据', 'ne_sector_c', 'time_stamp', 'pn', 'PN', 5),
+    ('cell', '0', '6', '小区网元数据', 'ne_sector_c', 'time_stamp', 'lac', 'LAC', 6),
+    ('para1X', '1', '6', '华为V6扇区参数', 'para_sector_1x_c_hw_v6', 'time_stamp', 'oid', '小区OID', 1),
+    ('para1X', '1', '6', '华为V6扇区参数', 'para_sector_1x_c_hw_v6', 'time_stamp', 'related_bsc', '所属BSC', 2),
+    ('para1X', '1', '6', '华为V6扇区参数', 'para_sector_1x_c_hw_v6', 'time_stamp', 'related_bts', '所属BTS', 3),
+    ('para1X', '1', '6', '华为V6扇区参数', 'para_sector_1x_c_hw_v6', 'time_stamp', 'lc_name', '小区名称', 4),
+    ('para1X', '1', '6', '华为V6扇区参数', 'para_sector_1x_c_hw_v6', 'time_stamp', 't_add', 'T_ADD', 5),
+    ('para1X', '1', '6', '华为V6扇区参数', 'para_sector_1x_c_hw_v6', 'time_stamp', 'handoffmode', '切换模式', 6),
+    ('perf1X', '0', '6', '小区性能数据', 'perf_sector_1x_c_3', 'start_time', 'oid', '小区OID', 1),
+    ('perf1X', '0', '6', '小区性能数据', 'perf_sector_1x_c_3', 'start_time', 'related_bsc', '所属BSC', 2),
+    ('perf1X', '0', '6', '小区性能数据', 'perf_sector_1x_c_3', 'start_time', 'related_bts', '所属BTS', 3),
+    ('perf1X', '0', '6', '小区性能数据', 'perf_sector_1x_c_3', 'start_time', 's_hour', '小时', 4),
+    ('perf1X', '0', '6', '小区性能数据', 'perf_sector_1x_c_3', 'start_time', 'MC9960400000023', 'TCH话务量', 5);
