@@ -506,7 +506,9 @@ create table cfg_city (
     city_id integer,
     city_name text,
     province_id integer,
-    order_id integer
+    order_id integer,
+    lon_left_top real,
+    lat_left_top real
 );
 
 create table cfg_district (
@@ -995,22 +997,36 @@ create table plat_para_attrdef (
 create table para_sector_1x_c_hw_v6 (
     oid text,
     time_stamp datetime,
+    serial_no integer,
     lc_name text,
     city_id integer,
     district_id integer,
+    related_msc text,
     related_bsc text,
     related_bts text,
     vendor_id integer,
     version_id integer,
     t_add real,
-    handoffmode text
+    handoffmode text,
+    F0001 integer,
+    F0002 integer,
+    F0003 integer,
+    F0004 integer
 );
 
 create table para_carr_1x_c_hw_v6 (
     oid text,
     time_stamp datetime,
+    serial_no integer,
     city_id integer,
+    district_id integer,
+    related_msc text,
+    related_bsc text,
+    related_bts text,
     related_sector text,
+    related_sector_lcname text,
+    carr_id integer,
+    carr_freq integer,
     srch_win_a text,
     srch_win_n text,
     hhobplt_sw text,
@@ -1018,7 +1034,13 @@ create table para_carr_1x_c_hw_v6 (
     thhobpltabsthrs real,
     thhobpltrelthrs real,
     first_list integer,
-    incriticalcell integer
+    incriticalcell integer,
+    F0001 integer,
+    F0002 text,
+    F0003 text,
+    F0004 integer,
+    F0005 integer,
+    F0007 text
 );
 
 create table para_sector_1x_c_tortavia_v6 (
@@ -1301,6 +1323,237 @@ create table mod_para_imp_adj (
     related_sector text,
     carr_freq integer,
     tgt_oid text
+);
+
+-- Parameter query and checks (ParaQuery, ParaCheck): plat_para_attrdef names each parameter's table, field (field_ind
+-- N is column FNNNN, field_name the same column; the Huawei v6 sector and carrier tables above have such columns too)
+-- and level; plat_para_vgroup groups them (vgroup_id), plat_para_group is
+-- a user's own grouping; plat_vendor_table.para_table is the table of a vendor's level (L00602 BSC, L00604 sector,
+-- L00605 carrier). The vendor parameter tables hold one row per object and day (time_stamp, the day's date;
+-- serial_no 0 the current row); mod_para_check lists the parameters to check with their healthy range
+-- (health_value_scope: a~b, or values separated by commas) and advised value.
+create table plat_para_vgroup (
+    vgroup_id integer,
+    vgroup_name text,
+    parent_id integer,
+    sys_group_id text,
+    vendor_id integer,
+    version_id integer,
+    order_id integer,
+    promote_info text,
+    v_comment text,
+    s_comment text
+);
+
+create table plat_para_group (
+    group_id integer,
+    group_name text,
+    parent_id integer,
+    vendor_id integer,
+    version_id integer,
+    level_id text,
+    order_id integer,
+    promote_info text,
+    v_comment text,
+    s_comment text
+);
+
+create table plat_para_formula_def (
+    para_id text,
+    vendor_id integer,
+    version_id integer,
+    lc_name text,
+    equip_name text,
+    level_id text,
+    class text,
+    formula text,
+    formula_comment text,
+    min_value text,
+    max_value text,
+    health_min text,
+    health_max text,
+    default_value text,
+    unit text,
+    remark text
+);
+
+create table plat_para_attrdef_fj (
+    parent_name text,
+    vendor_id integer,
+    service_type integer
+);
+
+create table mod_para_check (
+    para_id text,
+    vendor_id integer,
+    version_id integer,
+    service_type integer,
+    level_id text,
+    para_lc_name text,
+    para_en_name text,
+    group_lcname text,
+    group_enname text,
+    health_value_scope text,
+    advice_value text,
+    default_value text,
+    is_valid integer,
+    rmeark text
+);
+
+create table mod_para_optimize (
+    city_id integer,
+    oid text,
+    para_id text,
+    para_value text,
+    advice_value text,
+    time_stamp datetime
+);
+
+create table para_bsc_1x_c_hw_v6 (
+    oid text,
+    time_stamp datetime,
+    serial_no integer,
+    lc_name text,
+    city_id integer,
+    related_msc text,
+    vendor_id integer,
+    version_id integer,
+    F0001 integer,
+    F0002 text
+);
+
+-- Parameter checks (ParaCheck) on Huawei v6: the external carriers each BSC defines (def_bsc_oid; oid, related_* are
+-- the carrier's own, F0001.. its PN, LAC, MSCID, BSC IP, NID, SID and pseudo-pilot setting as defined there). The
+-- pilot-beacon and external-parameter checks read the neighbours through NeiCellOptim (para_adjcarrsf_1x_c_hw_v6).
+create table para_extcarr_c_hw_v6 (
+    def_bsc_oid text,
+    oid text,
+    time_stamp datetime,
+    serial_no integer,
+    city_id integer,
+    vendor_id integer,
+    related_msc text,
+    related_omc text,
+    related_bsc text,
+    related_bts text,
+    related_sector text,
+    carr_id integer,
+    carr_freq integer,
+    F0001 integer,
+    F0002 integer,
+    F0003 integer,
+    F0004 text,
+    F0005 integer,
+    F0006 integer,
+    F0007 text
+);
+
+-- Pilot pollution (PilotPollutionCalculator, module PilotPollution) and grid coverage (NetCoveringAnalysis) read call
+-- records (CDL, above) through the fields of seed.sql's pilot pollution section. The Huawei v6 1X raw table also has
+-- the grid of each record (grid_row, grid_col: 10 m squares counted from the city's left-top corner, cfg_city
+-- lon_left_top / lat_left_top), the last sector's site and BSC and the last PSMM's five pilots: strength (0..63,
+-- Ec/Io = -(63 - value) / 2 dB; 0 = none), active-set flag (1 = in the active set), cell id and sector id:
+--   grid_row integer, grid_col integer, last_site_oid text, last_bsc_oid text, last_pilot_str1..5 integer,
+--   last_pilot_inas1..5 integer, last_pilot_cellid1..5 integer, last_pilot_sectorid1..5 integer
+-- Huawei v6's EV-DO table (cdl_raw_do_<city>_hwv6, above) has the grid and the last PSMM's five pilots: SINR
+-- (-(63 - value) / 2 dB), pilot set (1 = a pilot of the active set), cell id and sector id:
+--   grid_row integer, grid_col integer, last_do_pilot_str1..5 integer, last_do_pilotset1..5 integer,
+--   last_do_cellid1..5 integer, last_do_sectorid1..5 integer
+-- The 1X rule compares the pilots with the cell's T_ADD (plat_para_attrdef 'PoiltPollution_T_ADD' of seed.sql; one row
+-- per sector and day, the day of the analysis' end date).
+
+-- 全网覆盖分析 (NetCoveringAnalysis): the analysis items (cdl_field_name: a common field or a CDL counter id; '*cfc' =
+-- records of an abnormal CFC), vendor 0 version 6 = every vendor
+create table mod_net_covering (
+    cdl_en_name text,
+    cdl_field_name text,
+    cdl_lc_name text,
+    cdl_max_scope real,
+    cdl_min_scope real,
+    con_type integer,
+    is_valid integer,
+    remark text,
+    vendor_id integer,
+    version_id integer,
+    operation_type text,
+    order_id integer,
+    service_type integer,
+    filter_str text
+);
+
+-- VIP customers (VIPCustomer, VIPCustomerGroup): the customers, each in a group (belonged_gp_id), and the groups, a
+-- tree by father_id (0 at the top); a group of city 0 is the province's (全省)
+create table cdl_cfg_vip_info (
+    imsi text,
+    mdn text,
+    name text,
+    sex text,
+    hlr_location text,
+    pid text,
+    remark text,
+    added_date datetime,
+    belonged_gp_id integer
+);
+
+create table cdl_cfg_vip_group (
+    gp_id integer,
+    gp_name text,
+    father_id integer,
+    city_id integer,
+    creator text,
+    describe text,
+    remark text
+);
+
+-- VIP analysis (VipAnalysis.GetVipAnalysisTable) reads the VIP records table of the vendor (1 cdl_raw_1x_vip_hwv6,
+-- 2 cdl_raw_1x_vip_ztev8, 4 cdl_raw_1x_vip_atl32), the user's data like the raw tables, with these columns
+-- (call_type 0 = outgoing, is_drop 1 = a drop, traffic_erl the call's traffic):
+--   create table cdl_raw_1x_vip_hwv6 (city_id integer, vip_imsi text, vip_mdn text, vip_name text, call_start_time datetime,
+--     call_len real, calling_number text, called_number text, cfc integer, service_type integer, call_type integer,
+--     init_sector_oid text, last_sector_oid text, init_ecio real, last_ecio real, is_drop integer, carr_rvs_rssi real,
+--     traffic_erl real, lon real, lat real, init_lon real, init_lat real, last_lon real, last_lat real,
+--     s_hour integer, time_stamp datetime);
+-- the VIP records query (VIPCustomerQuery) reads the same tables with the VIP columns above (vip_call_type,
+-- vip_another_number ...) and any raw-table columns its counters name.
+
+-- LAC optimisation (CalcLacSize, CheckConsistentModule): cdl_cfg_alysdata LACSize_Perf, CheckLacSize and LacRegZone
+-- (seed.sql) name each vendor's parameters (plat_para_attrdef) and its TCH traffic counter: Huawei v6 paging channel
+-- rate mode (1 = 4800 bps) and LAC of the sector table, largest slot cycle index and registration zone of the carrier
+-- table; TORTAVIA v6 all in the sector table. LacTrafficModule sums the traffic of the common hourly sector table
+-- perf_sector_1x_c_3 by the LAC of ne_sector_c.
+alter table para_sector_1x_c_hw_v6 add column sctschm_prat integer;
+alter table para_sector_1x_c_hw_v6 add column lac text;
+alter table para_carr_1x_c_hw_v6 add column spm_maxtsprdidx integer;
+alter table para_carr_1x_c_hw_v6 add column reg_zone text;
+alter table para_sector_1x_c_tortavia_v6 add column pagech_prat integer;
+alter table para_sector_1x_c_tortavia_v6 add column max_slot_cycle_index integer;
+alter table para_sector_1x_c_tortavia_v6 add column ecamrepmaxnum integer;
+alter table para_sector_1x_c_tortavia_v6 add column lac text;
+alter table para_sector_1x_c_tortavia_v6 add column reg_zone text;
+
+create table perf_sector_1x_c_3 (
+    oid text,
+    lc_name text,
+    city_id integer,
+    related_bsc text,
+    related_bts text,
+    start_time datetime,
+    s_hour integer,
+    F0023 real
+);
+
+-- Border optimisation (QueryBaseData): the attribute views of cfg_obj_attr (one row a column of a view of an object
+-- type: cell, para1X of a vendor and version, perf1X), the same table as issue 21's hot spots
+create table cfg_obj_attr (
+    obj_type text,
+    layer text,
+    net_type text,
+    view_name text,
+    table_name text,
+    date_field text,
+    column_name text,
+    caption text,
+    order_id integer
 );
 
 -- Cell and sector analyses (Specialties): repeaters of the sectors (GetZfzInfo: the repeater's position and its site's,

@@ -673,6 +673,235 @@ insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order
     ('SwitchTimes_1X', '4', 'F0001|switch_times|切换请求次数', 1, 3),
     ('ATLAdjCellPriorField', 'adj_prior', 'adj_prior', 1, 1);
 
+-- Parameter query and checks (ParaQuery, ParaCheck): object levels, Huawei (vendor 1) v6 parameter tables, their
+-- parameter groups and definitions (field_ind N is column FNNNN of the table), and the columns ParaQuery shows before
+-- the parameters of each level (mod_name ParaQuery, item_text = level)
+insert into plat_obj_level (level_id, level_name) values
+    ('L00601', 'MSC'), ('L00602', 'BSC'), ('L00603', '基站'), ('L00604', '扇区'), ('L00605', '载频'),
+    ('L00607', '载频邻区'), ('L00608', '外部载频'), ('L00611', '扇区邻区');
+insert into plat_vendor_table (vendor_id, version_id, level_id, para_table, service_type) values
+    (1, 6, 'L00602', 'para_bsc_1x_c_hw_v6', 0);
+insert into plat_para_vgroup (vgroup_id, vgroup_name, parent_id, vendor_id, version_id, order_id) values
+    (1, 'BSC参数', 0, 1, 6, 1),
+    (2, '扇区参数', 0, 1, 6, 2),
+    (3, '载频参数', 0, 1, 6, 3);
+insert into plat_para_attrdef (para_id, vendor_id, version_id, vgroup_id, table_name, field_ind, field_name, en_name, lc_name, data_type, level_id, service_type, is_used, is_valid) values
+    ('MP0160200100001', 1, 6, 1, 'para_bsc_1x_c_hw_v6', 1, 'F0001', 'BSC_MSCID', 'MSCID', 'number', 'L00602', 0, 1, 1),
+    ('MP0160200100002', 1, 6, 1, 'para_bsc_1x_c_hw_v6', 2, 'F0002', 'BSC_BSCIP', 'BSC IP地址', 'varchar2', 'L00602', 0, 1, 1),
+    ('MP0160400100001', 1, 6, 2, 'para_sector_1x_c_hw_v6', 1, 'F0001', 'CELL_PN', 'PN', 'number', 'L00604', 0, 1, 1),
+    ('MP0160400100002', 1, 6, 2, 'para_sector_1x_c_hw_v6', 2, 'F0002', 'CELL_LAC', '位置区码', 'number', 'L00604', 0, 1, 1),
+    ('MP0160400100003', 1, 6, 2, 'para_sector_1x_c_hw_v6', 3, 'F0003', 'CELL_NID', '网络识别码', 'number', 'L00604', 0, 1, 1),
+    ('MP0160400100004', 1, 6, 2, 'para_sector_1x_c_hw_v6', 4, 'F0004', 'CELL_SID', '系统识别码', 'number', 'L00604', 0, 1, 1),
+    ('MP0160500100001', 1, 6, 3, 'para_carr_1x_c_hw_v6', 1, 'F0001', 'PLTCH_PLTCHGAIN', '导频信道增益', 'number', 'L00605', 0, 1, 1),
+    ('MP0160500100002', 1, 6, 3, 'para_carr_1x_c_hw_v6', 2, 'F0002', 'CCLMFLG', '信道列表消息标志', 'varchar2', 'L00605', 0, 1, 1),
+    ('MP0160500100003', 1, 6, 3, 'para_carr_1x_c_hw_v6', 3, 'F0003', 'ECCLMFLG', '扩展信道列表消息标志', 'varchar2', 'L00605', 0, 1, 1),
+    ('MP0160500100004', 1, 6, 3, 'para_carr_1x_c_hw_v6', 4, 'F0004', 'SRCH_WIN_A', '激活集搜索窗', 'number', 'L00605', 0, 1, 1),
+    ('MP0160500100005', 1, 6, 3, 'para_carr_1x_c_hw_v6', 5, 'F0005', 'T_ADD', '导频加入门限', 'number', 'L00605', 0, 1, 1),
+    ('MP0160500100007', 1, 6, 3, 'para_carr_1x_c_hw_v6', 7, 'F0007', 'CDMA1XCH_IFBCDMACH', '是否伪导频', 'varchar2', 'L00605', 0, 1, 1);
+insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order_id) values
+    ('ParaQuery', 'L00602', 'oid,time_stamp,city_id', 1, 1),
+    ('ParaQuery', 'L00604', 'oid,time_stamp,city_id,related_bsc,related_bts', 1, 2),
+    ('ParaQuery', 'L00605', 'oid,time_stamp,city_id,related_bsc,related_bts,related_sector,carr_id,carr_freq', 1, 3);
+
+-- Parameter checks (ParaCheck) on Huawei (vendor 1) v6: the external carriers' parameter table and definitions, and the
+-- parameters each check reads (mod_name ..._1 = vendor 1; item_value = para_id): the multi-carrier check
+-- (MultiCarrierParaCheck_1, s_comment = name), the pilot-beacon check (PilotBeacon_1, item_text the role) and the
+-- external-parameter check (ExtParaCheck_ExtPara_1, _BscPara_1, _SectorPara_1, _CarrPara_1)
+insert into plat_vendor_table (vendor_id, version_id, level_id, para_table, service_type) values
+    (1, 6, 'L00608', 'para_extcarr_c_hw_v6', 0);
+insert into plat_para_vgroup (vgroup_id, vgroup_name, parent_id, vendor_id, version_id, order_id) values
+    (4, '外部载频参数', 0, 1, 6, 4);
+insert into plat_para_attrdef (para_id, vendor_id, version_id, vgroup_id, table_name, field_ind, field_name, en_name, lc_name, data_type, level_id, service_type, is_used, is_valid) values
+    ('MP0160800100001', 1, 6, 4, 'para_extcarr_c_hw_v6', 1, 'F0001', 'OUTCDMACH_PN', '外部载频PN', 'number', 'L00608', 0, 1, 1),
+    ('MP0160800100002', 1, 6, 4, 'para_extcarr_c_hw_v6', 2, 'F0002', 'OUTCDMACH_LAC', '外部载频位置区码', 'number', 'L00608', 0, 1, 1),
+    ('MP0160800100003', 1, 6, 4, 'para_extcarr_c_hw_v6', 3, 'F0003', 'OUTCDMACH_MSCID', '外部载频MSCID', 'number', 'L00608', 0, 1, 1),
+    ('MP0160800100004', 1, 6, 4, 'para_extcarr_c_hw_v6', 4, 'F0004', 'OUTCDMACH_BSCIP', '外部载频BSC IP地址', 'varchar2', 'L00608', 0, 1, 1),
+    ('MP0160800100005', 1, 6, 4, 'para_extcarr_c_hw_v6', 5, 'F0005', 'OUTCDMACH_NID', '外部载频网络识别码', 'number', 'L00608', 0, 1, 1),
+    ('MP0160800100006', 1, 6, 4, 'para_extcarr_c_hw_v6', 6, 'F0006', 'OUTCDMACH_SID', '外部载频系统识别码', 'number', 'L00608', 0, 1, 1),
+    ('MP0160800100007', 1, 6, 4, 'para_extcarr_c_hw_v6', 7, 'F0007', 'OUTCDMACH_IFBCDMACH', '外部载频是否伪导频', 'varchar2', 'L00608', 0, 1, 1);
+insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, s_comment, order_id) values
+    ('MultiCarrierParaCheck_1', 'CDMA1XCH_IFBCDMACH', 'MP0160500100007', 1, '是否伪导频', 1),
+    ('MultiCarrierParaCheck_1', 'PLTCH_PLTCHGAIN', 'MP0160500100001', 1, '导频信道增益', 2),
+    ('MultiCarrierParaCheck_1', 'SRCH_WIN_A', 'MP0160500100004', 1, '激活集搜索窗', 3),
+    ('MultiCarrierParaCheck_1', 'T_ADD', 'MP0160500100005', 1, '导频加入门限', 4),
+    ('PilotBeacon_1', 'CCLMFLG', 'MP0160500100002', 1, null, 1),
+    ('PilotBeacon_1', 'ECCLMFLG', 'MP0160500100003', 1, null, 2),
+    ('PilotBeacon_1', 'PLTCH_PLTCHGAIN', 'MP0160500100001', 1, null, 3),
+    ('PilotBeacon_1', 'IFBCDMACH', 'MP0160500100007', 1, null, 4),
+    ('PilotBeacon_1', 'EXTCARR_IFBCDMACH', 'MP0160800100007', 1, null, 5),
+    ('ExtParaCheck_ExtPara_1', 'OUTCDMACH_PN', 'MP0160800100001', 1, null, 1),
+    ('ExtParaCheck_ExtPara_1', 'OUTCDMACH_LAC', 'MP0160800100002', 1, null, 2),
+    ('ExtParaCheck_ExtPara_1', 'OUTCDMACH_MSCID', 'MP0160800100003', 1, null, 3),
+    ('ExtParaCheck_ExtPara_1', 'OUTCDMACH_BSCIP', 'MP0160800100004', 1, null, 4),
+    ('ExtParaCheck_ExtPara_1', 'OUTCDMACH_NID', 'MP0160800100005', 1, null, 5),
+    ('ExtParaCheck_ExtPara_1', 'OUTCDMACH_SID', 'MP0160800100006', 1, null, 6),
+    ('ExtParaCheck_ExtPara_1', 'OUTCDMACH_IFBCDMACH', 'MP0160800100007', 1, null, 7),
+    ('ExtParaCheck_BscPara_1', 'BSC_MSCID', 'MP0160200100001', 1, null, 1),
+    ('ExtParaCheck_BscPara_1', 'BSC_BSCIP', 'MP0160200100002', 1, null, 2),
+    ('ExtParaCheck_SectorPara_1', 'CELL_PN', 'MP0160400100001', 1, null, 1),
+    ('ExtParaCheck_SectorPara_1', 'CELL_LAC', 'MP0160400100002', 1, null, 2),
+    ('ExtParaCheck_SectorPara_1', 'CELL_NID', 'MP0160400100003', 1, null, 3),
+    ('ExtParaCheck_SectorPara_1', 'CELL_SID', 'MP0160400100004', 1, null, 4),
+    ('ExtParaCheck_CarrPara_1', 'CDMA1XCH_IFBCDMACH', 'MP0160500100007', 1, null, 1);
+
+-- 导频污染 (PilotPollutionCalculator, module PilotPollution) and 全网覆盖分析 (NetCoveringAnalysis), Huawei v6: the
+-- grid, last site and BSC of the 1X records are common fields, the grid of the EV-DO records too; the pilots of the
+-- last PSMM (PSMMSamplingPos Last of Config/PilotPollution.xml) are named per vendor in cdl_cfg_alysdata
+-- 'PoiltPollution_*' (alias = counter id, in pilot order); the 1X T_ADD is the parameter of 'PoiltPollution_T_ADD'
+insert into cdl_cfg_alysdata (module_name, vendor_id, version_id, content) values
+    ('CDLCommonFields', 0, 0, 'grid_row'),
+    ('CDLCommonFields', 0, 0, 'grid_col'),
+    ('CDLCommonFields', 0, 0, 'last_site_oid'),
+    ('CDLCommonFields', 0, 0, 'last_bsc_oid');
+insert into cdl_cfg_counter_def (cdl_id, vendor_id, version_id, service_type, table_name, field_name, field_ind, data_type, lc_name, is_used, is_valid, is_show) values
+    ('ML0060000800501', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'grid_row', 501, 'number', '栅格行号', 1, 1, 1),
+    ('ML0060000800502', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'grid_col', 502, 'number', '栅格列号', 1, 1, 1),
+    ('ML0060000800503', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_site_oid', 503, 'varchar2', '结束基站', 1, 1, 1),
+    ('ML0060000800504', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_bsc_oid', 504, 'varchar2', '结束BSC', 1, 1, 1),
+    ('ML0060000800511', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_pilot_str1', 511, 'number', '最后PSMM导频强度1', 1, 1, 1),
+    ('ML0060000800512', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_pilot_str2', 512, 'number', '最后PSMM导频强度2', 1, 1, 1),
+    ('ML0060000800513', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_pilot_str3', 513, 'number', '最后PSMM导频强度3', 1, 1, 1),
+    ('ML0060000800514', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_pilot_str4', 514, 'number', '最后PSMM导频强度4', 1, 1, 1),
+    ('ML0060000800515', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_pilot_str5', 515, 'number', '最后PSMM导频强度5', 1, 1, 1),
+    ('ML0060000800521', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_pilot_inas1', 521, 'number', '最后PSMM导频在激活集1', 1, 1, 1),
+    ('ML0060000800522', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_pilot_inas2', 522, 'number', '最后PSMM导频在激活集2', 1, 1, 1),
+    ('ML0060000800523', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_pilot_inas3', 523, 'number', '最后PSMM导频在激活集3', 1, 1, 1),
+    ('ML0060000800524', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_pilot_inas4', 524, 'number', '最后PSMM导频在激活集4', 1, 1, 1),
+    ('ML0060000800525', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_pilot_inas5', 525, 'number', '最后PSMM导频在激活集5', 1, 1, 1),
+    ('ML0060000800531', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_pilot_cellid1', 531, 'number', '最后PSMM导频小区号1', 1, 1, 1),
+    ('ML0060000800532', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_pilot_cellid2', 532, 'number', '最后PSMM导频小区号2', 1, 1, 1),
+    ('ML0060000800533', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_pilot_cellid3', 533, 'number', '最后PSMM导频小区号3', 1, 1, 1),
+    ('ML0060000800534', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_pilot_cellid4', 534, 'number', '最后PSMM导频小区号4', 1, 1, 1),
+    ('ML0060000800535', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_pilot_cellid5', 535, 'number', '最后PSMM导频小区号5', 1, 1, 1),
+    ('ML0060000800541', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_pilot_sectorid1', 541, 'number', '最后PSMM导频扇区号1', 1, 1, 1),
+    ('ML0060000800542', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_pilot_sectorid2', 542, 'number', '最后PSMM导频扇区号2', 1, 1, 1),
+    ('ML0060000800543', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_pilot_sectorid3', 543, 'number', '最后PSMM导频扇区号3', 1, 1, 1),
+    ('ML0060000800544', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_pilot_sectorid4', 544, 'number', '最后PSMM导频扇区号4', 1, 1, 1),
+    ('ML0060000800545', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_pilot_sectorid5', 545, 'number', '最后PSMM导频扇区号5', 1, 1, 1),
+    ('ML0061000800501', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'grid_row', 501, 'number', '栅格行号', 1, 1, 1),
+    ('ML0061000800502', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'grid_col', 502, 'number', '栅格列号', 1, 1, 1),
+    ('ML0061000800511', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_do_pilot_str1', 511, 'number', '最后PSMM导频SINR1', 1, 1, 1),
+    ('ML0061000800512', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_do_pilot_str2', 512, 'number', '最后PSMM导频SINR2', 1, 1, 1),
+    ('ML0061000800513', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_do_pilot_str3', 513, 'number', '最后PSMM导频SINR3', 1, 1, 1),
+    ('ML0061000800514', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_do_pilot_str4', 514, 'number', '最后PSMM导频SINR4', 1, 1, 1),
+    ('ML0061000800515', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_do_pilot_str5', 515, 'number', '最后PSMM导频SINR5', 1, 1, 1),
+    ('ML0061000800521', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_do_pilotset1', 521, 'number', '最后PSMM导频集1', 1, 1, 1),
+    ('ML0061000800522', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_do_pilotset2', 522, 'number', '最后PSMM导频集2', 1, 1, 1),
+    ('ML0061000800523', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_do_pilotset3', 523, 'number', '最后PSMM导频集3', 1, 1, 1),
+    ('ML0061000800524', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_do_pilotset4', 524, 'number', '最后PSMM导频集4', 1, 1, 1),
+    ('ML0061000800525', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_do_pilotset5', 525, 'number', '最后PSMM导频集5', 1, 1, 1),
+    ('ML0061000800531', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_do_cellid1', 531, 'number', '最后PSMM导频小区号1', 1, 1, 1),
+    ('ML0061000800532', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_do_cellid2', 532, 'number', '最后PSMM导频小区号2', 1, 1, 1),
+    ('ML0061000800533', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_do_cellid3', 533, 'number', '最后PSMM导频小区号3', 1, 1, 1),
+    ('ML0061000800534', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_do_cellid4', 534, 'number', '最后PSMM导频小区号4', 1, 1, 1),
+    ('ML0061000800535', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_do_cellid5', 535, 'number', '最后PSMM导频小区号5', 1, 1, 1),
+    ('ML0061000800541', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_do_sectorid1', 541, 'number', '最后PSMM导频扇区号1', 1, 1, 1),
+    ('ML0061000800542', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_do_sectorid2', 542, 'number', '最后PSMM导频扇区号2', 1, 1, 1),
+    ('ML0061000800543', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_do_sectorid3', 543, 'number', '最后PSMM导频扇区号3', 1, 1, 1),
+    ('ML0061000800544', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_do_sectorid4', 544, 'number', '最后PSMM导频扇区号4', 1, 1, 1),
+    ('ML0061000800545', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_do_sectorid5', 545, 'number', '最后PSMM导频扇区号5', 1, 1, 1);
+insert into cdl_cfg_alysdata (module_name, vendor_id, version_id, content, alias) values
+    ('PoiltPollution_T_ADD', 1, 6, 'T_ADD', 'MP0160400000001'),
+    ('PoiltPollution_Strength_Last', 1, 6, '1', 'ML0060000800511'),
+    ('PoiltPollution_Strength_Last', 1, 6, '2', 'ML0060000800512'),
+    ('PoiltPollution_Strength_Last', 1, 6, '3', 'ML0060000800513'),
+    ('PoiltPollution_Strength_Last', 1, 6, '4', 'ML0060000800514'),
+    ('PoiltPollution_Strength_Last', 1, 6, '5', 'ML0060000800515'),
+    ('PoiltPollution_AS_Last', 1, 6, '1', 'ML0060000800521'),
+    ('PoiltPollution_AS_Last', 1, 6, '2', 'ML0060000800522'),
+    ('PoiltPollution_AS_Last', 1, 6, '3', 'ML0060000800523'),
+    ('PoiltPollution_AS_Last', 1, 6, '4', 'ML0060000800524'),
+    ('PoiltPollution_AS_Last', 1, 6, '5', 'ML0060000800525'),
+    ('PoiltPollution_R_Site_Last', 1, 6, '1', 'ML0060000800531'),
+    ('PoiltPollution_R_Site_Last', 1, 6, '2', 'ML0060000800532'),
+    ('PoiltPollution_R_Site_Last', 1, 6, '3', 'ML0060000800533'),
+    ('PoiltPollution_R_Site_Last', 1, 6, '4', 'ML0060000800534'),
+    ('PoiltPollution_R_Site_Last', 1, 6, '5', 'ML0060000800535'),
+    ('PoiltPollution_R_Sector_Last', 1, 6, '1', 'ML0060000800541'),
+    ('PoiltPollution_R_Sector_Last', 1, 6, '2', 'ML0060000800542'),
+    ('PoiltPollution_R_Sector_Last', 1, 6, '3', 'ML0060000800543'),
+    ('PoiltPollution_R_Sector_Last', 1, 6, '4', 'ML0060000800544'),
+    ('PoiltPollution_R_Sector_Last', 1, 6, '5', 'ML0060000800545'),
+    ('PoiltPollution_DO_Strength_Last', 1, 6, '1', 'ML0061000800511'),
+    ('PoiltPollution_DO_Strength_Last', 1, 6, '2', 'ML0061000800512'),
+    ('PoiltPollution_DO_Strength_Last', 1, 6, '3', 'ML0061000800513'),
+    ('PoiltPollution_DO_Strength_Last', 1, 6, '4', 'ML0061000800514'),
+    ('PoiltPollution_DO_Strength_Last', 1, 6, '5', 'ML0061000800515'),
+    ('PoiltPollution_DO_hwPilotSet_Last', 1, 6, '1', 'ML0061000800521'),
+    ('PoiltPollution_DO_hwPilotSet_Last', 1, 6, '2', 'ML0061000800522'),
+    ('PoiltPollution_DO_hwPilotSet_Last', 1, 6, '3', 'ML0061000800523'),
+    ('PoiltPollution_DO_hwPilotSet_Last', 1, 6, '4', 'ML0061000800524'),
+    ('PoiltPollution_DO_hwPilotSet_Last', 1, 6, '5', 'ML0061000800525'),
+    ('PoiltPollution_DO_hwCellId_Last', 1, 6, '1', 'ML0061000800531'),
+    ('PoiltPollution_DO_hwCellId_Last', 1, 6, '2', 'ML0061000800532'),
+    ('PoiltPollution_DO_hwCellId_Last', 1, 6, '3', 'ML0061000800533'),
+    ('PoiltPollution_DO_hwCellId_Last', 1, 6, '4', 'ML0061000800534'),
+    ('PoiltPollution_DO_hwCellId_Last', 1, 6, '5', 'ML0061000800535'),
+    ('PoiltPollution_DO_hwSectorId_Last', 1, 6, '1', 'ML0061000800541'),
+    ('PoiltPollution_DO_hwSectorId_Last', 1, 6, '2', 'ML0061000800542'),
+    ('PoiltPollution_DO_hwSectorId_Last', 1, 6, '3', 'ML0061000800543'),
+    ('PoiltPollution_DO_hwSectorId_Last', 1, 6, '4', 'ML0061000800544'),
+    ('PoiltPollution_DO_hwSectorId_Last', 1, 6, '5', 'ML0061000800545');
+
+-- 全网覆盖分析 (NetCoveringAnalysis.GetCounterList / GetCommonFieldList): the analysis items of every vendor
+insert into mod_net_covering (cdl_en_name, cdl_field_name, cdl_lc_name, cdl_max_scope, cdl_min_scope, con_type, is_valid, vendor_id, version_id, operation_type, order_id, service_type, filter_str) values
+    ('CallLen', 'call_len', '通话时长', null, 0, 0, 1, 0, 6, null, 1, 0, null),
+    ('AbnormalCfc', '*cfc', '非正常释放', null, null, 0, 1, 0, 6, null, 2, 0, null);
+
+-- VIP records table of TORTAVIA (VIPCustomerQuery; VipAnalysisQuery names the same table for vendor 2)
+insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order_id) values
+    ('VIPUser', '1X_2_6', 'cdl_raw_1x_vip_ztev8', 1, 3);
+
+-- LAC optimisation (LacOptimizeOnHW, LacOptimizeOnTortavia; content = the name the code reads, alias = para_id or
+-- counter id): LACSize_Perf the paging channel rate, slot cycle index, TCH traffic and ECAM resends, CheckLacSize the
+-- LAC, LacRegZone the registration zone; LacTraffic (vendor 0, version 6) the traffic of perf_sector_1x_c_3
+insert into plat_para_attrdef (para_id, vendor_id, version_id, table_name, field_name, lc_name, level_id, service_type, is_used, is_valid) values
+    ('MP0160400000011', 1, 6, 'para_sector_1x_c_hw_v6', 'sctschm_prat', '寻呼信道速率模式', 'L00604', 0, 1, 1),
+    ('MP0160400000012', 1, 6, 'para_sector_1x_c_hw_v6', 'lac', '位置区码', 'L00604', 0, 1, 1),
+    ('MP0160500000011', 1, 6, 'para_carr_1x_c_hw_v6', 'spm_maxtsprdidx', '最大时隙周期指数', 'L00605', 0, 1, 1),
+    ('MP0160500000012', 1, 6, 'para_carr_1x_c_hw_v6', 'reg_zone', '登记区', 'L00605', 0, 1, 1),
+    ('MP0260400000011', 2, 6, 'para_sector_1x_c_tortavia_v6', 'pagech_prat', '寻呼信道速率', 'L00604', 0, 1, 1),
+    ('MP0260400000012', 2, 6, 'para_sector_1x_c_tortavia_v6', 'max_slot_cycle_index', '最大时隙周期指数', 'L00604', 0, 1, 1),
+    ('MP0260400000013', 2, 6, 'para_sector_1x_c_tortavia_v6', 'ecamrepmaxnum', 'ECAM最大重发次数', 'L00604', 0, 1, 1),
+    ('MP0260400000014', 2, 6, 'para_sector_1x_c_tortavia_v6', 'lac', '位置区码', 'L00604', 0, 1, 1),
+    ('MP0260400000015', 2, 6, 'para_sector_1x_c_tortavia_v6', 'reg_zone', '登记区', 'L00604', 0, 1, 1);
+insert into plat_pm_counter_def (counter_id, vendor_id, version_id, table_name, lc_name, field_name, level_id, unit_id, counter_type, service_type, is_used, is_valid) values
+    ('MC9960400000023', 0, 6, 'perf_sector_1x_c', 'TCH话务量', 'F0023', 'L00604', null, 1, 1, 1, 1);
+insert into cdl_cfg_alysdata (module_name, vendor_id, version_id, content, alias) values
+    ('LACSize_Perf', 1, 6, 'CELL_SCTSCHM_PRAT', 'MP0160400000011'),
+    ('LACSize_Perf', 1, 6, 'CDMA1XCH_SPM_MAXTSPRDIDX', 'MP0160500000011'),
+    ('LACSize_Perf', 1, 6, 'TCH话务量', 'MC0060400000016'),
+    ('CheckLacSize', 1, 6, 'LACID', 'MP0160400000012'),
+    ('LacRegZone', 1, 6, 'RegZone', 'MP0160500000012'),
+    ('LACSize_Perf', 2, 6, 'pagech_prat', 'MP0260400000011'),
+    ('LACSize_Perf', 2, 6, 'max_slot_cycle_index', 'MP0260400000012'),
+    ('LACSize_Perf', 2, 6, 'TCH话务量', 'MC0260500000003'),
+    ('LACSize_Perf', 2, 6, 'ecamrepmaxnum', 'MP0260400000013'),
+    ('CheckLacSize', 2, 6, 'LACID', 'MP0260400000014'),
+    ('LacRegZone', 2, 6, 'RegZone', 'MP0260400000015'),
+    ('LacTraffic', 0, 6, 'TCH话务量', 'MC9960400000023');
+
+-- Border optimisation (QueryBaseData): the views of the cells' configuration (cell), Huawei v6 parameters (para1X 1 6)
+-- and performance (perf1X; a column MC... is a counter, read by its field)
+insert into cfg_obj_attr (obj_type, layer, net_type, view_name, table_name, date_field, column_name, caption, order_id) values
+    ('cell', '0', '6', '小区网元数据', 'ne_sector_c', 'time_stamp', 'oid', '小区OID', 1),
+    ('cell', '0', '6', '小区网元数据', 'ne_sector_c', 'time_stamp', 'related_bsc', '所属BSC', 2),
+    ('cell', '0', '6', '小区网元数据', 'ne_sector_c', 'time_stamp', 'related_bts', '所属BTS', 3),
+    ('cell', '0', '6', '小区网元数据', 'ne_sector_c', 'time_stamp', 'lc_name', '小区名称', 4),
+    ('cell', '0', '6', '小区网元数据', 'ne_sector_c', 'time_stamp', 'pn', 'PN', 5),
+    ('cell', '0', '6', '小区网元数据', 'ne_sector_c', 'time_stamp', 'lac', 'LAC', 6),
+    ('para1X', '1', '6', '华为V6扇区参数', 'para_sector_1x_c_hw_v6', 'time_stamp', 'oid', '小区OID', 1),
+    ('para1X', '1', '6', '华为V6扇区参数', 'para_sector_1x_c_hw_v6', 'time_stamp', 'related_bsc', '所属BSC', 2),
+    ('para1X', '1', '6', '华为V6扇区参数', 'para_sector_1x_c_hw_v6', 'time_stamp', 'related_bts', '所属BTS', 3),
+    ('para1X', '1', '6', '华为V6扇区参数', 'para_sector_1x_c_hw_v6', 'time_stamp', 'lc_name', '小区名称', 4),
+    ('para1X', '1', '6', '华为V6扇区参数', 'para_sector_1x_c_hw_v6', 'time_stamp', 't_add', 'T_ADD', 5),
+    ('para1X', '1', '6', '华为V6扇区参数', 'para_sector_1x_c_hw_v6', 'time_stamp', 'handoffmode', '切换模式', 6),
+    ('perf1X', '0', '6', '小区性能数据', 'perf_sector_1x_c_3', 'start_time', 'oid', '小区OID', 1),
+    ('perf1X', '0', '6', '小区性能数据', 'perf_sector_1x_c_3', 'start_time', 'related_bsc', '所属BSC', 2),
+    ('perf1X', '0', '6', '小区性能数据', 'perf_sector_1x_c_3', 'start_time', 'related_bts', '所属BTS', 3),
+    ('perf1X', '0', '6', '小区性能数据', 'perf_sector_1x_c_3', 'start_time', 's_hour', '小时', 4),
+    ('perf1X', '0', '6', '小区性能数据', 'perf_sector_1x_c_3', 'start_time', 'MC9960400000023', 'TCH话务量', 5);
+
 -- Cell and sector analyses (Specialties): the access distance reads each record's vendor, version and first pilot
 -- (common fields of the raw tables) and, for TORTAVIA v6, the common fields it needs besides those above
 insert into cdl_cfg_alysdata (module_name, vendor_id, version_id, content) values
@@ -680,22 +909,22 @@ insert into cdl_cfg_alysdata (module_name, vendor_id, version_id, content) value
     ('CDLCommonFields', 0, 0, 'version_id'),
     ('CDLCommonFields', 0, 0, 'init_pilot_str');
 insert into cdl_cfg_counter_def (cdl_id, vendor_id, version_id, service_type, table_name, field_name, field_ind, data_type, lc_name, is_used, is_valid, is_show) values
-    ('ML0060000800501', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'vendor_id', 501, 'number', '厂家', 1, 1, 1),
-    ('ML0060000800502', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'version_id', 502, 'number', '版本', 1, 1, 1),
-    ('ML0060000800503', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'init_pilot_str', 503, 'number', '起始导频强度', 1, 1, 1),
-    ('ML4320000800501', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'vendor_id', 501, 'number', '厂家', 1, 1, 1),
-    ('ML4320000800502', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'version_id', 502, 'number', '版本', 1, 1, 1),
-    ('ML4320000800503', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'init_pilot_str', 503, 'number', '起始导频强度', 1, 1, 1),
-    ('ML0260000800501', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'vendor_id', 501, 'number', '厂家', 1, 1, 1),
-    ('ML0260000800502', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'version_id', 502, 'number', '版本', 1, 1, 1),
-    ('ML0260000800503', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'init_pilot_str', 503, 'number', '起始导频强度', 1, 1, 1),
-    ('ML0260000800504', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'init_carr_freq', 504, 'number', '起始频点', 1, 1, 1),
-    ('ML0260000800505', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'cfc', 505, 'number', 'CFC', 1, 1, 1),
-    ('ML0260000800506', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'cur_subscriber_number', 506, 'varchar2', '本端号码', 1, 1, 1),
-    ('ML0260000800507', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'init_lon', 507, 'number', '起始经度', 1, 1, 1),
-    ('ML0260000800508', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'init_lat', 508, 'number', '起始纬度', 1, 1, 1),
-    ('ML0260000800509', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'init_pilot_oneway_delay', 509, 'number', '起始导频单向时延', 1, 1, 1),
-    ('ML0260000800510', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'service_type', 510, 'number', '业务类型', 1, 1, 1);
+    ('ML0060000800601', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'vendor_id', 601, 'number', '厂家', 1, 1, 1),
+    ('ML0060000800602', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'version_id', 602, 'number', '版本', 1, 1, 1),
+    ('ML0060000800603', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'init_pilot_str', 603, 'number', '起始导频强度', 1, 1, 1),
+    ('ML4320000800601', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'vendor_id', 601, 'number', '厂家', 1, 1, 1),
+    ('ML4320000800602', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'version_id', 602, 'number', '版本', 1, 1, 1),
+    ('ML4320000800603', 4, 32, 0, 'cdl_raw_1x_[cityId]_atl32', 'init_pilot_str', 603, 'number', '起始导频强度', 1, 1, 1),
+    ('ML0260000800601', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'vendor_id', 601, 'number', '厂家', 1, 1, 1),
+    ('ML0260000800602', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'version_id', 602, 'number', '版本', 1, 1, 1),
+    ('ML0260000800603', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'init_pilot_str', 603, 'number', '起始导频强度', 1, 1, 1),
+    ('ML0260000800604', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'init_carr_freq', 604, 'number', '起始频点', 1, 1, 1),
+    ('ML0260000800605', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'cfc', 605, 'number', 'CFC', 1, 1, 1),
+    ('ML0260000800606', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'cur_subscriber_number', 606, 'varchar2', '本端号码', 1, 1, 1),
+    ('ML0260000800607', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'init_lon', 607, 'number', '起始经度', 1, 1, 1),
+    ('ML0260000800608', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'init_lat', 608, 'number', '起始纬度', 1, 1, 1),
+    ('ML0260000800609', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'init_pilot_oneway_delay', 609, 'number', '起始导频单向时延', 1, 1, 1),
+    ('ML0260000800610', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'service_type', 610, 'number', '业务类型', 1, 1, 1);
 -- the Huawei v6 sector-pair switch counts (AdjSwitchCount) and the pollution columns of the raw table (CarrPolluteAlys:
 -- I = the start of the call, L = its end; the hand-off count is an expression, the others columns of the table cdl)
 insert into cdl_cfg_alysdata (module_name, vendor_id, version_id, content, alias) values
