@@ -26,5 +26,31 @@ namespace RNOP.UIDS.Model.Share.PlatTables
             }
             return "select " + columns + "," + string.Join(",", fields.ToArray()) + " from " + TableName;
         }
+
+        /// <summary>
+        /// 查询的字段：各字段 as 其键，逗号分隔
+        /// </summary>
+        public string BuildFieldString()
+        {
+            List<string> fields = new List<string>();
+            foreach (ParaTableField field in FieldInfo)
+            {
+                fields.Add(TablesManager.FieldCodeToName(field.FieldName) + " as \"" + field.FieldKey + "\"");
+            }
+            return string.Join(",", fields.ToArray());
+        }
+
+        /// <summary>
+        /// 分组查询的字段：各字段的平均值 as 其键，逗号分隔
+        /// </summary>
+        public string BuildAvgFieldString()
+        {
+            List<string> fields = new List<string>();
+            foreach (ParaTableField field in FieldInfo)
+            {
+                fields.Add("avg(" + TablesManager.FieldCodeToName(field.FieldName) + ") as \"" + field.FieldKey + "\"");
+            }
+            return string.Join(",", fields.ToArray());
+        }
     }
 }

@@ -7,7 +7,6 @@ using RNOP.Framework;
 using RNOP.UIDS.CDMA.Model;
 using RNOP.UIDS.CDMA.BLL.Theme;
 using RNOP.UIDS.CDMA.BLL.Objects;
-using RNOP.UIDS.CDMA.DAL.Mapping;
 using RNOP.UIDS.CDMA.DAL.BaseData;
 using RNOP.UIDS.CustomObjects.Mapper;
 using RNOP.UIDS.CDMA.DAL.DataQuery;
@@ -17,9 +16,7 @@ using RNOP.UIDS.CDMA.Model.Enums;
 using RNOP.UIDS.Model;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.BLL.Share.Utils;
-using RNOP.UIDS.CustomObjects.Formatter;
 using System.Data;
-using RNOP.Common;
 using System.Collections;
 
 namespace RNOP.UIDS.CDMA.DAL.Theme

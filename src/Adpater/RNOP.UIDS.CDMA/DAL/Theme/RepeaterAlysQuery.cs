@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Data;
 using RNOP.UIDS.CDMA.DAL.DataQuery;
 using RNOP.UIDS.CDMA.Model.BaseData;
-using RNOP.UIDS.COMMON.NeUtilsLib;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.DAL;
 using RNOP.UIDS.DAL.Share;

@@ -10,7 +10,6 @@ using RNOP.UIDS.CDMA.BLL.Theme.IFace;
 using RNOP.UIDS.CDMA.DAL.Theme;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.CDMA.Model.Conditions;
-using RNOP.UIDS.Utils.Data;
 using RNOP.UIDS.Model;
 
 namespace RNOP.UIDS.CDMA.BLL.Theme

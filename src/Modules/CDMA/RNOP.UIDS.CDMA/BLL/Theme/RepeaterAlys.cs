@@ -7,7 +7,6 @@ using RNOP.UIDS;
 using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.Model;
-using RNOP.UIDS.Model.Query;
 using RNOP.Framework;
 using RNOP.Framework.Attributes;
 using RNOP.UIDS.CDMA;
@@ -17,7 +16,6 @@ using RNOP.UIDS.CDMA.Model;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.CDMA.BLL.Objects;
 using RNOP.UIDS.CDMA.DAL.BaseData;
-using RNOP.UIDS.Utils.Data;
 using RNOP.UIDS.BLL.Share.Utils;
 using RNOP.UIDS.Utils.Geography;
 

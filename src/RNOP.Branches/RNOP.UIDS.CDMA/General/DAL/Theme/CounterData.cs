@@ -473,6 +473,16 @@ namespace RNOP.UIDS.CDMA.DAL.Theme
 
         #region 取保留几位小数的浮点数
         /// <summary>
+        /// 取保留两位小数的浮点数
+        /// </summary>
+        /// <param name="obj">值</param>
+        /// <returns>浮点数</returns>
+        public static double ToDouble(object obj)
+        {
+            return ToDouble(obj, 2);
+        }
+
+        /// <summary>
         /// 取保留几位小数的浮点数
         /// </summary>
         /// <param name="obj">值</param>

@@ -12,10 +12,8 @@ using RNOP.UIDS.Utils;
 using RNOP.UIDS.CDMA.Model.Conditions;
 using System.Collections;
 using RNOP.UIDS.DAL;
-using RNOP.UIDS.DAL.DataQuery;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.Model;
-using Ralvitor.RNOP.Common.Cfg;
 
 namespace RNOP.UIDS.CDMA.DAL.Theme
 {

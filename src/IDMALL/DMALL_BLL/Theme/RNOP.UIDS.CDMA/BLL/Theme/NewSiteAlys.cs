@@ -11,8 +11,6 @@ using RNOP.UIDS.CDMA.DAL.BaseData;
 
 using RNOP.UIDS.Model;
 using RNOP.UIDS.DAL.Share;
-using RNOP.UIDS.CDMA.BLL.CellAntennasAlys;
-using RNOP.Common;
 
 using System.Data;
 namespace RNOP.UIDS.CDMA.BLL.Theme
