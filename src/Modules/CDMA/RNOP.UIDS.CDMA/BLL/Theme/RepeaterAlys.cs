@@ -87,7 +87,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme
                         continue;
                     
                     //是否从邻区规划拿
-                    var neiSector=nc.QueryAdjCells(cellRow[0]["related_sector"].ToString(), repeaterDate);
+                    var neiSector=nc.QueryAdjCells(cellRow[0]["related_sector"].ToString(), repeaterDate, null);
                     if (neiSector != null && neiSector.Rows.Count > 0)
                     {
                         foreach (DataRow dr in neiSector.Rows)
