@@ -1557,7 +1557,7 @@ create table cfg_obj_attr (
 );
 
 -- Cell and sector analyses (Specialties): repeaters of the sectors (GetZfzInfo: the repeater's position and its site's,
--- ne_bts_c, on the same time_stamp), the carrier frequencies each vendor uses (CfgCarrFreqDefine; sys_type 0 1X), the
+-- ne_bts_c, on the same time_stamp; RepeaterAlys: its first configuration, serial_no 0, and its opening time dredge_time), the carrier frequencies each vendor uses (CfgCarrFreqDefine; sys_type 0 1X), the
 -- Huawei v6 sector-pair switch counts (AdjSwitchCount; table and count column named in cdl_cfg_alysdata 'DTAdjSwitchCount',
 -- is_nbr 1 when the target is a configured neighbour). The access distance (CellConnDistance, SectorConnDistance) reads
 -- the raw CDL tables, which also have the columns vendor_id integer, version_id integer and init_pilot_str real; the
@@ -1574,7 +1574,9 @@ create table ne_repeater_c (
     related_sector text,
     longitude real,
     latitude real,
-    to_sector_dist real
+    to_sector_dist real,
+    dredge_time datetime,
+    serial_no integer
 );
 
 create table cfg_carrfreq_define (
@@ -1664,4 +1666,20 @@ create table mod_expdb_modulecfg (
     order_id integer,
     disp_type integer,
     remark text
+);
+
+-- New-site analysis (NewSiteAlys): the sites opened in a period (necur_bts_c birth_date, serial_no 0) and the carrier
+-- counters of the new site and of its neighbour sites before and after it opened, read with the carrier's sector number
+alter table perf_carr_1x_c_hw_v6_3 add column sector_id integer;
+alter table perf_carr_1x_c_hw_v6_part2_3 add column sector_id integer;
+
+-- Radio-resource statistics (RadioResStat): the resources counted (s_comment: the query, {0} the level's column, {1} the
+-- day and objects), read on the ne_ tables of the day
+create table mod_radioresstat_cfg_resinfo (
+    res_id integer,
+    res_name text,
+    parent_id integer,
+    field_name text,
+    s_comment text,
+    is_valid integer
 );

@@ -966,3 +966,25 @@ insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order
     ('OverloadCount_1', 'DRC平均申请速率(kbps)', 'MC0169260050004', 1, 2),
     ('OverloadCount_1', '前向时隙占用率(%)', 'MC0169260050005', 1, 3),
     ('OverloadCount_1', '平均激活用户数', 'MC0161654517294', 1, 4);
+
+-- Repeater analysis (RepeaterAlys.GetTchTraffic): the counters offered by default (item_text = name, item_value = counter id)
+insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order_id) values
+    ('RepeaterAnlys_DefaultIndex', 'TCH话务量(不含切换)(话音)', 'MC0060400000016', 1, 1),
+    ('RepeaterAnlys_DefaultIndex', 'TCH掉话次数', 'MC0060400000020', 1, 2),
+    ('RepeaterAnlys_DefaultIndex', 'TCH掉话率(%)', 'MC0060400000021', 1, 3);
+
+-- New-site analysis (NewSiteAlys): the traffic counter whose change it sums (NewSiteAnlys, the first one) and the
+-- counters offered by default (NewSiteAnlys_DefaultIndex)
+insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order_id) values
+    ('NewSiteAnlys', '话务量强度(Erl)', 'MC0060500000201', 1, 1),
+    ('NewSiteAnlys_DefaultIndex', 'TCH掉话次数', 'MC0060500000010', 1, 1);
+
+-- Radio-resource statistics (RadioResStat): the levels (item_value = level: L00690 city, L00691 district, L00602 BSC)
+-- and the resources, by the ids CounterData.GetTableName knows (6 sites in ne_bts_c, 2 sectors)
+insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order_id) values
+    ('RadioResStat', '地市', 'L00690', 1, 1),
+    ('RadioResStat', '区县', 'L00691', 1, 2),
+    ('RadioResStat', 'BSC', 'L00602', 1, 3);
+insert into mod_radioresstat_cfg_resinfo (res_id, res_name, parent_id, field_name, s_comment, is_valid) values
+    (6, '基站', 0, 'bts_num', 'select {0}, count(*) from ne_bts_c where serial_no=0{1} group by {0}', 1),
+    (2, '扇区', 0, 'sector_num', 'select {0}, count(*) from ne_sector_c where serial_no=0{1} group by {0}', 1);
