@@ -1683,3 +1683,21 @@ create table mod_radioresstat_cfg_resinfo (
     s_comment text,
     is_valid integer
 );
+
+-- Cell performance table (PerfData.GetCellPerfTable): the hourly sector counters of the cells, by the field of each
+-- counter's definition (plat_pm_counter_def field_name, e.g. Huawei v6's F0016, F0020, F0021)
+create table perf_sector_c_3 (
+    oid text,
+    city_id integer,
+    district_id integer,
+    related_msc text,
+    related_bsc text,
+    related_bts text,
+    lac text,
+    start_time datetime,
+    s_hour integer,
+    gp integer,
+    F0016 real,
+    F0020 real,
+    F0021 real
+);
