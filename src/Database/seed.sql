@@ -925,6 +925,12 @@ insert into cdl_cfg_counter_def (cdl_id, vendor_id, version_id, service_type, ta
     ('ML0260000800608', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'init_lat', 608, 'number', '起始纬度', 1, 1, 1),
     ('ML0260000800609', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'init_pilot_oneway_delay', 609, 'number', '起始导频单向时延', 1, 1, 1),
     ('ML0260000800610', 2, 6, 0, 'cdl_raw_1x_[cityId]_tortaviav6', 'service_type', 610, 'number', '业务类型', 1, 1, 1);
+-- the counters of the sector service quality (SectorAnlyse: content = common field of the raw table, alias = caption)
+insert into cdl_cfg_alysdata (module_name, vendor_id, version_id, content, alias) values
+    ('SectorQualityCounters', 1, 6, 'call_len', '通话时长(秒)'),
+    ('SectorQualityCounters', 1, 6, 'init_pilot_str', '起始导频强度'),
+    ('SectorQualityCounters', 4, 32, 'call_len', '通话时长(秒)'),
+    ('SectorQualityCounters', 4, 32, 'init_pilot_str', '起始导频强度');
 -- the Huawei v6 sector-pair switch counts (AdjSwitchCount) and the pollution columns of the raw table (CarrPolluteAlys:
 -- I = the start of the call, L = its end; the hand-off count is an expression, the others columns of the table cdl)
 insert into cdl_cfg_alysdata (module_name, vendor_id, version_id, content, alias) values
