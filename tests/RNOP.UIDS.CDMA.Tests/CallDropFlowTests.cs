@@ -100,6 +100,11 @@ namespace RNOP.UIDS.CDMA.Tests
         {
             Assert.Equal(new[] { "S4:96", "S1:97.5", "S2:98", "S1:99.5", "S3:99.8", "S3:99.9" },
                 Rows(Table(Run("CallSetupTopN", ""), 0), "呼叫建立成功率(%)"));
+            // 成功率<=98%，再要求呼叫尝试>100次（S4只有80次）
+            Assert.Equal(new[] { "S4:96", "S1:97.5", "S2:98" },
+                Rows(Table(Run("CallSetupTopN", "", "CallSetupTopN.CallSetupRateTreashold=0.98"), 0), "呼叫建立成功率(%)"));
+            Assert.Equal(new[] { "S1:97.5", "S2:98" }, Rows(Table(Run("CallSetupTopN", "",
+                "CallSetupTopN.CallSetupRateTreashold=0.98", "CallSetupTopN.CallAttemptTimesTreashold=100"), 0), "呼叫建立成功率(%)"));
         }
 
         [Fact]

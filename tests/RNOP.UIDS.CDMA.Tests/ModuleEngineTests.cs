@@ -48,6 +48,7 @@ namespace RNOP.UIDS.CDMA.Tests
             return new List<ConfigProperty>
             {
                 new ConfigProperty("Rate", "比例", "", ConfigPropertyTypes.Percent, false, 0.5f),
+                new ConfigProperty("Threshold", "成功率阈值", "", ConfigPropertyTypes.Percent, false, 99),
                 new ConfigProperty("Used", "是否使用", "", ConfigPropertyTypes.Bool, false, true),
                 new ConfigProperty("Category", "结果编号", "", ConfigPropertyTypes.Int, false, AbstractModule<TrailContext>.COMMAND_CONTINUE),
                 new ConfigProperty("Day", "日", "", ConfigPropertyTypes.Enum, false, Enum.GetNames(typeof(DayOfWeek)), DayOfWeek.Monday)
@@ -76,10 +77,12 @@ namespace RNOP.UIDS.CDMA.Tests
         }
 
         [Fact]
-        public void ConfigOverridesKeepTheTypeOfTheDefault()
+        public void ConfigOverridesTakeTheDeclaredTypeAndKeepTheDefaultsOwnWhereTheyCan()
         {
             IModuleConfig config = new TestSecondConfig();
             config.SetValue("Rate", "0.25");
+            config.SetValue("Threshold", "0.95");
+            Assert.Equal(0.95, (double)config.Get("Threshold"));
             config.SetValue("Day", "Friday");
             Assert.Equal(0.25f, (float)config.Get("Rate"));
             Assert.Equal(DayOfWeek.Friday, config.Get("Day"));

@@ -11,6 +11,7 @@ namespace RNOP.UIDS.Share.BLL.SyntheticAnalysis
     {
         private readonly string _key;
         private Dictionary<string, object> _values;
+        private readonly Dictionary<string, ConfigPropertyTypes> _types = new Dictionary<string, ConfigPropertyTypes>();
 
         /// <param name="key">配置的键</param>
         protected AbstractConfig(string key)
@@ -41,7 +42,10 @@ namespace RNOP.UIDS.Share.BLL.SyntheticAnalysis
                 {
                     _values = new Dictionary<string, object>();
                     foreach (ConfigProperty property in GetPropertyDescriptors())
+                    {
                         _values[property.Key] = property.DefaultValue;
+                        _types[property.Key] = property.PropertyType;
+                    }
                 }
                 return _values;
             }
@@ -56,7 +60,8 @@ namespace RNOP.UIDS.Share.BLL.SyntheticAnalysis
         }
 
         /// <summary>
-        /// 以文本设置参数的值，文本转换为缺省值的类型（枚举按名称），取值时拆箱转换仍然有效
+        /// 以文本设置参数的值：文本转换为缺省值的类型（枚举按名称），取值时拆箱转换仍然有效；
+        /// 输入类型为小数（百分比、浮点数、数值）而缺省值为整数的参数转换为double
         /// </summary>
         public void SetValue(string key, string text)
         {
@@ -64,9 +69,35 @@ namespace RNOP.UIDS.Share.BLL.SyntheticAnalysis
             if (!Values.TryGetValue(key, out value))
                 throw new ArgumentException(string.Format("配置{0}没有参数{1}", _key, key));
             Type type = value.GetType();
+            if (IsDecimal(_types[key]) && (type == typeof(int) || type == typeof(long) || type == typeof(short)))
+                type = typeof(double);
             Values[key] = type.IsEnum
                 ? Enum.Parse(type, text)
                 : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+        }
+
+        private static bool IsDecimal(ConfigPropertyTypes type)
+        {
+            switch (type)
+            {
+                case ConfigPropertyTypes.Double:
+                case ConfigPropertyTypes.DoubleP:
+                case ConfigPropertyTypes.Float:
+                case ConfigPropertyTypes.FLOAT:
+                case ConfigPropertyTypes.FloatEx:
+                case ConfigPropertyTypes.FloatP:
+                case ConfigPropertyTypes.FloatWithRetriction:
+                case ConfigPropertyTypes.Number:
+                case ConfigPropertyTypes.number:
+                case ConfigPropertyTypes.Percent:
+                case ConfigPropertyTypes.percent:
+                case ConfigPropertyTypes.Percentage:
+                case ConfigPropertyTypes.SingleNumberInput:
+                case ConfigPropertyTypes.TypeNonNegativeFloat:
+                    return true;
+                default:
+                    return false;
+            }
         }
     }
 }

@@ -28,8 +28,12 @@ namespace RNOP.UIDS.Share.BLL.SyntheticAnalysis
             ConfigPropertyTypes propertyType, bool readOnly, string[] values, object defaultValue)
         {
             Key = key;
+            PropertyType = propertyType;
             DefaultValue = defaultValue;
         }
+
+        /// <summary>参数的输入类型</summary>
+        public ConfigPropertyTypes PropertyType { get; private set; }
 
         /// <summary>参数名</summary>
         public string Key { get; private set; }

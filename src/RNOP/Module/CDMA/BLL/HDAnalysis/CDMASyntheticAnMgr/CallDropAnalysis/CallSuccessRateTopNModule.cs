@@ -60,6 +60,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.Synthetic.CallDropAnalysis
           RNOP.UIDS.CDMA.BLL.Theme.CallDropAnalysis.CallSuccessRateTopNParms parm = new UIDS.CDMA.BLL.Theme.CallDropAnalysis.CallSuccessRateTopNParms();
           parm.TrafficTreashold = float.Parse(Config.Get("TrafficTreashold").ToString());//业务信道话务量阈值（不含切）
           parm.CallSetupRateTreashold = float.Parse(Config.Get("CallSetupRateTreashold").ToString());//呼叫建立成功率阈值
+          parm.CallAttemptTimesTreashold = float.Parse(Config.Get("CallAttemptTimesTreashold").ToString());//呼叫尝试次数阈值
           parm.TopN = int.Parse(Config.Get("TopN").ToString());//取前多少个值
           UIDS.CDMA.BLL.Theme.CallDropAnalysis.CallSuccessRateTopN call = new UIDS.CDMA.BLL.Theme.CallDropAnalysis.CallSuccessRateTopN(this.Context.ObjectFilter, this.Context.AnalysisTime, parm);
           call.JobProgressListener = this.JobProgressListener;
