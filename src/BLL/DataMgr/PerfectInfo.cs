@@ -1,4 +1,3 @@
-using Ralvitor.RNOP.Common.Compress;
 
 namespace RNOP.UIDS.CDMA.BLL.DataMgr
 {

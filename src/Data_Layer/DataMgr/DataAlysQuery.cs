@@ -6,7 +6,7 @@ using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.Model;
 using RNOP.UIDS.DAL.Share;
 
-namespace ELVOLIX.UIDS.CDMA.DAL.DataMgr
+namespace RNOP.UIDS.CDMA.DAL.DataMgr
 {
     public class DataAlysQuery
     {

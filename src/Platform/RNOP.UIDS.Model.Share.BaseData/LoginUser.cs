@@ -19,5 +19,11 @@ namespace RNOP.UIDS.Model.Share.BaseData
 
         /// <summary>用户中文名</summary>
         public string UserLcName { get; set; }
+
+        /// <summary>限定用户可见地市的SQL条件（如" and city_id in (1,2)"）；控制台用户不限地市，为空</summary>
+        public string SqlCityIds
+        {
+            get { return string.Empty; }
+        }
     }
 }

@@ -19,6 +19,14 @@ namespace RNOP.UIDS.Model.Share.BaseData
             return Builder.GetOne<Province>(provinceId);
         }
 
+        /// <summary>
+        /// 系统所在的省份：应用配置（cfg_app_config）province_id的省份，该省份不在cfg_province时返回null
+        /// </summary>
+        public static Province GetCurrent()
+        {
+            return GetById(int.Parse(AppConfig.GetValue("province_id")));
+        }
+
         /// <summary>省份ID</summary>
         [FieldMap("province_id", IsKey = true)]
         public int ProvinceId { get; set; }

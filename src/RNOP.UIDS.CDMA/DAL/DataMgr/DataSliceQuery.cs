@@ -5,7 +5,6 @@ namespace RNOP.UIDS.CDMA.DAL.DataMgr
 	using System.Data;
 	using System.Globalization;
 	using RNOP.UIDS.CDMA.DAL;
-	using RNOP.UIDS.AutoDownload;
 	using RNOP.UIDS.DAL;
 	using RNOP.UIDS.CustomObjects;
 	using RNOP.UIDS.DAL.Share;

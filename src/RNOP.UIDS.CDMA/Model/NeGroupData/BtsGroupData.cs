@@ -1,9 +1,6 @@
 using System;
 using RNOP.UIDS.CDMA.DAL.BaseData;
 using RNOP.UIDS.Share.BLL;
-using Ralvitor.RNOP.Common.Data;
-using Ralvitor.RNOP.Common.Text;
-using Ralvitor.RNOP.Common.Data.Handlers;
 using System.Data;
 using RNOP.UIDS.CDMA.Model.BaseData;
 using RNOP.UIDS.CustomObjects;

@@ -4,12 +4,10 @@ using System.Linq;
 using System.Data;
 using System.Collections;
 
-using RNOP.UIDS.BLL.CDMA.DataMgr;
 using RNOP.UIDS.Model;
 using RNOP.UIDS.CDMA.DAL.DataMgr;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.Model.GSM.Conditions;
-using RNOP.UIDS.CDMA.DAL.SpecialCell;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.DAL.Share.BaseData;
 using RNOP.Framework.Attributes;

@@ -6,7 +6,7 @@ using System.Globalization;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.Utils.Geography;
 using RNOP.UIDS.CustomObjects;
-namespace ELVOLIX.UIDS.CDMA.Model.NeGroupData
+namespace RNOP.UIDS.CDMA.Model.NeGroupData
 {
     /// <summary>
     /// 网元分组

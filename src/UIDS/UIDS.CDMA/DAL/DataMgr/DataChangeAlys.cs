@@ -4,7 +4,6 @@ using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.DAL;
 using RNOP.UIDS.Utils.Logger;
 using RNOP.UIDS.Share.Model.BaseData;
-using RNOP.UIDS.CDMA.Model.Base;
 using RNOP.UIDS.CDMA.DAL.BaseData;
 using RNOP.UIDS.CDMA.Model;
 using RNOP.UIDS.CDMA.Model.Conditions;
@@ -12,9 +11,6 @@ using RNOP.UIDS.Utils.Background;
 using log4net;
 using RNOP.UIDS.CDMA.Model.BaseData;
 using RNOP.UIDS.CustomObjects.Mapper;
-using RNOP.UIDS.Share.Model.Conditions;
-using SQL = RNOP.UIDS.CDMA.DAL.SQLServer.Theme;
-using ORA = RNOP.UIDS.CDMA.DAL.Oracle.Theme;
 
 namespace RNOP.UIDS.CDMA.DAL.DataMgr
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 
-using RNOP.UIDS.DAL.NeGroup;
 using RNOP.UIDS.Model;
 using Ralvitor.RNOP.Common;
 

@@ -1,14 +1,14 @@
 using System;
 using System.Data;
 using System.Linq;
-using ELVOLIX.UIDS.CDMA.Model.BaseData;
-using ELVOLIX.UIDS.CDMA.DAL.BaseData;
+using RNOP.UIDS.CDMA.Model.BaseData;
+using RNOP.UIDS.CDMA.BLL.BaseData;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.DAL;
 using RNOP.Framework;
 using RNOP.UIDS.DAL.Share;
 
-namespace ELVOLIX.UIDS.CDMA.Model.NeGroupData
+namespace RNOP.UIDS.CDMA.Model.NeGroupData
 {
     public class BscGroupData : GroupData
     {

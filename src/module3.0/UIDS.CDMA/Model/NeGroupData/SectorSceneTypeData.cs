@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using ELVOLIX.UIDS.CDMA.Model.BaseData;
+using RNOP.UIDS.CDMA.Model.BaseData;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.Model.Share;
 
-namespace ELVOLIX.UIDS.CDMA.Model.NeGroupData
+namespace RNOP.UIDS.CDMA.Model.NeGroupData
 {
     public class SectorSceneTypeData:GroupData
     {
@@ -29,13 +29,13 @@ namespace ELVOLIX.UIDS.CDMA.Model.NeGroupData
             
             foreach (DataRow dr in srcTable.Rows)
             {
-                string val1 = dr["scene_type1"] == DBNull.Value ? "未知" : ELVOLIX.UIDS.CDMA.Model.BaseData.PlatDict.GetDictVal(
+                string val1 = dr["scene_type1"] == DBNull.Value ? "未知" : RNOP.UIDS.CDMA.Model.BaseData.PlatDict.GetDictVal(
                     SceneTypeDictGroup,
                     Convert.ToInt32(dr["scene_type1"].ToString()));
-                string val2 = dr["scene_type2"] == DBNull.Value ? "未知" : ELVOLIX.UIDS.CDMA.Model.BaseData.PlatDict.GetDictVal(
+                string val2 = dr["scene_type2"] == DBNull.Value ? "未知" : RNOP.UIDS.CDMA.Model.BaseData.PlatDict.GetDictVal(
                     SceneTypeDictGroup,
                     Convert.ToInt32(dr["scene_type2"].ToString()));
-                string val3 = dr["scene_type3"] == DBNull.Value ? "未知" : ELVOLIX.UIDS.CDMA.Model.BaseData.PlatDict.GetDictVal(
+                string val3 = dr["scene_type3"] == DBNull.Value ? "未知" : RNOP.UIDS.CDMA.Model.BaseData.PlatDict.GetDictVal(
                     SceneTypeDictGroup,
                     Convert.ToInt32(dr["scene_type3"].ToString()));
                 if(!strList.Contains(val1))

@@ -6,17 +6,10 @@ using System.Collections.Generic;
 
 using RNOP.UIDS.CDMA.Model;
 
-using RNOP.UIDS.BIZ.CDMA;
 
 using RNOP.UIDS.CustomObjects;
 
-using RNOP.UIDS.Model.Share.Layers;
-using RNOP.UIDS.Model.Share.Charts;
 using RNOP.UIDS.CDMA.BLL.BaseData;
-using RNOP.UIDS.BIZ.CDMA.BaseData;
-using RNOP.Common.Query;
-using RNOP.UIDS.BIZ.Share;
-using Ralvitor.RNOP.Common.Common;
 using RNOP.UIDS.Model.Share.Objects;
 
 #endregion

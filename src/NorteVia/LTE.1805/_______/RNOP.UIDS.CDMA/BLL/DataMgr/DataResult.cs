@@ -4,10 +4,8 @@ using RNOP.UIDS.CDMA.BLL.DataMgr;
 using RNOP.UIDS.CDMA.DAL;
 using RNOP.UIDS.CDMA.Model;
 using RNOP.UIDS.CDMA.Model.Conditions;
-using RalviTor.Net.Ftp;
 using Ralvitor.RNOP.Common;
 using RNOP.UIDS.CDMA.BLL.UserAlys;
-using RNOP.UIDS.CDMA.Model.DataDefine;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.DAL;
 

@@ -5,16 +5,14 @@ namespace RNOP.UIDS.CDMA.BLL.Utils
     using System.Runtime.Remoting;
 	using System.Text;
     using RNOP.Framework.Attributes;
-    using RNOP.UIDS.BLL.Spring.Domain;
     using RNOP.UIDS.CDMA.BLL.AdvancePackage;
+    using RNOP.UIDS.CDMA.BLL.BaseData;
     using RNOP.UIDS.CDMA.BLL.Objects;
     using RNOP.UIDS.CDMA.DAL.BaseData;
     using RNOP.UIDS.CDMA.DAL.Utils;
     using RNOP.UIDS.CDMA.Model;
-	using RNOP.UIDS.CDMA.Model.Enums.Auxiliary;
     using RNOP.UIDS.CustomObjects;
 	using RNOP.UIDS.DAL.Share.BaseData;
-	using RNOP.UIDS.Model.Auxiliary;
 
     [ServiceImplementation]
 	public class BaseData : RNOP.UIDS.BLL.Share.Utils.BaseData, IBaseData
