@@ -1302,3 +1302,152 @@ create table mod_para_imp_adj (
     carr_freq integer,
     tgt_oid text
 );
+
+-- 数据变化分析 (DataChangeAlys, DataAlysQuery): each data type names its table (table_name: daily snapshots by
+-- time_stamp, such as ne_sector_c or a parameter table), the fields that make a row's key (key_fieldlist, oid first)
+-- and the NE level of its oid (objlevel_id); data_type 2 is base data, 3 parameters of a vendor and version.
+-- mod_datachange_para lists the fields (field_name) that may be compared, with their names.
+create table mod_datachange_data (
+    data_id integer,
+    data_name text,
+    data_type integer,
+    objlevel_id text,
+    table_name text,
+    key_fieldlist text,
+    time_fieldname text,
+    vendor_id integer,
+    version_id integer,
+    is_valid integer,
+    order_id integer
+);
+
+create table mod_datachange_para (
+    data_id integer,
+    para_name text,
+    field_name text,
+    is_valid integer,
+    order_id integer
+);
+
+-- 数据完整性 (DataPerfectChk): data collected per BSC and level (is_succ 1 collected), hourly PM of the cells
+create table plat_gap_pm_loginfo (
+    bscoid text,
+    bsc_name text,
+    city_id integer,
+    vendor_id integer,
+    level_id text,
+    start_time datetime,
+    is_succ integer
+);
+
+create table plat_gap_para_bscloginfo (
+    bscoid text,
+    bsc_name text,
+    city_id integer,
+    vendor_id integer,
+    level_id text,
+    time_stamp datetime,
+    is_succ integer
+);
+
+create table perf_cell_g_3 (
+    oid text,
+    related_bsc text,
+    start_time datetime
+);
+
+-- 数据切片 (DataSlice, DataSliceQuery): projects, their slice times (dates or holidays, data types of plat_dict
+-- type 18, cities), holidays (is_lunar 1: dates such as 正月初一), the data types sliced and the slice log
+create table mod_dataslice_project (
+    project_id integer,
+    project_name text,
+    parent_id integer
+);
+
+create table mod_dataslice_time (
+    time_id integer,
+    start_date text,
+    end_date text,
+    slice_time text,
+    is_holiday integer,
+    project_id integer,
+    datatype_idlist text,
+    city_list text,
+    user_name text,
+    time_stamp text,
+    s_comment text
+);
+
+create table mod_dataslice_holiday (
+    holiday_id integer,
+    holiday_name text,
+    start_date text,
+    end_date text,
+    is_lunar integer
+);
+
+create table mod_dataslice_data (
+    datatype_id integer
+);
+
+create table mod_dataslice_loginfo (
+    time_id integer,
+    project_id integer,
+    data_id integer,
+    slice_time datetime,
+    execute_time datetime
+);
+
+-- 网元树 (BaseData.GetNeSelectedObject, ObjectGroupSelect): the nodes of each group type and level; a node's
+-- children are the rows whose parent_id is its id (top nodes -1). data_source_type 1: data_source is a SQL statement,
+-- 2: the class name of an IGroupData (RNOP.UIDS.CDMA.Model.NeGroupData.*), 3: a comma-separated list of OIDs.
+-- key_field and caption_field name the columns of a child's key and caption; filter_string holds conditions
+-- separated by $$ (@CityId, @Vendor are replaced); a child's filter gets key_field='<parent key>' of its parent.
+create table mod_custom_tree (
+    id integer,
+    parent_id integer,
+    type_name text,
+    level_id text,
+    caption text,
+    data_source_type integer,
+    data_source text,
+    key_field text,
+    caption_field text,
+    filter_string text,
+    trans_instance text,
+    order_field text,
+    parent_key text
+);
+
+-- BSCs serving a city (BscGroupData takes a city's BSCs from here when it has any, else from necur_bsc_c)
+create table cfg_gsa_city_relation (
+    city_id integer,
+    related_bsc text
+);
+
+-- 网元分组 (NodeGroupData, ProvinceGroupData): groups (group_mode 1 filter_exp on the NEs of level group_type 2 BSC,
+-- 3 BTS, 4 sector; 2 the NEs inside the polygons of mod_negroup_areainfo, "lon,lat;lon,lat;..."; else the members
+-- in mod_negroup_info)
+create table mod_negroup_detail (
+    group_id integer,
+    parent_id integer,
+    group_name text,
+    group_type integer,
+    group_mode integer,
+    filter_exp text,
+    city_id integer
+);
+
+create table mod_negroup_info (
+    group_id integer,
+    oid text,
+    lc_name text,
+    is_group integer,
+    city_id integer
+);
+
+create table mod_negroup_areainfo (
+    group_id integer,
+    area_points text,
+    city_id integer
+);

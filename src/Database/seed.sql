@@ -672,3 +672,12 @@ insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order
     ('SwitchTimes_1X', '2', 'F0001|soft_switch_times|软切换请求次数,F0002|hard_switch_times|硬切换请求次数', 1, 2),
     ('SwitchTimes_1X', '4', 'F0001|switch_times|切换请求次数', 1, 3),
     ('ATLAdjCellPriorField', 'adj_prior', 'adj_prior', 1, 1);
+
+-- 数据完整性 (DataPerfectChk): the NE levels whose collected PM data (PerfPerfectChk, plat_gap_pm_loginfo) and
+-- parameter data (ParaPerfectChk, plat_gap_para_bscloginfo) are checked per BSC
+insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order_id) values
+    ('PerfPerfectChk', 'BSC', 'L00602', 1, 1),
+    ('PerfPerfectChk', '扇区', 'L00604', 1, 2),
+    ('PerfPerfectChk', '载频', 'L00605', 1, 3),
+    ('ParaPerfectChk', 'BSC', 'L00602', 1, 1),
+    ('ParaPerfectChk', '扇区', 'L00604', 1, 2);
