@@ -278,7 +278,7 @@ namespace RNOP.UIDS.CDMA.DAL.DataMgr
                 string sql;
                 if (sliceTime.holidayID == null)    //非节假日
                 {
-                    sql = "insert into mod_dataslice_time(time_id,start_date,end_date,slice_time,is_holiday,project_id,datatype_idlist,city_list,user_name,time_stamp,comment) values(" + GetMaxID("time_id", "mod_dataslice_time") + ",'" + SqlQuote(sliceTime.startDate) + "','" + SqlQuote(sliceTime.endDate) + "','" + SqlQuote(sliceTime.sliceTime) + "',0," + sliceTime.projectID + ",'"
+                    sql = "insert into mod_dataslice_time(time_id,start_date,end_date,slice_time,is_holiday,project_id,datatype_idlist,city_list,user_name,time_stamp,s_comment) values(" + GetMaxID("time_id", "mod_dataslice_time") + ",'" + SqlQuote(sliceTime.startDate) + "','" + SqlQuote(sliceTime.endDate) + "','" + SqlQuote(sliceTime.sliceTime) + "',0," + sliceTime.projectID + ",'"
                                                                 + SqlQuote(sliceTime.dataTypeIDList) + "','" + SqlQuote(sliceTime.cityList) + "','" + SqlQuote(sliceTime.userName) + "','" + SqlQuote(sliceTime.timeStamp) + "','" + SqlQuote(sliceTime.comment) + "')";
 					
                     i = AdoNetHelper.Instance.DoExecute(sql);                    
@@ -324,7 +324,7 @@ namespace RNOP.UIDS.CDMA.DAL.DataMgr
                     {
                         sliceTime.timeID = GetMaxID("time_id", "mod_dataslice_time");
                     }
-                    sql = "insert into mod_dataslice_time(time_id,start_date,end_date,slice_time,is_holiday,project_id,datatype_idlist,city_list,user_name,time_stamp,comment) values(" + sliceTime.timeID + ",'" + SqlQuote(sliceTime.startDate) + "','" + SqlQuote(sliceTime.endDate) + "','" + SqlQuote(sliceTime.sliceTime) + "',"
+                    sql = "insert into mod_dataslice_time(time_id,start_date,end_date,slice_time,is_holiday,project_id,datatype_idlist,city_list,user_name,time_stamp,s_comment) values(" + sliceTime.timeID + ",'" + SqlQuote(sliceTime.startDate) + "','" + SqlQuote(sliceTime.endDate) + "','" + SqlQuote(sliceTime.sliceTime) + "',"
                            + isHoliday + "," + sliceTime.projectID + ",'" + SqlQuote(sliceTime.dataTypeIDList) + "','" + SqlQuote(sliceTime.cityList) + "','" + SqlQuote(sliceTime.userName) + "','" + SqlQuote(sliceTime.timeStamp) + "','" + SqlQuote(sliceTime.comment) + "')";
 					
                     i = AdoNetHelper.Instance.DoExecute(sql);

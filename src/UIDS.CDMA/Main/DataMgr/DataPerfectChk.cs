@@ -6,6 +6,7 @@ using RNOP.UIDS.BLL.Share.Utils;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.CDMA.BLL.BaseData;
+using RNOP.UIDS.CDMA.DAL.DataMgr;
 using RNOP.UIDS.DAL.Share.BaseData;
 using RNOP.UIDS.Share.BLL.DataMgr;
 using RNOP.Framework.Attributes;
@@ -71,6 +72,7 @@ namespace RNOP.UIDS.CDMA.BLL.DataMgr {
                 condstr = string.Format(" and city_id={0} and {1} and level_id in ({2})",
                     cityID, GetDateTimeExpress(dateStamp), GetLevelIds(listPerf));
             }
+            AdoNetHelper.Instance.Fill(string.Format(SqlContent.SqlPlatGapPmLoginfo, condstr), dtPerfInfo);
             
             if (dtPerfInfo != null && dtPerfInfo.Rows.Count > 0) {
                 MDataTable bscTime = dtPerfInfo.Group("start_time");
@@ -120,6 +122,7 @@ namespace RNOP.UIDS.CDMA.BLL.DataMgr {
             //设置级别
             string condstr = string.Format(" where  related_bsc='{0}' and {1} ",
                     bscOid, GetDateTimeExpress(dateStamp));
+            AdoNetHelper.Instance.Fill(string.Format(SqlContent.SqlPerfCellG3, condstr), dtPerfInfo);
             
             if (dtPerfInfo != null && dtPerfInfo.Rows.Count > 0) {
                 MDataTable bscTime = dtPerfInfo.Group("start_time");
@@ -168,6 +171,7 @@ namespace RNOP.UIDS.CDMA.BLL.DataMgr {
                     cityID, GetDateExpress(year, month), GetLevelIds(listPara));
             }
 
+            AdoNetHelper.Instance.Fill(string.Format(SqlContent.SqlPlatGapParaBscloginfo, condstr), dtPerfInfo);
 
             if (dtPerfInfo != null && dtPerfInfo.Rows.Count > 0)
             {
@@ -177,14 +181,14 @@ namespace RNOP.UIDS.CDMA.BLL.DataMgr {
                     DataRow myRow = dtPerfect.NewRow();
                     Int32 haveData = 0;
                     String time = rowBsc["time_stamp"].ToString();
-                    for (int j = 0; j < listPerf.Count; j++)
+                    for (int j = 0; j < listPara.Count; j++)
                     {
                         haveData = 0;
                         DataResult result = new DataResult();
-                        result.DataLevel = listPerf[j].ItemValue;
-                        result.DataName = listPerf[j].ItemText;
+                        result.DataLevel = listPara[j].ItemValue;
+                        result.DataName = listPara[j].ItemText;
                         DataRow[] rows = dtPerfInfo.Select(
-                            " time_stamp='" + time + "' and level_id='" + listPerf[j].ItemValue + "'");
+                            " time_stamp='" + time + "' and level_id='" + listPara[j].ItemValue + "'");
                         if (rows != null && rows.Length > 0)
                         {
                             myRow["oid"] = rows[0]["bscoid"];
