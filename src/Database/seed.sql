@@ -901,3 +901,12 @@ insert into cfg_obj_attr (obj_type, layer, net_type, view_name, table_name, date
     ('perf1X', '0', '6', '小区性能数据', 'perf_sector_1x_c_3', 'start_time', 'related_bts', '所属BTS', 3),
     ('perf1X', '0', '6', '小区性能数据', 'perf_sector_1x_c_3', 'start_time', 's_hour', '小时', 4),
     ('perf1X', '0', '6', '小区性能数据', 'perf_sector_1x_c_3', 'start_time', 'MC9960400000023', 'TCH话务量', 5);
+
+-- 数据完整性 (DataPerfectChk): the NE levels whose collected PM data (PerfPerfectChk, plat_gap_pm_loginfo) and
+-- parameter data (ParaPerfectChk, plat_gap_para_bscloginfo) are checked per BSC
+insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order_id) values
+    ('PerfPerfectChk', 'BSC', 'L00602', 1, 1),
+    ('PerfPerfectChk', '扇区', 'L00604', 1, 2),
+    ('PerfPerfectChk', '载频', 'L00605', 1, 3),
+    ('ParaPerfectChk', 'BSC', 'L00602', 1, 1),
+    ('ParaPerfectChk', '扇区', 'L00604', 1, 2);
