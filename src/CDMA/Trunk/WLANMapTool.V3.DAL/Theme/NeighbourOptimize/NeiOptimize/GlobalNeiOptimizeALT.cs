@@ -95,7 +95,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
                 }
                 r.Value.SwitchPercent = r.Value.SwitchTimes / total;
 
-                _dtSwitchTimes.Rows.Add(new object[] { r.Value.SrcCarrOid, r.Value.TgtCarrOid, r.Key.SourceOid, r.Key.TargetOid, r.Value.SwitchTimes, r.Value.SwitchPercent});
+                _dtSwitchTimes.Rows.Add(new object[] { r.Value.SrcCarrOid, r.Value.TgtCarrOid, r.Key.SourceOid, GetRelatedSectorByCarrOid(r.Value.TgtCarrOid), r.Value.SwitchTimes, r.Value.SwitchPercent});
             }
         }
 
