@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using System.Drawing;
 using Ralvitor.RNOP.Common.Jobs;
-using RNOP.Common;
 using RNOP.Framework.Attributes;
 using RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize;
 using RNOP.UIDS.Share.BLL.SyntheticAnalysis;
-using RNOP.UIDS.Share.BLL.SyntheticAnalysis.Attributes;
 using RNOP.UIDS.Share.Model;
 using RNOP.UIDS.Model.Share.BaseData;
 using RNOP.UIDS.CustomObjects;
