@@ -1294,11 +1294,46 @@ create table perf_adjsector_1x_c_atl_v32_3 (
     F0001 real
 );
 
--- Important neighbour relations: the neighbour relation check marks them (is_imp_adj)
+-- Important neighbour relations (IImportantAdjRelations; the neighbour checks and the global optimisation read them):
+-- oid/tgt_oid are carriers ('S1.1', level_id L00605) or sectors (L00604, Alcatel-Lucent); columns in the order
+-- DAL_ImportantAdjRelations.Insert writes them; border_type 0 normal, 2 another city
 create table mod_para_imp_adj (
-    city_id integer,
     oid text,
+    lc_name text,
+    time_stamp datetime,
+    province_id integer,
+    city_id integer,
+    district_id integer,
+    vendor_id integer,
+    related_msc text,
+    related_mgw text,
+    related_bsc text,
+    related_bts text,
     related_sector text,
+    related_sector_lcname text,
+    sector_id integer,
+    carr_id integer,
     carr_freq integer,
-    tgt_oid text
+    pn integer,
+    tgt_oid text,
+    tgt_lcname text,
+    tgt_district_id integer,
+    tgt_related_msc text,
+    tgt_related_mgw text,
+    tgt_related_bsc text,
+    tgt_related_bts text,
+    tgt_related_sector text,
+    tgt_related_sector_lcname text,
+    tgt_sector_id integer,
+    tgt_carr_id integer,
+    tgt_carr_freq integer,
+    tgt_pn integer,
+    tgt_city_id integer,
+    border_type integer,
+    tgt_vendor_id integer,
+    is_extnbr integer,
+    level_id text,
+    service_type integer,
+    user_id text,
+    remark text
 );

@@ -46,6 +46,10 @@ namespace RNOP.UIDS.Model.Share
             set { ObjectName = value; }
         }
 
+        /// <summary>省份ID</summary>
+        [FieldMap("province_id")]
+        public int? ProvinceId { get; set; }
+
         public string Key
         {
             get { return CityId.ToString(); }

@@ -12,6 +12,7 @@ using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.DAL.Share.BaseData;
 using RNOP.UIDS.Model.Share.BaseData;
+using RNOP.UIDS.Share.Utils;
 
 namespace RNOP.UIDS.CDMA.BLL.Theme
 {
