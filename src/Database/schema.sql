@@ -1101,7 +1101,10 @@ create table para_adjcarrsf_1x_c_hw_v6 (
     tgt_carr_id integer,
     tgt_carr_freq integer,
     tgt_pn integer,
-    tgt_vendor_id integer
+    tgt_vendor_id integer,
+    serial_no integer,
+    insert_time datetime,
+    ho_method integer
 );
 
 create table para_adjcarrdf_1x_c_hw_v6 (
@@ -1132,7 +1135,10 @@ create table para_adjcarrdf_1x_c_hw_v6 (
     tgt_carr_id integer,
     tgt_carr_freq integer,
     tgt_pn integer,
-    tgt_vendor_id integer
+    tgt_vendor_id integer,
+    serial_no integer,
+    insert_time datetime,
+    ho_method integer
 );
 
 create table para_adjcarr_1x_c_tortavia_v3 (
@@ -1164,7 +1170,10 @@ create table para_adjcarr_1x_c_tortavia_v3 (
     tgt_carr_freq integer,
     tgt_pn integer,
     tgt_vendor_id integer,
-    nghbr_config integer
+    nghbr_config integer,
+    serial_no integer,
+    insert_time datetime,
+    ho_method integer
 );
 
 create table para_adjsector_1x_c_tortavia_v3 (
@@ -1249,7 +1258,10 @@ create table para_adjcarr_1x_c_atl_v32 (
     tgt_carr_id integer,
     tgt_carr_freq integer,
     tgt_pn integer,
-    tgt_vendor_id integer
+    tgt_vendor_id integer,
+    serial_no integer,
+    insert_time datetime,
+    ho_method integer
 );
 
 create table perf_adjcarr_1x_c_hw_v6_3 (
@@ -1336,4 +1348,30 @@ create table mod_para_imp_adj (
     service_type integer,
     user_id text,
     remark text
+);
+
+-- Neighbour change analysis (IAdjChangeAlys): compares the rows of each vendor's carrier adjacency table (L00607, the
+-- columns serial_no, insert_time and ho_method above) at two time stamps; mod_datachange_data (data_type 3, objlevel_id
+-- L00607) names per vendor and version the key of a neighbour relation and the time column, mod_datachange_para the
+-- parameters that can be compared (seed.sql)
+create table mod_datachange_data (
+    data_id integer,
+    data_name text,
+    data_type integer,
+    vendor_id integer,
+    version_id integer,
+    objlevel_id text,
+    table_name text,
+    key_fieldlist text,
+    time_fieldname text,
+    is_valid integer,
+    order_id integer
+);
+
+create table mod_datachange_para (
+    data_id integer,
+    para_name text,
+    field_name text,
+    is_valid integer,
+    order_id integer
 );

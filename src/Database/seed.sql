@@ -672,3 +672,15 @@ insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order
     ('SwitchTimes_1X', '2', 'F0001|soft_switch_times|软切换请求次数,F0002|hard_switch_times|硬切换请求次数', 1, 2),
     ('SwitchTimes_1X', '4', 'F0001|switch_times|切换请求次数', 1, 3),
     ('ATLAdjCellPriorField', 'adj_prior', 'adj_prior', 1, 1);
+
+-- Neighbour change analysis (IAdjChangeAlys): per vendor and version the carrier adjacency table (data_type 3, level
+-- L00607), the key of a neighbour relation (the carrier and its neighbour number), the time column and the parameters
+-- that can be compared
+insert into mod_datachange_data (data_id, data_name, data_type, vendor_id, version_id, objlevel_id, table_name, key_fieldlist, time_fieldname, is_valid, order_id) values
+    (301, '邻区', 3, 1, 6, 'L00607', 'para_adjcarrsf_1x_c_hw_v6', 'oid,adj_no', 'time_stamp', 1, 1),
+    (302, '邻区', 3, 2, 3, 'L00607', 'para_adjcarr_1x_c_tortavia_v3', 'oid,adj_no', 'time_stamp', 1, 2),
+    (304, '邻区', 3, 4, 32, 'L00607', 'para_adjcarr_1x_c_atl_v32', 'oid,adj_no', 'time_stamp', 1, 3);
+insert into mod_datachange_para (data_id, para_name, field_name, is_valid, order_id) values
+    (301, '目标载频', 'tgt_oid', 1, 1), (301, '目标PN', 'tgt_pn', 1, 2), (301, '切换方式', 'ho_method', 1, 3), (301, '外部邻区', 'is_extnbr', 1, 4),
+    (302, '目标载频', 'tgt_oid', 1, 1), (302, '目标PN', 'tgt_pn', 1, 2), (302, '切换方式', 'ho_method', 1, 3), (302, '外部邻区', 'is_extnbr', 1, 4),
+    (304, '目标载频', 'tgt_oid', 1, 1), (304, '目标PN', 'tgt_pn', 1, 2), (304, '切换方式', 'ho_method', 1, 3), (304, '外部邻区', 'is_extnbr', 1, 4);

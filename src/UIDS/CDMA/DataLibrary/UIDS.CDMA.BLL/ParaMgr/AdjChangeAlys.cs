@@ -3,20 +3,17 @@ using System.Collections.Generic;
 using System.Text;
 using System.Text.RegularExpressions;
 using RNOP.UIDS.Model;
-using RNOP.Common;
 using System.Data;
 using RNOP.UIDS.CDMA.DAL;
 using RNOP.UIDS.CDMA.DAL.BaseData;
+using RNOP.UIDS.CDMA.BLL.BaseData;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.Share.Model;
 using RNOP.UIDS.CDMA.Model.Conditions;
-using RNOP.UIDS.CDMA.Model.ParaMgr;
 using RNOP.UIDS.CDMA.BLL.Objects;
 using RNOP.Framework.Attributes;
-using RNOP.UIDS.CDMA.Model.Objects;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.CDMA.DAL.ParaMgr;
-using RNOP.UIDS.CAC.DAL;
 using System.Collections;
 
 namespace RNOP.UIDS.CDMA.BLL.ParaMgr
@@ -187,7 +184,7 @@ namespace RNOP.UIDS.CDMA.BLL.ParaMgr
                 string beginTime = AdoNetHelper.Instance.GetDateExpression(timeFilter.startTime);
                 string endTime = AdoNetHelper.Instance.GetDateExpression(timeFilter.endTime);
                 string compField = " where related_sector='" + safeCellOid + "' and  tgt_related_sector='" + safeTgtCellOid + "' and (time_stamp>=" + beginTime + "and time_stamp<=" + endTime + " )";
-                DataTable dtTemp = AdjChangeAlysData.GetParaAdjC(list[j].ParaAdjTableName,fieldName,compField);
+                DataTable dtTemp = AdjChangeAlysData.GetParaAdjC(list[j].ParaAdjTableName.Split(',')[0],fieldName,compField);
                 if (dtTemp == null) continue;
                 for (int i = 0; i < dtTemp.Rows.Count; i++)
                 {
@@ -591,7 +588,7 @@ namespace RNOP.UIDS.CDMA.BLL.ParaMgr
                 {
                     dateExpression = " 0=1";
                 }
-                param = v.ParaAdjTableName;
+                param = v.ParaAdjTableName.Split(',')[0];
                 string sql01 = "select adj.oid,adj.time_stamp,adj.serial_no,adj.insert_time,adj.city_id,adj.district_id,adj.related_msc,adj.related_bsc,adj.related_bts,adj.related_sector,adj.sector_id,adj.carr_id,adj.carr_freq,adj.adj_no,adj.tgt_oid,adj.tgt_district_id,adj.tgt_related_msc,adj.tgt_related_bsc,adj.tgt_related_bts,adj.tgt_related_sector,adj.tgt_sector_id,adj.tgt_carr_id,adj.tgt_carr_freq,adj.is_extnbr,";
                 sql01 = sql01 + sbParam.ToString();
                 sql01 = sql01 + "s1.lc_name as s1lc_name,s1.pn as s1pn,";
