@@ -1375,3 +1375,16 @@ create table mod_datachange_para (
     is_valid integer,
     order_id integer
 );
+
+-- PN analysis (IPNAnalysis): mod_common_paraview names per vendor and version where a parameter is kept
+-- (view_para_id 20: the pilot increment PILOT_INC; level_id L00602 a BSC parameter, L00604 a sector parameter,
+-- L00605 a carrier parameter; seed.sql)
+create table mod_common_paraview (
+    view_para_id integer,
+    vendor_id integer,
+    version_id integer,
+    level_id text,
+    table_name text,
+    column_name text,
+    is_expression integer
+);

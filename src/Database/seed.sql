@@ -684,3 +684,8 @@ insert into mod_datachange_para (data_id, para_name, field_name, is_valid, order
     (301, '目标载频', 'tgt_oid', 1, 1), (301, '目标PN', 'tgt_pn', 1, 2), (301, '切换方式', 'ho_method', 1, 3), (301, '外部邻区', 'is_extnbr', 1, 4),
     (302, '目标载频', 'tgt_oid', 1, 1), (302, '目标PN', 'tgt_pn', 1, 2), (302, '切换方式', 'ho_method', 1, 3), (302, '外部邻区', 'is_extnbr', 1, 4),
     (304, '目标载频', 'tgt_oid', 1, 1), (304, '目标PN', 'tgt_pn', 1, 2), (304, '切换方式', 'ho_method', 1, 3), (304, '外部邻区', 'is_extnbr', 1, 4);
+
+-- PN analysis (IPNAnalysis.GetPilotInc): the pilot increment parameter of TORTAVIA (sector parameter pn_inc); a vendor
+-- without a row gets the increment 4
+insert into mod_common_paraview (view_para_id, vendor_id, version_id, level_id, table_name, column_name, is_expression) values
+    (20, 2, 6, 'L00604', 'para_sector_1x_c_tortavia_v6', 'pn_inc', 0);

@@ -3,7 +3,6 @@ using RNOP.Framework.Attributes;
 using RNOP.UIDS.CDMA.DAL.Utils;
 using RNOP.UIDS.Share.Model;
 using RNOP.UIDS.CDMA.Model.Conditions;
-using RNOP.UIDS.Share.Model.Conditions;
 using RNOP.UIDS.CustomObjects;
 
 

@@ -12,9 +12,7 @@ using RNOP.UIDS.CDMA.Model;
 using RNOP.UIDS.CDMA.BLL.Objects;
 using RNOP.UIDS.Model.Share.PlatTables;
 using RNOP.UIDS.Share.Model;
-using RNOP.Common;
 using RNOP.UIDS.CDMA.BLL.Utils;
-using RNOP.UIDS.Model.Share.Envi;
 
 namespace RNOP.UIDS.CDMA.DAL.Utils
 {
@@ -47,8 +45,8 @@ namespace RNOP.UIDS.CDMA.DAL.Utils
             try
             {
                 MDataTable sectorTable = GetSectorData(sectorOid, objFilter, pn, checkTypes, pilotInc, timeStamp);
-                sectorTable.Columns.Add("longitude");
-                sectorTable.Columns.Add("latitude");
+                if (!sectorTable.Columns.Contains("longitude")) sectorTable.Columns.Add("longitude");
+                if (!sectorTable.Columns.Contains("latitude")) sectorTable.Columns.Add("latitude");
                 double longitude, latitude;
                 if (sectorTable != null && sectorTable.Rows.Count > 0)
                 {
@@ -537,9 +535,10 @@ namespace RNOP.UIDS.CDMA.DAL.Utils
             {
                 foreach (VendorTableInfo vti in allList)
                 {
-                    if (!string.IsNullOrEmpty(vti.ParaAdjTableName) && !result.Contains(vti.ParaAdjTableName))
+                    if (!string.IsNullOrEmpty(vti.ParaAdjTableName))
                     {
-                        result.Add(vti.ParaAdjTableName);
+                        foreach (string tableName in vti.ParaAdjTableName.Split(','))
+                            if (!result.Contains(tableName)) result.Add(tableName);
                     }
                 }
             }
