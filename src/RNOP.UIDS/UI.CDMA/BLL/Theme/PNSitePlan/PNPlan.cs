@@ -6,7 +6,6 @@ using System.Data;
 using RNOP.UIDS.CustomObjects;
 
 using RNOP.Framework.Attributes;
-using RNOP.Framework.ServiceInterfaces;
 using Ralvitor.RNOP.Common.Jobs;
 
 using DA = RNOP.UIDS.CDMA.DAL.Theme.PnSitePlan;
@@ -14,7 +13,6 @@ using SectorData = RNOP.UIDS.CDMA.DAL.BaseData.SectorData;
 using GeoUtils = RNOP.UIDS.Utils.Geography.GeoUtils;
 using RNOP.Framework;
 using RNOP.UIDS.CDMA.Model;
-using Ralvitor.RNOP.Common.Exceptions;
 
 namespace RNOP.UIDS.CDMA.BLL.Theme.PNSitePlan
 {
@@ -545,7 +543,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.PNSitePlan
         private MDataTable GetCurrAdjCellDt(int vendorId, string[] oid, DateTime timeStamp)
         {
             NeiCellOptim nco = new NeiCellOptim();
-            MDataTable dt = nco.QueryAdjCells(vendorId, oid, timeStamp);
+            MDataTable dt = nco.QueryAdjCells(vendorId, oid, timeStamp, null);
             return dt;
         }
 
