@@ -929,6 +929,8 @@ create table cdl_cfg_assign_msisdn (
     ndc integer,
     city_name text,
     prov_name text
+);
+
 -- Coverage analyses read the CDL raw tables through the fields of seed.sql's coverage section; besides the columns above
 -- the raw tables have: Huawei v6 (weak coverage) last_rf_conn1_str .. last_rf_conn3_str, fwd_fer0 .. fwd_fer9,
 -- last_rf_higa1_count .. last_rf_higa3_count, rev_errframe, rev_totframe (real); Alcatel-Lucent v32 last_rf_pilot_strength
