@@ -10,5 +10,11 @@ namespace Ralvitor.RNOP.Common.UI
         {
             Console.Error.WriteLine(message);
         }
+
+        /// <summary>显示错误信息</summary>
+        public static void Error(string message)
+        {
+            Console.Error.WriteLine(message);
+        }
     }
 }

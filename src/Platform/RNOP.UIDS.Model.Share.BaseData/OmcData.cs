@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using RNOP.UIDS.DAL.Share;
 
 namespace RNOP.UIDS.Model.Share.BaseData
@@ -16,6 +17,14 @@ namespace RNOP.UIDS.Model.Share.BaseData
             object name = AdoNetHelper.Instance.ExecuteScalar(
                 "select lc_name from necur_omc_c where oid='" + (oid ?? "").Replace("'", "''") + "'");
             return name == null || name is DBNull || name.ToString().Length == 0 ? oid : name.ToString();
+        }
+
+        /// <summary>
+        /// 全部OMC（city_list为其管辖的地市ID列表）
+        /// </summary>
+        public static DataTable FindOmces()
+        {
+            return AdoNetHelper.Instance.QueryDataTable("select * from necur_omc_c");
         }
     }
 }

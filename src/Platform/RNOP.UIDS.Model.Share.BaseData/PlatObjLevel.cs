@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using RNOP.Framework;
 using RNOP.UIDS.CustomObjects.Mapper;
 
@@ -17,6 +18,19 @@ namespace RNOP.UIDS.Model.Share.BaseData
         public static PlatObjLevel GetById(string levelId)
         {
             return Builder.GetOne<PlatObjLevel>(levelId);
+        }
+
+        /// <summary>
+        /// 按级别ID和级别名称（null为不限）查找级别；其余条件本表没有对应的列，给null
+        /// </summary>
+        public static IList<PlatObjLevel> GetPlatObjLevelList(string levelId, string levelName, params object[] others)
+        {
+            QueryCondition qc = QueryCondition.Create<PlatObjLevel>();
+            if (levelId != null)
+                qc.AddAndElement("LevelId", ConditionOp.Equal, levelId);
+            if (levelName != null)
+                qc.AddAndElement("LeveLName", ConditionOp.Equal, levelName);
+            return Builder.GetList<PlatObjLevel>(qc);
         }
 
         /// <summary>级别ID</summary>

@@ -1,5 +1,6 @@
 using System;
 using RNOP.UIDS.CustomObjects.Persistence;
+using System.Collections.Generic;
 
 namespace RNOP.UIDS
 {
@@ -24,6 +25,29 @@ namespace RNOP.UIDS
         public static PersistenceManager CurrentSession
         {
             get { return session; }
+        }
+
+        private static readonly IDictionary<string, string> LevelCodes = new Dictionary<string, string>
+        {
+            { "MSCLEVEL", "L00601" }, { "BSCLEVEL", "L00602" }, { "BTSLEVEL", "L00603" },
+            { "SECTORLEVEL", "L00604" }, { "CELLLEVEL", "L00604" }, { "CARRLEVEL", "L00605" }
+        };
+
+        /// <summary>
+        /// 网元级别名称（如SECTORLEVEL）对应的级别ID（如L00604，表plat_obj_level），未知的名称返回null
+        /// </summary>
+        public static string GetLevelCode(string levelName)
+        {
+            string code;
+            return LevelCodes.TryGetValue(levelName, out code) ? code : null;
+        }
+
+        /// <summary>
+        /// 是否GSM网络：本程序为CDMA
+        /// </summary>
+        public static bool IsGSM()
+        {
+            return false;
         }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using RNOP.UIDS.CDMA.Interface;
 using RNOP.Framework.Attributes;
 using System.Xml;
 using System.Windows.Forms;
@@ -11,7 +10,7 @@ using RNOP.UIDS.CustomObjects;
 using System.Data;
 using RNOP.UIDS.CDMA.DAL.GpsOneData;
 using Ralvitor.RNOP.Common.UI;
-using RNOP.UIDS.Model.Share.BaseData;
+using RNOP.UIDS.Model.Share;
 
 namespace RNOP.UIDS.CDMA.BLL.GpsOne
 {
@@ -705,7 +704,7 @@ namespace RNOP.UIDS.CDMA.BLL.GpsOne
 
         #region 私有方法
 
-        private string xmlPath = @"\data\config\GpsOneCfg.xml";
+        private string xmlPath = System.IO.Path.DirectorySeparatorChar + System.IO.Path.Combine("data", "config", "GpsOneCfg.xml");
 
         private IJobProgressListener _jobListener = null;//进度监听
         private XmlDocument _xmlDoc;

@@ -32,32 +32,32 @@ namespace RNOP.UIDS.CDMA.BLL.RegionAnalysis
 
         #region IWholeNetMonitor 成员
         [JobDescription("城市性能数据查询")]
-        public MDataTable GetCityPerformance(int cityId, string timestamp, string counterId)
+        public MDataTable GetCityPerformance_3_a(int cityId, string timestamp, string counterId)
         {
             Int32[] cityIds = new Int32[] { cityId };
             MDataTable table = WholeNetMonitorQuery.GetCityPerformance(cityIds, timestamp, new string[] { counterId });
             return table;
         }
         [JobDescription("城市性能数据查询")]
-        public MDataTable GetCityPerformance(int cityId, string timestamp, string[] counterIds)
+        public MDataTable GetCityPerformance_3_b(int cityId, string timestamp, string[] counterIds)
         {
             MDataTable table = WholeNetMonitorQuery.GetCityPerformance(new Int32[] { cityId }, timestamp, counterIds);
             return table;
         }
         [JobDescription("城市性能数据查询")]
-        public MDataTable GetCityPerformance(int[] cityIds, string timestamp, string counterId)
+        public MDataTable GetCityPerformance_3_c(int[] cityIds, string timestamp, string counterId)
         {
             MDataTable table = WholeNetMonitorQuery.GetCityPerformance(cityIds, timestamp, new string[] { counterId });
             return table;
         }
         [JobDescription("城市性能数据查询")]
-        public MDataTable GetCityPerformance(int[] cityIds, string timestamp, string[] counterIds)
+        public MDataTable GetCityPerformance_3_d(int[] cityIds, string timestamp, string[] counterIds)
         {
             MDataTable table = WholeNetMonitorQuery.GetCityPerformance(cityIds, timestamp, counterIds);
             return table;
         }
         [JobDescription("获得告警信息")]
-        public MDataTable GetAlarmInfos(int[] cityIds, String timestamp)
+        public MDataTable GetAlarmInfos_2(int[] cityIds, String timestamp)
         {
             MDataTable adatatable = WholeNetMonitorQuery.GetAlarmInfos(cityIds, timestamp);
             return adatatable;
@@ -70,14 +70,14 @@ namespace RNOP.UIDS.CDMA.BLL.RegionAnalysis
         }
 
         [JobDescription("获得TOPN性能指标")]
-        public MDataTable GetTOPNByCounterID(String counterID, int cityID, DateTime dateTimeData, int topN, bool IsDataCreatedByDay)
+        public MDataTable GetTOPNByCounterID_4_a(String counterID, int cityID, DateTime dateTimeData, int topN, bool IsDataCreatedByDay)
         {
             return WholeNetMonitorQuery.GetTOPNByCounterID(counterID, cityID, dateTimeData, topN, IsDataCreatedByDay);
         }
 
 
         [JobDescription("获得TOPN性能指标")]
-        public MDataTable GetTOPNByCounterID(int provinceID, string counterID, DateTime dateTimeData, int topN, bool IsDataCreatedByDay)
+        public MDataTable GetTOPNByCounterID_4_b(int provinceID, string counterID, DateTime dateTimeData, int topN, bool IsDataCreatedByDay)
         {
             return WholeNetMonitorQuery.GetTOPNByCounterID(provinceID, counterID, dateTimeData, topN, IsDataCreatedByDay);
         }
@@ -90,13 +90,13 @@ namespace RNOP.UIDS.CDMA.BLL.RegionAnalysis
         }
 
         [JobDescription("县区性能数据查询")]
-        public MDataTable GetDistrictPerformance(int districtId, string timestamp, string[] counterIds)
+        public MDataTable GetDistrictPerformance_3_b(int districtId, string timestamp, string[] counterIds)
         {
             MDataTable table = WholeNetMonitorQuery.GetDistrictPerformance(new Int32[] { districtId }, timestamp, counterIds);
             return table;
         }
         [JobDescription("县区性能数据查询")]
-        public MDataTable GetDistrictPerformance(int[] districtIds, string timestamp, string[] counterIds)
+        public MDataTable GetDistrictPerformance_3_d(int[] districtIds, string timestamp, string[] counterIds)
         {
             MDataTable table = WholeNetMonitorQuery.GetDistrictPerformance(districtIds, timestamp, counterIds);
             return table;

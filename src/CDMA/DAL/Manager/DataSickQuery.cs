@@ -3,23 +3,22 @@ using System.Collections.Generic;
 using System.Text;
 using System.Data;
 using RNOP.UIDS.DAL.Share;
-using ELVOLIX.UIDS.Model.GSM;
-using ELVOLIX.UIDS.Model.GSM.Conditions;
+using RNOP.UIDS.Model.GSM;
+using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.UIDS.Model.Share;
 using RNOP.UIDS.Model.Share.BaseData;
 using RNOP.UIDS.CustomObjects;
-using Org.Mentalis.Files;
 using RNOP.UIDS.DAL.Share.BaseData;
-using ELVOLIX.UIDS.Model.Share.Manager;
+using RNOP.UIDS.Model.Share.Manager;
 using System.IO;
 using RNOP.Framework;
 using RNOP.UIDS.Utils.Logging;
 
-namespace ELVOLIX.UIDS.CDMA.DAL.Manager
+namespace RNOP.UIDS.CDMA.DAL.Manager
 {
     class DataSickQuery
     {
-        private static readonly ELVOLIX.UIDS.Utils.Logging.ILog log = ServiceLocator.GetInstance<ILogManager>().GetCurrentClassLogger();
+        private static readonly RNOP.UIDS.Utils.Logging.ILog log = ServiceLocator.GetInstance<ILogManager>().GetCurrentClassLogger();
 
         /// <summary>
         /// 转义SQL字符串中的单引号
@@ -42,7 +41,7 @@ namespace ELVOLIX.UIDS.CDMA.DAL.Manager
             builder.Append("work_id,remark,");
             builder.Append("filenames)");
             builder.Append("Values ( ");
-            builder.AppendFormat("{0},", ELVOLIX.UIDS.CustomObjects.Persistence.GenNewId.Generate().ToString());
+            builder.AppendFormat("{0},", RNOP.UIDS.CustomObjects.Persistence.GenNewId.Generate().ToString());
             builder.AppendFormat("{0},{1},",
     AdoNetHelper.Instance.GetDateTimeExpression(sickElement.TimeStamp),
     AdoNetHelper.Instance.GetDateTimeExpression(sickElement.OccuredTime));
@@ -106,11 +105,11 @@ namespace ELVOLIX.UIDS.CDMA.DAL.Manager
                 MDataTable dt;
                 if (GlobalVariable.IsGSM())
                 {
-                    dt = ELVOLIX.UIDS.DAL.GSM.BaseData.CellData.FindCell(oid);
+                    dt = RNOP.UIDS.DAL.GSM.BaseData.CellData.FindCell(oid);
                 }
                 else
                 {
-                    dt = ELVOLIX.UIDS.DAL.CDMA.BaseData.SectorData.FindSector(oid);
+                    dt = RNOP.UIDS.CDMA.DAL.BaseData.SectorData.FindSector(oid);
                 }
                 if (dt != null)
                 {
@@ -125,11 +124,11 @@ namespace ELVOLIX.UIDS.CDMA.DAL.Manager
                 MDataTable dt;
                 if (GlobalVariable.IsGSM())
                 {
-                    dt = ELVOLIX.UIDS.DAL.GSM.BaseData.BtsData.FindBtses(oid, (GBsc)null, (District)null);
+                    dt = RNOP.UIDS.DAL.GSM.BaseData.BtsData.FindBtses(oid, (GBsc)null, (District)null);
                 }
                 else
                 {
-                    dt = ELVOLIX.UIDS.DAL.CDMA.BaseData.BtsData.FindBtses(oid);
+                    dt = RNOP.UIDS.CDMA.DAL.BaseData.BtsData.FindBtses(oid);
                 }
                 if (dt != null && dt.Rows.Count > 0)
                 {
@@ -206,7 +205,7 @@ namespace ELVOLIX.UIDS.CDMA.DAL.Manager
             SQL.Append(strSQL);
             if (objFilter.CellOid != null)
             {
-                SQL.Append("" + objFilter.GetTempTableAndSqlCellOid() + " and ");
+                SQL.Append("" + objFilter.GetPerfMiddleTempTableAndSql() + " and ");
             }
             if (objFilter.CellOid != null)
             {
@@ -262,9 +261,9 @@ namespace ELVOLIX.UIDS.CDMA.DAL.Manager
         private static IElementData GetTransObject(string levelname)
         {
             if (levelname == GlobalVariable.GetLevelCode("BTSLEVEL"))
-                return new ELVOLIX.UIDS.DAL.CDMA.BaseData.BtsTrans();
+                return new RNOP.UIDS.CDMA.DAL.BaseData.BtsTrans();
             else if (levelname == GlobalVariable.GetLevelCode("CELLLEVEL"))
-                return new ELVOLIX.UIDS.DAL.GSM.BaseData.CellTrans();
+                return new RNOP.UIDS.DAL.GSM.BaseData.CellTrans();
             else
                 return null;
         }
@@ -386,7 +385,7 @@ namespace ELVOLIX.UIDS.CDMA.DAL.Manager
                     ftp.GetFile(uri.LocalPath, mstream);
                     //将文件保存到指定磁盘路径
                     string sLocalPath = fileDir;
-                    string sLocalFileDir = sLocalPath.Substring(0, sLocalPath.LastIndexOf(@"\") + 1);
+                    string sLocalFileDir = sLocalPath.Substring(0, sLocalPath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                     //检查文件目录是否创建
                     if (!Directory.Exists(sLocalFileDir))
                     {

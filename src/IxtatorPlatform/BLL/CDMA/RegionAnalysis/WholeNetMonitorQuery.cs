@@ -180,27 +180,27 @@ namespace RNOP.UIDS.CDMA.DAL.RegionAnalysis
                 Dictionary<int, string> isAckedDict = new Dictionary<int, string>();
                 Dictionary<int, string> isAssignDict = new Dictionary<int, string>();
 
-                IList<PlatDict> dictList = PlatDict.GetPlatDictList((int)DictTypeEnum.alarmType, (int)DictTypeEnum.isAssign);
+                IList<PlatDict> dictList = PlatDict.GetPlatDictList((int)DictType.alarmType, (int)DictType.isAssign);
                 foreach (PlatDict pd in dictList)
                 {
                     switch (pd.TypeId)
                     {
-                        case (int)DictTypeEnum.alarmType:
+                        case (int)DictType.alarmType:
                             typeDict.Add(pd.DictId, pd.DictVal);
                             break;
-                        case (int)DictTypeEnum.alarmCategory:
+                        case (int)DictType.alarmCategory:
                             categoryDict.Add(pd.DictId, pd.DictVal);
                             break;
-                        case (int)DictTypeEnum.severity:
+                        case (int)DictType.severity:
                             severityDict.Add(pd.DictId, pd.DictVal);
                             break;
-                        case (int)DictTypeEnum.isCleared:
+                        case (int)DictType.isCleared:
                             isClearedDict.Add(pd.DictId, pd.DictVal);
                             break;
-                        case (int)DictTypeEnum.isAcked:
+                        case (int)DictType.isAcked:
                             isAckedDict.Add(pd.DictId, pd.DictVal);
                             break;
-                        case (int)DictTypeEnum.isAssign:
+                        case (int)DictType.isAssign:
                             isAssignDict.Add(pd.DictId, pd.DictVal);
                             break;
                         default:
@@ -257,7 +257,7 @@ namespace RNOP.UIDS.CDMA.DAL.RegionAnalysis
                     int tempparsetcityid = 0;
                     if (int.TryParse(dr["city_id"].ToString(), out tempparsetcityid))
                     {
-                        dr["tempcolcity_id"] = RNOP.UIDS.Model.Share.BaseData.City.GetById(tempparsetcityid).CityName;
+                        dr["tempcolcity_id"] = RNOP.UIDS.Model.Share.City.GetById(tempparsetcityid).CityName;
                     }
                 }
                 data.Columns.Remove(data.Columns["type"]);

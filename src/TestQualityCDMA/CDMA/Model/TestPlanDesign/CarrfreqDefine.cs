@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using RNOP.UIDS.CustomObjects.Persistence.Attributes;
 using System.Collections;
-using RNOP.UIDS.DAL.CDMA.BaseData;
+using RNOP.UIDS.Model.Share.BaseData;
 
 namespace RNOP.UIDS.CDMA.Model
 {
@@ -95,7 +95,7 @@ namespace RNOP.UIDS.CDMA.Model
             }
             if (omcOIDs.EndsWith(",")) omcOIDs = omcOIDs.Substring(0, omcOIDs.Length - 1);
 
-            IList<CarrfreqDefine> list = RNOP.UIDS.CDMA.EntitySession.GlobalVariable.CurrentSession.RetrieveCustom<CarrfreqDefine>(
+            IList<CarrfreqDefine> list = RNOP.UIDS.GlobalVariable.CurrentSession.RetrieveCustom<CarrfreqDefine>(
             new RNOP.UIDS.CustomObjects.Persistence.QueryStruct[] { new RNOP.UIDS.CustomObjects.Persistence.QueryStruct(RNOP.UIDS.CustomObjects.Persistence.QueryStruct.QueryOp.In, "OMC_OID", omcOIDs) });
 
             IList<CarrfreqDefine> result = new List<CarrfreqDefine>();

@@ -4,16 +4,12 @@ using System.Collections.Generic;
 using System.Text;
 using System.Data;
 using System.Reflection;
-using Ralvitor.Common;
 using RNOP.UIDS;
 using RNOP.UIDS.Model;
 using RNOP.UIDS.BLL;
 using RNOP.UIDS.DAL.Share;
-using RNOP.UIDS.BLL.TopN;
 using RNOP.UIDS.CDMA.Model.BaseData;
 using RNOP.UIDS.CustomObjects;
-using RNOP.UIDS.BLL.Meta;
-using RNOP.UIDS.CDMA.DAL.Custom;
 using System.Globalization;
 using RNOP.UIDS.CDMA.BLL.Theme;
 using RNOP.UIDS.CDMA.DAL.DataQuery;
@@ -94,7 +90,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme
                 }
                 else if (groupMode == 2)
                 {
-                    PmQuery pmQuery = new PmQuery( "oid", "to_char(start_time,'yyyy-mm-dd') as \"alysTime\"");
+                    PmQuery pmQuery = new PmQuery(new string[] { "oid", "to_char(start_time,'yyyy-mm-dd') as \"alysTime\"" });
                     lstColumn.Add(new DataQueryColumn("to_char(start_time,'yyyy-mm-dd')", "alysTime", false));
                     lstColumn.Add(new DataQueryColumn("oid", false));
                     if (objLevel == "L00605")

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Text.RegularExpressions;
 using Ralvitor.RNOP.Common.Jobs;
-using RNOP.Common;
 using RNOP.Framework;
 using RNOP.Framework.Attributes;
 using RNOP.UIDS.CDMA.DAL.BaseData;
