@@ -950,3 +950,297 @@ create table mod_evaluation_item (
     item_expression text,
     item_threshold_expression text
 );
+
+-- Alarms, monitoring and KPI trends (AlarmInfo, AlarmGroupManager, WholeNetMonitor, ChangeTrend, PmChangeAlys, SickCase,
+-- HotPoints, GpsOneQuery, AutoMonitor).
+-- Alarms: whether cleared, acknowledged, dispatched (plat_dict types 5, 6, 7; WholeNetMonitor's alarm details).
+alter table alm_info add column is_cleared integer;
+alter table alm_info add column is_acked integer;
+alter table alm_info add column isassign integer;
+alter table alm_info_history add column is_cleared integer;
+alter table alm_info_history add column is_acked integer;
+alter table alm_info_history add column isassign integer;
+
+-- Alarm-code groups (AlarmGroupManager): group_id 'A0' + vendor id + 4-digit number
+create table alm_group_info (
+    group_id text,
+    vendor_id integer,
+    alm_codes text,
+    alm_codes_name text,
+    group_name text,
+    security_flag integer,
+    description text,
+    creator text,
+    time_stamp datetime
+);
+
+-- Whole-network monitor: KPIs of the cities (perf table of plat_vendor_table level L00600) and of the districts
+-- (oid = district id), fields named by the counters' field_name; TopN results of the counters of cfg_topn_counter
+-- in the table its table_name names (gp 2 by day, 1 by hour; scope_type 2 within a city, 1 the cities of a province).
+create table perf_city_1x_c_3 (
+    city_id integer,
+    start_time datetime,
+    s_hour integer,
+    F0016 real,
+    F0021 real
+);
+
+create table perf_district_1x_c_3 (
+    oid integer,
+    city_id integer,
+    start_time datetime,
+    s_hour integer,
+    F0016 real,
+    F0021 real
+);
+
+create table cfg_topn_counter (
+    counter_id text,
+    counter_name text,
+    level_id text,
+    topn_num integer,
+    topn_type text,
+    topn_range integer,
+    topn_gp text,
+    table_name text,
+    is_valid integer,
+    order_id integer
+);
+
+create table alys_sector_topn (
+    counter_id text,
+    oid text,
+    lc_name text,
+    counter_value real,
+    province_id integer,
+    city_id integer,
+    time_stamp datetime,
+    gp integer,
+    scope_type integer
+);
+
+-- Trouble cases (SickCase): case_id from plat_gen_id; attachments on the FTP server of cfg_app_config SickFileFtpRoot
+create table mod_sick_cases (
+    case_id integer,
+    time_stamp datetime,
+    occured_time datetime,
+    oid text,
+    level_id text,
+    related_bsc text,
+    source_module text,
+    case_type text,
+    config_info text,
+    para_info text,
+    perf_info text,
+    alarm_info text,
+    measure text,
+    work_id text,
+    remark text,
+    filenames text
+);
+
+create table plat_gen_id (
+    id integer primary key autoincrement
+);
+
+-- Hot spots and WLAN (HotPoints): the DO sectors a hot spot covers, the hourly traffic (F0012 received, F0013 sent
+-- bytes) of the hot spots and access points, the DO sectors' hourly counters; the attribute views of cfg_obj_attr
+-- (one row a column of a view of an object type, e.g. hp, ap, hpPerf, apPerf)
+alter table necur_hp_wlan add column cover_related_sector1 text;
+alter table necur_hp_wlan add column cover_related_sector2 text;
+alter table necur_hp_wlan add column cover_related_sector3 text;
+alter table necur_hp_wlan add column cover_related_sector4 text;
+alter table necur_hp_wlan add column cover_related_sector5 text;
+
+create table perf_hp_c_wlan_3 (
+    oid text,
+    lc_name text,
+    city_id integer,
+    start_time datetime,
+    s_hour integer,
+    F0012 real,
+    F0013 real
+);
+
+create table perf_ap_c_wlan_3 (
+    oid text,
+    lc_name text,
+    related_hp text,
+    city_id integer,
+    start_time datetime,
+    s_hour integer,
+    F0012 real,
+    F0013 real
+);
+
+create table perf_sector_do_c_3 (
+    oid text,
+    lc_name text,
+    related_bts text,
+    city_id integer,
+    start_time datetime,
+    s_hour integer,
+    F0081 real,
+    F0094 real,
+    F0096 real,
+    F0103 real,
+    F0136 real
+);
+
+create table cfg_obj_attr (
+    obj_type text,
+    layer text,
+    net_type text,
+    view_name text,
+    table_name text,
+    date_field text,
+    column_name text,
+    caption text,
+    order_id integer
+);
+
+-- gpsOne positioning records (GpsOneQuery; the tables and fields are in Config/GpsOneCfg.xml, copied to data/config)
+create table gpsone_main_info (
+    city_id integer,
+    start_time datetime,
+    s_hour integer,
+    ms_id text,
+    result text,
+    pn_lookup_pass_num integer,
+    pn_lookup_fail_num integer,
+    sbs_found_matches integer,
+    sbs_cell text
+);
+
+-- Auto monitoring (AutoMonitor): monitor types and their alarm levels, instances and their network elements,
+-- shield tasks and their elements, SMS users and which alarms they receive, the monitor results, the SMS sent and
+-- the results each SMS reports.
+create table mod_mon_sevalm_type (
+    mon_type_id integer,
+    mon_type_name text,
+    object_level_id text,
+    alarm_generate_condition text,
+    alarm_resume_condition text,
+    alarm_resume_value_exp text,
+    alarm_resume_sms_cont_exp text,
+    user_name text,
+    remark text,
+    is_sms_merge integer,
+    is_valid integer,
+    time_stamp datetime,
+    mon_category integer,
+    mon_mod integer,
+    stat_granularity integer,
+    publish_flag integer
+);
+
+create table mod_mon_sevalm_level (
+    mon_type_id integer,
+    sevalm_level_id integer,
+    sevalm_level_name text,
+    color_value integer,
+    time_span real,
+    time_unit integer,
+    alm_value_exp text,
+    sms_delay_sent_cfg integer,
+    sms_cont_exp text,
+    is_valid integer,
+    remark text
+);
+
+create table mod_mon_sevalm_instance (
+    mon_type_id integer,
+    instance_id integer,
+    instance_name text,
+    alarm_generate_time_exp text,
+    alarm_resume_time_exp text,
+    user_name text,
+    time_stamp datetime,
+    is_valid integer,
+    remark text
+);
+
+create table mod_mon_sevalm_ne (
+    mon_type_id integer,
+    instance_id integer,
+    oid text,
+    city_id integer,
+    district_id integer,
+    bsc_oid text,
+    region_name text,
+    region_points text
+);
+
+create table mod_mon_shield_info (
+    shield_id integer,
+    shield_name text,
+    request_user text,
+    request_time datetime,
+    is_running integer,
+    execute_user text,
+    execute_time datetime,
+    cause text,
+    remark text,
+    cancel_reason text,
+    cancel_user text,
+    cancel_time datetime,
+    shield_time_exp text
+);
+
+create table mod_mon_shield_ne_info (
+    shield_id integer,
+    mon_type_id integer,
+    oid text,
+    is_cancal_shield integer,
+    opera_time datetime,
+    object_level_id text
+);
+
+create table mod_mon_sms_user (
+    user_id integer,
+    user_name text,
+    city_id integer,
+    district_id integer,
+    mobile1 text,
+    mobile2 text,
+    mobile3 text,
+    is_used1 integer,
+    is_used2 integer,
+    is_used3 integer,
+    email_address text,
+    is_used_mail integer
+);
+
+create table mod_mon_sms_user_relation (
+    sevalm_type_id integer,
+    sevalm_instance_id integer,
+    sevalm_level_id integer,
+    user_id integer
+);
+
+create table mod_mon_sevalm_result (
+    result_id integer,
+    mon_type_id integer,
+    instance_id integer,
+    sevalm_level_id integer,
+    object_level_id text,
+    oid text,
+    city_id integer,
+    alarm_time datetime,
+    alarm_value text,
+    resume_time datetime
+);
+
+create table mod_mon_sms_content (
+    sms_id integer,
+    city_id integer,
+    user_id integer,
+    mobile text,
+    send_time datetime,
+    sms_content text
+);
+
+create table mod_mon_sms_alm_relation (
+    sms_id integer,
+    result_id integer
+);

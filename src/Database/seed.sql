@@ -391,3 +391,81 @@ insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order
     ('AlysSpecialCell_CDL_COUNTER_4_32', 'init_lon', 'ML4320000800402', 1, 6),
     ('AlysSpecialCell_CDL_COUNTER_4_32', 'init_lat', 'ML4320000800403', 1, 7),
     ('AlysSpecialCell_CDL_COUNTER_4_32', 'init_ecio', 'ML4320000800404', 1, 8);
+
+-- Alarms, monitoring and KPI trends.
+-- 告警查询的其余结果列 (WholeNetMonitor's alarm details translate type, category, severity, the three flags and the city)
+insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order_id) values
+    ('QueryAlarm', '告警分类', 'category', 1, 12),
+    ('QueryAlarm', '地市', 'city_id', 1, 13),
+    ('QueryAlarm', '是否清除', 'is_cleared', 1, 14),
+    ('QueryAlarm', '是否确认', 'is_acked', 1, 15),
+    ('QueryAlarm', '是否派单', 'isassign', 1, 16),
+    ('AlarmVendors', '华为', 'HW', 1, 1),
+    ('AlarmVendors', 'TORTAVIA', 'TORTAVIA', 1, 2),
+    ('AlarmVendors', '阿尔卡特朗讯', 'ALU', 1, 3),
+    ('AlarmObjLevels', 'MSC', 'MSC', 1, 1),
+    ('AlarmObjLevels', 'BSC', 'BSC', 1, 2),
+    ('AlarmObjLevels', '基站', 'BTS', 1, 3),
+    ('AlarmObjLevels', '扇区', 'SECTOR', 1, 4),
+    ('AlarmObjLevels', '载频', 'CARR', 1, 5),
+    ('ChangeTrend', 'BSC', 'L00602', 1, 1),
+    ('ChangeTrend', '基站', 'L00603', 1, 2),
+    ('ChangeTrend', '扇区', 'L00604', 1, 3),
+    ('ChangeTrend', '载频', 'L00605', 1, 4),
+    ('PmChangeAlys', '平均值', '1', 1, 1),
+    ('PmChangeAlys', '最大值', '2', 1, 2),
+    ('PmChangeAlys', '最小值', '3', 1, 3),
+    ('AutoMonitor', 'BSC', 'L00602', 1, 1),
+    ('AutoMonitor', '基站', 'L00603', 1, 2),
+    ('AutoMonitor', '扇区', 'L00604', 1, 3);
+
+-- Alarm dictionaries (plat_dict): 1 alarm type (ITU-T X.733), 3 severity, 5 cleared, 6 acknowledged, 7 dispatched
+insert into plat_dict (type_id, dict_id, dict_val, order_id) values
+    (1, 1, '通信告警', '1'), (1, 2, '服务质量告警', '2'), (1, 3, '处理错误告警', '3'), (1, 4, '设备告警', '4'), (1, 5, '环境告警', '5'),
+    (3, 1, '紧急', '1'), (3, 2, '重要', '2'), (3, 3, '次要', '3'), (3, 4, '提示', '4'),
+    (5, 0, '未清除', '1'), (5, 1, '已清除', '2'),
+    (6, 0, '未确认', '1'), (6, 1, '已确认', '2'),
+    (7, 0, '未派单', '1'), (7, 1, '已派单', '2');
+
+-- NE levels (plat_obj_level): names as NeTypes
+insert into plat_obj_level (level_id, level_name) values
+    ('L00601', 'Msc'), ('L00602', 'Bsc'), ('L00603', 'Bts'), ('L00604', 'Sector'), ('L00605', 'Carr'), ('L00691', 'District');
+
+-- Whole-network monitor: the cities' KPI table (level L00600, all vendors) and its counters; the TopN counters
+insert into plat_vendor_table (vendor_id, version_id, level_id, perf_table, cdl_table, service_type) values
+    (0, 6, 'L00600', 'perf_city_1x_c_3', null, 0);
+insert into plat_pm_counter_def (counter_id, vendor_id, version_id, table_name, lc_name, field_name, level_id, unit_id, counter_type, service_type, is_used, is_valid) values
+    ('MC0060000000016', 0, 6, 'perf_city_1x_c', 'TCH话务量(Erl)', 'F0016', 'L00600', null, 1, 1, 1, 1),
+    ('MC0060000000021', 0, 6, 'perf_city_1x_c', 'TCH掉话率(%)', 'F0021', 'L00600', 6, 1, 1, 1, 1);
+insert into cfg_topn_counter (counter_id, counter_name, level_id, topn_num, topn_type, topn_range, topn_gp, table_name, is_valid, order_id) values
+    ('MC0060400000021', 'TCH掉话率(%)', 'L00604', 10, 'desc', 0, '2', 'alys_sector_topn', 1, 1),
+    ('MC0060400000003', '呼叫建立成功率(%)', 'L00604', 10, 'asc', 0, '2', 'alys_sector_topn', 1, 2);
+
+-- Trouble cases: the FTP folder of the attachments
+insert into cfg_app_config (app_key, app_value, remark) values
+    ('SickFileFtpRoot', 'ftp://rnop:rnop@localhost/sickcases/', '网元病案例附件的FTP目录');
+
+-- Hot spots: attribute views of hot spots (hp), access points (ap) and their traffic (hpPerf, apPerf)
+insert into cfg_obj_attr (obj_type, layer, net_type, view_name, table_name, date_field, column_name, caption, order_id) values
+    ('hp', '0', '6', 'DTHotPoint', 'necur_hp_wlan', 'time_stamp', 'oid', '热点OID', 1),
+    ('hp', '0', '6', 'DTHotPoint', 'necur_hp_wlan', 'time_stamp', 'lc_name', '热点名称', 2),
+    ('hp', '0', '6', 'DTHotPoint', 'necur_hp_wlan', 'time_stamp', 'hp_address', '地址', 3),
+    ('hp', '0', '6', 'DTHotPoint', 'necur_hp_wlan', 'time_stamp', 'hp_lon', '经度', 4),
+    ('hp', '0', '6', 'DTHotPoint', 'necur_hp_wlan', 'time_stamp', 'hp_lat', '纬度', 5),
+    ('hp', '0', '6', 'DTHotPoint', 'necur_hp_wlan', 'time_stamp', 'hp_ap_count', 'AP数', 6),
+    ('ap', '0', '6', 'DTAccessPoint', 'necur_ap_wlan', 'time_stamp', 'oid', 'AP OID', 1),
+    ('ap', '0', '6', 'DTAccessPoint', 'necur_ap_wlan', 'time_stamp', 'lc_name', 'AP名称', 2),
+    ('ap', '0', '6', 'DTAccessPoint', 'necur_ap_wlan', 'time_stamp', 'related_hp', '所属热点', 3),
+    ('ap', '0', '6', 'DTAccessPoint', 'necur_ap_wlan', 'time_stamp', 'ssid', 'SSID', 4),
+    ('ap', '0', '6', 'DTAccessPoint', 'necur_ap_wlan', 'time_stamp', 'address', '地址', 5),
+    ('hpPerf', '0', '6', 'DTHotPointPerf', 'perf_hp_c_wlan_3', 'start_time', 'oid', '热点OID', 1),
+    ('hpPerf', '0', '6', 'DTHotPointPerf', 'perf_hp_c_wlan_3', 'start_time', 'lc_name', '热点名称', 2),
+    ('hpPerf', '0', '6', 'DTHotPointPerf', 'perf_hp_c_wlan_3', 'start_time', 'start_time', '时间', 3),
+    ('hpPerf', '0', '6', 'DTHotPointPerf', 'perf_hp_c_wlan_3', 'start_time', 'F0012', '接收流量(字节)', 4),
+    ('hpPerf', '0', '6', 'DTHotPointPerf', 'perf_hp_c_wlan_3', 'start_time', 'F0013', '发送流量(字节)', 5),
+    ('apPerf', '0', '6', 'DTAccessPointPerf', 'perf_ap_c_wlan_3', 'start_time', 'oid', 'AP OID', 1),
+    ('apPerf', '0', '6', 'DTAccessPointPerf', 'perf_ap_c_wlan_3', 'start_time', 'lc_name', 'AP名称', 2),
+    ('apPerf', '0', '6', 'DTAccessPointPerf', 'perf_ap_c_wlan_3', 'start_time', 'related_hp', '所属热点', 3),
+    ('apPerf', '0', '6', 'DTAccessPointPerf', 'perf_ap_c_wlan_3', 'start_time', 'start_time', '时间', 4),
+    ('apPerf', '0', '6', 'DTAccessPointPerf', 'perf_ap_c_wlan_3', 'start_time', 'F0012', '接收流量(字节)', 5),
+    ('apPerf', '0', '6', 'DTAccessPointPerf', 'perf_ap_c_wlan_3', 'start_time', 'F0013', '发送流量(字节)', 6);

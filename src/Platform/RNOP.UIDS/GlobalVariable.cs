@@ -1,6 +1,8 @@
 using System;
 using RNOP.UIDS.CustomObjects.Persistence;
 using System.Collections.Generic;
+using RNOP.UIDS.Model;
+using RNOP.UIDS.Model.Share.BaseData;
 
 namespace RNOP.UIDS
 {
@@ -49,5 +51,19 @@ namespace RNOP.UIDS
         {
             return false;
         }
+
+        /// <summary>
+        /// 级别ID（如L00604）的名称（表plat_obj_level），没有时返回级别ID
+        /// </summary>
+        public static string GetLevelName(string levelId)
+        {
+            PlatObjLevel level = PlatObjLevel.GetById(levelId);
+            return level == null ? levelId : level.LeveLName;
+        }
+
+        /// <summary>
+        /// 网络类型：CDMA
+        /// </summary>
+        public static readonly BaseObject netType = new BaseObject("CDMA", 6);
     }
 }

@@ -1521,17 +1521,18 @@ namespace RNOP.UIDS.CDMA.DAL.DataQuery
                 strSql += " group by ";
                 for (int j = 0; j < lstCommonField.Count; j++)
                 {
-                    if (lstCommonField[j].IndexOf(" as ") != -1)
+                    string field = lstCommonField[j];
+                    if (field.IndexOf(" as ") != -1)
                     {
-                        string str = lstCommonField[j].Substring(0, lstCommonField[j].IndexOf(" as "));
+                        string str = field.Substring(0, field.IndexOf(" as "));
                         if (str == "''" || str == "0")
                         {
                             continue;
                         }
-                        lstCommonField[j] = str;
+                        field = str;
 
                     }
-                    strSql += lstCommonField[j] + ",";
+                    strSql += field + ",";
                 }
                 strSql = strSql.EndsWith("group by ") ? strSql.Replace("group by ", "") : strSql.Substring(0, strSql.Length - 1);
             }

@@ -37,9 +37,9 @@ namespace RNOP.UIDS.CDMA.Model.BaseData
         {
             QueryCondition qc = QueryCondition.Create<PlatDict>();
             if (startTypeId != null)
-                qc.AddAndElement("TypeId", ConditionOp.GreaterThan, startTypeId);
+                qc.AddAndElement("TypeId", ConditionOp.GreaterOrEqualTo, startTypeId);
             if (endTypeId != null)
-                qc.AddAndElement("TypeId", ConditionOp.LessThan, endTypeId);
+                qc.AddAndElement("TypeId", ConditionOp.LessOrEqualTo, endTypeId);
             return Builder.GetList<PlatDict>(qc);
         }
         public static int GetTypeId(string dictVal)

@@ -73,6 +73,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme
                 if (groupMode == 1)
                 {
                     lstColumn.Add(new DataQueryColumn("start_time", "alysTime", false));
+                    lstColumn.Add(new DataQueryColumn("''", "alysTimeTmp", false));
                     lstColumn.Add(new DataQueryColumn("oid", false));
                     if (objLevel == "L00605")
                     {
@@ -92,6 +93,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme
                 {
                     PmQuery pmQuery = new PmQuery(new string[] { "oid", "to_char(start_time,'yyyy-mm-dd') as \"alysTime\"" });
                     lstColumn.Add(new DataQueryColumn("to_char(start_time,'yyyy-mm-dd')", "alysTime", false));
+                    lstColumn.Add(new DataQueryColumn("''", "alysTimeTmp", false));
                     lstColumn.Add(new DataQueryColumn("oid", false));
                     if (objLevel == "L00605")
                     {
@@ -689,7 +691,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme
                 {
                     try
                     {
-                        if (column.ColumnName.Equals("countType")) temp["countType"] = flag == 3 ? 3 : 2;
+                        if (column.ColumnName.Equals("countType")) temp["countType"] = flag == 3 ? "3" : "2";
                     else if (htformula.ContainsKey(column.ColumnName))
                     {
                         DataRow[] drs = dt.Select(filter);

@@ -4,16 +4,10 @@ using System.Data;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
-using Ralvitor.Framework.Utili.Data;
 using Ralvitor.RNOP.Common.GlobalConst;
 using Ralvitor.RNOP.Common.Jobs;
-using RNOP.Common.Log;
-using RNOP.Common.Model;
-using RNOP.Common.Schema;
-using RNOP.Common.Tool;
-using RNOP.Common.Utility.Encrypt;
+using RNOP.UIDS.Model.Share.BaseData;
 using RNOP.Framework;
-using RNOP.Plugin.UI.DataInfo;
 using RNOP.UIDS.BLL.CDMA.Objects;
 using RNOP.UIDS.BLL.Share.General;
 using RNOP.UIDS.BLL.Share.Utils;
@@ -23,9 +17,8 @@ using RNOP.UIDS.DAL;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.Model;
 using RNOP.UIDS.Model.Share;
-using LogHandle = RNOP.Common.Log.LogHandle;
+using LogHandle = RNOP.LogHandle;
 using IDatabase = RNOP.UIDS.DAL.IDatabase;
-using RNOP.UIDS.CDMA.DataService;
 
 namespace RNOP.UIDS.CDMA.DAL.General
 {

@@ -209,6 +209,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme
                     }
                 }
             }
+            mDataTable.PrimaryKey = null;
             if (mDataTable.Columns.Contains("alysTimeTmp") && mDataTable.Columns.Contains("alysTime"))
             {
                 mDataTable.Columns["alysTimeTmp"].Caption = mDataTable.Columns["alysTime"].Caption;
