@@ -9,7 +9,7 @@ using System.Reflection;
 namespace RNOP.UIDS.CDMA.Host
 {
     /// <summary>
-    /// 把结果写成制表符分隔的文本：表、列表和对象每项一行，简单值原样输出
+    /// 把结果写成制表符分隔的文本：表、列表和对象（公共属性和字段）每项一行，简单值原样输出
     /// </summary>
     public static class Printer
     {
@@ -42,7 +42,11 @@ namespace RNOP.UIDS.CDMA.Host
             else if (value is IDictionary)
             {
                 foreach (DictionaryEntry entry in (IDictionary)value)
-                    writer.WriteLine(Text(entry.Key) + "\t" + Text(entry.Value));
+                {
+                    writer.WriteLine(Text(entry.Key) + (entry.Value is DataTable ? "" : "\t" + Text(entry.Value)));
+                    if (entry.Value is DataTable)
+                        Print(entry.Value, writer);
+                }
             }
             else if (value is IEnumerable && !(value is string))
             {
@@ -68,9 +72,10 @@ namespace RNOP.UIDS.CDMA.Host
             }
             PropertyInfo[] properties = value.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
                 .Where(p => p.GetIndexParameters().Length == 0).ToArray();
+            FieldInfo[] fields = value.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance);
             if (header)
-                writer.WriteLine(string.Join("\t", properties.Select(p => p.Name)));
-            writer.WriteLine(string.Join("\t", properties.Select(p => Text(p.GetValue(value, null)))));
+                writer.WriteLine(string.Join("\t", properties.Select(p => p.Name).Concat(fields.Select(f => f.Name))));
+            writer.WriteLine(string.Join("\t", properties.Select(p => Text(p.GetValue(value, null))).Concat(fields.Select(f => Text(f.GetValue(value))))));
         }
 
         private static bool IsSimple(object value)

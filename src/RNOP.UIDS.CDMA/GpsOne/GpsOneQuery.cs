@@ -367,7 +367,7 @@ namespace RNOP.UIDS.CDMA.BLL.GpsOne
                         string[] value = whereType[1].Split(',');
                         if (GetGpsOneDataType(gpsOneDataType, single[1]))
                         {
-                            sbSqlWhere.Append(value[0] + " and ");
+                            sbSqlWhere.Append(value[0] + " and " + nameColumnNameDic[single[1]]);
                             if (whereType[0][1] == ']')
                                 sbSqlWhere.Append(" <= ");
                             else
@@ -376,7 +376,7 @@ namespace RNOP.UIDS.CDMA.BLL.GpsOne
                         }
                         else
                         {
-                            sbSqlWhere.Append("'" + EscapeSqlValue(value[0]) + "' and ");
+                            sbSqlWhere.Append("'" + EscapeSqlValue(value[0]) + "' and " + nameColumnNameDic[single[1]]);
                             if (whereType[0][1] == ']')
                                 sbSqlWhere.Append(" <= ");
                             else

@@ -128,7 +128,7 @@ namespace RNOP.UIDS.CDMA.DAL.Manager
                 }
                 else
                 {
-                    dt = RNOP.UIDS.CDMA.DAL.BaseData.BtsData.FindBtses(oid);
+                    dt = RNOP.UIDS.CDMA.DAL.BaseData.BtsData.FindBts(oid);
                 }
                 if (dt != null && dt.Rows.Count > 0)
                 {
