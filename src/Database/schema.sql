@@ -935,8 +935,8 @@ create table cdl_cfg_assign_msisdn (
 -- the raw tables have: Huawei v6 (weak coverage) last_rf_conn1_str .. last_rf_conn3_str, fwd_fer0 .. fwd_fer9,
 -- last_rf_higa1_count .. last_rf_higa3_count, rev_errframe, rev_totframe (real); Alcatel-Lucent v32 last_rf_pilot_strength
 -- (real); both (whole-network coverage) init_sector_lcname text, init_lon, init_lat, init_ecio, init_pilot_oneway_delay
--- (real). TORTAVIA v3, e.g. city 2:
---   create table cdl_raw_1x_2_tortaviav3 (call_start_time datetime, s_hour integer, init_sector_oid text,
+-- (real). TORTAVIA v6, e.g. city 2:
+--   create table cdl_raw_1x_2_tortaviav6 (call_start_time datetime, s_hour integer, init_sector_oid text,
 --     increase_fpc_cnt real, ftch_average_power real, ftch_max_power real, last_fch_errors_detected real,
 --     last_fch_pwr_meas_frames real, last_act_str0 real, ... last_act_str5 real, first_act_str0 real, ... first_act_str5 real);
 -- 全网覆盖分析 (AlysSpecialCell.QryAlysAllData) judges the records by evaluation templates: each item an expression of
@@ -949,6 +949,358 @@ create table mod_evaluation_item (
     item_remark text,
     item_expression text,
     item_threshold_expression text
+);
+
+-- Parameter checks (SearchWinCheck / ISearchWinQuery, TAddCheck, HardParaCheckModule): plat_para_attrdef names each
+-- parameter's table and field (para_id); plat_vendor_table.para_table is the table of a vendor's level (L00604
+-- sector, L00605 carrier, L00607 neighbour carrier). The vendor parameter tables hold one row per object and day
+-- (time_stamp, the day's date): Huawei v6 para_sector_1x_c_hw_v6 / para_carr_1x_c_hw_v6, TORTAVIA v6
+-- para_sector_1x_c_tortavia_v6 / para_carr_1x_c_tortavia_v6 / para_adjcarr_1x_c_tortavia_v3, Alcatel-Lucent v32
+-- para_sector_1x_c_atl_v32. The search-window analysis and ForwardInterfereCheck also read call records (CDL, above),
+-- fields named in cdl_cfg_counter_def (seed.sql): the search window reads 22 more columns of the Huawei v6 table,
+-- first_/last_psmm_pn_onewaydelay0..5 real and first_/last_psmm_pn_pilotset1..5 integer, and of the Alcatel-Lucent
+-- v32 table, access_/last_rf_chips0..5 real and access_/last_rf_ho1..5 integer; TORTAVIA v6 records are in:
+--   create table cdl_raw_1x_1_tortaviav6 (call_start_time datetime, s_hour integer, init_sector_oid text,
+--     last_sector_oid text, last_carr_freq integer, tfirst_psmmrec_wrefonewaydelay real,
+--     tfirst_psmmrec_awact_phase0..5 real, tlast_psmmrec_wrefonewaydelay real, tlast_psmmrec_awact_phase0..5 real,
+--     dwcaus integer, dwincreasefpccnt real, ucftchaveragepower real, ucftchmaxpower real, ucftchminpower real,
+--     ucfch_errors_detected real, wfch_pwr_meas_frames real, aucact_str0..5 real);
+create table plat_para_attrdef (
+    para_id text,
+    vendor_id integer,
+    version_id integer,
+    vgroup_id integer,
+    table_name text,
+    field_ind integer,
+    field_name text,
+    service_type integer,
+    en_name text,
+    lc_name text,
+    equip_name text,
+    data_type text,
+    level_id text,
+    unit_id integer,
+    health_min text,
+    health_max text,
+    advice_value text,
+    default_value text,
+    step_value text,
+    promote_info text,
+    batch_id integer,
+    is_used integer,
+    is_valid integer,
+    v_comment text
+);
+
+create table para_sector_1x_c_hw_v6 (
+    oid text,
+    time_stamp datetime,
+    lc_name text,
+    city_id integer,
+    district_id integer,
+    related_bsc text,
+    related_bts text,
+    vendor_id integer,
+    version_id integer,
+    t_add real,
+    handoffmode text
+);
+
+create table para_carr_1x_c_hw_v6 (
+    oid text,
+    time_stamp datetime,
+    city_id integer,
+    related_sector text,
+    srch_win_a text,
+    srch_win_n text,
+    hhobplt_sw text,
+    taddhhobplt real,
+    thhobpltabsthrs real,
+    thhobpltrelthrs real,
+    first_list integer,
+    incriticalcell integer
+);
+
+create table para_sector_1x_c_tortavia_v6 (
+    oid text,
+    time_stamp datetime,
+    lc_name text,
+    city_id integer,
+    district_id integer,
+    related_bsc text,
+    related_bts text,
+    vendor_id integer,
+    version_id integer,
+    pn integer,
+    pn_inc integer,
+    srch_win_a integer,
+    srch_win_n integer,
+    t_add real,
+    t_comp_hard_voice integer,
+    t_comp_hard_data integer
+);
+
+create table para_carr_1x_c_tortavia_v6 (
+    oid text,
+    time_stamp datetime,
+    city_id integer,
+    related_sector text,
+    isbeacon integer,
+    incriticalcell integer,
+    cell_pwr real
+);
+
+create table para_sector_1x_c_atl_v32 (
+    oid text,
+    time_stamp datetime,
+    city_id integer,
+    related_bsc text,
+    pn integer,
+    srch_win_a integer,
+    srch_win_n integer
+);
+
+-- CFC analyses (CfcQry, CfcAbnormalMon, ICFCCustomQuery): the raw CDL tables above also have the CFC qualifier columns
+-- cfc_1_qualifier integer (every vendor) and cfc_2_qualifier integer (Alcatel-Lucent); Huawei v6's EV-DO records are the
+-- user's table cdl_raw_do_<city>_hwv6 (seed.sql), e.g.
+--   create table cdl_raw_do_1_hwv6 (call_start_time datetime, time_stamp datetime, s_hour integer, s_5min integer,
+--     omc_oid text, init_bsc_oid text, init_site_oid text, init_sector_oid text, last_sector_oid text,
+--     init_carr_freq integer, last_carr_freq integer, call_len real, cfc integer, cfc_1_qualifier integer, generate_type integer);
+
+-- Neighbour (adjacency) checks (NeiCellOptim): the vendors' adjacency parameter tables, named by
+-- plat_vendor_table.para_table for level L00607 (carrier neighbours; Huawei: same-frequency table, different-frequency
+-- table) and L00611 (sector neighbours, the Alcatel-Lucent default), one row per neighbour relation and time_stamp
+-- (the day of the configuration, 'yyyy-MM-dd 00:00:00'); the switch counts of the neighbour pairs are hourly in the
+-- perf_table of the same rows, their fields in mod_common_cfgdata 'SwitchTimes_1X' (item_text = vendor id).
+-- Cells, PNs and coordinates are read from ne_sector_c (by time_stamp) and necur_sector_c, SID/NID from necur_bts_c.
+create table para_adjcarrsf_1x_c_hw_v6 (
+    oid text,
+    time_stamp datetime,
+    city_id integer,
+    district_id integer,
+    related_msc text,
+    related_bsc text,
+    related_bts text,
+    related_sector text,
+    related_sector_lcname text,
+    sector_id integer,
+    carr_id integer,
+    carr_freq integer,
+    pn integer,
+    adj_no integer,
+    is_extnbr integer,
+    tgt_oid text,
+    tgt_city_id integer,
+    tgt_district_id integer,
+    tgt_related_msc text,
+    tgt_related_bsc text,
+    tgt_related_bts text,
+    tgt_related_sector text,
+    tgt_related_sector_lcname text,
+    tgt_sector_id integer,
+    tgt_carr_id integer,
+    tgt_carr_freq integer,
+    tgt_pn integer,
+    tgt_vendor_id integer
+);
+
+create table para_adjcarrdf_1x_c_hw_v6 (
+    oid text,
+    time_stamp datetime,
+    city_id integer,
+    district_id integer,
+    related_msc text,
+    related_bsc text,
+    related_bts text,
+    related_sector text,
+    related_sector_lcname text,
+    sector_id integer,
+    carr_id integer,
+    carr_freq integer,
+    pn integer,
+    adj_no integer,
+    is_extnbr integer,
+    tgt_oid text,
+    tgt_city_id integer,
+    tgt_district_id integer,
+    tgt_related_msc text,
+    tgt_related_bsc text,
+    tgt_related_bts text,
+    tgt_related_sector text,
+    tgt_related_sector_lcname text,
+    tgt_sector_id integer,
+    tgt_carr_id integer,
+    tgt_carr_freq integer,
+    tgt_pn integer,
+    tgt_vendor_id integer
+);
+
+create table para_adjcarr_1x_c_tortavia_v3 (
+    oid text,
+    time_stamp datetime,
+    city_id integer,
+    district_id integer,
+    related_msc text,
+    related_bsc text,
+    related_bts text,
+    related_sector text,
+    related_sector_lcname text,
+    sector_id integer,
+    carr_id integer,
+    carr_freq integer,
+    pn integer,
+    adj_no integer,
+    is_extnbr integer,
+    tgt_oid text,
+    tgt_city_id integer,
+    tgt_district_id integer,
+    tgt_related_msc text,
+    tgt_related_bsc text,
+    tgt_related_bts text,
+    tgt_related_sector text,
+    tgt_related_sector_lcname text,
+    tgt_sector_id integer,
+    tgt_carr_id integer,
+    tgt_carr_freq integer,
+    tgt_pn integer,
+    tgt_vendor_id integer,
+    nghbr_config integer
+);
+
+create table para_adjsector_1x_c_tortavia_v3 (
+    oid text,
+    time_stamp datetime,
+    city_id integer,
+    district_id integer,
+    lc_name text,
+    related_msc text,
+    related_bsc text,
+    related_bts text,
+    sector_id integer,
+    pn integer,
+    adj_no integer,
+    is_extnbr integer,
+    tgt_oid text,
+    tgt_lc_name text,
+    tgt_city_id integer,
+    tgt_district_id integer,
+    tgt_related_msc text,
+    tgt_related_bsc text,
+    tgt_related_bts text,
+    tgt_sector_id integer,
+    tgt_pn integer,
+    tgt_vendor_id integer
+);
+
+-- Alcatel-Lucent (sector neighbours, and carrier neighbours): the neighbour priority column is named by
+-- mod_common_cfgdata 'ATLAdjCellPriorField'
+create table para_adjsector_1x_c_atl_v32 (
+    oid text,
+    time_stamp datetime,
+    city_id integer,
+    district_id integer,
+    lc_name text,
+    related_msc text,
+    related_bsc text,
+    related_bts text,
+    sector_id integer,
+    pn integer,
+    adj_no integer,
+    adj_prior real,
+    is_extnbr integer,
+    tgt_oid text,
+    tgt_lc_name text,
+    tgt_city_id integer,
+    tgt_district_id integer,
+    tgt_related_msc text,
+    tgt_related_bsc text,
+    tgt_related_bts text,
+    tgt_sector_id integer,
+    tgt_pn integer,
+    tgt_vendor_id integer
+);
+
+create table para_adjcarr_1x_c_atl_v32 (
+    oid text,
+    time_stamp datetime,
+    city_id integer,
+    district_id integer,
+    related_msc text,
+    related_bsc text,
+    related_bts text,
+    related_sector text,
+    related_sector_lcname text,
+    sector_id integer,
+    carr_id integer,
+    carr_freq integer,
+    pn integer,
+    adj_no integer,
+    adj_prior real,
+    is_extnbr integer,
+    tgt_oid text,
+    tgt_city_id integer,
+    tgt_district_id integer,
+    tgt_related_msc text,
+    tgt_related_bsc text,
+    tgt_related_bts text,
+    tgt_related_sector text,
+    tgt_related_sector_lcname text,
+    tgt_sector_id integer,
+    tgt_carr_id integer,
+    tgt_carr_freq integer,
+    tgt_pn integer,
+    tgt_vendor_id integer
+);
+
+create table perf_adjcarr_1x_c_hw_v6_3 (
+    oid text,
+    related_sector text,
+    carr_freq integer,
+    related_bsc text,
+    tgt_oid text,
+    tgt_related_sector text,
+    tgt_carr_freq integer,
+    tgt_related_bsc text,
+    city_id integer,
+    start_time datetime,
+    s_hour integer,
+    F0001 real
+);
+
+create table perf_adjcarr_1x_c_tortavia_v3_3 (
+    oid text,
+    related_sector text,
+    related_sector_lcname text,
+    related_bsc text,
+    tgt_oid text,
+    tgt_related_sector text,
+    tgt_related_sector_lcname text,
+    tgt_related_bsc text,
+    city_id integer,
+    start_time datetime,
+    s_hour integer,
+    F0001 real,
+    F0002 real
+);
+
+create table perf_adjsector_1x_c_atl_v32_3 (
+    oid text,
+    related_bsc text,
+    tgt_oid text,
+    tgt_related_bsc text,
+    city_id integer,
+    start_time datetime,
+    s_hour integer,
+    F0001 real
+);
+
+-- Important neighbour relations: the neighbour relation check marks them (is_imp_adj)
+create table mod_para_imp_adj (
+    city_id integer,
+    oid text,
+    related_sector text,
+    carr_freq integer,
+    tgt_oid text
 );
 
 -- Alarms, monitoring and KPI trends (AlarmInfo, AlarmGroupManager, WholeNetMonitor, ChangeTrend, PmChangeAlys, SickCase,

@@ -24,7 +24,7 @@ namespace RNOP.UIDS.CDMA.Tests
             TestDatabase.Create();
             // 城市1华为V6、2 TORTAVIA V3、3阿朗V32、4没有实现的厂家3
             TestDatabase.Execute(
-                "insert into cfg_city_vendor (city_id, vendor_id, version_id) values (1,1,6),(2,2,3),(3,4,32),(4,3,1)",
+                "insert into cfg_city_vendor (city_id, vendor_id, version_id) values (1,1,6),(2,2,6),(3,4,32),(4,3,1)",
                 "insert into cdl_cfg_table_citymapping values (1,1)",
                 "insert into necur_bts_c (oid, lc_name, city_id, longitude, latitude) values ('B1','天河站',1,113.330,23.140),('B2','越秀站',1,113.340,23.140)",
                 "insert into necur_sector_c (oid, lc_name, city_id, related_bts, related_bsc) values " +
@@ -114,6 +114,9 @@ namespace RNOP.UIDS.CDMA.Tests
             ResultUnit result = Run("WeakCoverAlys", "CityID=1");
             Assert.Equal("存在弱覆盖小区", result.ResultDescription);
             Assert.Equal(new[] { "S1:天河1:2:4:50:弱覆盖小区" }, Rows(result, "SectorOID", "SectorName", "CoverNum", "CountNum", "Percent", "CoverType"));
+
+            // 比例阈值20%：S3 四个采样点中一个弱覆盖
+            Assert.Equal(new[] { "S1:2:4", "S3:1:4" }, Rows(Run("WeakCoverAlys", "CityID=1", "--set", "WeakCoverAlys.WeakCoverPercentThreshold=0.2"), "SectorOID", "CoverNum", "CountNum"));
         }
 
         [Fact]
@@ -156,11 +159,11 @@ namespace RNOP.UIDS.CDMA.Tests
         {
             // TORTAVIA：增加导频次数>=3、前向平均和最大功率>=190、前向误帧率>0.1、最后和第一次测量的最强导频都低于-8
             TestDatabase.Execute(
-                "create table cdl_raw_1x_2_tortaviav3 (call_start_time datetime, s_hour integer, init_sector_oid text, increase_fpc_cnt real, " +
+                "create table cdl_raw_1x_2_tortaviav6 (call_start_time datetime, s_hour integer, init_sector_oid text, increase_fpc_cnt real, " +
                 "ftch_average_power real, ftch_max_power real, last_fch_errors_detected real, last_fch_pwr_meas_frames real, last_act_str0 real, " +
                 "last_act_str1 real, last_act_str2 real, last_act_str3 real, last_act_str4 real, last_act_str5 real, first_act_str0 real, " +
                 "first_act_str1 real, first_act_str2 real, first_act_str3 real, first_act_str4 real, first_act_str5 real)",
-                "insert into cdl_raw_1x_2_tortaviav3 (call_start_time, s_hour, init_sector_oid, increase_fpc_cnt, ftch_average_power, ftch_max_power, " +
+                "insert into cdl_raw_1x_2_tortaviav6 (call_start_time, s_hour, init_sector_oid, increase_fpc_cnt, ftch_average_power, ftch_max_power, " +
                 "last_fch_errors_detected, last_fch_pwr_meas_frames, last_act_str0, last_act_str5, first_act_str0) values " +
                 "('2010-06-01 10:00:00',10,'S21',3,190,190,11,100,-12,-10,-11),('2010-06-01 11:00:00',11,'S22',3,195,200,30,100,-12,-7,-11)," +
                 "('2010-06-01 11:30:00',11,'S22',3,195,200,10,100,-12,-12,-12)",

@@ -1,5 +1,4 @@
 using System;
-using System.Data;
 using RNOP.UIDS.DAL.Share;
 
 namespace RNOP.UIDS.Model.Share.BaseData
@@ -10,6 +9,14 @@ namespace RNOP.UIDS.Model.Share.BaseData
     public class OmcData
     {
         /// <summary>
+        /// 全部OMC（city_list为其所属地市的列表）
+        /// </summary>
+        public static System.Data.DataTable FindOmces()
+        {
+            return AdoNetHelper.Instance.QueryDataTable("select * from necur_omc_c");
+        }
+
+        /// <summary>
         /// OMC的中文名；没有该OMC或名称为空时返回oid
         /// </summary>
         public static string GetName(string oid)
@@ -17,14 +24,6 @@ namespace RNOP.UIDS.Model.Share.BaseData
             object name = AdoNetHelper.Instance.ExecuteScalar(
                 "select lc_name from necur_omc_c where oid='" + (oid ?? "").Replace("'", "''") + "'");
             return name == null || name is DBNull || name.ToString().Length == 0 ? oid : name.ToString();
-        }
-
-        /// <summary>
-        /// 全部OMC（city_list为其管辖的地市ID列表）
-        /// </summary>
-        public static DataTable FindOmces()
-        {
-            return AdoNetHelper.Instance.QueryDataTable("select * from necur_omc_c");
         }
     }
 }

@@ -1,6 +1,6 @@
 using System;
-using RNOP.UIDS.CustomObjects.Persistence;
 using System.Collections.Generic;
+using RNOP.UIDS.CustomObjects.Persistence;
 using RNOP.UIDS.Model;
 using RNOP.UIDS.Model.Share.BaseData;
 

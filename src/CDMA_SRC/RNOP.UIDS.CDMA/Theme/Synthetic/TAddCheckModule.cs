@@ -7,7 +7,7 @@ using RNOP.UIDS.Share.BLL.SyntheticAnalysis;
 using Image = System.Drawing.Image;
 using RNOP.UIDS.CDMA.Model.BaseData;
 using RNOP.UIDS.CDMA.DAL.Theme;
-using RNOP.UIDS.Share.Model.BaseData;
+using RNOP.UIDS.Model.Share.BaseData;
 using RNOP.UIDS.BLL.Share.Utils;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.CDMA.DAL.BaseData;
@@ -107,7 +107,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.Synthetic
                                 charts.Add(chart);
                                 if (ds.Tables.Count > 0)
                                 {
-                                    result = new DataSetResultUnit(ModuleInfo, 1, ds, charts);
+                                    result = new DataSetResultUnit(ModuleInfo, 2, ds, charts);
                                 }
                                 else
                                 {
