@@ -3,17 +3,14 @@ using System.Data;
 using System.Collections;
 using System.Collections.Generic;
 
-using RalviTor.Data;
-using RNOP.Common.Query;
 using RNOP.UIDS.CustomObjects;
-using RNOP.UIDS.CDMA.Share;
+using RNOP.UIDS.Model.Share.BaseData;
 using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.UIDS.Model.Share;
 using RNOP.UIDS.CDMA.DAL.Theme;
 using RNOP.UIDS.DAL.Share.BaseData;
 using RNOP.UIDS.BLL.Share.GridStat;
 using RNOP.UIDS.Model;
-using RNOP.UIDS.CDMA.BLL.Theme.AlarmDiagnose;
 using Ralvitor.RNOP.Common.Jobs;
 using RNOP.Framework.Attributes;
 using RNOP.Framework;
