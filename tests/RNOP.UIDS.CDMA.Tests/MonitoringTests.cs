@@ -130,7 +130,7 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.True(Success(Call("ISickCase", "Save", "TimeStamp=2010-06-03;OccuredTime=2010-06-02;Oid=B1;LevelId=L00603;CaseType=传输" + infos)));
 
             DataTable sectors = (DataTable)Call("ISickCase", "Query", "StartDate=2010-06-01;EndDate=2010-06-05", "CityID=1", "L00604");
-            Assert.Equal(new[] { "S1:BSC1:Sector:载频2个,PN 120" }, sectors.Rows.Cast<DataRow>()
+            Assert.Equal(new[] { "S1:BSC1:扇区:载频2个,PN 120" }, sectors.Rows.Cast<DataRow>()
                 .Select(r => r["oid"] + ":" + r["related_bsc"] + ":" + r["levelName"] + ":" + r["config_info"]));
             DataTable sites = (DataTable)Call("ISickCase", "Query", "StartDate=2010-06-01;EndDate=2010-06-05", "CityID=1", "L00603");
             Assert.Equal(new[] { "BSC2" }, Column(sites, "related_bsc"));

@@ -32,7 +32,7 @@ namespace RNOP.UIDS
         private static readonly IDictionary<string, string> LevelCodes = new Dictionary<string, string>
         {
             { "MSCLEVEL", "L00601" }, { "BSCLEVEL", "L00602" }, { "BTSLEVEL", "L00603" },
-            { "SECTORLEVEL", "L00604" }, { "CELLLEVEL", "L00604" }, { "CARRLEVEL", "L00605" }
+            { "SECTORLEVEL", "L00604" }, { "CELLLEVEL", "L00604" }, { "CARRLEVEL", "L00605" }, { "ADJLEVEL", "L00607" }
         };
 
         /// <summary>

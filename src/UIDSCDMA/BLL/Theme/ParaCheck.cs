@@ -13,6 +13,7 @@ using RNOP.UIDS.CDMA.Model.BaseData;
 using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.UIDS.CDMA.Model.ParaCheck;
 using RNOP.UIDS.Model.Share;
+using RNOP.UIDS.Share.Model;
 using RNOP.UIDS.CDMA.DAL.BaseData;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.CDMA.DAL.Theme;
@@ -773,9 +774,9 @@ namespace RNOP.UIDS.CDMA.BLL.Theme
                 string[] tmpBscIds;
                 objFilter.BscOid = new string[] { bscOid };
                 tmpBscIds = new string[] { "" };
-                MDataTable dtEntity = null;
                 foreach (KeyValuePair<String, List<String>> kvp in paraLevelDic)
                 {
+                    MDataTable dtEntity = null;
 
                     if (kvp.Key == GlobalVariable.GetLevelCode("SECTORLEVEL"))
                     {
