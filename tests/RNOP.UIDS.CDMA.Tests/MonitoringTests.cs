@@ -119,6 +119,46 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Equal("25", collected.Select("countType = '3'").Single()["MC0060400000016"].ToString());
         }
 
+        // 掉话率(F0021)：参考时段06-01、06-02，分析日06-08
+        private static void InsertDropRates()
+        {
+            TestDatabase.Execute(
+                "insert into cfg_vendor values (1, '华为')",
+                "insert into cfg_city_vendor values (1, 1, 6)",
+                "insert into necur_sector_c (oid, lc_name, city_id, related_bsc, related_bts, vendor_id) values ('S1','天河1',1,'BSC1','B1',1), ('S2','天河2',1,'BSC1','B1',1), ('S3','天河3',1,'BSC1','B1',1)",
+                "insert into perf_sector_1x_c_hw_v6_3 (oid, city_id, related_bsc, start_time, s_hour, F0016, F0021) values " +
+                "('S1',1,'BSC1','2010-06-01 10:00:00',10,5,1.0), ('S1',1,'BSC1','2010-06-02 10:00:00',10,5,2.0), ('S1',1,'BSC1','2010-06-08 10:00:00',10,6,3.0)," +
+                "('S2',1,'BSC1','2010-06-01 10:00:00',10,4,0.5), ('S2',1,'BSC1','2010-06-02 10:00:00',10,4,1.5), ('S2',1,'BSC1','2010-06-08 10:00:00',10,4,0.6)," +
+                "('S3',1,'BSC1','2010-06-01 10:00:00',10,3,1.0), ('S3',1,'BSC1','2010-06-02 10:00:00',10,3,1.1), ('S3',1,'BSC1','2010-06-08 10:00:00',10,3,1.2)");
+        }
+
+        private const string Reference = "StartDate=2010-06-01;EndDate=2010-06-02", Analysed = "StartDate=2010-06-08;EndDate=2010-06-08";
+
+        private static string[] Changes(DataTable result)
+        {
+            return result.Rows.Cast<DataRow>().Select(r => r["oid"] + ":" + r["referenceValue"] + ":" + r["isException"]).ToArray();
+        }
+
+        [Fact]
+        public void KpiSuddenChangesCompareEachCellWithTheAverageOfItsReferencePeriod()
+        {
+            InsertDropRates();
+            DataTable result = (DataTable)Call("IPmChangeAlys", "GetChangeResultDF", "CityID=1", "MC0060400000021", "MC0060400000016", "50", Reference, "1", Analysed, "_3");
+            Assert.Equal(new[] { "S1:1.5:是", "S2:1:否", "S3:1.05:否" }, Changes(result));
+            Assert.Equal(new[] { "华为:100:6", "华为:-40:4", "华为:14.29:3" }, result.Rows.Cast<DataRow>().Select(r => r["厂商"] + ":" + r["range"] + ":" + r["MC0060400000016"]));
+            Assert.Empty(((DataTable)Call("IPmChangeAlys", "GetChangeResultDF", "CityID=1", "MC0060400000021", "[]", "50", "StartDate=2010-05-01;EndDate=2010-05-02", "1", Analysed, "_3")).Rows);
+        }
+
+        [Fact]
+        public void SuddenChangeModesTakeTheMaximumMinimumOrAGivenValueWithARelativeOrAbsoluteBand()
+        {
+            InsertDropRates();
+            Assert.Equal(new[] { "S1:2:是", "S2:1.5:是", "S3:1.1:否" }, Changes((DataTable)Call("IPmChangeAlys", "GetChangeResultDM", "CityID=1", "MC0060400000021", "[]", Reference, "2", "0", "0.5", Analysed, "_3")));
+            Assert.Equal(new[] { "S1:1:是", "S2:0.5:否", "S3:1:否" }, Changes((DataTable)Call("IPmChangeAlys", "GetChangeResultDF", "CityID=1", "MC0060400000021", "[]", "100", Reference, "3", Analysed, "_3")));
+            Assert.Equal(new[] { "S1:1:是", "S2:1:否", "S3:1:否" }, Changes((DataTable)Call("IPmChangeAlys", "GetChangeResultJF", "CityID=1", "MC0060400000021", "[]", "1", "50", Analysed, "_3")));
+            Assert.Equal(new[] { "S1:1:是", "S3:1:否" }, Changes((DataTable)Call("IPmChangeAlys", "GetChangeResultJM", "CityID=1;CellOid=S1,S3", "MC0060400000021", "[]", "1", "0.1", "1", Analysed, "_3")));
+        }
+
         [Fact]
         public void TroubleCasesAreSavedWithTheirBscQueriedByLevelAndDeleted()
         {

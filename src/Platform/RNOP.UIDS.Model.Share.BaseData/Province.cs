@@ -1,5 +1,6 @@
 using RNOP.Framework;
 using RNOP.UIDS.CustomObjects.Mapper;
+using RNOP.UIDS.Model.Share;
 
 namespace RNOP.UIDS.Model.Share.BaseData
 {
@@ -17,6 +18,14 @@ namespace RNOP.UIDS.Model.Share.BaseData
         public static Province GetById(int provinceId)
         {
             return Builder.GetOne<Province>(provinceId);
+        }
+
+        /// <summary>
+        /// 当前省份：cfg_app_config中province_id所配的省份
+        /// </summary>
+        public static Province GetCurrent()
+        {
+            return GetById(int.Parse(AppConfig.GetValue("province_id")));
         }
 
         /// <summary>省份ID</summary>

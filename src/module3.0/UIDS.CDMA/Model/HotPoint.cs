@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Data;
 using RNOP.Framework;
-using ELVOLIX.UIDS.CDMA.Model.BaseData;
+using RNOP.UIDS.CDMA.Model.BaseData;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.CustomObjects.Mapper;
 using RNOP.UIDS.Model;
@@ -9,7 +9,7 @@ using RNOP.UIDS.DAL;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.Model.Share;
 
-namespace ELVOLIX.UIDS.CDMA.Model
+namespace RNOP.UIDS.CDMA.Model
 {
     [TableMap("hp_wlan", CacheScope.Global)]
     public class HotPoint : BaseObject, IEntityWithKey
@@ -116,7 +116,7 @@ namespace ELVOLIX.UIDS.CDMA.Model
         /// </summary>
         public static IList<HotPoint> GetCurrentProvinceHotPointList()
         {
-            int province = ELVOLIX.UIDS.Model.Share.BaseData.Province.GetCurrent().ProvinceId;
+            int province = RNOP.UIDS.Model.Share.BaseData.Province.GetCurrent().ProvinceId;
             QueryCondition qc = QueryCondition.Create<HotPoint>("ProvinceId", province);
             return builder.GetList<HotPoint>(qc);
         }
