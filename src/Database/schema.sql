@@ -506,7 +506,9 @@ create table cfg_city (
     city_id integer,
     city_name text,
     province_id integer,
-    order_id integer
+    order_id integer,
+    lon_left_top real,
+    lat_left_top real
 );
 
 create table cfg_district (
@@ -1446,6 +1448,114 @@ create table para_extcarr_c_hw_v6 (
     F0007 text
 );
 
+-- Pilot pollution (PilotPollutionCalculator, module PilotPollution) and grid coverage (NetCoveringAnalysis) read call
+-- records (CDL, above) through the fields of seed.sql's pilot pollution section. The Huawei v6 1X raw table also has
+-- the grid of each record (grid_row, grid_col: 10 m squares counted from the city's left-top corner, cfg_city
+-- lon_left_top / lat_left_top), the last sector's site and BSC and the last PSMM's five pilots: strength (0..63,
+-- Ec/Io = -(63 - value) / 2 dB; 0 = none), active-set flag (1 = in the active set), cell id and sector id:
+--   grid_row integer, grid_col integer, last_site_oid text, last_bsc_oid text, last_pilot_str1..5 integer,
+--   last_pilot_inas1..5 integer, last_pilot_cellid1..5 integer, last_pilot_sectorid1..5 integer
+-- Huawei v6's EV-DO table (cdl_raw_do_<city>_hwv6, above) has the grid and the last PSMM's five pilots: SINR
+-- (-(63 - value) / 2 dB), pilot set (1 = a pilot of the active set), cell id and sector id:
+--   grid_row integer, grid_col integer, last_do_pilot_str1..5 integer, last_do_pilotset1..5 integer,
+--   last_do_cellid1..5 integer, last_do_sectorid1..5 integer
+-- The 1X rule compares the pilots with the cell's T_ADD (plat_para_attrdef 'PoiltPollution_T_ADD' of seed.sql; one row
+-- per sector and day, the day of the analysis' end date).
+
+-- 全网覆盖分析 (NetCoveringAnalysis): the analysis items (cdl_field_name: a common field or a CDL counter id; '*cfc' =
+-- records of an abnormal CFC), vendor 0 version 6 = every vendor
+create table mod_net_covering (
+    cdl_en_name text,
+    cdl_field_name text,
+    cdl_lc_name text,
+    cdl_max_scope real,
+    cdl_min_scope real,
+    con_type integer,
+    is_valid integer,
+    remark text,
+    vendor_id integer,
+    version_id integer,
+    operation_type text,
+    order_id integer,
+    service_type integer,
+    filter_str text
+);
+
+-- VIP customers (VIPCustomer, VIPCustomerGroup): the customers, each in a group (belonged_gp_id), and the groups, a
+-- tree by father_id (0 at the top); a group of city 0 is the province's (全省)
+create table cdl_cfg_vip_info (
+    imsi text,
+    mdn text,
+    name text,
+    sex text,
+    hlr_location text,
+    pid text,
+    remark text,
+    added_date datetime,
+    belonged_gp_id integer
+);
+
+create table cdl_cfg_vip_group (
+    gp_id integer,
+    gp_name text,
+    father_id integer,
+    city_id integer,
+    creator text,
+    describe text,
+    remark text
+);
+
+-- VIP analysis (VipAnalysis.GetVipAnalysisTable) reads the VIP records table of the vendor (1 cdl_raw_1x_vip_hwv6,
+-- 2 cdl_raw_1x_vip_ztev8, 4 cdl_raw_1x_vip_atl32), the user's data like the raw tables, with these columns
+-- (call_type 0 = outgoing, is_drop 1 = a drop, traffic_erl the call's traffic):
+--   create table cdl_raw_1x_vip_hwv6 (city_id integer, vip_imsi text, vip_mdn text, vip_name text, call_start_time datetime,
+--     call_len real, calling_number text, called_number text, cfc integer, service_type integer, call_type integer,
+--     init_sector_oid text, last_sector_oid text, init_ecio real, last_ecio real, is_drop integer, carr_rvs_rssi real,
+--     traffic_erl real, lon real, lat real, init_lon real, init_lat real, last_lon real, last_lat real,
+--     s_hour integer, time_stamp datetime);
+-- the VIP records query (VIPCustomerQuery) reads the same tables with the VIP columns above (vip_call_type,
+-- vip_another_number ...) and any raw-table columns its counters name.
+
+-- LAC optimisation (CalcLacSize, CheckConsistentModule): cdl_cfg_alysdata LACSize_Perf, CheckLacSize and LacRegZone
+-- (seed.sql) name each vendor's parameters (plat_para_attrdef) and its TCH traffic counter: Huawei v6 paging channel
+-- rate mode (1 = 4800 bps) and LAC of the sector table, largest slot cycle index and registration zone of the carrier
+-- table; TORTAVIA v6 all in the sector table. LacTrafficModule sums the traffic of the common hourly sector table
+-- perf_sector_1x_c_3 by the LAC of ne_sector_c.
+alter table para_sector_1x_c_hw_v6 add column sctschm_prat integer;
+alter table para_sector_1x_c_hw_v6 add column lac text;
+alter table para_carr_1x_c_hw_v6 add column spm_maxtsprdidx integer;
+alter table para_carr_1x_c_hw_v6 add column reg_zone text;
+alter table para_sector_1x_c_tortavia_v6 add column pagech_prat integer;
+alter table para_sector_1x_c_tortavia_v6 add column max_slot_cycle_index integer;
+alter table para_sector_1x_c_tortavia_v6 add column ecamrepmaxnum integer;
+alter table para_sector_1x_c_tortavia_v6 add column lac text;
+alter table para_sector_1x_c_tortavia_v6 add column reg_zone text;
+
+create table perf_sector_1x_c_3 (
+    oid text,
+    lc_name text,
+    city_id integer,
+    related_bsc text,
+    related_bts text,
+    start_time datetime,
+    s_hour integer,
+    F0023 real
+);
+
+-- Border optimisation (QueryBaseData): the attribute views of cfg_obj_attr (one row a column of a view of an object
+-- type: cell, para1X of a vendor and version, perf1X), the same table as issue 21's hot spots
+create table cfg_obj_attr (
+    obj_type text,
+    layer text,
+    net_type text,
+    view_name text,
+    table_name text,
+    date_field text,
+    column_name text,
+    caption text,
+    order_id integer
+);
+
 -- Alarms, monitoring and KPI trends (AlarmInfo, AlarmGroupManager, WholeNetMonitor, ChangeTrend, PmChangeAlys, SickCase,
 -- HotPoints, GpsOneQuery, AutoMonitor).
 -- Alarms: whether cleared, acknowledged, dispatched (plat_dict types 5, 6, 7; WholeNetMonitor's alarm details).
@@ -1580,18 +1690,6 @@ create table perf_sector_do_c_3 (
     F0096 real,
     F0103 real,
     F0136 real
-);
-
-create table cfg_obj_attr (
-    obj_type text,
-    layer text,
-    net_type text,
-    view_name text,
-    table_name text,
-    date_field text,
-    column_name text,
-    caption text,
-    order_id integer
 );
 
 -- gpsOne positioning records (GpsOneQuery; the tables and fields are in Config/GpsOneCfg.xml, copied to data/config)

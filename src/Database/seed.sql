@@ -744,6 +744,164 @@ insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, s_com
     ('ExtParaCheck_SectorPara_1', 'CELL_SID', 'MP0160400100004', 1, null, 4),
     ('ExtParaCheck_CarrPara_1', 'CDMA1XCH_IFBCDMACH', 'MP0160500100007', 1, null, 1);
 
+-- 导频污染 (PilotPollutionCalculator, module PilotPollution) and 全网覆盖分析 (NetCoveringAnalysis), Huawei v6: the
+-- grid, last site and BSC of the 1X records are common fields, the grid of the EV-DO records too; the pilots of the
+-- last PSMM (PSMMSamplingPos Last of Config/PilotPollution.xml) are named per vendor in cdl_cfg_alysdata
+-- 'PoiltPollution_*' (alias = counter id, in pilot order); the 1X T_ADD is the parameter of 'PoiltPollution_T_ADD'
+insert into cdl_cfg_alysdata (module_name, vendor_id, version_id, content) values
+    ('CDLCommonFields', 0, 0, 'grid_row'),
+    ('CDLCommonFields', 0, 0, 'grid_col'),
+    ('CDLCommonFields', 0, 0, 'last_site_oid'),
+    ('CDLCommonFields', 0, 0, 'last_bsc_oid');
+insert into cdl_cfg_counter_def (cdl_id, vendor_id, version_id, service_type, table_name, field_name, field_ind, data_type, lc_name, is_used, is_valid, is_show) values
+    ('ML0060000800501', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'grid_row', 501, 'number', '栅格行号', 1, 1, 1),
+    ('ML0060000800502', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'grid_col', 502, 'number', '栅格列号', 1, 1, 1),
+    ('ML0060000800503', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_site_oid', 503, 'varchar2', '结束基站', 1, 1, 1),
+    ('ML0060000800504', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_bsc_oid', 504, 'varchar2', '结束BSC', 1, 1, 1),
+    ('ML0060000800511', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_pilot_str1', 511, 'number', '最后PSMM导频强度1', 1, 1, 1),
+    ('ML0060000800512', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_pilot_str2', 512, 'number', '最后PSMM导频强度2', 1, 1, 1),
+    ('ML0060000800513', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_pilot_str3', 513, 'number', '最后PSMM导频强度3', 1, 1, 1),
+    ('ML0060000800514', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_pilot_str4', 514, 'number', '最后PSMM导频强度4', 1, 1, 1),
+    ('ML0060000800515', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_pilot_str5', 515, 'number', '最后PSMM导频强度5', 1, 1, 1),
+    ('ML0060000800521', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_pilot_inas1', 521, 'number', '最后PSMM导频在激活集1', 1, 1, 1),
+    ('ML0060000800522', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_pilot_inas2', 522, 'number', '最后PSMM导频在激活集2', 1, 1, 1),
+    ('ML0060000800523', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_pilot_inas3', 523, 'number', '最后PSMM导频在激活集3', 1, 1, 1),
+    ('ML0060000800524', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_pilot_inas4', 524, 'number', '最后PSMM导频在激活集4', 1, 1, 1),
+    ('ML0060000800525', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_pilot_inas5', 525, 'number', '最后PSMM导频在激活集5', 1, 1, 1),
+    ('ML0060000800531', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_pilot_cellid1', 531, 'number', '最后PSMM导频小区号1', 1, 1, 1),
+    ('ML0060000800532', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_pilot_cellid2', 532, 'number', '最后PSMM导频小区号2', 1, 1, 1),
+    ('ML0060000800533', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_pilot_cellid3', 533, 'number', '最后PSMM导频小区号3', 1, 1, 1),
+    ('ML0060000800534', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_pilot_cellid4', 534, 'number', '最后PSMM导频小区号4', 1, 1, 1),
+    ('ML0060000800535', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_pilot_cellid5', 535, 'number', '最后PSMM导频小区号5', 1, 1, 1),
+    ('ML0060000800541', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_pilot_sectorid1', 541, 'number', '最后PSMM导频扇区号1', 1, 1, 1),
+    ('ML0060000800542', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_pilot_sectorid2', 542, 'number', '最后PSMM导频扇区号2', 1, 1, 1),
+    ('ML0060000800543', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_pilot_sectorid3', 543, 'number', '最后PSMM导频扇区号3', 1, 1, 1),
+    ('ML0060000800544', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_pilot_sectorid4', 544, 'number', '最后PSMM导频扇区号4', 1, 1, 1),
+    ('ML0060000800545', 1, 6, 0, 'cdl_raw_1x_[cityId]_hwv6', 'last_pilot_sectorid5', 545, 'number', '最后PSMM导频扇区号5', 1, 1, 1),
+    ('ML0061000800501', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'grid_row', 501, 'number', '栅格行号', 1, 1, 1),
+    ('ML0061000800502', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'grid_col', 502, 'number', '栅格列号', 1, 1, 1),
+    ('ML0061000800511', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_do_pilot_str1', 511, 'number', '最后PSMM导频SINR1', 1, 1, 1),
+    ('ML0061000800512', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_do_pilot_str2', 512, 'number', '最后PSMM导频SINR2', 1, 1, 1),
+    ('ML0061000800513', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_do_pilot_str3', 513, 'number', '最后PSMM导频SINR3', 1, 1, 1),
+    ('ML0061000800514', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_do_pilot_str4', 514, 'number', '最后PSMM导频SINR4', 1, 1, 1),
+    ('ML0061000800515', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_do_pilot_str5', 515, 'number', '最后PSMM导频SINR5', 1, 1, 1),
+    ('ML0061000800521', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_do_pilotset1', 521, 'number', '最后PSMM导频集1', 1, 1, 1),
+    ('ML0061000800522', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_do_pilotset2', 522, 'number', '最后PSMM导频集2', 1, 1, 1),
+    ('ML0061000800523', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_do_pilotset3', 523, 'number', '最后PSMM导频集3', 1, 1, 1),
+    ('ML0061000800524', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_do_pilotset4', 524, 'number', '最后PSMM导频集4', 1, 1, 1),
+    ('ML0061000800525', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_do_pilotset5', 525, 'number', '最后PSMM导频集5', 1, 1, 1),
+    ('ML0061000800531', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_do_cellid1', 531, 'number', '最后PSMM导频小区号1', 1, 1, 1),
+    ('ML0061000800532', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_do_cellid2', 532, 'number', '最后PSMM导频小区号2', 1, 1, 1),
+    ('ML0061000800533', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_do_cellid3', 533, 'number', '最后PSMM导频小区号3', 1, 1, 1),
+    ('ML0061000800534', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_do_cellid4', 534, 'number', '最后PSMM导频小区号4', 1, 1, 1),
+    ('ML0061000800535', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_do_cellid5', 535, 'number', '最后PSMM导频小区号5', 1, 1, 1),
+    ('ML0061000800541', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_do_sectorid1', 541, 'number', '最后PSMM导频扇区号1', 1, 1, 1),
+    ('ML0061000800542', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_do_sectorid2', 542, 'number', '最后PSMM导频扇区号2', 1, 1, 1),
+    ('ML0061000800543', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_do_sectorid3', 543, 'number', '最后PSMM导频扇区号3', 1, 1, 1),
+    ('ML0061000800544', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_do_sectorid4', 544, 'number', '最后PSMM导频扇区号4', 1, 1, 1),
+    ('ML0061000800545', 1, 6, 1, 'cdl_raw_do_[cityId]_hwv6', 'last_do_sectorid5', 545, 'number', '最后PSMM导频扇区号5', 1, 1, 1);
+insert into cdl_cfg_alysdata (module_name, vendor_id, version_id, content, alias) values
+    ('PoiltPollution_T_ADD', 1, 6, 'T_ADD', 'MP0160400000001'),
+    ('PoiltPollution_Strength_Last', 1, 6, '1', 'ML0060000800511'),
+    ('PoiltPollution_Strength_Last', 1, 6, '2', 'ML0060000800512'),
+    ('PoiltPollution_Strength_Last', 1, 6, '3', 'ML0060000800513'),
+    ('PoiltPollution_Strength_Last', 1, 6, '4', 'ML0060000800514'),
+    ('PoiltPollution_Strength_Last', 1, 6, '5', 'ML0060000800515'),
+    ('PoiltPollution_AS_Last', 1, 6, '1', 'ML0060000800521'),
+    ('PoiltPollution_AS_Last', 1, 6, '2', 'ML0060000800522'),
+    ('PoiltPollution_AS_Last', 1, 6, '3', 'ML0060000800523'),
+    ('PoiltPollution_AS_Last', 1, 6, '4', 'ML0060000800524'),
+    ('PoiltPollution_AS_Last', 1, 6, '5', 'ML0060000800525'),
+    ('PoiltPollution_R_Site_Last', 1, 6, '1', 'ML0060000800531'),
+    ('PoiltPollution_R_Site_Last', 1, 6, '2', 'ML0060000800532'),
+    ('PoiltPollution_R_Site_Last', 1, 6, '3', 'ML0060000800533'),
+    ('PoiltPollution_R_Site_Last', 1, 6, '4', 'ML0060000800534'),
+    ('PoiltPollution_R_Site_Last', 1, 6, '5', 'ML0060000800535'),
+    ('PoiltPollution_R_Sector_Last', 1, 6, '1', 'ML0060000800541'),
+    ('PoiltPollution_R_Sector_Last', 1, 6, '2', 'ML0060000800542'),
+    ('PoiltPollution_R_Sector_Last', 1, 6, '3', 'ML0060000800543'),
+    ('PoiltPollution_R_Sector_Last', 1, 6, '4', 'ML0060000800544'),
+    ('PoiltPollution_R_Sector_Last', 1, 6, '5', 'ML0060000800545'),
+    ('PoiltPollution_DO_Strength_Last', 1, 6, '1', 'ML0061000800511'),
+    ('PoiltPollution_DO_Strength_Last', 1, 6, '2', 'ML0061000800512'),
+    ('PoiltPollution_DO_Strength_Last', 1, 6, '3', 'ML0061000800513'),
+    ('PoiltPollution_DO_Strength_Last', 1, 6, '4', 'ML0061000800514'),
+    ('PoiltPollution_DO_Strength_Last', 1, 6, '5', 'ML0061000800515'),
+    ('PoiltPollution_DO_hwPilotSet_Last', 1, 6, '1', 'ML0061000800521'),
+    ('PoiltPollution_DO_hwPilotSet_Last', 1, 6, '2', 'ML0061000800522'),
+    ('PoiltPollution_DO_hwPilotSet_Last', 1, 6, '3', 'ML0061000800523'),
+    ('PoiltPollution_DO_hwPilotSet_Last', 1, 6, '4', 'ML0061000800524'),
+    ('PoiltPollution_DO_hwPilotSet_Last', 1, 6, '5', 'ML0061000800525'),
+    ('PoiltPollution_DO_hwCellId_Last', 1, 6, '1', 'ML0061000800531'),
+    ('PoiltPollution_DO_hwCellId_Last', 1, 6, '2', 'ML0061000800532'),
+    ('PoiltPollution_DO_hwCellId_Last', 1, 6, '3', 'ML0061000800533'),
+    ('PoiltPollution_DO_hwCellId_Last', 1, 6, '4', 'ML0061000800534'),
+    ('PoiltPollution_DO_hwCellId_Last', 1, 6, '5', 'ML0061000800535'),
+    ('PoiltPollution_DO_hwSectorId_Last', 1, 6, '1', 'ML0061000800541'),
+    ('PoiltPollution_DO_hwSectorId_Last', 1, 6, '2', 'ML0061000800542'),
+    ('PoiltPollution_DO_hwSectorId_Last', 1, 6, '3', 'ML0061000800543'),
+    ('PoiltPollution_DO_hwSectorId_Last', 1, 6, '4', 'ML0061000800544'),
+    ('PoiltPollution_DO_hwSectorId_Last', 1, 6, '5', 'ML0061000800545');
+
+-- 全网覆盖分析 (NetCoveringAnalysis.GetCounterList / GetCommonFieldList): the analysis items of every vendor
+insert into mod_net_covering (cdl_en_name, cdl_field_name, cdl_lc_name, cdl_max_scope, cdl_min_scope, con_type, is_valid, vendor_id, version_id, operation_type, order_id, service_type, filter_str) values
+    ('CallLen', 'call_len', '通话时长', null, 0, 0, 1, 0, 6, null, 1, 0, null),
+    ('AbnormalCfc', '*cfc', '非正常释放', null, null, 0, 1, 0, 6, null, 2, 0, null);
+
+-- VIP records table of TORTAVIA (VIPCustomerQuery; VipAnalysisQuery names the same table for vendor 2)
+insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order_id) values
+    ('VIPUser', '1X_2_6', 'cdl_raw_1x_vip_ztev8', 1, 3);
+
+-- LAC optimisation (LacOptimizeOnHW, LacOptimizeOnTortavia; content = the name the code reads, alias = para_id or
+-- counter id): LACSize_Perf the paging channel rate, slot cycle index, TCH traffic and ECAM resends, CheckLacSize the
+-- LAC, LacRegZone the registration zone; LacTraffic (vendor 0, version 6) the traffic of perf_sector_1x_c_3
+insert into plat_para_attrdef (para_id, vendor_id, version_id, table_name, field_name, lc_name, level_id, service_type, is_used, is_valid) values
+    ('MP0160400000011', 1, 6, 'para_sector_1x_c_hw_v6', 'sctschm_prat', '寻呼信道速率模式', 'L00604', 0, 1, 1),
+    ('MP0160400000012', 1, 6, 'para_sector_1x_c_hw_v6', 'lac', '位置区码', 'L00604', 0, 1, 1),
+    ('MP0160500000011', 1, 6, 'para_carr_1x_c_hw_v6', 'spm_maxtsprdidx', '最大时隙周期指数', 'L00605', 0, 1, 1),
+    ('MP0160500000012', 1, 6, 'para_carr_1x_c_hw_v6', 'reg_zone', '登记区', 'L00605', 0, 1, 1),
+    ('MP0260400000011', 2, 6, 'para_sector_1x_c_tortavia_v6', 'pagech_prat', '寻呼信道速率', 'L00604', 0, 1, 1),
+    ('MP0260400000012', 2, 6, 'para_sector_1x_c_tortavia_v6', 'max_slot_cycle_index', '最大时隙周期指数', 'L00604', 0, 1, 1),
+    ('MP0260400000013', 2, 6, 'para_sector_1x_c_tortavia_v6', 'ecamrepmaxnum', 'ECAM最大重发次数', 'L00604', 0, 1, 1),
+    ('MP0260400000014', 2, 6, 'para_sector_1x_c_tortavia_v6', 'lac', '位置区码', 'L00604', 0, 1, 1),
+    ('MP0260400000015', 2, 6, 'para_sector_1x_c_tortavia_v6', 'reg_zone', '登记区', 'L00604', 0, 1, 1);
+insert into plat_pm_counter_def (counter_id, vendor_id, version_id, table_name, lc_name, field_name, level_id, unit_id, counter_type, service_type, is_used, is_valid) values
+    ('MC9960400000023', 0, 6, 'perf_sector_1x_c', 'TCH话务量', 'F0023', 'L00604', null, 1, 1, 1, 1);
+insert into cdl_cfg_alysdata (module_name, vendor_id, version_id, content, alias) values
+    ('LACSize_Perf', 1, 6, 'CELL_SCTSCHM_PRAT', 'MP0160400000011'),
+    ('LACSize_Perf', 1, 6, 'CDMA1XCH_SPM_MAXTSPRDIDX', 'MP0160500000011'),
+    ('LACSize_Perf', 1, 6, 'TCH话务量', 'MC0060400000016'),
+    ('CheckLacSize', 1, 6, 'LACID', 'MP0160400000012'),
+    ('LacRegZone', 1, 6, 'RegZone', 'MP0160500000012'),
+    ('LACSize_Perf', 2, 6, 'pagech_prat', 'MP0260400000011'),
+    ('LACSize_Perf', 2, 6, 'max_slot_cycle_index', 'MP0260400000012'),
+    ('LACSize_Perf', 2, 6, 'TCH话务量', 'MC0260500000003'),
+    ('LACSize_Perf', 2, 6, 'ecamrepmaxnum', 'MP0260400000013'),
+    ('CheckLacSize', 2, 6, 'LACID', 'MP0260400000014'),
+    ('LacRegZone', 2, 6, 'RegZone', 'MP0260400000015'),
+    ('LacTraffic', 0, 6, 'TCH话务量', 'MC9960400000023');
+
+-- Border optimisation (QueryBaseData): the views of the cells' configuration (cell), Huawei v6 parameters (para1X 1 6)
+-- and performance (perf1X; a column MC... is a counter, read by its field)
+insert into cfg_obj_attr (obj_type, layer, net_type, view_name, table_name, date_field, column_name, caption, order_id) values
+    ('cell', '0', '6', '小区网元数据', 'ne_sector_c', 'time_stamp', 'oid', '小区OID', 1),
+    ('cell', '0', '6', '小区网元数据', 'ne_sector_c', 'time_stamp', 'related_bsc', '所属BSC', 2),
+    ('cell', '0', '6', '小区网元数据', 'ne_sector_c', 'time_stamp', 'related_bts', '所属BTS', 3),
+    ('cell', '0', '6', '小区网元数据', 'ne_sector_c', 'time_stamp', 'lc_name', '小区名称', 4),
+    ('cell', '0', '6', '小区网元数据', 'ne_sector_c', 'time_stamp', 'pn', 'PN', 5),
+    ('cell', '0', '6', '小区网元数据', 'ne_sector_c', 'time_stamp', 'lac', 'LAC', 6),
+    ('para1X', '1', '6', '华为V6扇区参数', 'para_sector_1x_c_hw_v6', 'time_stamp', 'oid', '小区OID', 1),
+    ('para1X', '1', '6', '华为V6扇区参数', 'para_sector_1x_c_hw_v6', 'time_stamp', 'related_bsc', '所属BSC', 2),
+    ('para1X', '1', '6', '华为V6扇区参数', 'para_sector_1x_c_hw_v6', 'time_stamp', 'related_bts', '所属BTS', 3),
+    ('para1X', '1', '6', '华为V6扇区参数', 'para_sector_1x_c_hw_v6', 'time_stamp', 'lc_name', '小区名称', 4),
+    ('para1X', '1', '6', '华为V6扇区参数', 'para_sector_1x_c_hw_v6', 'time_stamp', 't_add', 'T_ADD', 5),
+    ('para1X', '1', '6', '华为V6扇区参数', 'para_sector_1x_c_hw_v6', 'time_stamp', 'handoffmode', '切换模式', 6),
+    ('perf1X', '0', '6', '小区性能数据', 'perf_sector_1x_c_3', 'start_time', 'oid', '小区OID', 1),
+    ('perf1X', '0', '6', '小区性能数据', 'perf_sector_1x_c_3', 'start_time', 'related_bsc', '所属BSC', 2),
+    ('perf1X', '0', '6', '小区性能数据', 'perf_sector_1x_c_3', 'start_time', 'related_bts', '所属BTS', 3),
+    ('perf1X', '0', '6', '小区性能数据', 'perf_sector_1x_c_3', 'start_time', 's_hour', '小时', 4),
+    ('perf1X', '0', '6', '小区性能数据', 'perf_sector_1x_c_3', 'start_time', 'MC9960400000023', 'TCH话务量', 5);
+
 -- Alarms, monitoring and KPI trends.
 -- 告警查询的其余结果列 (WholeNetMonitor's alarm details translate type, category, severity, the three flags and the city)
 insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order_id) values

@@ -9,7 +9,7 @@ using System.Reflection;
 namespace RNOP.UIDS.CDMA.Host
 {
     /// <summary>
-    /// 把结果写成制表符分隔的文本：表、列表和对象每项一行，简单值原样输出
+    /// 把结果写成制表符分隔的文本：表、列表和对象每项一行（对象的公共属性和字段），简单值原样输出
     /// </summary>
     public static class Printer
     {
