@@ -17,7 +17,7 @@ namespace RNOP.UIDS.CDMA.Tests
         public MonitoringTests()
         {
             TestDatabase.Create();
-            TestDatabase.Execute("insert into cfg_city values (1, '广州', 44, 1), (2, '深圳', 44, 2)");
+            TestDatabase.Execute("insert into cfg_city (city_id, city_name, province_id, order_id) values (1, '广州', 44, 1), (2, '深圳', 44, 2)");
         }
 
         private static object Call(string service, string method, params string[] args)
