@@ -48,7 +48,10 @@ create table alm_info (
     orig_severity text,
     occur_time datetime,
     clear_time datetime,
-    s_hour integer
+    s_hour integer,
+    is_cleared integer,
+    is_acked integer,
+    isassign integer
 );
 
 create table alm_info_history (
@@ -65,7 +68,10 @@ create table alm_info_history (
     orig_severity text,
     occur_time datetime,
     clear_time datetime,
-    s_hour integer
+    s_hour integer,
+    is_cleared integer,
+    is_acked integer,
+    isassign integer
 );
 
 -- 模块通用配置 (ModCommCfgData) and the platform dictionary (PlatDict)
@@ -465,7 +471,12 @@ create table necur_hp_wlan (
     hp_ap_count integer,
     hp_ac_count integer,
     scene_type text,
-    cover_related_sector text
+    cover_related_sector text,
+    cover_related_sector1 text,
+    cover_related_sector2 text,
+    cover_related_sector3 text,
+    cover_related_sector4 text,
+    cover_related_sector5 text
 );
 
 create table necur_ap_wlan (
@@ -1011,7 +1022,9 @@ create table para_sector_1x_c_hw_v6 (
     F0001 integer,
     F0002 integer,
     F0003 integer,
-    F0004 integer
+    F0004 integer,
+    sctschm_prat integer,
+    lac text
 );
 
 create table para_carr_1x_c_hw_v6 (
@@ -1040,7 +1053,9 @@ create table para_carr_1x_c_hw_v6 (
     F0003 text,
     F0004 integer,
     F0005 integer,
-    F0007 text
+    F0007 text,
+    spm_maxtsprdidx integer,
+    reg_zone text
 );
 
 create table para_sector_1x_c_tortavia_v6 (
@@ -1059,7 +1074,12 @@ create table para_sector_1x_c_tortavia_v6 (
     srch_win_n integer,
     t_add real,
     t_comp_hard_voice integer,
-    t_comp_hard_data integer
+    t_comp_hard_data integer,
+    pagech_prat integer,
+    max_slot_cycle_index integer,
+    ecamrepmaxnum integer,
+    lac text,
+    reg_zone text
 );
 
 create table para_carr_1x_c_tortavia_v6 (
@@ -1607,15 +1627,6 @@ create table cdl_cfg_vip_group (
 -- rate mode (1 = 4800 bps) and LAC of the sector table, largest slot cycle index and registration zone of the carrier
 -- table; TORTAVIA v6 all in the sector table. LacTrafficModule sums the traffic of the common hourly sector table
 -- perf_sector_1x_c_3 by the LAC of ne_sector_c.
-alter table para_sector_1x_c_hw_v6 add column sctschm_prat integer;
-alter table para_sector_1x_c_hw_v6 add column lac text;
-alter table para_carr_1x_c_hw_v6 add column spm_maxtsprdidx integer;
-alter table para_carr_1x_c_hw_v6 add column reg_zone text;
-alter table para_sector_1x_c_tortavia_v6 add column pagech_prat integer;
-alter table para_sector_1x_c_tortavia_v6 add column max_slot_cycle_index integer;
-alter table para_sector_1x_c_tortavia_v6 add column ecamrepmaxnum integer;
-alter table para_sector_1x_c_tortavia_v6 add column lac text;
-alter table para_sector_1x_c_tortavia_v6 add column reg_zone text;
 
 create table perf_sector_1x_c_3 (
     oid text,
@@ -1768,4 +1779,276 @@ create table mod_negroup_areainfo (
     group_id integer,
     area_points text,
     city_id integer
+);
+
+-- Alarms, monitoring and KPI trends (AlarmInfo, AlarmGroupManager, WholeNetMonitor, ChangeTrend, PmChangeAlys, SickCase,
+-- HotPoints, GpsOneQuery, AutoMonitor).
+-- Alarms: alm_info and alm_info_history (above) say whether an alarm is cleared, acknowledged, dispatched
+-- (is_cleared, is_acked, isassign: plat_dict types 5, 6, 7; WholeNetMonitor's alarm details).
+
+-- Alarm-code groups (AlarmGroupManager): group_id 'A0' + vendor id + 4-digit number
+create table alm_group_info (
+    group_id text,
+    vendor_id integer,
+    alm_codes text,
+    alm_codes_name text,
+    group_name text,
+    security_flag integer,
+    description text,
+    creator text,
+    time_stamp datetime
+);
+
+-- Whole-network monitor: KPIs of the cities (perf table of plat_vendor_table level L00600) and of the districts
+-- (oid = district id), fields named by the counters' field_name; TopN results of the counters of cfg_topn_counter
+-- in the table its table_name names (gp 2 by day, 1 by hour; scope_type 2 within a city, 1 the cities of a province).
+create table perf_city_1x_c_3 (
+    city_id integer,
+    start_time datetime,
+    s_hour integer,
+    F0016 real,
+    F0021 real
+);
+
+create table perf_district_1x_c_3 (
+    oid integer,
+    city_id integer,
+    start_time datetime,
+    s_hour integer,
+    F0016 real,
+    F0021 real
+);
+
+create table cfg_topn_counter (
+    counter_id text,
+    counter_name text,
+    level_id text,
+    topn_num integer,
+    topn_type text,
+    topn_range integer,
+    topn_gp text,
+    table_name text,
+    is_valid integer,
+    order_id integer
+);
+
+create table alys_sector_topn (
+    counter_id text,
+    oid text,
+    lc_name text,
+    counter_value real,
+    province_id integer,
+    city_id integer,
+    time_stamp datetime,
+    gp integer,
+    scope_type integer
+);
+
+-- Trouble cases (SickCase): case_id from plat_gen_id; attachments on the FTP server of cfg_app_config SickFileFtpRoot
+create table mod_sick_cases (
+    case_id integer,
+    time_stamp datetime,
+    occured_time datetime,
+    oid text,
+    level_id text,
+    related_bsc text,
+    source_module text,
+    case_type text,
+    config_info text,
+    para_info text,
+    perf_info text,
+    alarm_info text,
+    measure text,
+    work_id text,
+    remark text,
+    filenames text
+);
+
+create table plat_gen_id (
+    id integer primary key autoincrement
+);
+
+-- Hot spots and WLAN (HotPoints): the DO sectors a hot spot covers, the hourly traffic (F0012 received, F0013 sent
+-- bytes) of the hot spots and access points, the DO sectors' hourly counters; the attribute views of cfg_obj_attr
+-- (one row a column of a view of an object type, e.g. hp, ap, hpPerf, apPerf)
+
+create table perf_hp_c_wlan_3 (
+    oid text,
+    lc_name text,
+    city_id integer,
+    start_time datetime,
+    s_hour integer,
+    F0012 real,
+    F0013 real
+);
+
+create table perf_ap_c_wlan_3 (
+    oid text,
+    lc_name text,
+    related_hp text,
+    city_id integer,
+    start_time datetime,
+    s_hour integer,
+    F0012 real,
+    F0013 real
+);
+
+create table perf_sector_do_c_3 (
+    oid text,
+    lc_name text,
+    related_bts text,
+    city_id integer,
+    start_time datetime,
+    s_hour integer,
+    F0081 real,
+    F0094 real,
+    F0096 real,
+    F0103 real,
+    F0136 real
+);
+
+-- gpsOne positioning records (GpsOneQuery; the tables and fields are in Config/GpsOneCfg.xml, copied to data/config)
+create table gpsone_main_info (
+    city_id integer,
+    start_time datetime,
+    s_hour integer,
+    ms_id text,
+    result text,
+    pn_lookup_pass_num integer,
+    pn_lookup_fail_num integer,
+    sbs_found_matches integer,
+    sbs_cell text
+);
+
+-- Auto monitoring (AutoMonitor): monitor types and their alarm levels, instances and their network elements,
+-- shield tasks and their elements, SMS users and which alarms they receive, the monitor results, the SMS sent and
+-- the results each SMS reports.
+create table mod_mon_sevalm_type (
+    mon_type_id integer,
+    mon_type_name text,
+    object_level_id text,
+    alarm_generate_condition text,
+    alarm_resume_condition text,
+    alarm_resume_value_exp text,
+    alarm_resume_sms_cont_exp text,
+    user_name text,
+    remark text,
+    is_sms_merge integer,
+    is_valid integer,
+    time_stamp datetime,
+    mon_category integer,
+    mon_mod integer,
+    stat_granularity integer,
+    publish_flag integer
+);
+
+create table mod_mon_sevalm_level (
+    mon_type_id integer,
+    sevalm_level_id integer,
+    sevalm_level_name text,
+    color_value integer,
+    time_span real,
+    time_unit integer,
+    alm_value_exp text,
+    sms_delay_sent_cfg integer,
+    sms_cont_exp text,
+    is_valid integer,
+    remark text
+);
+
+create table mod_mon_sevalm_instance (
+    mon_type_id integer,
+    instance_id integer,
+    instance_name text,
+    alarm_generate_time_exp text,
+    alarm_resume_time_exp text,
+    user_name text,
+    time_stamp datetime,
+    is_valid integer,
+    remark text
+);
+
+create table mod_mon_sevalm_ne (
+    mon_type_id integer,
+    instance_id integer,
+    oid text,
+    city_id integer,
+    district_id integer,
+    bsc_oid text,
+    region_name text,
+    region_points text
+);
+
+create table mod_mon_shield_info (
+    shield_id integer,
+    shield_name text,
+    request_user text,
+    request_time datetime,
+    is_running integer,
+    execute_user text,
+    execute_time datetime,
+    cause text,
+    remark text,
+    cancel_reason text,
+    cancel_user text,
+    cancel_time datetime,
+    shield_time_exp text
+);
+
+create table mod_mon_shield_ne_info (
+    shield_id integer,
+    mon_type_id integer,
+    oid text,
+    is_cancal_shield integer,
+    opera_time datetime,
+    object_level_id text
+);
+
+create table mod_mon_sms_user (
+    user_id integer,
+    user_name text,
+    city_id integer,
+    district_id integer,
+    mobile1 text,
+    mobile2 text,
+    mobile3 text,
+    is_used1 integer,
+    is_used2 integer,
+    is_used3 integer,
+    email_address text,
+    is_used_mail integer
+);
+
+create table mod_mon_sms_user_relation (
+    sevalm_type_id integer,
+    sevalm_instance_id integer,
+    sevalm_level_id integer,
+    user_id integer
+);
+
+create table mod_mon_sevalm_result (
+    result_id integer,
+    mon_type_id integer,
+    instance_id integer,
+    sevalm_level_id integer,
+    object_level_id text,
+    oid text,
+    city_id integer,
+    alarm_time datetime,
+    alarm_value text,
+    resume_time datetime
+);
+
+create table mod_mon_sms_content (
+    sms_id integer,
+    city_id integer,
+    user_id integer,
+    mobile text,
+    send_time datetime,
+    sms_content text
+);
+
+create table mod_mon_sms_alm_relation (
+    sms_id integer,
+    result_id integer
 );

@@ -1,5 +1,6 @@
 using RNOP.Framework;
 using RNOP.UIDS.CustomObjects.Mapper;
+using RNOP.UIDS.Model.Share;
 
 namespace RNOP.UIDS.Model.Share.BaseData
 {
