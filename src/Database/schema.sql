@@ -665,7 +665,8 @@ create table perf_carr_1x_c_hw_v6_3 (
     F0010 real,
     F0011 real,
     F0012 real,
-    F0013 real
+    F0013 real,
+    sector_id integer
 );
 
 create table perf_carr_1x_c_hw_v6_bh_3 (
@@ -758,7 +759,8 @@ create table perf_carr_1x_c_hw_v6_part2_3 (
     F0023 real,
     F0024 real,
     F0025 real,
-    F0026 real
+    F0026 real,
+    sector_id integer
 );
 
 create table perf_carr_1x_c_tortavia_v3_3 (
@@ -1636,7 +1638,13 @@ create table perf_sector_1x_c_3 (
     related_bts text,
     start_time datetime,
     s_hour integer,
-    F0023 real
+    F0023 real,
+    district_id integer,
+    related_msc text,
+    F0022 real,
+    F0119 real,
+    F0120 real,
+    F0121 real
 );
 
 -- Border optimisation (QueryBaseData): the attribute views of cfg_obj_attr (one row a column of a view of an object
@@ -2101,12 +2109,6 @@ create table perf_adjsector_1x_c_hw_v6_3 (
 -- successes, F0121 their rate); the distance between neighbours (GetLocError5Table) reads the first configuration
 -- (serial_no 0) of each relation in the carrier-neighbour table of the city's vendor (plat_vendor_table L00607), e.g.
 -- Alcatel-Lucent v32's above
-alter table perf_sector_1x_c_3 add column district_id integer;
-alter table perf_sector_1x_c_3 add column related_msc text;
-alter table perf_sector_1x_c_3 add column F0022 real;
-alter table perf_sector_1x_c_3 add column F0119 real;
-alter table perf_sector_1x_c_3 add column F0120 real;
-alter table perf_sector_1x_c_3 add column F0121 real;
 
 -- Overloaded network elements (OverCountBLL, through the RNOS query service whose stand-in is this database): Huawei
 -- v6 EV-DO hourly carrier counters, the table and field of each counter named in plat_pm_counter_def; the average
@@ -2167,8 +2169,6 @@ create table mod_expdb_modulecfg (
 
 -- New-site analysis (NewSiteAlys): the sites opened in a period (necur_bts_c birth_date, serial_no 0) and the carrier
 -- counters of the new site and of its neighbour sites before and after it opened, read with the carrier's sector number
-alter table perf_carr_1x_c_hw_v6_3 add column sector_id integer;
-alter table perf_carr_1x_c_hw_v6_part2_3 add column sector_id integer;
 
 -- Radio-resource statistics (RadioResStat): the resources counted (s_comment: the query, {0} the level's column, {1} the
 -- day and objects), read on the ne_ tables of the day
