@@ -1555,3 +1555,28 @@ create table cfg_obj_attr (
     caption text,
     order_id integer
 );
+
+-- Custom query (Query/QueryQuery): the saved query templates, and the resource library of the attribute tables' fields
+-- (plat_entity: field name, Chinese name and type, 1 number, 2 text, 3 date) that a query on an attribute table shows
+create table mod_custom_query_template (
+    template_id integer,
+    template_name text,
+    vendor_id integer,
+    version_id integer,
+    level_id text,
+    ne_fields text,
+    perf_fields text,
+    para_fields text,
+    condition text,
+    user_name text,
+    is_share integer,
+    template_theme_id text,
+    remark text
+);
+
+create table plat_entity (
+    entity_name text,
+    field_name text,
+    lc_name text,
+    data_type integer
+);

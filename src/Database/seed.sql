@@ -901,3 +901,11 @@ insert into cfg_obj_attr (obj_type, layer, net_type, view_name, table_name, date
     ('perf1X', '0', '6', '小区性能数据', 'perf_sector_1x_c_3', 'start_time', 'related_bts', '所属BTS', 3),
     ('perf1X', '0', '6', '小区性能数据', 'perf_sector_1x_c_3', 'start_time', 's_hour', '小时', 4),
     ('perf1X', '0', '6', '小区性能数据', 'perf_sector_1x_c_3', 'start_time', 'MC9960400000023', 'TCH话务量', 5);
+
+-- Custom query (Query.GetSupportLevel): the NE levels a custom query supports
+insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order_id) values
+    ('CustomQuery', '基站', 'L00603', 1, 1),
+    ('CustomQuery', '扇区', 'L00604', 1, 2),
+    ('CustomQuery', '载频', 'L00605', 1, 3);
+-- the type of the counters (a filter on a counter compares numbers when it starts with 'dec')
+update plat_pm_counter_def set data_type = 'decimal' where data_type is null;

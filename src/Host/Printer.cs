@@ -111,6 +111,8 @@ namespace RNOP.UIDS.CDMA.Host
                 return "";
             if (value is DateTime)
                 return ((DateTime)value).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+            if (value is IEnumerable && !(value is string))
+                return string.Join(",", ((IEnumerable)value).Cast<object>().Select(Text));
             return Convert.ToString(value, CultureInfo.InvariantCulture);
         }
     }

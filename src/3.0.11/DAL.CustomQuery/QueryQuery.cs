@@ -16,7 +16,6 @@ using RNOP.UIDS.Model.Share.BaseData;
 using RNOP.UIDS.Model.Share.CustomQuery;
 using RNOP.UIDS.CDMA.Model.BaseData;
 using RNOP.UIDS.CDMA.Model.Conditions;
-using RNOP.UIDS.BLL.Share.CustomQuery;
 
 namespace RNOP.UIDS.CDMA.DAL.CustomQuery
 {

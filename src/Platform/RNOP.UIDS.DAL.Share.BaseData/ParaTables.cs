@@ -15,5 +15,14 @@ namespace RNOP.UIDS.DAL.Share.BaseData
             DataTable table = AdoNetHelper.Instance.QueryDataTable("select * from plat_para_attrdef where para_id='" + (paraId ?? "").Replace("'", "''") + "'");
             return table.Rows.Count > 0 ? table.Rows[0] : null;
         }
+
+        /// <summary>
+        /// 参数在其参数表中的字段名，没有该参数时为null
+        /// </summary>
+        public static string GetFieldName(string paraId)
+        {
+            DataRow row = GetPara(paraId);
+            return row == null ? null : row["field_name"].ToString();
+        }
     }
 }

@@ -254,7 +254,7 @@ namespace RNOP.UIDS.DAL.Share
         /// <summary>
         /// 删除临时表；可以是逗号分隔的多个表名，不存在的表忽略
         /// </summary>
-        public void DeleteMiddleTempTable(string tableNames)
+        public bool DeleteMiddleTempTable(string tableNames)
         {
             foreach (string name in tableNames.Split(','))
                 if (name.Trim().Length > 0)
@@ -262,6 +262,7 @@ namespace RNOP.UIDS.DAL.Share
                     DoExecute("drop table if exists " + name.Trim());
                     tmpTableNames.Remove(name.Trim());
                 }
+            return true;
         }
 
         private static string NewTempTableName(string hint)

@@ -4,7 +4,6 @@ using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.UIDS.Model.Share.CustomQuery;
 using RNOP.UIDS.BLL.Share.Utils;
-using RNOP.UIDS.BLL.Share.CustomQuery;
 
 namespace RNOP.UIDS.CDMA.BLL.CustomQuery
 {

@@ -7,7 +7,6 @@ using RNOP.UIDS.CDMA.DAL.CustomQuery;
 using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.UIDS.Model.Share.CustomQuery;
 using RNOP.UIDS.BLL.Share.Utils;
-using RNOP.UIDS.BLL.Share.CustomQuery;
 
 
 namespace RNOP.UIDS.CDMA.BLL.CustomQuery
