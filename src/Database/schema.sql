@@ -1580,3 +1580,127 @@ create table plat_entity (
     lc_name text,
     data_type integer
 );
+
+-- PM query templates (TemplateQuery and its parts, ChildTemplate): the analysis models (the NE table of the analysis and
+-- the fields of its area, nearea_fieldlist 'city^city_id$cellID^oid...'), the templates, each made of an NE area
+-- (mod_pmq_nearea_list_info), a calculation expression (mod_pmq_guide_info) and a result display (mod_pmq_result_info)
+-- template of the same analysis (analysisname = modle_type); TOPN templates, tasks and their results (wf_top_*)
+create table mod_pmq_analysis_modle (
+    modle_type text,
+    pm_tablename text,
+    element_tablename text,
+    element_pm_constraints text,
+    default_element_fields text,
+    is_nettype integer,
+    is_netype integer,
+    is_vendor integer,
+    is_pianqu integer,
+    is_admarea integer,
+    is_geoarea integer,
+    is_treetype integer,
+    is_sum integer,
+    order_gui integer,
+    nearea_fieldlist text,
+    netflag text,
+    modle_count_table text,
+    level_id text
+);
+
+create table mod_pmq_info (
+    modl_id integer,
+    modl_name text,
+    modl_type integer,
+    ispublish integer,
+    create_user text,
+    create_date datetime,
+    nearea_modl_id integer,
+    guide_modl_id integer,
+    result_modl_id integer,
+    remark text,
+    analysisname text,
+    isdefault integer,
+    netflag text
+);
+
+create table mod_pmq_nearea_list_info (
+    nearea_modl_id integer,
+    nearea_modl_name text,
+    create_user text,
+    create_date datetime,
+    remark text,
+    modl_type text,
+    analysisname text,
+    parent text,
+    netflag text,
+    district_list text,
+    cities text,
+    elements text,
+    current_level text,
+    vendors text
+);
+
+create table mod_pmq_guide_info (
+    guide_modl_id integer,
+    guide_modl_name text,
+    create_user text,
+    create_date datetime,
+    remark text,
+    modl_type text,
+    analysisname text,
+    parent text,
+    netflag text,
+    expression_structs text
+);
+
+create table mod_pmq_result_info (
+    result_modl_id integer,
+    result_modl_name text,
+    create_user text,
+    create_date datetime,
+    remark text,
+    modl_type text,
+    analysisname text,
+    parent text,
+    netflag text,
+    display_fields text,
+    custom_fields text,
+    sorts_fields text
+);
+
+create table wf_top_temp_def (
+    temp_id integer,
+    temp_type text
+);
+
+create table wf_top_task_cfg (
+    task_id integer,
+    temp_id integer,
+    user_name text,
+    city_list text
+);
+
+create table wf_top_ne_result (
+    top_date datetime,
+    task_id integer,
+    task_name text,
+    oid text,
+    lc_name text,
+    rang_inst_detail text,
+    rang_inst_detail_name text,
+    level_id text,
+    city_id integer,
+    district_id integer,
+    top_n integer,
+    counter_name text,
+    counter_value real,
+    relation_counter_list text,
+    is_question integer,
+    question_reason text,
+    is_blind integer,
+    is_problem integer,
+    stat_time_range text,
+    stat_hour_num integer,
+    src_type text,
+    busy_flag integer,
+    exe_gp text
+);

@@ -30,7 +30,7 @@ namespace RNOP.UIDS.CDMA.Host
         属性=值;属性=值   对象（如 CityID=1;CluetName=簇1），属性名不区分大小写；字典为 键=值;键=值
                          没有无参构造函数的类用构造函数的参数名（如 CounterId=ML0060000800016;Op=EqualTo;Value=1）
                          列表中或作为值的对象可写在{}中（如 {a=1;b={c=2;d=3}},{a=2;b={c=4;d=5}}）
-        参数之后可接 --then <方法或属性> [参数...]（可接多个）：在返回的对象上再调用该方法，输出最后的结果；
+        参数之后可接 --then <方法、属性或字段> [参数...]（可接多个）：在返回的对象上再调用该方法，输出最后的结果；
                          返回值没有这个方法时在上一个方法所在的对象上调用
   flow <模块>[,<模块>...] [--<上下文属性> <值>]... [--set <模块>.<参数>=<值>]...
         在同一个分析上下文上依次执行模块，结果分类不是第一个分类时停止。上下文属性：
@@ -108,7 +108,7 @@ namespace RNOP.UIDS.CDMA.Host
 
         /// <summary>
         /// 调用服务（注册的接口名或类名，或程序集中的类名）的方法；参数中有 --then 时，在返回的对象上再调用其后的方法（或属性），
-        /// 可以有多个 --then；返回值没有这个方法时在上一个方法所在的对象上调用。返回最后一个方法的返回值
+        /// 可以有多个 --then；返回值没有这个方法时在上一个方法所在的对象上调用；返回值的公共字段取其值。返回最后一个方法的返回值
         /// </summary>
         public static object Call(string service, string method, string[] args)
         {
@@ -129,6 +129,14 @@ namespace RNOP.UIDS.CDMA.Host
                 if (instance == null && !target.IsStatic)
                     instance = ServiceLocator.GetInstance(serviceType);
                 object result = target.Invoke(instance, values);
+                FieldInfo field;
+                while (next >= 0 && next < args.Length - 1 && result != null
+                    && (field = result.GetType().GetField(args[next + 1], BindingFlags.Public | BindingFlags.Instance)) != null)
+                {
+                    result = field.GetValue(result);
+                    args = args.Skip(next + 2).ToArray();
+                    next = Array.IndexOf(args, "--then");
+                }
                 if (next < 0 || next == args.Length - 1)
                     return result;
                 method = args[next + 1];

@@ -47,6 +47,15 @@ namespace RNOP.UIDS.CDMA.DAL.BaseData
             return dt;
         }
 
+        /// <summary>
+        /// 按OID获取MSC的记录，没有时返回null
+        /// </summary>
+        public static DataRow FindMsc(string oid)
+        {
+            MDataTable table = FindMsces("oid='" + oid.Replace("'", "''") + "'");
+            return table.Rows.Count > 0 ? table.Rows[0] : null;
+        }
+
         [System.Obsolete("直接取CMsc对象的属性")]
         public static string GetName(string oid)
         {

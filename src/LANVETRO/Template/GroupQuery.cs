@@ -1,5 +1,4 @@
 using RNOP.UIDS.CDMA.Model.BaseData;
-using RNOP.UIDS.CDMA.Model.Schedule;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.DAL.Share.BaseData;
 using RNOP.UIDS.Model;
@@ -13,6 +12,8 @@ using RNOP.UIDS.CDMA.Model.Template;
 using RNOP.UIDS.CDMA.Model;
 using RNOP.UIDS.CDMA.DAL.BaseData;
 using RNOP.UIDS.CDMA.DAL.DataQuery;
+using RNOP.UIDS.Share.Utils;
+using RNOP.UIDS.Utils.Logger;
 using log4net;
 
 namespace RNOP.UIDS.CDMA.DAL.Template

@@ -1,4 +1,5 @@
 using System.Data;
+using System.Text.RegularExpressions;
 
 namespace MetarExpression
 {
@@ -25,10 +26,12 @@ namespace MetarExpression
         }
 
         /// <summary>
-        /// 计算公式的值，如"12/40*100"得30，"3>2 and 1<2"或"3>2 && 1<2"得True（&&、||、==同and、or、=）
+        /// 计算公式的值，如"12/40*100"得30，"3>2 and 1<2"或"3>2 && 1<2"得True（&&、||、==同and、or、=；
+        /// 函数AND(条件,条件)、OR(条件,条件)同and、or）
         /// </summary>
         public object Compute(string formula)
         {
+            formula = Regex.Replace(formula, @"\b(AND|OR)\s*\(([^(),]*),([^(),]*)\)", m => "((" + m.Groups[2].Value + ") " + m.Groups[1].Value + " (" + m.Groups[3].Value + "))", RegexOptions.IgnoreCase);
             formula = formula.Replace("&&", " and ").Replace("||", " or ").Replace("==", "=");
             return new DataTable().Compute(formula, string.Empty);
         }

@@ -43,6 +43,15 @@ namespace RNOP.UIDS.CustomObjects
         }
 
         /// <summary>
+        /// 解析数值，失败时为0
+        /// </summary>
+        public static double DoubleParse(string s)
+        {
+            double result;
+            return TryParse(s, out result) ? result : 0;
+        }
+
+        /// <summary>
         /// 解析数值，成功时写入result，失败时result保持原值并返回false
         /// </summary>
         public static bool TryParse<T>(string s, ref T result) where T : struct

@@ -13,6 +13,15 @@ namespace RNOP.UIDS.Model.Share.BaseData
     {
         private static readonly IEntityBuilder Builder = ServiceLocator.GetInstance<IEntityBuilder>();
 
+        public District()
+        {
+        }
+
+        public District(string name, object key)
+            : base(name, key)
+        {
+        }
+
         /// <summary>
         /// 按区县ID取区县，没有时返回null
         /// </summary>
@@ -40,6 +49,12 @@ namespace RNOP.UIDS.Model.Share.BaseData
         /// <summary>所属地市ID</summary>
         [FieldMap("city_id")]
         public int CityId { get; set; }
+
+        /// <summary>所属地市</summary>
+        public City RelatedCity
+        {
+            get { return City.GetById(CityId); }
+        }
 
         public string Key
         {

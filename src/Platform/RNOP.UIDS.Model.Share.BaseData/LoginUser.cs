@@ -1,4 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using RNOP.Framework;
+using RNOP.UIDS.CustomObjects.Mapper;
 
 namespace RNOP.UIDS.Model.Share.BaseData
 {
@@ -12,6 +16,24 @@ namespace RNOP.UIDS.Model.Share.BaseData
         public static LoginUser Current
         {
             get { return current ?? (current = new LoginUser { UserName = Environment.UserName, UserLcName = Environment.UserName }); }
+        }
+
+        /// <summary>用户可见的地市：控制台用户可见全部地市（表cfg_city）</summary>
+        public IList<City> Cities
+        {
+            get { return ServiceLocator.GetInstance<IEntityBuilder>().GetList<City>(); }
+        }
+
+        /// <summary>用户可见地市的ID，以“_”分隔</summary>
+        public string CacheCityIds
+        {
+            get { return string.Join("_", Cities.Select(c => c.CityId)); }
+        }
+
+        /// <summary>用户级别：控制台用户为普通用户</summary>
+        public UserLevel LevelName
+        {
+            get { return UserLevel.Normal; }
         }
 
         /// <summary>用户名</summary>

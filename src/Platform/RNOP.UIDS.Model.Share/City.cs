@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using RNOP.Framework;
 using RNOP.UIDS.CustomObjects.Mapper;
 using RNOP.UIDS.Model;
+using RNOP.UIDS.Model.Share.BaseData;
 using RNOP.UIDS.Utils.Geography;
 
 namespace RNOP.UIDS.Model.Share
@@ -54,6 +56,12 @@ namespace RNOP.UIDS.Model.Share
         /// <summary>地市栅格区域左上角的纬度</summary>
         [FieldMap("lat_left_top")]
         public double LatLeftTop { get; set; }
+
+        /// <summary>地市的区县（表cfg_district）</summary>
+        public IList<District> Districts
+        {
+            get { return Builder.GetList<District>(QueryCondition.Create<District>("CityId", CityId)); }
+        }
 
         /// <summary>
         /// 栅格的基准点：地市栅格区域的左上角

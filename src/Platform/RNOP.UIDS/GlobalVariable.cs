@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using MetarExpression;
 using RNOP.UIDS.CustomObjects.Persistence;
 
 namespace RNOP.UIDS
@@ -15,6 +17,14 @@ namespace RNOP.UIDS
         public static string ConfigFilePath
         {
             get { return AppDomain.CurrentDomain.BaseDirectory.TrimEnd(System.IO.Path.DirectorySeparatorChar) + System.IO.Path.DirectorySeparatorChar; }
+        }
+
+        /// <summary>
+        /// 计算不含变量的公式（如"5>3"、"AND (5>=1,5<=10)"），按MetarExpression求值
+        /// </summary>
+        public static object ComputeExpress(string express)
+        {
+            return new Expression(new MFunctionManager()).Compute(express);
         }
 
         private static readonly PersistenceManager session = new PersistenceManager();
@@ -40,6 +50,16 @@ namespace RNOP.UIDS
         {
             string code;
             return LevelCodes.TryGetValue(levelName, out code) ? code : null;
+        }
+
+        /// <summary>
+        /// 计算公式：公式中上下文里有的变量（字段名、计数器ID）代入其值后，按MetarExpression求值
+        /// </summary>
+        public static object ComputeExpress(string express, IMContext context)
+        {
+            string formula = Regex.Replace(express, @"[A-Za-z_][A-Za-z0-9_]*",
+                m => context.Has(m.Value) ? "(" + context.Get(m.Value) + ")" : m.Value);
+            return new Expression(new MFunctionManager()).Compute(formula);
         }
     }
 }

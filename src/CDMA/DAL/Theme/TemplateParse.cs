@@ -9,6 +9,8 @@ using RNOP.UIDS.CDMA.DAL.BaseData;
 using RNOP.UIDS.CDMA.Model;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.BLL.Share.Utils;
+using RNOP.UIDS.CDMA.BLL.BaseData;
+using RNOP.UIDS.Utils.Logger;
 using log4net;
 
 

@@ -5,8 +5,6 @@ using RNOP.UIDS.CustomObjects.Mapper;
 using RNOP.UIDS.CustomObjects.Persistence;
 using RNOP.UIDS.CDMA.Model.Template;
 using RNOP.UIDS.Model;
-using RNOP.UIDS.DAL.Share.Query;
-using RNOP.UIDS.CDMA.Utils;
 using RNOP.UIDS.CDMA.DAL.Template;
 using RNOP.Framework.Attributes;
 namespace RNOP.UIDS.CDMA.BLL.Template

@@ -3,32 +3,28 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
-using ELVOLIX.Common.GlobalInstance;
-using ELVOLIX.Common.Keys;
-using ELVOLIX.Communication;
 using RNOP.Framework;
 using RNOP.Framework.Attributes;
-using ELVOLIX.MetarExpression.Evaluate;
-using ELVOLIX.UIDS.BLL.GSM.WorkForm;
 using RNOP.UIDS.BLL.Share.Utils;
-using ELVOLIX.UIDS.CDMA.DAL.Template;
-using ELVOLIX.UIDS.CDMA.Model.Template;
+using RNOP.UIDS.CDMA.BLL.BaseData;
+using RNOP.UIDS.CDMA.DAL.BaseData;
+using RNOP.UIDS.CDMA.DAL.Template;
+using RNOP.UIDS.CDMA.Model.Template;
 using RNOP.UIDS.CustomObjects;
-using ELVOLIX.UIDS.CustomObjects.DataAccess;
-using ELVOLIX.UIDS.CustomObjects.Persistence;
-using ELVOLIX.UIDS.CustomObjects.Persistence.AccessBy;
-using ELVOLIX.UIDS.CustomObjects.Persistence.QueryStruct;
-using ELVOLIX.UIDS.DAL.GSM.BaseData;
+using RNOP.UIDS.CustomObjects.Persistence;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.DAL.Share.BaseData;
 using RNOP.UIDS.Model;
-using ELVOLIX.UIDS.Model.GSM;
 using RNOP.UIDS.Model.Share;
 using RNOP.UIDS.Model.Share.BaseData;
-using ELVOLIX.UIDS.Model.Share.PlatTables;
+using RNOP.UIDS.Model.GSM;
+using RNOP.UIDS.Model.Share.PlatTables;
+using RNOP.UIDS.Share.BLL.BaseData;
+using Region = RNOP.UIDS.CDMA.Model.Template.Region;
+using RNOP.UIDS.Utils.Logger;
 using log4net;
 
-namespace ELVOLIX.UIDS.CDMA.BLL.Template
+namespace RNOP.UIDS.CDMA.BLL.Template
 {
     [ServiceImplementation]
     public class TemplateQuery : TemplateObject, ITemplateQuery
@@ -330,7 +326,7 @@ namespace ELVOLIX.UIDS.CDMA.BLL.Template
                 }
             return System.Drawing.Color.White;
         }
-        public static Color GetCellColor(string fieldID, string cellText, List<ELVOLIX.UIDS.CDMA.Model.Template.CustomField> customFieldSet)
+        public static Color GetCellColor(string fieldID, string cellText, List<RNOP.UIDS.CDMA.Model.Template.CustomField> customFieldSet)
         {
             if (customFieldSet != null)
             {
@@ -413,7 +409,7 @@ namespace ELVOLIX.UIDS.CDMA.BLL.Template
         /// <param name="treeType"></param>
         /// <param name="cities"></param>
         /// <returns></returns>
-        public DataTable GetDTTree(string treeType, IList<ELVOLIX.UIDS.Model.Share.City> cities)
+        public DataTable GetDTTree(string treeType, IList<RNOP.UIDS.Model.Share.City> cities)
         {
             return TemplateDataQuery.GetDTTree(treeType, cities);
         }
@@ -811,7 +807,7 @@ namespace ELVOLIX.UIDS.CDMA.BLL.Template
             if (string.IsNullOrEmpty(cityIds))
             {
                 logger.Info("返回所有城市包含的分组信息。");
-                foreach (ELVOLIX.UIDS.Model.Share.BaseData.City c in RunTime.CurrentLoginUser.Cities)
+                foreach (RNOP.UIDS.Model.Share.City c in RunTime.CurrentLoginUser.Cities)
                 {
                     cityIds += c.CityId;
                     cityIds += ",";
@@ -822,9 +818,9 @@ namespace ELVOLIX.UIDS.CDMA.BLL.Template
             }
             if (RunTime.CurrentLoginUser.LevelName == UserLevel.VIP)
                 cityIds += ",0";
-            IList<NeGroupDetail> treeNodes = pMgr.RetrieveCustom<NeGroupDetail>(new QueryStruct(ELVOLIX.UIDS.CustomObjects.Persistence.QueryStruct.QueryOp.EqualTo, "ParentId", 0),
-                                                                      new QueryStruct(ELVOLIX.UIDS.CustomObjects.Persistence.QueryStruct.QueryOp.EqualTo, "GroupType", (int)levelType),
-                                                                      new QueryStruct(ELVOLIX.UIDS.CustomObjects.Persistence.QueryStruct.QueryOp.IN, "CityID", cityIds));
+            IList<NeGroupDetail> treeNodes = pMgr.RetrieveCustom<NeGroupDetail>(new QueryStruct(RNOP.UIDS.CustomObjects.Persistence.QueryStruct.QueryOp.EqualTo, "ParentId", 0),
+                                                                      new QueryStruct(RNOP.UIDS.CustomObjects.Persistence.QueryStruct.QueryOp.EqualTo, "GroupType", (int)levelType),
+                                                                      new QueryStruct(RNOP.UIDS.CustomObjects.Persistence.QueryStruct.QueryOp.IN, "CityID", cityIds));
             if (treeNodes.Count == 0)
                 logger.Info("[GetNeGroupData] 没有获取到配置的顶级分组信息，请检查mod_negroup_detail表是否配置了parent_id为0的数据。");
             foreach (NeGroupDetail temp in treeNodes)
@@ -845,13 +841,13 @@ namespace ELVOLIX.UIDS.CDMA.BLL.Template
             if (det != null)
             {
                 IList<NeGroupDetail> nextNodeDetailItem = pMgr.RetrieveCustom<NeGroupDetail>(
-                                                            new QueryStruct(ELVOLIX.UIDS.CustomObjects.Persistence.QueryStruct.QueryOp.EqualTo, 
+                                                            new QueryStruct(RNOP.UIDS.CustomObjects.Persistence.QueryStruct.QueryOp.EqualTo, 
                                                             "ParentId", 
                                                             det.GroupId));
                 if (nextNodeDetailItem.Count == 0)
                     logger.Info("[FillChildNodes]-没有获取到网元分组详细信息数据，请检查表mod_negroup_detail是否配置数据,ParentId=" + det.ParentId);
                 IList<NeGroupCell> childNeList = pMgr.RetrieveCustom<NeGroupCell>(
-                                                            new QueryStruct(ELVOLIX.UIDS.CustomObjects.Persistence.QueryStruct.QueryOp.EqualTo,
+                                                            new QueryStruct(RNOP.UIDS.CustomObjects.Persistence.QueryStruct.QueryOp.EqualTo,
                                                             "GroupId", 
                                                             det.GroupId));
                 if (nextNodeDetailItem != null)

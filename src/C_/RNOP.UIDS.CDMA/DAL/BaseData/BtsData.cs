@@ -60,6 +60,26 @@ namespace RNOP.UIDS.CDMA.DAL.BaseData
         {
             return GetBTSList("lc_name like '%" + EscapeText(name) + "%'");
         }
+        /// <summary>
+        /// Finds BTSes of the city (city id as text).
+        /// </summary>
+        public static MDataTable FindBtsesInCity(string cityId)
+        {
+            return GetBTSList("city_id=" + int.Parse(cityId));
+        }
+
+        /// <summary>
+        /// Finds BTSes by name (fuzzy), BSC and district; a null BSC or district is no condition.
+        /// </summary>
+        public static MDataTable FindBtses(string name, CBsc bsc, RNOP.UIDS.Model.Share.BaseData.District district)
+        {
+            string sql = "lc_name like '%" + EscapeText(name) + "%'";
+            if (bsc != null)
+                sql += " and related_bsc='" + EscapeText(bsc.ObjectKey) + "'";
+            if (district != null)
+                sql += " and district_id=" + int.Parse(district.ObjectKey.ToString());
+            return GetBTSList(sql);
+        }
         public static MDataTable FindBtses(string name, int cityId)
         {
             string sql = "lc_name like '%" + EscapeText(name) + "%' and city_id=" + cityId;

@@ -17,7 +17,6 @@ using RNOP.UIDS.CDMA.DAL.Template;
 using RNOP.UIDS.CDMA.Model;
 
 
-using ORA=RNOP.UIDS.CDMA.DAL.Oracle.Template.DataAnlysis;
 using RNOP.UIDS.Utils.Logger;
 using log4net;
 using RNOP.UIDS.CustomObjects;
@@ -35,8 +34,8 @@ namespace RNOP.UIDS.CDMA.DAL.Template
                 DataTable dt = new DataTable("Vendor");
                 dt.Columns.Add(new DataColumn("VendorName", typeof(string)));
                 dt.Columns.Add(new DataColumn("VendorID", typeof(string)));
-                RNOP.UIDS.Model.Share.Vendor vendor;
-                RNOP.UIDS.Model.Share.District district;
+                RNOP.UIDS.Model.Share.BaseData.Vendor vendor;
+                RNOP.UIDS.Model.Share.BaseData.District district;
                 foreach (string str in region.vendors)
                 {
                     if (string.IsNullOrEmpty(str))
@@ -53,7 +52,7 @@ namespace RNOP.UIDS.CDMA.DAL.Template
                 {
                     district = RNOP.UIDS.DAL.Share.BaseData.CityData.GetDistrict(str);
                     if (district == null) continue;
-                    dt.Rows.Add(new object[] { "[" + district.RelatedCity.CityName + "]" + district.DistrictName, district.DistrictID });
+                    dt.Rows.Add(new object[] { "[" + district.RelatedCity.CityName + "]" + district.DistrictName, district.DistrictId });
                 }
                 ds.Tables.Add(dt);
                 dt = new DataTable("ne");

@@ -1,19 +1,18 @@
-namespace ELVOLIX.UIDS.CDMA.DAL.Template
+namespace RNOP.UIDS.CDMA.DAL.Template
 {
-    using ELVOLIX.UIDS.BLL.Share.Core.MDAO;
-    using ELVOLIX.UIDS.BLL.Share.Utils;
-    using ELVOLIX.UIDS.CDMA.DAL.Analysis;
-    using ELVOLIX.UIDS.CDMA.Model;
-    using ELVOLIX.UIDS.CDMA.Model.BaseData;
-    using ELVOLIX.UIDS.CDMA.Model.Template;
-    using ELVOLIX.UIDS.CustomObjects;
-    using ELVOLIX.UIDS.DAL.Share;
-    using ELVOLIX.UIDS.Model.Share;
-    using ELVOLIX.UIDS.Model.Share.BaseData;
+    using RNOP.UIDS.BLL.Share.Utils;
+    using RNOP.UIDS.CDMA.Model;
+    using RNOP.UIDS.CDMA.Model.BaseData;
+    using RNOP.UIDS.CDMA.Model.Template;
+    using RNOP.UIDS.CustomObjects;
+    using RNOP.UIDS.DAL.Share;
+    using RNOP.UIDS.Model.Share;
+    using RNOP.UIDS.Model.Share.BaseData;
     using System;
     using System.Collections.Generic;
     using System.Data;
     using System.Runtime.CompilerServices;
+    using RNOP.UIDS.Utils.Logger;
 
     internal class TemplateDataQuery
     {
@@ -153,12 +152,12 @@ namespace ELVOLIX.UIDS.CDMA.DAL.Template
                 }
                 else
                 {
-                    LogHandle.Warn("ELVOLIX.UIDS.DAL.Share.Template.TemplateDataQuery:没有处理的默认操作！");
+                    LogHandle.Warn("RNOP.UIDS.DAL.Share.Template.TemplateDataQuery:没有处理的默认操作！");
                 }
             }
             catch (Exception exp)
             {
-                LogHandle.Error("ELVOLIX.UIDS.DAL.GSM.Template.DataQuery-GetDTTree:" + exp.Message, exp);
+                LogHandle.Error("RNOP.UIDS.DAL.GSM.Template.DataQuery-GetDTTree:" + exp.Message, exp);
             }
             return dtTree;
         }

@@ -119,5 +119,14 @@ namespace RNOP.UIDS.CDMA.BLL.BaseData
             if (table != null && table.Rows.Count > 0) return true;
             return false;
         }
+
+        /// <summary>
+        /// 按OID获取Bsc的记录，没有时返回null
+        /// </summary>
+        public static DataRow FindBsc(string oid)
+        {
+            MDataTable table = FindBsces("oid='" + oid + "'");
+            return table.Rows.Count > 0 ? table.Rows[0] : null;
+        }
     }
 }

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using RNOP.UIDS.Model;
 using RNOP.Framework.Attributes;
 using System.Data;
-using RNOP.UIDS.Share.BLL.Template;
 using RNOP.UIDS.CDMA.DAL.Template;
 using RNOP.Framework;
 using RNOP.UIDS.CDMA.Model.Template;
@@ -12,7 +11,7 @@ using RNOP.UIDS.CDMA.Model.Template;
 namespace RNOP.UIDS.CDMA.BLL.Template
 {
     //表达式
-    [ServiceImplementation]
+    [ServiceImplementation(ResolveLifetime = Lifetime.Transient)]
     public class Expressions : ModelObject, IExpressions
     {
         private RNOP.UIDS.CDMA.Model.Template.PerfExpression expressionStruct;

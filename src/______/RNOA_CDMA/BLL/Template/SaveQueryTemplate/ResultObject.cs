@@ -7,7 +7,6 @@ using RNOP.UIDS.CDMA.DAL.Template;
 using RNOP.UIDS.CDMA.Model.Template;
 using RNOP.UIDS.Model;
 using RNOP.UIDS.CustomObjects;
-using RNOP.Common;
 using RNOP.Framework.Attributes;
 
 namespace RNOP.UIDS.CDMA.BLL.Template

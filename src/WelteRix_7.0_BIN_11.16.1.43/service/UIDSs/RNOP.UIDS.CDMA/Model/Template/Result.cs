@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using RNOP.UIDS.CDMA.Model.BaseData;
 using RNOP.UIDS.Model;
-using RNOP.UIDS.Utility;
 
 namespace RNOP.UIDS.CDMA.Model.Template
 {
