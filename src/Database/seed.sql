@@ -909,3 +909,12 @@ insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order
     ('CustomQuery', '载频', 'L00605', 1, 3);
 -- the type of the counters (a filter on a counter compares numbers when it starts with 'dec')
 update plat_pm_counter_def set data_type = 'decimal' where data_type is null;
+
+-- 数据完整性 (DataPerfectChk): the NE levels whose collected PM data (PerfPerfectChk, plat_gap_pm_loginfo) and
+-- parameter data (ParaPerfectChk, plat_gap_para_bscloginfo) are checked per BSC
+insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order_id) values
+    ('PerfPerfectChk', 'BSC', 'L00602', 1, 1),
+    ('PerfPerfectChk', '扇区', 'L00604', 1, 2),
+    ('PerfPerfectChk', '载频', 'L00605', 1, 3),
+    ('ParaPerfectChk', 'BSC', 'L00602', 1, 1),
+    ('ParaPerfectChk', '扇区', 'L00604', 1, 2);
