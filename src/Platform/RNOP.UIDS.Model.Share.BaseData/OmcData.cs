@@ -17,6 +17,15 @@ namespace RNOP.UIDS.Model.Share.BaseData
         }
 
         /// <summary>
+        /// 是否有该OMC
+        /// </summary>
+        public static bool Exists(string oid)
+        {
+            return Convert.ToInt32(AdoNetHelper.Instance.ExecuteScalar(
+                "select count(*) from necur_omc_c where oid='" + (oid ?? "").Replace("'", "''") + "'")) > 0;
+        }
+
+        /// <summary>
         /// OMC的中文名；没有该OMC或名称为空时返回oid
         /// </summary>
         public static string GetName(string oid)

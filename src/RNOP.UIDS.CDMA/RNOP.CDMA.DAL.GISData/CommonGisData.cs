@@ -4,28 +4,20 @@ using System.Text;
 using System.Collections;
 using System.Data;
 using RNOP.Framework;
-using RNOP.UIDS.BLL.GSM;
 using RNOP.UIDS.DAL;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.DAL.Share.BaseData;
 using RNOP.UIDS.CustomObjects;
-using RNOP.UIDS.Share.DAL.BaseData;
 using RNOP.UIDS.Share.Model;
 using RNOP.UIDS.Model;
-using RNOP.UIDS.Model.BaseData;
-using RNOP.UIDS.Shared.Config;
 using RNOP.UIDS.CDMA.Model.GISKpi;
 using RNOP.UIDS.CDMA.DAL.DataQuery;
 using RNOP.UIDS.CDMA.Model.BaseData;
 using RNOP.UIDS.DAL.CDMA;
-using RNOP.UIDS.DAL.CDMA.BaseData;
-using RNOP.UIDS.DAL.CDMA.Analyse;
-using RNOP.UIDS.CDMA.DAL.GSM.Analyse;
 using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.UIDS.CDMA.BLL.Objects;
-using RNOP.UIDS.DAL.CDMA.Theme;
 using RNOP.UIDS.CDMA.DAL.DataMgr;
-using RNOP.UIDS.CDMA.DAL.GisDataPlat;
+using RNOP.UIDS.CDMA.DAL.Theme;
 
 namespace RNOP.UIDS.CDMA.DAL.GISData
 {
@@ -1255,7 +1247,7 @@ namespace RNOP.UIDS.CDMA.DAL.GISData
             foreach (DictionaryEntry de in (Hashtable)htVendorVerInfos)
             {
                 string[] vendorVerInfo = de.Value.ToString().Split('_');
-                BaseObject gisThemeObj = GetGisThemeObj(themeParaID, CodeBook.ToInt(vendorVerInfo[0]), CodeBook.ToInt(vendorVerInfo[1]));
+                BaseObject gisThemeObj = GetGisThemeObj(themeParaID, CounterData.ToInt(vendorVerInfo[0]), CounterData.ToInt(vendorVerInfo[1]));
                 BaseObject objNameAndKey = (BaseObject)gisThemeObj.ObjectKey;
 
                 levelID = objNameAndKey.ObjectName;

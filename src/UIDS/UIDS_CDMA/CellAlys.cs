@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using RalviTor.Framework.Log;
 using Ralvitor.RNOP.Common;
 using RNOP.UIDS.CDMA.BLL.GIS;
 using RNOP.UIDS.CDMA.BLL.Theme;

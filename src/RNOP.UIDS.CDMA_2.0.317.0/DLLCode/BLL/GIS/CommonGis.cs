@@ -9,7 +9,6 @@ using RNOP.UIDS.CDMA.BLL.GIS;
 using RNOP.UIDS.CDMA.BLL.Utils;
 using RNOP.UIDS.CDMA.DAL.GISData;
 using RNOP.UIDS.CDMA.DAL.Theme;
-using RNOP.UIDS.CDMA.BLL.Theme.CommonQuery;
 
 using RNOP.UIDS.CDMA.Model;
 using RNOP.UIDS.CDMA.Model.GISKpi;
@@ -19,6 +18,8 @@ using RNOP.Framework;
 
 namespace RNOP.UIDS.CDMA.BLL.GIS
 {
+    using BaseData = RNOP.UIDS.CDMA.BLL.Utils.BaseData;
+
     [ServiceImplementation]
     public class CommonGis : ICommonGis
     {
@@ -1786,7 +1787,7 @@ namespace RNOP.UIDS.CDMA.BLL.GIS
                     }
                     #endregion
                 }
-                else if (DAL.BaseData.BscData.Exists(oid))
+                else if (BLL.BaseData.BscData.Exists(oid))
                 {
                     #region 查询BSC
                     foreach (DataRow dr in table.Rows)
@@ -1834,7 +1835,7 @@ namespace RNOP.UIDS.CDMA.BLL.GIS
                     }
                     #endregion
                 }
-                else if (DAL.BaseData.OmcData.Exists(oid))
+                else if (RNOP.UIDS.Model.Share.BaseData.OmcData.Exists(oid))
                 {
                     #region 查询OMC
                     foreach (DataRow dr in table.Rows)

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Text;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.CustomObjects;
-using RNOP.UIDS.DAL.CDMA.BaseData;
 using RNOP.UIDS.CDMA.DAL.BaseData;
 
 namespace RNOP.UIDS.CDMA.DAL.RegionAnalysis
