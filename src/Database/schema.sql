@@ -1123,7 +1123,10 @@ create table para_adjcarrsf_1x_c_hw_v6 (
     tgt_carr_id integer,
     tgt_carr_freq integer,
     tgt_pn integer,
-    tgt_vendor_id integer
+    tgt_vendor_id integer,
+    serial_no integer,
+    insert_time datetime,
+    ho_method integer
 );
 
 create table para_adjcarrdf_1x_c_hw_v6 (
@@ -1154,7 +1157,10 @@ create table para_adjcarrdf_1x_c_hw_v6 (
     tgt_carr_id integer,
     tgt_carr_freq integer,
     tgt_pn integer,
-    tgt_vendor_id integer
+    tgt_vendor_id integer,
+    serial_no integer,
+    insert_time datetime,
+    ho_method integer
 );
 
 create table para_adjcarr_1x_c_tortavia_v3 (
@@ -1186,7 +1192,10 @@ create table para_adjcarr_1x_c_tortavia_v3 (
     tgt_carr_freq integer,
     tgt_pn integer,
     tgt_vendor_id integer,
-    nghbr_config integer
+    nghbr_config integer,
+    serial_no integer,
+    insert_time datetime,
+    ho_method integer
 );
 
 create table para_adjsector_1x_c_tortavia_v3 (
@@ -1271,7 +1280,10 @@ create table para_adjcarr_1x_c_atl_v32 (
     tgt_carr_id integer,
     tgt_carr_freq integer,
     tgt_pn integer,
-    tgt_vendor_id integer
+    tgt_vendor_id integer,
+    serial_no integer,
+    insert_time datetime,
+    ho_method integer
 );
 
 create table perf_adjcarr_1x_c_hw_v6_3 (
@@ -1316,13 +1328,87 @@ create table perf_adjsector_1x_c_atl_v32_3 (
     F0001 real
 );
 
--- Important neighbour relations: the neighbour relation check marks them (is_imp_adj)
+-- Important neighbour relations (IImportantAdjRelations; the neighbour checks and the global optimisation read them):
+-- oid/tgt_oid are carriers ('S1.1', level_id L00605) or sectors (L00604, Alcatel-Lucent); columns in the order
+-- DAL_ImportantAdjRelations.Insert writes them; border_type 0 normal, 2 another city
 create table mod_para_imp_adj (
-    city_id integer,
     oid text,
+    lc_name text,
+    time_stamp datetime,
+    province_id integer,
+    city_id integer,
+    district_id integer,
+    vendor_id integer,
+    related_msc text,
+    related_mgw text,
+    related_bsc text,
+    related_bts text,
     related_sector text,
+    related_sector_lcname text,
+    sector_id integer,
+    carr_id integer,
     carr_freq integer,
-    tgt_oid text
+    pn integer,
+    tgt_oid text,
+    tgt_lcname text,
+    tgt_district_id integer,
+    tgt_related_msc text,
+    tgt_related_mgw text,
+    tgt_related_bsc text,
+    tgt_related_bts text,
+    tgt_related_sector text,
+    tgt_related_sector_lcname text,
+    tgt_sector_id integer,
+    tgt_carr_id integer,
+    tgt_carr_freq integer,
+    tgt_pn integer,
+    tgt_city_id integer,
+    border_type integer,
+    tgt_vendor_id integer,
+    is_extnbr integer,
+    level_id text,
+    service_type integer,
+    user_id text,
+    remark text
+);
+
+-- Neighbour change analysis (IAdjChangeAlys): compares the rows of each vendor's carrier adjacency table (L00607, the
+-- columns serial_no, insert_time and ho_method above) at two time stamps; mod_datachange_data (data_type 3, objlevel_id
+-- L00607) names per vendor and version the key of a neighbour relation and the time column, mod_datachange_para the
+-- parameters that can be compared (seed.sql)
+create table mod_datachange_data (
+    data_id integer,
+    data_name text,
+    data_type integer,
+    vendor_id integer,
+    version_id integer,
+    objlevel_id text,
+    table_name text,
+    key_fieldlist text,
+    time_fieldname text,
+    is_valid integer,
+    order_id integer
+);
+
+create table mod_datachange_para (
+    data_id integer,
+    para_name text,
+    field_name text,
+    is_valid integer,
+    order_id integer
+);
+
+-- PN analysis (IPNAnalysis): mod_common_paraview names per vendor and version where a parameter is kept
+-- (view_para_id 20: the pilot increment PILOT_INC; level_id L00602 a BSC parameter, L00604 a sector parameter,
+-- L00605 a carrier parameter; seed.sql)
+create table mod_common_paraview (
+    view_para_id integer,
+    vendor_id integer,
+    version_id integer,
+    level_id text,
+    table_name text,
+    column_name text,
+    is_expression integer
 );
 
 -- Parameter query and checks (ParaQuery, ParaCheck): plat_para_attrdef names each parameter's table, field (field_ind
@@ -1707,28 +1793,7 @@ create table wf_top_ne_result (
 -- 数据变化分析 (DataChangeAlys, DataAlysQuery): each data type names its table (table_name: daily snapshots by
 -- time_stamp, such as ne_sector_c or a parameter table), the fields that make a row's key (key_fieldlist, oid first)
 -- and the NE level of its oid (objlevel_id); data_type 2 is base data, 3 parameters of a vendor and version.
--- mod_datachange_para lists the fields (field_name) that may be compared, with their names.
-create table mod_datachange_data (
-    data_id integer,
-    data_name text,
-    data_type integer,
-    objlevel_id text,
-    table_name text,
-    key_fieldlist text,
-    time_fieldname text,
-    vendor_id integer,
-    version_id integer,
-    is_valid integer,
-    order_id integer
-);
-
-create table mod_datachange_para (
-    data_id integer,
-    para_name text,
-    field_name text,
-    is_valid integer,
-    order_id integer
-);
+-- mod_datachange_para lists the fields (field_name) that may be compared, with their names (both tables above).
 
 -- 数据完整性 (DataPerfectChk): data collected per BSC and level (is_succ 1 collected), hourly PM of the cells
 create table plat_gap_pm_loginfo (

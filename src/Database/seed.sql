@@ -918,3 +918,20 @@ insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order
     ('PerfPerfectChk', '载频', 'L00605', 1, 3),
     ('ParaPerfectChk', 'BSC', 'L00602', 1, 1),
     ('ParaPerfectChk', '扇区', 'L00604', 1, 2);
+
+-- Neighbour change analysis (IAdjChangeAlys): per vendor and version the carrier adjacency table (data_type 3, level
+-- L00607), the key of a neighbour relation (the carrier and its neighbour number), the time column and the parameters
+-- that can be compared
+insert into mod_datachange_data (data_id, data_name, data_type, vendor_id, version_id, objlevel_id, table_name, key_fieldlist, time_fieldname, is_valid, order_id) values
+    (301, '邻区', 3, 1, 6, 'L00607', 'para_adjcarrsf_1x_c_hw_v6', 'oid,adj_no', 'time_stamp', 1, 1),
+    (302, '邻区', 3, 2, 3, 'L00607', 'para_adjcarr_1x_c_tortavia_v3', 'oid,adj_no', 'time_stamp', 1, 2),
+    (304, '邻区', 3, 4, 32, 'L00607', 'para_adjcarr_1x_c_atl_v32', 'oid,adj_no', 'time_stamp', 1, 3);
+insert into mod_datachange_para (data_id, para_name, field_name, is_valid, order_id) values
+    (301, '目标载频', 'tgt_oid', 1, 1), (301, '目标PN', 'tgt_pn', 1, 2), (301, '切换方式', 'ho_method', 1, 3), (301, '外部邻区', 'is_extnbr', 1, 4),
+    (302, '目标载频', 'tgt_oid', 1, 1), (302, '目标PN', 'tgt_pn', 1, 2), (302, '切换方式', 'ho_method', 1, 3), (302, '外部邻区', 'is_extnbr', 1, 4),
+    (304, '目标载频', 'tgt_oid', 1, 1), (304, '目标PN', 'tgt_pn', 1, 2), (304, '切换方式', 'ho_method', 1, 3), (304, '外部邻区', 'is_extnbr', 1, 4);
+
+-- PN analysis (IPNAnalysis.GetPilotInc): the pilot increment parameter of TORTAVIA (sector parameter pn_inc); a vendor
+-- without a row gets the increment 4
+insert into mod_common_paraview (view_para_id, vendor_id, version_id, level_id, table_name, column_name, is_expression) values
+    (20, 2, 6, 'L00604', 'para_sector_1x_c_tortavia_v6', 'pn_inc', 0);

@@ -23,7 +23,7 @@ namespace RNOP.UIDS.CDMA.Tests
             // 地市、数据类型、字典和BSC地市关系被静态缓存（GroupData、DataAlysQuery、DataSliceQuery、BscGroupData）：各测试相同
             TestDatabase.Execute(
                 "insert into cfg_city (city_id, city_name, province_id, order_id) values (1, '广州', 44, 1), (2, '深圳', 44, 2)",
-                "insert into mod_datachange_data values (1, '小区基础数据', 2, 'L00604', 'ne_sector_c', 'oid', 'time_stamp', null, null, 1, 1)",
+                "insert into mod_datachange_data (data_id, data_name, data_type, objlevel_id, table_name, key_fieldlist, time_fieldname, is_valid, order_id) values (1, '小区基础数据', 2, 'L00604', 'ne_sector_c', 'oid', 'time_stamp', 1, 1)",
                 "insert into mod_datachange_para values (1, 'PN', 'pn', 1, 1), (1, '小区名称', 'lc_name', 1, 2)",
                 "insert into plat_dict (type_id, dict_id, dict_val) values (18, 1, '12项测试'), (18, 2, '性能数据')",
                 "insert into necur_bsc_c (oid, lc_name, city_id, vendor_id, version_id) values ('BSC1', '广州BSC1', 1, 1, 6), ('BSC2', '广州BSC2', 1, 4, 32), ('BSC3', '深圳BSC1', 2, 1, 6)",

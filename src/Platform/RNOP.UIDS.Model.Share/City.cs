@@ -71,6 +71,10 @@ namespace RNOP.UIDS.Model.Share
             return new GeoPoint(LatLeftTop, LonLeftTop);
         }
 
+        /// <summary>省份ID</summary>
+        [FieldMap("province_id")]
+        public int? ProvinceId { get; set; }
+
         public string Key
         {
             get { return CityId.ToString(); }
