@@ -1789,6 +1789,7 @@ create table wf_top_ne_result (
     src_type text,
     busy_flag integer,
     exe_gp text
+);
 
 -- 数据变化分析 (DataChangeAlys, DataAlysQuery): each data type names its table (table_name: daily snapshots by
 -- time_stamp, such as ne_sector_c or a parameter table), the fields that make a row's key (key_fieldlist, oid first)
@@ -1917,3 +1918,114 @@ create table mod_negroup_areainfo (
     area_points text,
     city_id integer
 );
+
+-- GIS map data (CommonGis, CommonGisData): repeaters and indoor distribution systems by day (ne_*) and current
+-- (necur_*; ne_repeater_c as issue 19's Specialties reads it, with the map's columns), the theme parameters of the map
+-- (mod_commongis_themepara, each a view parameter of mod_common_paraview: the table and column of each vendor and
+-- version, vendor 0 every vendor), the KPI threshold templates (template_type 1 single counter, 2 several counters)
+-- and their ranges. Cell drill-down (CellAlys): perf_sector_c_3, the common hourly sector table (its F columns are
+-- numbered as Huawei v6's counters; CellCounterTrend of seed.sql names the counters of the neighbours' performance)
+create table ne_repeater_c (
+    oid text,
+    time_stamp datetime,
+    serial_no integer,
+    lc_name text,
+    city_id integer,
+    cover_model text,
+    related_bts text,
+    related_sector text,
+    related_cid text,
+    pn integer,
+    longitude real,
+    latitude real,
+    project_state text,
+    to_sector_dist real,
+    dredge_time datetime
+);
+
+create table necur_repeater_c (
+    oid text,
+    serial_no integer,
+    lc_name text,
+    city_id integer,
+    cover_model text,
+    related_bts text,
+    related_sector text,
+    related_cid text,
+    pn integer,
+    longitude real,
+    latitude real,
+    project_state text
+);
+
+create table ne_indoor_c (
+    oid text,
+    time_stamp datetime,
+    serial_no integer,
+    lc_name text,
+    city_id integer,
+    cover_model text,
+    related_bts text,
+    related_sector text,
+    related_cid text,
+    pn integer,
+    longitude real,
+    latitude real
+);
+
+create table necur_indoor_c (
+    oid text,
+    serial_no integer,
+    lc_name text,
+    city_id integer,
+    cover_model text,
+    related_bts text,
+    related_sector text,
+    related_cid text,
+    pn integer,
+    longitude real,
+    latitude real
+);
+
+create table mod_commongis_themepara (
+    theme_para_id integer,
+    theme_para_name text,
+    view_para_id integer,
+    is_valid integer,
+    order_id integer
+);
+
+create table mod_commongis_kpi_template (
+    template_id integer,
+    template_name text,
+    template_type integer,
+    counter_id text,
+    counter_name text,
+    range_num integer,
+    color_value integer,
+    user_id text,
+    is_system integer
+);
+
+create table mod_commongis_kpi_temprange (
+    template_id integer,
+    range_id integer,
+    color_value integer,
+    counter_id text,
+    counter_name text,
+    min_value real,
+    max_value real
+);
+
+create table perf_sector_c_3 (
+    oid text,
+    city_id integer,
+    related_msc text,
+    related_bsc text,
+    related_bts text,
+    start_time datetime,
+    s_hour integer,
+    F0016 real,
+    F0020 real
+);
+alter table para_sector_1x_c_hw_v6 add column pn integer;

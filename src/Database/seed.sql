@@ -935,3 +935,8 @@ insert into mod_datachange_para (data_id, para_name, field_name, is_valid, order
 -- without a row gets the increment 4
 insert into mod_common_paraview (view_para_id, vendor_id, version_id, level_id, table_name, column_name, is_expression) values
     (20, 2, 6, 'L00604', 'para_sector_1x_c_tortavia_v6', 'pn_inc', 0);
+
+-- Cell drill-down (CellAlys.CellCounterTrend, GetAdjCellPerf): the counters of a cell's hourly trend
+insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order_id) values
+    ('CellCounterTrend', 'TCH话务量', 'MC0060400000016', 1, 1),
+    ('CellCounterTrend', 'TCH掉话次数', 'MC0060400000020', 1, 2);

@@ -148,7 +148,7 @@ namespace RNOP.UIDS.CDMA.DAL.RegionAnalysis
             {
                 IList<CDMA.BLL.Objects.VendorTableInfo> vendors = CDMA.BLL.Objects.VendorTableInfo.GetVendorInfoList(cellOid);
                 CDMA.BLL.Objects.VendorTableInfo vendor = vendors[0];
-                string paraAdjTableName = vendor.ParaAdjTableName;
+                string paraAdjTableName = vendor.ParaAdjTableName.Split(',')[0];
                         
                 string strSql = "select oid,time_stamp,related_sector,oid lc_name,pn,tgt_oid,tgt_related_sector,tgt_oid tgt_lc_name,tgt_pn,";
                 IList<CDMA.Model.BaseData.PlatParaAttrDef> paraList = CDMA.Model.BaseData.PlatParaAttrDef.GetPlatParaAttrDefList(paraAdjTableName);
@@ -185,14 +185,16 @@ namespace RNOP.UIDS.CDMA.DAL.RegionAnalysis
             {
                 IList<CDMA.BLL.Objects.VendorTableInfo> vendors = CDMA.BLL.Objects.VendorTableInfo.GetVendorInfoList(cellOid);
                 CDMA.BLL.Objects.VendorTableInfo vendor = vendors[0];
-                string paraAdjTableName = vendor.ParaAdjTableName;
+                string paraAdjTableName = vendor.ParaAdjTableName.Split(',')[0];
 
                 string strSql = "select distinct tgt_related_sector from " + paraAdjTableName + " where serial_no=0 and related_sector='" + EscapeSql(cellOid) + "' and " + alysTime.GetTimeWhereWithoutHour("time_stamp", "time_stamp");
                 DataTable tbList = AdoNetHelper.Instance.QueryDataTable(strSql);
                 tempTabName = AdoNetHelper.Instance.SaveMiddleTempTable(tbList, "tgt_related_sector");
 
 
-                strSql = "select p.oid,'' as lc_name,p.start_time " + GetCfgData("CellCounterTrend");
+                strSql = "select p.oid,'' as lc_name,p.start_time ";
+                foreach (CDMA.DAL.DataQuery.DataQueryColumn col in GetCfgData("CellCounterTrend"))
+                    if (col.IsCounterField) strSql += ",p." + CDMA.Model.BaseData.PlatPmCounterDef.GetPmName(col.FieldName) + " as " + col.FieldName;
                 strSql = strSql + " from perf_sector_c_3 p," + tempTabName + " t where p.oid=t.tgt_related_sector and " + alysTime.GetTimeWhere()+" order by p.oid,p.start_time ";
                 MDataTable table = new MDataTable("DTCellAdjPerfData");
                 AdoNetHelper.Instance.Fill(strSql, table);
@@ -228,7 +230,7 @@ namespace RNOP.UIDS.CDMA.DAL.RegionAnalysis
                 if (vendors == null || vendors.Count == 0) return null;
                 CDMA.BLL.Objects.VendorTableInfo vendor = vendors[0];
 
-                string paraAdjTableName = vendor.ParaAdjTableName;
+                string paraAdjTableName = vendor.ParaAdjTableName.Split(',')[0];
                 string strSql = " select oid,related_sector,'' as lc_name,carr_freq,pn,tgt_oid,tgt_pn,tgt_carr_freq , '' as tgt_lc_name,related_bts from " + paraAdjTableName + " where serial_no=0 and related_sector='" + EscapeSql(cellOid) + "' and time_stamp=" + AdoNetHelper.Instance.GetDateExpression(timeStamp) + "";
                 MDataTable table2 = new MDataTable();
                 AdoNetHelper.Instance.Fill(strSql, table2);
@@ -295,7 +297,7 @@ namespace RNOP.UIDS.CDMA.DAL.RegionAnalysis
             try
             {
                 MDataTable tblRetValue = new MDataTable("DTCellCounterTrend");
-                CDMA.DAL.DataQuery.Query query = new CDMA.DAL.DataQuery.Query();
+                CDMA.DAL.DataQuery.Query query = new CDMA.DAL.DataQuery.PmQuery();
                 tblRetValue = query.GetResult(GetCfgData("CellCounterTrend"), " oid='" + EscapeSql(cellOid) + "' and " + alysTime.GetTimeWhere());
                 tblRetValue = UIDS.DAL.Share.BaseData.TablesManager.TableFormat(tblRetValue);
                 tblRetValue.SetupCaptions();
@@ -652,7 +654,7 @@ namespace RNOP.UIDS.CDMA.DAL.RegionAnalysis
                 if (vendors == null || vendors.Count == 0) return null;
                 CDMA.BLL.Objects.VendorTableInfo vendor = vendors[0];
 
-                string paraAdjTableName = vendor.ParaAdjTableName;
+                string paraAdjTableName = vendor.ParaAdjTableName.Split(',')[0];
                 string strSql = " select  tgt_related_bts from " + paraAdjTableName + " where serial_no=0 and related_sector='" + EscapeSql(cellOid) + "' and time_stamp=" + AdoNetHelper.Instance.GetDateExpression(timeStamp) + "";
                 MDataTable table2 = new MDataTable();
                 AdoNetHelper.Instance.Fill(strSql, table2);
