@@ -2029,3 +2029,6 @@ create table perf_sector_c_3 (
     F0020 real
 );
 alter table para_sector_1x_c_hw_v6 add column pn integer;
+-- the grid area of a city (GetGridPoint): its bottom-right corner
+alter table cfg_city add column lon_right_bottom real;
+alter table cfg_city add column lat_right_bottom real;

@@ -1,10 +1,8 @@
 using System;
 using RNOP.UIDS.BLL.GSM;
 using System.Drawing;
-using RNOP.UIDS.Model.CDMA;
 using RNOP.UIDS.Model.Share;
-using RNOP.UIDS.BLL.CDMA.RegionAnalysis;
-using RNOP.UIDS.BLL.CDMA.Objects;
+using CCity = RNOP.UIDS.Model.Share.City;
 
 namespace RNOP.UIDS.CDMA.BLL.RegionAnalysis
 {

@@ -26,6 +26,14 @@ namespace RNOP.UIDS.Model.Share
         }
 
         /// <summary>
+        /// 按地市ID（文本）取地市，没有时返回null
+        /// </summary>
+        public static City Create(string cityId)
+        {
+            return GetById(int.Parse(cityId));
+        }
+
+        /// <summary>
         /// 按地市ID取地市，没有时返回null
         /// </summary>
         public static City GetById(int cityId)
@@ -56,6 +64,14 @@ namespace RNOP.UIDS.Model.Share
         /// <summary>地市栅格区域左上角的纬度</summary>
         [FieldMap("lat_left_top")]
         public double LatLeftTop { get; set; }
+
+        /// <summary>地市栅格区域右下角的经度</summary>
+        [FieldMap("lon_right_bottom")]
+        public double LonRightBottom { get; set; }
+
+        /// <summary>地市栅格区域右下角的纬度</summary>
+        [FieldMap("lat_right_bottom")]
+        public double LatRightBottom { get; set; }
 
         /// <summary>地市的区县（表cfg_district）</summary>
         public IList<District> Districts

@@ -1,13 +1,7 @@
 using log4net;
-using RNOP.Common.WorkFlow.Job;
 using RNOP.Framework.Attributes;
 using RNOP.UIDS.CDMA.Model.Conditions;
-using RNOP.UIDS.CDMA.Model.CDMADT;
-using RNOP.UIDS.CDMA.Model.Conditions.CDMADT;
-using RNOP.UIDS.Share.Util;
 using MetarExpression;
-using Colors = RNOP.UIDS.CDMA.DAL.RegionAnalysis.ColorsData;
-using Errors = RNOP.UIDS.CDMA.DAL.RegionAnalysis.ErrorsData;
 using RNOP.UIDS.CDMA.Model.BaseData;
 using RNOP.UIDS.CDMA.DAL.BaseData;
 using RNOP.UIDS.CustomObjects;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using RNOP.UIDS.CDMA.BLL.RegionAnalysis;
 
-namespace ELVOLIX.UIDS.CDMA.BLL.RegionAnalysis
+namespace RNOP.UIDS.CDMA.BLL.RegionAnalysis
 {
     /// <summary>
     /// 计算数学
