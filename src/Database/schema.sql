@@ -48,7 +48,10 @@ create table alm_info (
     orig_severity text,
     occur_time datetime,
     clear_time datetime,
-    s_hour integer
+    s_hour integer,
+    is_cleared integer,
+    is_acked integer,
+    isassign integer
 );
 
 create table alm_info_history (
@@ -65,7 +68,10 @@ create table alm_info_history (
     orig_severity text,
     occur_time datetime,
     clear_time datetime,
-    s_hour integer
+    s_hour integer,
+    is_cleared integer,
+    is_acked integer,
+    isassign integer
 );
 
 -- 模块通用配置 (ModCommCfgData) and the platform dictionary (PlatDict)
@@ -465,7 +471,12 @@ create table necur_hp_wlan (
     hp_ap_count integer,
     hp_ac_count integer,
     scene_type text,
-    cover_related_sector text
+    cover_related_sector text,
+    cover_related_sector1 text,
+    cover_related_sector2 text,
+    cover_related_sector3 text,
+    cover_related_sector4 text,
+    cover_related_sector5 text
 );
 
 create table necur_ap_wlan (
@@ -508,7 +519,9 @@ create table cfg_city (
     province_id integer,
     order_id integer,
     lon_left_top real,
-    lat_left_top real
+    lat_left_top real,
+    lon_right_bottom real,
+    lat_right_bottom real
 );
 
 create table cfg_district (
@@ -1011,7 +1024,10 @@ create table para_sector_1x_c_hw_v6 (
     F0001 integer,
     F0002 integer,
     F0003 integer,
-    F0004 integer
+    F0004 integer,
+    sctschm_prat integer,
+    lac text,
+    pn integer
 );
 
 create table para_carr_1x_c_hw_v6 (
@@ -1040,7 +1056,9 @@ create table para_carr_1x_c_hw_v6 (
     F0003 text,
     F0004 integer,
     F0005 integer,
-    F0007 text
+    F0007 text,
+    spm_maxtsprdidx integer,
+    reg_zone text
 );
 
 create table para_sector_1x_c_tortavia_v6 (
@@ -1059,7 +1077,12 @@ create table para_sector_1x_c_tortavia_v6 (
     srch_win_n integer,
     t_add real,
     t_comp_hard_voice integer,
-    t_comp_hard_data integer
+    t_comp_hard_data integer,
+    pagech_prat integer,
+    max_slot_cycle_index integer,
+    ecamrepmaxnum integer,
+    lac text,
+    reg_zone text
 );
 
 create table para_carr_1x_c_tortavia_v6 (
@@ -1607,15 +1630,6 @@ create table cdl_cfg_vip_group (
 -- rate mode (1 = 4800 bps) and LAC of the sector table, largest slot cycle index and registration zone of the carrier
 -- table; TORTAVIA v6 all in the sector table. LacTrafficModule sums the traffic of the common hourly sector table
 -- perf_sector_1x_c_3 by the LAC of ne_sector_c.
-alter table para_sector_1x_c_hw_v6 add column sctschm_prat integer;
-alter table para_sector_1x_c_hw_v6 add column lac text;
-alter table para_carr_1x_c_hw_v6 add column spm_maxtsprdidx integer;
-alter table para_carr_1x_c_hw_v6 add column reg_zone text;
-alter table para_sector_1x_c_tortavia_v6 add column pagech_prat integer;
-alter table para_sector_1x_c_tortavia_v6 add column max_slot_cycle_index integer;
-alter table para_sector_1x_c_tortavia_v6 add column ecamrepmaxnum integer;
-alter table para_sector_1x_c_tortavia_v6 add column lac text;
-alter table para_sector_1x_c_tortavia_v6 add column reg_zone text;
 
 create table perf_sector_1x_c_3 (
     oid text,
@@ -1640,6 +1654,406 @@ create table cfg_obj_attr (
     column_name text,
     caption text,
     order_id integer
+);
+
+-- 数据变化分析 (DataChangeAlys, DataAlysQuery): each data type names its table (table_name: daily snapshots by
+-- time_stamp, such as ne_sector_c or a parameter table), the fields that make a row's key (key_fieldlist, oid first)
+-- and the NE level of its oid (objlevel_id); data_type 2 is base data, 3 parameters of a vendor and version.
+-- mod_datachange_para lists the fields (field_name) that may be compared, with their names (both tables above).
+
+-- 数据完整性 (DataPerfectChk): data collected per BSC and level (is_succ 1 collected), hourly PM of the cells
+create table plat_gap_pm_loginfo (
+    bscoid text,
+    bsc_name text,
+    city_id integer,
+    vendor_id integer,
+    level_id text,
+    start_time datetime,
+    is_succ integer
+);
+
+create table plat_gap_para_bscloginfo (
+    bscoid text,
+    bsc_name text,
+    city_id integer,
+    vendor_id integer,
+    level_id text,
+    time_stamp datetime,
+    is_succ integer
+);
+
+create table perf_cell_g_3 (
+    oid text,
+    related_bsc text,
+    start_time datetime
+);
+
+-- 数据切片 (DataSlice, DataSliceQuery): projects, their slice times (dates or holidays, data types of plat_dict
+-- type 18, cities), holidays (is_lunar 1: dates such as 正月初一), the data types sliced and the slice log
+create table mod_dataslice_project (
+    project_id integer,
+    project_name text,
+    parent_id integer
+);
+
+create table mod_dataslice_time (
+    time_id integer,
+    start_date text,
+    end_date text,
+    slice_time text,
+    is_holiday integer,
+    project_id integer,
+    datatype_idlist text,
+    city_list text,
+    user_name text,
+    time_stamp text,
+    s_comment text
+);
+
+create table mod_dataslice_holiday (
+    holiday_id integer,
+    holiday_name text,
+    start_date text,
+    end_date text,
+    is_lunar integer
+);
+
+create table mod_dataslice_data (
+    datatype_id integer
+);
+
+create table mod_dataslice_loginfo (
+    time_id integer,
+    project_id integer,
+    data_id integer,
+    slice_time datetime,
+    execute_time datetime
+);
+
+-- 网元树 (BaseData.GetNeSelectedObject, ObjectGroupSelect): the nodes of each group type and level; a node's
+-- children are the rows whose parent_id is its id (top nodes -1). data_source_type 1: data_source is a SQL statement,
+-- 2: the class name of an IGroupData (RNOP.UIDS.CDMA.Model.NeGroupData.*), 3: a comma-separated list of OIDs.
+-- key_field and caption_field name the columns of a child's key and caption; filter_string holds conditions
+-- separated by $$ (@CityId, @Vendor are replaced); a child's filter gets key_field='<parent key>' of its parent.
+create table mod_custom_tree (
+    id integer,
+    parent_id integer,
+    type_name text,
+    level_id text,
+    caption text,
+    data_source_type integer,
+    data_source text,
+    key_field text,
+    caption_field text,
+    filter_string text,
+    trans_instance text,
+    order_field text,
+    parent_key text
+);
+
+-- BSCs serving a city (BscGroupData takes a city's BSCs from here when it has any, else from necur_bsc_c)
+create table cfg_gsa_city_relation (
+    city_id integer,
+    related_bsc text
+);
+
+-- 网元分组 (NodeGroupData, ProvinceGroupData): groups (group_mode 1 filter_exp on the NEs of level group_type 2 BSC,
+-- 3 BTS, 4 sector; 2 the NEs inside the polygons of mod_negroup_areainfo, "lon,lat;lon,lat;..."; else the members
+-- in mod_negroup_info)
+create table mod_negroup_detail (
+    group_id integer,
+    parent_id integer,
+    group_name text,
+    group_type integer,
+    group_mode integer,
+    filter_exp text,
+    city_id integer
+);
+
+create table mod_negroup_info (
+    group_id integer,
+    oid text,
+    lc_name text,
+    is_group integer,
+    city_id integer
+);
+
+create table mod_negroup_areainfo (
+    group_id integer,
+    area_points text,
+    city_id integer
+);
+
+-- Alarms, monitoring and KPI trends (AlarmInfo, AlarmGroupManager, WholeNetMonitor, ChangeTrend, PmChangeAlys, SickCase,
+-- HotPoints, GpsOneQuery, AutoMonitor).
+-- Alarms: alm_info and alm_info_history (above) say whether an alarm is cleared, acknowledged, dispatched
+-- (is_cleared, is_acked, isassign: plat_dict types 5, 6, 7; WholeNetMonitor's alarm details).
+
+-- Alarm-code groups (AlarmGroupManager): group_id 'A0' + vendor id + 4-digit number
+create table alm_group_info (
+    group_id text,
+    vendor_id integer,
+    alm_codes text,
+    alm_codes_name text,
+    group_name text,
+    security_flag integer,
+    description text,
+    creator text,
+    time_stamp datetime
+);
+
+-- Whole-network monitor: KPIs of the cities (perf table of plat_vendor_table level L00600) and of the districts
+-- (oid = district id), fields named by the counters' field_name; TopN results of the counters of cfg_topn_counter
+-- in the table its table_name names (gp 2 by day, 1 by hour; scope_type 2 within a city, 1 the cities of a province).
+create table perf_city_1x_c_3 (
+    city_id integer,
+    start_time datetime,
+    s_hour integer,
+    F0016 real,
+    F0021 real
+);
+
+create table perf_district_1x_c_3 (
+    oid integer,
+    city_id integer,
+    start_time datetime,
+    s_hour integer,
+    F0016 real,
+    F0021 real
+);
+
+create table cfg_topn_counter (
+    counter_id text,
+    counter_name text,
+    level_id text,
+    topn_num integer,
+    topn_type text,
+    topn_range integer,
+    topn_gp text,
+    table_name text,
+    is_valid integer,
+    order_id integer
+);
+
+create table alys_sector_topn (
+    counter_id text,
+    oid text,
+    lc_name text,
+    counter_value real,
+    province_id integer,
+    city_id integer,
+    time_stamp datetime,
+    gp integer,
+    scope_type integer
+);
+
+-- Trouble cases (SickCase): case_id from plat_gen_id; attachments on the FTP server of cfg_app_config SickFileFtpRoot
+create table mod_sick_cases (
+    case_id integer,
+    time_stamp datetime,
+    occured_time datetime,
+    oid text,
+    level_id text,
+    related_bsc text,
+    source_module text,
+    case_type text,
+    config_info text,
+    para_info text,
+    perf_info text,
+    alarm_info text,
+    measure text,
+    work_id text,
+    remark text,
+    filenames text
+);
+
+create table plat_gen_id (
+    id integer primary key autoincrement
+);
+
+-- Hot spots and WLAN (HotPoints): the DO sectors a hot spot covers, the hourly traffic (F0012 received, F0013 sent
+-- bytes) of the hot spots and access points, the DO sectors' hourly counters; the attribute views of cfg_obj_attr
+-- (one row a column of a view of an object type, e.g. hp, ap, hpPerf, apPerf)
+
+create table perf_hp_c_wlan_3 (
+    oid text,
+    lc_name text,
+    city_id integer,
+    start_time datetime,
+    s_hour integer,
+    F0012 real,
+    F0013 real
+);
+
+create table perf_ap_c_wlan_3 (
+    oid text,
+    lc_name text,
+    related_hp text,
+    city_id integer,
+    start_time datetime,
+    s_hour integer,
+    F0012 real,
+    F0013 real
+);
+
+create table perf_sector_do_c_3 (
+    oid text,
+    lc_name text,
+    related_bts text,
+    city_id integer,
+    start_time datetime,
+    s_hour integer,
+    F0081 real,
+    F0094 real,
+    F0096 real,
+    F0103 real,
+    F0136 real
+);
+
+-- gpsOne positioning records (GpsOneQuery; the tables and fields are in Config/GpsOneCfg.xml, copied to data/config)
+create table gpsone_main_info (
+    city_id integer,
+    start_time datetime,
+    s_hour integer,
+    ms_id text,
+    result text,
+    pn_lookup_pass_num integer,
+    pn_lookup_fail_num integer,
+    sbs_found_matches integer,
+    sbs_cell text
+);
+
+-- Auto monitoring (AutoMonitor): monitor types and their alarm levels, instances and their network elements,
+-- shield tasks and their elements, SMS users and which alarms they receive, the monitor results, the SMS sent and
+-- the results each SMS reports.
+create table mod_mon_sevalm_type (
+    mon_type_id integer,
+    mon_type_name text,
+    object_level_id text,
+    alarm_generate_condition text,
+    alarm_resume_condition text,
+    alarm_resume_value_exp text,
+    alarm_resume_sms_cont_exp text,
+    user_name text,
+    remark text,
+    is_sms_merge integer,
+    is_valid integer,
+    time_stamp datetime,
+    mon_category integer,
+    mon_mod integer,
+    stat_granularity integer,
+    publish_flag integer
+);
+
+create table mod_mon_sevalm_level (
+    mon_type_id integer,
+    sevalm_level_id integer,
+    sevalm_level_name text,
+    color_value integer,
+    time_span real,
+    time_unit integer,
+    alm_value_exp text,
+    sms_delay_sent_cfg integer,
+    sms_cont_exp text,
+    is_valid integer,
+    remark text
+);
+
+create table mod_mon_sevalm_instance (
+    mon_type_id integer,
+    instance_id integer,
+    instance_name text,
+    alarm_generate_time_exp text,
+    alarm_resume_time_exp text,
+    user_name text,
+    time_stamp datetime,
+    is_valid integer,
+    remark text
+);
+
+create table mod_mon_sevalm_ne (
+    mon_type_id integer,
+    instance_id integer,
+    oid text,
+    city_id integer,
+    district_id integer,
+    bsc_oid text,
+    region_name text,
+    region_points text
+);
+
+create table mod_mon_shield_info (
+    shield_id integer,
+    shield_name text,
+    request_user text,
+    request_time datetime,
+    is_running integer,
+    execute_user text,
+    execute_time datetime,
+    cause text,
+    remark text,
+    cancel_reason text,
+    cancel_user text,
+    cancel_time datetime,
+    shield_time_exp text
+);
+
+create table mod_mon_shield_ne_info (
+    shield_id integer,
+    mon_type_id integer,
+    oid text,
+    is_cancal_shield integer,
+    opera_time datetime,
+    object_level_id text
+);
+
+create table mod_mon_sms_user (
+    user_id integer,
+    user_name text,
+    city_id integer,
+    district_id integer,
+    mobile1 text,
+    mobile2 text,
+    mobile3 text,
+    is_used1 integer,
+    is_used2 integer,
+    is_used3 integer,
+    email_address text,
+    is_used_mail integer
+);
+
+create table mod_mon_sms_user_relation (
+    sevalm_type_id integer,
+    sevalm_instance_id integer,
+    sevalm_level_id integer,
+    user_id integer
+);
+
+create table mod_mon_sevalm_result (
+    result_id integer,
+    mon_type_id integer,
+    instance_id integer,
+    sevalm_level_id integer,
+    object_level_id text,
+    oid text,
+    city_id integer,
+    alarm_time datetime,
+    alarm_value text,
+    resume_time datetime
+);
+
+create table mod_mon_sms_content (
+    sms_id integer,
+    city_id integer,
+    user_id integer,
+    mobile text,
+    send_time datetime,
+    sms_content text
+);
+
+create table mod_mon_sms_alm_relation (
+    sms_id integer,
+    result_id integer
 );
 
 -- Custom query (Query/QueryQuery): the saved query templates, and the resource library of the attribute tables' fields
@@ -1791,134 +2205,6 @@ create table wf_top_ne_result (
     exe_gp text
 );
 
--- 数据变化分析 (DataChangeAlys, DataAlysQuery): each data type names its table (table_name: daily snapshots by
--- time_stamp, such as ne_sector_c or a parameter table), the fields that make a row's key (key_fieldlist, oid first)
--- and the NE level of its oid (objlevel_id); data_type 2 is base data, 3 parameters of a vendor and version.
--- mod_datachange_para lists the fields (field_name) that may be compared, with their names (both tables above).
-
--- 数据完整性 (DataPerfectChk): data collected per BSC and level (is_succ 1 collected), hourly PM of the cells
-create table plat_gap_pm_loginfo (
-    bscoid text,
-    bsc_name text,
-    city_id integer,
-    vendor_id integer,
-    level_id text,
-    start_time datetime,
-    is_succ integer
-);
-
-create table plat_gap_para_bscloginfo (
-    bscoid text,
-    bsc_name text,
-    city_id integer,
-    vendor_id integer,
-    level_id text,
-    time_stamp datetime,
-    is_succ integer
-);
-
-create table perf_cell_g_3 (
-    oid text,
-    related_bsc text,
-    start_time datetime
-);
-
--- 数据切片 (DataSlice, DataSliceQuery): projects, their slice times (dates or holidays, data types of plat_dict
--- type 18, cities), holidays (is_lunar 1: dates such as 正月初一), the data types sliced and the slice log
-create table mod_dataslice_project (
-    project_id integer,
-    project_name text,
-    parent_id integer
-);
-
-create table mod_dataslice_time (
-    time_id integer,
-    start_date text,
-    end_date text,
-    slice_time text,
-    is_holiday integer,
-    project_id integer,
-    datatype_idlist text,
-    city_list text,
-    user_name text,
-    time_stamp text,
-    s_comment text
-);
-
-create table mod_dataslice_holiday (
-    holiday_id integer,
-    holiday_name text,
-    start_date text,
-    end_date text,
-    is_lunar integer
-);
-
-create table mod_dataslice_data (
-    datatype_id integer
-);
-
-create table mod_dataslice_loginfo (
-    time_id integer,
-    project_id integer,
-    data_id integer,
-    slice_time datetime,
-    execute_time datetime
-);
-
--- 网元树 (BaseData.GetNeSelectedObject, ObjectGroupSelect): the nodes of each group type and level; a node's
--- children are the rows whose parent_id is its id (top nodes -1). data_source_type 1: data_source is a SQL statement,
--- 2: the class name of an IGroupData (RNOP.UIDS.CDMA.Model.NeGroupData.*), 3: a comma-separated list of OIDs.
--- key_field and caption_field name the columns of a child's key and caption; filter_string holds conditions
--- separated by $$ (@CityId, @Vendor are replaced); a child's filter gets key_field='<parent key>' of its parent.
-create table mod_custom_tree (
-    id integer,
-    parent_id integer,
-    type_name text,
-    level_id text,
-    caption text,
-    data_source_type integer,
-    data_source text,
-    key_field text,
-    caption_field text,
-    filter_string text,
-    trans_instance text,
-    order_field text,
-    parent_key text
-);
-
--- BSCs serving a city (BscGroupData takes a city's BSCs from here when it has any, else from necur_bsc_c)
-create table cfg_gsa_city_relation (
-    city_id integer,
-    related_bsc text
-);
-
--- 网元分组 (NodeGroupData, ProvinceGroupData): groups (group_mode 1 filter_exp on the NEs of level group_type 2 BSC,
--- 3 BTS, 4 sector; 2 the NEs inside the polygons of mod_negroup_areainfo, "lon,lat;lon,lat;..."; else the members
--- in mod_negroup_info)
-create table mod_negroup_detail (
-    group_id integer,
-    parent_id integer,
-    group_name text,
-    group_type integer,
-    group_mode integer,
-    filter_exp text,
-    city_id integer
-);
-
-create table mod_negroup_info (
-    group_id integer,
-    oid text,
-    lc_name text,
-    is_group integer,
-    city_id integer
-);
-
-create table mod_negroup_areainfo (
-    group_id integer,
-    area_points text,
-    city_id integer
-);
-
 -- GIS map data (CommonGis, CommonGisData): repeaters and indoor distribution systems by day (ne_*) and current
 -- (necur_*; ne_repeater_c as issue 19's Specialties reads it, with the map's columns), the theme parameters of the map
 -- (mod_commongis_themepara, each a view parameter of mod_common_paraview: the table and column of each vendor and
@@ -2028,7 +2314,3 @@ create table perf_sector_c_3 (
     F0016 real,
     F0020 real
 );
-alter table para_sector_1x_c_hw_v6 add column pn integer;
--- the grid area of a city (GetGridPoint): its bottom-right corner
-alter table cfg_city add column lon_right_bottom real;
-alter table cfg_city add column lat_right_bottom real;

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using MetarExpression;
 using RNOP.UIDS.CustomObjects.Persistence;
+using RNOP.UIDS.Model;
+using RNOP.UIDS.Model.Share.BaseData;
 
 namespace RNOP.UIDS
 {
@@ -61,5 +63,27 @@ namespace RNOP.UIDS
                 m => context.Has(m.Value) ? "(" + context.Get(m.Value) + ")" : m.Value);
             return new Expression(new MFunctionManager()).Compute(formula);
         }
+
+        /// <summary>
+        /// 是否GSM网络：本程序为CDMA
+        /// </summary>
+        public static bool IsGSM()
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// 级别ID（如L00604）的名称（表plat_obj_level），没有时返回级别ID
+        /// </summary>
+        public static string GetLevelName(string levelId)
+        {
+            PlatObjLevel level = PlatObjLevel.GetById(levelId);
+            return level == null ? levelId : level.LeveLName;
+        }
+
+        /// <summary>
+        /// 网络类型：CDMA
+        /// </summary>
+        public static readonly BaseObject netType = new BaseObject("CDMA", 6);
     }
 }

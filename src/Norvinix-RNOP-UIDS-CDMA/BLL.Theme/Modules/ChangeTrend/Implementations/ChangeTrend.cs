@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Text.RegularExpressions;
 using Ralvitor.RNOP.Common.Jobs;
-using RNOP.Common;
 using RNOP.Framework;
 using RNOP.Framework.Attributes;
 using RNOP.UIDS.CDMA.DAL.BaseData;
@@ -210,6 +209,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme
                     }
                 }
             }
+            mDataTable.PrimaryKey = null;
             if (mDataTable.Columns.Contains("alysTimeTmp") && mDataTable.Columns.Contains("alysTime"))
             {
                 mDataTable.Columns["alysTimeTmp"].Caption = mDataTable.Columns["alysTime"].Caption;
