@@ -519,7 +519,9 @@ create table cfg_city (
     province_id integer,
     order_id integer,
     lon_left_top real,
-    lat_left_top real
+    lat_left_top real,
+    lon_right_bottom real,
+    lat_right_bottom real
 );
 
 create table cfg_district (
@@ -1026,7 +1028,8 @@ create table para_sector_1x_c_hw_v6 (
     F0003 integer,
     F0004 integer,
     sctschm_prat integer,
-    lac text
+    lac text,
+    pn integer
 );
 
 create table para_carr_1x_c_hw_v6 (
@@ -2082,7 +2085,11 @@ create table ne_repeater_c (
     latitude real,
     to_sector_dist real,
     dredge_time datetime,
-    serial_no integer
+    serial_no integer,
+    cover_model text,
+    related_cid text,
+    pn integer,
+    project_state text
 );
 
 create table cfg_carrfreq_define (
@@ -2197,4 +2204,234 @@ create table perf_sector_c_3 (
     F0016 real,
     F0020 real,
     F0021 real
+);
+
+
+-- Custom query (Query/QueryQuery): the saved query templates, and the resource library of the attribute tables' fields
+-- (plat_entity: field name, Chinese name and type, 1 number, 2 text, 3 date) that a query on an attribute table shows
+create table mod_custom_query_template (
+    template_id integer,
+    template_name text,
+    vendor_id integer,
+    version_id integer,
+    level_id text,
+    ne_fields text,
+    perf_fields text,
+    para_fields text,
+    condition text,
+    user_name text,
+    is_share integer,
+    template_theme_id text,
+    remark text
+);
+
+create table plat_entity (
+    entity_name text,
+    field_name text,
+    lc_name text,
+    data_type integer
+);
+
+-- PM query templates (TemplateQuery and its parts, ChildTemplate): the analysis models (the NE table of the analysis and
+-- the fields of its area, nearea_fieldlist 'city^city_id$cellID^oid...'), the templates, each made of an NE area
+-- (mod_pmq_nearea_list_info), a calculation expression (mod_pmq_guide_info) and a result display (mod_pmq_result_info)
+-- template of the same analysis (analysisname = modle_type); TOPN templates, tasks and their results (wf_top_*)
+create table mod_pmq_analysis_modle (
+    modle_type text,
+    pm_tablename text,
+    element_tablename text,
+    element_pm_constraints text,
+    default_element_fields text,
+    is_nettype integer,
+    is_netype integer,
+    is_vendor integer,
+    is_pianqu integer,
+    is_admarea integer,
+    is_geoarea integer,
+    is_treetype integer,
+    is_sum integer,
+    order_gui integer,
+    nearea_fieldlist text,
+    netflag text,
+    modle_count_table text,
+    level_id text
+);
+
+create table mod_pmq_info (
+    modl_id integer,
+    modl_name text,
+    modl_type integer,
+    ispublish integer,
+    create_user text,
+    create_date datetime,
+    nearea_modl_id integer,
+    guide_modl_id integer,
+    result_modl_id integer,
+    remark text,
+    analysisname text,
+    isdefault integer,
+    netflag text
+);
+
+create table mod_pmq_nearea_list_info (
+    nearea_modl_id integer,
+    nearea_modl_name text,
+    create_user text,
+    create_date datetime,
+    remark text,
+    modl_type text,
+    analysisname text,
+    parent text,
+    netflag text,
+    district_list text,
+    cities text,
+    elements text,
+    current_level text,
+    vendors text
+);
+
+create table mod_pmq_guide_info (
+    guide_modl_id integer,
+    guide_modl_name text,
+    create_user text,
+    create_date datetime,
+    remark text,
+    modl_type text,
+    analysisname text,
+    parent text,
+    netflag text,
+    expression_structs text
+);
+
+create table mod_pmq_result_info (
+    result_modl_id integer,
+    result_modl_name text,
+    create_user text,
+    create_date datetime,
+    remark text,
+    modl_type text,
+    analysisname text,
+    parent text,
+    netflag text,
+    display_fields text,
+    custom_fields text,
+    sorts_fields text
+);
+
+create table wf_top_temp_def (
+    temp_id integer,
+    temp_type text
+);
+
+create table wf_top_task_cfg (
+    task_id integer,
+    temp_id integer,
+    user_name text,
+    city_list text
+);
+
+create table wf_top_ne_result (
+    top_date datetime,
+    task_id integer,
+    task_name text,
+    oid text,
+    lc_name text,
+    rang_inst_detail text,
+    rang_inst_detail_name text,
+    level_id text,
+    city_id integer,
+    district_id integer,
+    top_n integer,
+    counter_name text,
+    counter_value real,
+    relation_counter_list text,
+    is_question integer,
+    question_reason text,
+    is_blind integer,
+    is_problem integer,
+    stat_time_range text,
+    stat_hour_num integer,
+    src_type text,
+    busy_flag integer,
+    exe_gp text
+);
+
+-- GIS map data (CommonGis, CommonGisData): repeaters and indoor distribution systems by day (ne_*) and current
+-- (necur_*; ne_repeater_c as issue 19's Specialties reads it, with the map's columns), the theme parameters of the map
+-- (mod_commongis_themepara, each a view parameter of mod_common_paraview: the table and column of each vendor and
+-- version, vendor 0 every vendor), the KPI threshold templates (template_type 1 single counter, 2 several counters)
+-- and their ranges. Cell drill-down (CellAlys): perf_sector_c_3, the common hourly sector table (its F columns are
+-- numbered as Huawei v6's counters; CellCounterTrend of seed.sql names the counters of the neighbours' performance)
+create table necur_repeater_c (
+    oid text,
+    serial_no integer,
+    lc_name text,
+    city_id integer,
+    cover_model text,
+    related_bts text,
+    related_sector text,
+    related_cid text,
+    pn integer,
+    longitude real,
+    latitude real,
+    project_state text
+);
+
+create table ne_indoor_c (
+    oid text,
+    time_stamp datetime,
+    serial_no integer,
+    lc_name text,
+    city_id integer,
+    cover_model text,
+    related_bts text,
+    related_sector text,
+    related_cid text,
+    pn integer,
+    longitude real,
+    latitude real
+);
+
+create table necur_indoor_c (
+    oid text,
+    serial_no integer,
+    lc_name text,
+    city_id integer,
+    cover_model text,
+    related_bts text,
+    related_sector text,
+    related_cid text,
+    pn integer,
+    longitude real,
+    latitude real
+);
+
+create table mod_commongis_themepara (
+    theme_para_id integer,
+    theme_para_name text,
+    view_para_id integer,
+    is_valid integer,
+    order_id integer
+);
+
+create table mod_commongis_kpi_template (
+    template_id integer,
+    template_name text,
+    template_type integer,
+    counter_id text,
+    counter_name text,
+    range_num integer,
+    color_value integer,
+    user_id text,
+    is_system integer
+);
+
+create table mod_commongis_kpi_temprange (
+    template_id integer,
+    range_id integer,
+    color_value integer,
+    counter_id text,
+    counter_name text,
+    min_value real,
+    max_value real
 );

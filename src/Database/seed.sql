@@ -1098,3 +1098,16 @@ insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order
 insert into mod_radioresstat_cfg_resinfo (res_id, res_name, parent_id, field_name, s_comment, is_valid) values
     (6, '基站', 0, 'bts_num', 'select {0}, count(*) from ne_bts_c where serial_no=0{1} group by {0}', 1),
     (2, '扇区', 0, 'sector_num', 'select {0}, count(*) from ne_sector_c where serial_no=0{1} group by {0}', 1);
+
+-- Custom query (Query.GetSupportLevel): the NE levels a custom query supports
+insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order_id) values
+    ('CustomQuery', '基站', 'L00603', 1, 1),
+    ('CustomQuery', '扇区', 'L00604', 1, 2),
+    ('CustomQuery', '载频', 'L00605', 1, 3);
+-- the type of the counters (a filter on a counter compares numbers when it starts with 'dec')
+update plat_pm_counter_def set data_type = 'decimal' where data_type is null;
+
+-- Cell drill-down (CellAlys.CellCounterTrend, GetAdjCellPerf): the counters of a cell's hourly trend
+insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order_id) values
+    ('CellCounterTrend', 'TCH话务量', 'MC0060400000016', 1, 1),
+    ('CellCounterTrend', 'TCH掉话次数', 'MC0060400000020', 1, 2);

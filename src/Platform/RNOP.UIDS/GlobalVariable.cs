@@ -21,6 +21,14 @@ namespace RNOP.UIDS
             get { return AppDomain.CurrentDomain.BaseDirectory.TrimEnd(System.IO.Path.DirectorySeparatorChar) + System.IO.Path.DirectorySeparatorChar; }
         }
 
+        /// <summary>
+        /// 计算不含变量的公式（如"5>3"、"AND (5>=1,5<=10)"），按MetarExpression求值
+        /// </summary>
+        public static object ComputeExpress(string express)
+        {
+            return new Expression(new MFunctionManager()).Compute(express);
+        }
+
         private static readonly PersistenceManager session = new PersistenceManager();
 
         /// <summary>
@@ -47,6 +55,16 @@ namespace RNOP.UIDS
         }
 
         /// <summary>
+        /// 计算公式：公式中上下文里有的变量（字段名、计数器ID）代入其值后，按MetarExpression求值
+        /// </summary>
+        public static object ComputeExpress(string express, IMContext context)
+        {
+            string formula = Regex.Replace(express, @"[A-Za-z_][A-Za-z0-9_]*",
+                m => context.Has(m.Value) ? "(" + context.Get(m.Value) + ")" : m.Value);
+            return new Expression(new MFunctionManager()).Compute(formula);
+        }
+
+        /// <summary>
         /// 是否GSM网络：本程序为CDMA
         /// </summary>
         public static bool IsGSM()
@@ -67,15 +85,5 @@ namespace RNOP.UIDS
         /// 网络类型：CDMA
         /// </summary>
         public static readonly BaseObject netType = new BaseObject("CDMA", 6);
-
-        /// <summary>
-        /// 计算公式：公式中上下文里有的变量（字段名、计数器ID）代入其值后，按MetarExpression求值
-        /// </summary>
-        public static object ComputeExpress(string express, IMContext context)
-        {
-            string formula = Regex.Replace(express, @"[A-Za-z_][A-Za-z0-9_]*",
-                m => context.Has(m.Value) ? "(" + context.Get(m.Value) + ")" : m.Value);
-            return new Expression(new MFunctionManager()).Compute(formula);
-        }
     }
 }
