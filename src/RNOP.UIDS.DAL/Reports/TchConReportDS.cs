@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections;
-using RNOP.UIDS.Model.CDMA.Conditions;
 using System.Data;
 
 namespace RNOP.UIDS.CDMA.DAL.Reports
@@ -10,9 +9,9 @@ namespace RNOP.UIDS.CDMA.DAL.Reports
     {
         readonly string tmpTable;
 
-        internal TchConReportDS(string[] cfgFields, RNOP.UIDS.Model.Share.ObjFilterShare objFilter)
+        internal TchConReportDS(string[] cfgFields, RNOP.UIDS.Share.Model.ObjFilterShare objFilter)
         {
-            var dtObj = RNOP.UIDS.DAL.CDMA.BaseData.SectorData.FindSectors(objFilter);
+            var dtObj = RNOP.UIDS.CDMA.DAL.BaseData.SectorData.FindSectors(objFilter);
 
             tmpTable = RNOP.UIDS.DAL.Share.AdoNetHelper.Instance.
                 SaveMiddleTempTable(dtObj, cfgFields);
@@ -21,7 +20,7 @@ namespace RNOP.UIDS.CDMA.DAL.Reports
         /// <summary>
         /// 告警查询
         /// </summary>
-        internal RNOP.UIDS.CustomObjects.MDataTable GetAlarmInfo(RNOP.UIDS.CustomObjects.AlysTime alysTime, RNOP.UIDS.Model.CDMA.Conditions.ObjFilter objFilter)
+        internal RNOP.UIDS.CustomObjects.MDataTable GetAlarmInfo(RNOP.UIDS.CustomObjects.AlysTime alysTime, RNOP.UIDS.CDMA.Model.Conditions.ObjFilter objFilter)
         {
             string sql = string.Format(@"select  t2.lc_name 小区名,t2.oid 小区标识, t1.oid 对象标识,obj_cnname 对象名,orig_cause 告警原因 from alm_info t1,{0} t2 where (t1.oid=t2.oid or t1.oid=t2.related_bts) and {1}", tmpTable, alysTime.GetTimeWhere("s_hour", "occur_time", "occur_time"));
             var result = new RNOP.UIDS.CustomObjects.MDataTable("AlarmInfoResult");
@@ -45,7 +44,7 @@ namespace RNOP.UIDS.CDMA.DAL.Reports
             return result;
         }
 
-        internal RNOP.UIDS.CustomObjects.MDataTable ParaStatusCheck(RNOP.UIDS.CustomObjects.AlysTime alysTime, RNOP.UIDS.Model.Share.ObjFilterShare objFilter, string[] configFields, IEnumerable<string> paraIds)
+        internal RNOP.UIDS.CustomObjects.MDataTable ParaStatusCheck(RNOP.UIDS.CustomObjects.AlysTime alysTime, RNOP.UIDS.Share.Model.ObjFilterShare objFilter, string[] configFields, IEnumerable<string> paraIds)
         {
             //结果表
             var result = new RNOP.UIDS.CustomObjects.MDataTable();
@@ -154,7 +153,7 @@ namespace RNOP.UIDS.CDMA.DAL.Reports
         }
 
 
-        internal DataSet PerfDataQuery(RNOP.UIDS.CustomObjects.AlysTime alysTime, RNOP.UIDS.Model.Share.ObjFilterShare objFilter, string[] configFields, IEnumerable<string> counterIds, string filter)
+        internal DataSet PerfDataQuery(RNOP.UIDS.CustomObjects.AlysTime alysTime, RNOP.UIDS.Share.Model.ObjFilterShare objFilter, string[] configFields, IEnumerable<string> counterIds, string filter)
         {
             DataSet result = new DataSet();
             string sql = "select ";

@@ -5,10 +5,7 @@ using RNOP.UIDS.Share.Model;
 using RNOP.UIDS.CDMA.DAL.Reports;
 using RNOP.UIDS.CDMA.BLL.Reports;
 using RNOP.UIDS.CDMA.Model.Conditions;
-using RNOP.UIDS.CDMA.Model.Networks;
-using RNOP.UIDS.CDMA.Model.Performance;
 using System.Collections;
-using RNOP.UIDS.BLL.Share.Reports;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.CDMA.Model.BaseData;
 

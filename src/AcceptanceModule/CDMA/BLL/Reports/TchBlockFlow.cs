@@ -5,7 +5,6 @@ using RNOP.UIDS.CDMA.DAL.Reports;
 using RNOP.UIDS.CDMA.Model;
 using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.UIDS.CustomObjects;
-using RNOP.UIDS.NEModel;
 using RNOP.UIDS.Share.Model;
 using RNOP.UIDS.CDMA.BLL.Theme;
 

@@ -4,12 +4,11 @@ using System.Data;
 using System.Linq;
 using System.Collections;
 
-using RNOP.UIDS.Common;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.Model;
-using RNOP.UIDS.Model.CDMA.Conditions;
-using RNOP.UIDS.Model.Share;
+using RNOP.UIDS.CDMA.Model.Conditions;
+using RNOP.UIDS.Share.Model;
 using RNOP.UIDS.CDMA.Model.BaseData;
 
 namespace RNOP.UIDS.CDMA.DAL.Reports
@@ -22,7 +21,7 @@ namespace RNOP.UIDS.CDMA.DAL.Reports
         internal TchDropReportDs(string[] cfgFields, ObjFilterShare objFilter)
         {
             //获取小区
-            MDataTable sectors = RNOP.UIDS.DAL.CDMA.BaseData.SectorData.FindSectors(objFilter);
+            MDataTable sectors = RNOP.UIDS.CDMA.DAL.BaseData.SectorData.FindSectors(objFilter);
             this.tmpTable = AdoNetHelper.Instance.SaveMiddleTempTable(sectors, cfgFields);
         }
 

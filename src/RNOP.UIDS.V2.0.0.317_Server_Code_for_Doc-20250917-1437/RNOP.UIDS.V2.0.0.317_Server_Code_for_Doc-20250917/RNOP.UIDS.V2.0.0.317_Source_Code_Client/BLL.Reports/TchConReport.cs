@@ -220,12 +220,12 @@ namespace RNOP.UIDS.CDMA.BLL.Reports
         {
             return tchConReportDs.ParaStatusCheck(currentAlysTime,
                                 new string[] { "oid", "lc_name" },
-                                "MP0260502000005", "MP0260502000006",
+                                new string[] { "MP0260502000005", "MP0260502000006",
                                 "MP0260502000007", "MP0260502000008",
                                 "MP0260502000009", "MP0260502000019",
                                 "MP0260502000020", "MP0260502000021",
                                 "MP0260502000022", "MP0260502000023",
-                                "MP0260502000024");
+                                "MP0260502000024" });
         }
 
         #region 掉话原因

@@ -6,7 +6,6 @@ using RNOP.UIDS.CDMA.DAL.BaseData;
 using RNOP.UIDS.CDMA.DAL.Reports;
 using RNOP.UIDS.CDMA.BLL.Theme;
 using RNOP.UIDS.CDMA.Model;
-using RNOP.UIDS.Share.DAL;
 using RNOP.UIDS.DAL.Share.BaseData;
 using RNOP.UIDS.CustomObjects;
 using System.Collections.Generic;
@@ -55,7 +54,7 @@ namespace RNOP.UIDS.CDMA.BLL.Reports
             string bts = currentSector.RelatedBts;
             BlockReportDs = new ReportDS(configField, new ObjFilter { BtsOid = new string[] { bts } }, "L00603");
 
-            var set = BlockReportDs.PerfDataQuery(currentAlysTime, configField, bcharclassifyid);
+            var set = BlockReportDs.PerfDataQuery(currentAlysTime, configField, bcharclassifyid, string.Empty);
             foreach (DataTable table in set.Tables)
             {
                 if (table.TableName.StartsWith("perf_bts_c"))
@@ -83,7 +82,7 @@ namespace RNOP.UIDS.CDMA.BLL.Reports
             btsBlockTch.Columns.Add("原因", typeof(string));
             btsBlockTch.Columns.Add("次数", typeof(int));
             btsBlockTch.Columns.Add("所占比例", typeof(float));
-            var setTch = BlockReportDs.PerfDataQuery(currentAlysTime, configField, bchargoupid);
+            var setTch = BlockReportDs.PerfDataQuery(currentAlysTime, configField, bchargoupid, string.Empty);
             var ret = new List<MDataTable>();
             foreach (DataTable table in setTch.Tables)
             {
@@ -156,7 +155,7 @@ namespace RNOP.UIDS.CDMA.BLL.Reports
 
             BlockReportDs = new ReportDS(configField, currentObjFilter);
 
-            var set = BlockReportDs.PerfDataQuery(currentAlysTime, configField, schargoupid);
+            var set = BlockReportDs.PerfDataQuery(currentAlysTime, configField, schargoupid, string.Empty);
             foreach (DataTable table in set.Tables)
             {
                 if (table.TableName.StartsWith("perf_bts_"))
@@ -198,7 +197,7 @@ namespace RNOP.UIDS.CDMA.BLL.Reports
             scharTch.Columns.Add("原因", typeof(string));
             scharTch.Columns.Add("次数", typeof(int));
             scharTch.Columns.Add("所占比例", typeof(float));
-            var setTch = BlockReportDs.PerfDataQuery(currentAlysTime, configField, schargoupid2);
+            var setTch = BlockReportDs.PerfDataQuery(currentAlysTime, configField, schargoupid2, string.Empty);
             var ret = new List<MDataTable>();
             foreach (DataTable table in setTch.Tables)
             {
@@ -302,7 +301,7 @@ namespace RNOP.UIDS.CDMA.BLL.Reports
             objFilter.BtsOid = new string[] { currentSector.RelatedBts };
             BlockReportDs = new ReportDS(configField, objFilter, "L00603");
 
-            DataSet ConTableSet = BlockReportDs.PerfDataQuery(currentAlysTime, configField, perfOid);
+            DataSet ConTableSet = BlockReportDs.PerfDataQuery(currentAlysTime, configField, perfOid, string.Empty);
 
             foreach (DataTable table in ConTableSet.Tables)
             {
@@ -324,7 +323,7 @@ namespace RNOP.UIDS.CDMA.BLL.Reports
             }
 
             //取得本小区的所有的邻区
-            var source = nb.GetNeiSectors(currentObjFilter.CellOid[0], DateTime.Parse(currentAlysTime.EndDate.ToString("yyyy-MM-dd")));
+            var source = nb.GetNeiSectors(currentObjFilter.CellOid[0], DateTime.Parse(currentAlysTime.EndDate.ToString("yyyy-MM-dd")), null);
             if (source == null || source.Count <= 0)
             {
                 return null;
@@ -342,7 +341,7 @@ namespace RNOP.UIDS.CDMA.BLL.Reports
                 objFilter.BtsOid = NeiOid.ToArray();       //设置邻区的基站条件
                 BlockReportDs = new ReportDS(configField, objFilter, "L00603"); //用基站来分析
 
-                DataSet NeiTableSet = BlockReportDs.PerfDataQuery(currentAlysTime, configField, perfOid);
+                DataSet NeiTableSet = BlockReportDs.PerfDataQuery(currentAlysTime, configField, perfOid, string.Empty);
 
                 foreach (DataTable table in NeiTableSet.Tables)
                 {

@@ -6,17 +6,13 @@ using System.Data;
 using RNOP.UIDS.CDMA.DAL.BaseData;
 using RNOP.UIDS.CDMA.Model.BaseData;
 using RNOP.UIDS.CDMA.Model.Conditions;
-using RNOP.UIDS.CusomizedCal;
 
 using RNOP.UIDS.Model;
 using RNOP.UIDS.CustomObjects;
 
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.DAL.Share.BaseData;
-using RNOP.UIDS.DAL.Share.GISData;
 using RNOP.UIDS.Share.Model;
-using RNOP.UIDS.CustomObjects.Condition;
-using RNOP.UIDS.CustomObjects.Common;
 
 #region imported namespaces.
 #endregion

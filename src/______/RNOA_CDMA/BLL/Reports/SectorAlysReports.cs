@@ -24,7 +24,7 @@ namespace RNOP.UIDS.CDMA.BLL.Reports
         public SectorAlysReports(string oid, AlysTime alysTime, AlysType alysType)
         {
             this.dataSet = new DataSet("SectorAlysReports");
-            RNOP.UIDS.Model.CDMA.CSector sector = new RNOP.UIDS.Model.CDMA.CSector();
+            RNOP.UIDS.CDMA.Model.CSector sector = new RNOP.UIDS.CDMA.Model.CSector();
         }
 
 
