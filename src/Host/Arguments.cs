@@ -21,6 +21,8 @@ namespace RNOP.UIDS.CDMA.Host
         /// </summary>
         public static object Convert(string text, Type type)
         {
+            if (type.IsByRef)
+                type = type.GetElementType();
             if (text == "-" && (!type.IsValueType || Nullable.GetUnderlyingType(type) != null))
                 return null;
             type = Nullable.GetUnderlyingType(type) ?? type;
@@ -157,11 +159,11 @@ namespace RNOP.UIDS.CDMA.Host
         }
 
         /// <summary>
-        /// 按声明顺序找第一个参数个数相同且参数都能转换的方法，返回转换后的参数
+        /// 按声明顺序找第一个参数个数相同且参数都能转换的方法（或构造函数），返回转换后的参数
         /// </summary>
-        public static MethodInfo Bind(IEnumerable<MethodInfo> candidates, string[] args, out object[] values)
+        public static T Bind<T>(IEnumerable<T> candidates, string[] args, out object[] values) where T : MethodBase
         {
-            foreach (MethodInfo method in candidates)
+            foreach (T method in candidates)
             {
                 ParameterInfo[] parameters = method.GetParameters();
                 if (parameters.Length != args.Length)

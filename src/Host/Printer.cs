@@ -54,6 +54,11 @@ namespace RNOP.UIDS.CDMA.Host
                 bool header = true;
                 foreach (object item in (IEnumerable)value)
                 {
+                    if (item is DataTable || item is System.Collections.Generic.IEnumerable<DataTable>)   // 如ref参数带回的表
+                    {
+                        Print(item, writer);
+                        continue;
+                    }
                     PrintObject(item, writer, header);
                     header = false;
                 }

@@ -22,6 +22,7 @@ namespace RNOP.UIDS.CDMA.Host
   (无参数)                         显示本帮助和注册的服务数
   call <服务> <方法> [参数...]     调用服务的方法并输出结果
         <服务>: 接口名或类名（如 INeClusetMgr）；参数按方法的参数顺序给出：
+        没有注册的类（如报告）: call <类> <构造参数...> <方法> [参数...]，构造参数的写法与方法参数相同
         -          null
         1,2,3      数组或列表（[] 为空）
         2010-06-01 / 2010-06-01T08:00   日期时间
@@ -107,7 +108,7 @@ namespace RNOP.UIDS.CDMA.Host
         }
 
         /// <summary>
-        /// 调用服务（注册的接口名或类名，或程序集中的类名）的方法；参数中有 --then 时，在返回的对象上再调用其后的方法（或属性），
+        /// 调用服务（注册的接口名或类名，或程序集中的类名）的方法；没有注册的类可在方法名之前给出构造函数的参数；参数中有 --then 时，在返回的对象上再调用其后的方法（或属性），
         /// 可以有多个 --then；返回值没有这个方法时在上一个方法所在的对象上调用。返回最后一个方法的返回值
         /// </summary>
         public static object Call(string service, string method, string[] args)
@@ -118,6 +119,20 @@ namespace RNOP.UIDS.CDMA.Host
                 throw new ArgumentException("找不到服务" + service);
             Type type = ServiceLocator.GetImplementation(serviceType, null) ?? serviceType;
             object instance = null;
+            if (ServiceLocator.FindService(service) == null && !type.GetMethods().Any(m => m.Name == method))
+            {
+                // 没有注册的类（如报告）：方法名之前的参数是构造函数的参数
+                args = new[] { method }.Concat(args).ToArray();
+                int at = Array.FindIndex(args, a => type.GetMethods().Any(m => m.Name == a));
+                object[] parameters;
+                ConstructorInfo constructor = Arguments.Bind(type.GetConstructors(), at < 0 ? args : args.Take(at).ToArray(), out parameters);
+                if (at < 0 || constructor == null)
+                    throw new ArgumentException(string.Format("{0}没有这个方法或能接受这些参数的构造函数，可用的有:\n{1}", type.Name,
+                        string.Join("\n", type.GetConstructors().Select(c => "  " + c))));
+                instance = constructor.Invoke(parameters);
+                method = args[at];
+                args = args.Skip(at + 1).ToArray();
+            }
             while (true)
             {
                 int next = Array.IndexOf(args, "--then");
@@ -129,6 +144,8 @@ namespace RNOP.UIDS.CDMA.Host
                 if (instance == null && !target.IsStatic)
                     instance = ServiceLocator.GetInstance(serviceType);
                 object result = target.Invoke(instance, values);
+                if (target.GetParameters().Any(p => p.ParameterType.IsByRef))   // ref参数带回的值接在返回值之后
+                    result = new[] { result }.Concat(values.Where((v, i) => target.GetParameters()[i].ParameterType.IsByRef)).Where(v => v != null).ToList();
                 if (next < 0 || next == args.Length - 1)
                     return result;
                 method = args[next + 1];
