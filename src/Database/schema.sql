@@ -1555,3 +1555,121 @@ create table cfg_obj_attr (
     caption text,
     order_id integer
 );
+
+-- Reports (ReportDS under TchDropReport, TchBlockReport/TchBlockFlow, TchSwitchReport/TchSwitchFlow, TchConReport):
+-- the counters they name (plat_pm_counter_def, seed.sql) are in the Huawei v6 cell table and in the site and carrier
+-- tables below, which the reports know by these names (perf_bts_c..., perf_carr_c_hw_v6_3, perf_carr1x_c_tortavia_v3_3);
+-- carriers are joined to their cell by related_sector. Alarms of the cells and of their sites: alm_info (orig_cause,
+-- the cause), parameters: the tables named in plat_para_attrdef, row of the analysis end day (time_stamp).
+alter table alm_info add column orig_cause text;
+alter table alm_info_history add column orig_cause text;
+alter table perf_sector_1x_c_hw_v6_3 add column F0002 real;
+alter table perf_sector_1x_c_hw_v6_3 add column F0007 real;
+alter table perf_sector_1x_c_hw_v6_3 add column F0008 real;
+alter table perf_sector_1x_c_hw_v6_3 add column F0009 real;
+alter table perf_sector_1x_c_hw_v6_3 add column F0010 real;
+alter table perf_sector_1x_c_hw_v6_3 add column F0013 real;
+alter table perf_sector_1x_c_hw_v6_3 add column F0014 real;
+alter table perf_sector_1x_c_hw_v6_3 add column F0015 real;
+alter table perf_sector_1x_c_hw_v6_3 add column F0019 real;
+alter table perf_sector_1x_c_hw_v6_3 add column F0033 real;
+alter table perf_sector_1x_c_hw_v6_3 add column F0035 real;
+alter table perf_sector_1x_c_hw_v6_3 add column F0037 real;
+alter table perf_sector_1x_c_hw_v6_3 add column F0040 real;
+alter table perf_sector_1x_c_hw_v6_3 add column F0041 real;
+alter table perf_sector_1x_c_hw_v6_3 add column F0088 real;
+alter table perf_sector_1x_c_hw_v6_3 add column F0091 real;
+alter table perf_sector_1x_c_hw_v6_3 add column F0106 real;
+alter table perf_sector_1x_c_hw_v6_3 add column F0111 real;
+
+create table perf_bts_c_hw_v6_3 (
+    oid text,
+    city_id integer,
+    related_bsc text,
+    start_time datetime,
+    s_hour integer,
+    F0037 real,
+    F0040 real,
+    F0046 real,
+    F0047 real,
+    F0066 real,
+    F0093 real,
+    F0096 real,
+    F0113 real,
+    F0116 real,
+    F0174 real
+);
+
+create table perf_carr_c_hw_v6_3 (
+    oid text,
+    carr_id integer,
+    related_sector text,
+    city_id integer,
+    related_bsc text,
+    related_bts text,
+    start_time datetime,
+    s_hour integer,
+    F0001 real,
+    F0002 real,
+    F0026 real,
+    F8233 real,
+    F8234 real,
+    F8235 real,
+    F8236 real,
+    F8239 real,
+    F8240 real,
+    F8241 real,
+    F8242 real,
+    F8608 real,
+    F8609 real,
+    F8610 real,
+    F8611 real,
+    F8612 real,
+    F8613 real,
+    F8614 real,
+    F8615 real,
+    F8616 real,
+    F8617 real,
+    F8618 real,
+    F8619 real
+);
+
+create table perf_carr1x_c_tortavia_v3_3 (
+    oid text,
+    carr_id integer,
+    related_sector text,
+    city_id integer,
+    related_bsc text,
+    related_bts text,
+    start_time datetime,
+    s_hour integer,
+    F0039 real,
+    F0139 real,
+    F0142 real,
+    F0807 real,
+    F0808 real,
+    F0809 real,
+    F0812 real,
+    F0813 real,
+    F2606 real,
+    F2607 real
+);
+
+alter table para_sector_1x_c_tortavia_v6 add column load_handover_allowed integer;
+alter table para_sector_1x_c_tortavia_v6 add column load_threshold real;
+alter table para_sector_1x_c_tortavia_v6 add column interfere_handover_allowed integer;
+alter table para_sector_1x_c_tortavia_v6 add column handover_thresh_ec_i real;
+alter table para_sector_1x_c_tortavia_v6 add column handover_thresh_rsscell real;
+alter table para_sector_1x_c_tortavia_v6 add column rx_qual_thr_ul real;
+alter table para_sector_1x_c_tortavia_v6 add column rltv_rx_lev_thr real;
+alter table para_sector_1x_c_tortavia_v6 add column rltv_rx_qual_thr real;
+alter table para_sector_1x_c_tortavia_v6 add column interfere_thr real;
+alter table para_sector_1x_c_tortavia_v6 add column handover_ilim real;
+alter table para_sector_1x_c_tortavia_v6 add column rss_pr real;
+alter table para_carr_1x_c_hw_v6 add column p_con_interval real;
+alter table para_carr_1x_c_hw_v6 add column p_con_ind real;
+alter table para_carr_1x_c_hw_v6 add column rx_qual_thr_ul real;
+alter table para_carr_1x_c_hw_v6 add column ms_txpwr_min_cell_cdma real;
+alter table para_carr_1x_c_hw_v6 add column ms_txpwr_max_cell_cdma2000 real;
+alter table para_carr_1x_c_hw_v6 add column lower_rxlevtch real;
+alter table para_carr_1x_c_hw_v6 add column rxlev_thresh real;

@@ -8,11 +8,11 @@ namespace RNOP.UIDS.DAL.Share.BaseData
     public class ParaTables
     {
         /// <summary>
-        /// 参数的定义行，没有该参数时为null
+        /// 参数的定义行（字段名另有fieldname列，报告按它取），没有该参数时为null
         /// </summary>
         public static DataRow GetPara(string paraId)
         {
-            DataTable table = AdoNetHelper.Instance.QueryDataTable("select * from plat_para_attrdef where para_id='" + (paraId ?? "").Replace("'", "''") + "'");
+            DataTable table = AdoNetHelper.Instance.QueryDataTable("select t.*, t.field_name fieldname from plat_para_attrdef t where t.para_id='" + (paraId ?? "").Replace("'", "''") + "'");
             return table.Rows.Count > 0 ? table.Rows[0] : null;
         }
     }

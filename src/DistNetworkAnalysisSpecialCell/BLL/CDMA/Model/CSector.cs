@@ -558,6 +558,13 @@ namespace RNOP.UIDS.CDMA.Model
             set { this.omcSectorid = value; }
         }
 
+        [FieldMap]
+        public int SectorNo
+        {
+            get { return this.sectorNo; }
+            set { this.sectorNo = value; }
+        }
+
         /// <summary>
         /// OMC小区ID
         /// </summary>
@@ -611,6 +618,7 @@ namespace RNOP.UIDS.CDMA.Model
         private float antMachangle;
         private float antElectangle;
         private int omcSectorid;
+        private int sectorNo;
         #endregion
 
         #region "扩展参数"
