@@ -169,7 +169,7 @@ namespace RNOP.UIDS.CDMA.BLL.Reports
                                 if (double.TryParse(dr["MC0060400000007"].ToString(), out j))
                                 {
                                     if (double.TryParse(dr["MC0060400000008"].ToString(), out k) && j > 0)
-                                        dr["硬切换成功率(%)"] = Math.Round(k / j / 100, 4);
+                                        dr["硬切换成功率(%)"] = Math.Round(k / j * 100, 4);
                                 }
                             }
                         }
@@ -235,7 +235,7 @@ namespace RNOP.UIDS.CDMA.BLL.Reports
                                 {
                                     if (double.TryParse(dr["MC0060400000008"].ToString(), out k) && j > 0)
                                     {
-                                        dr["硬切换成功率(%)"] = Math.Round(k / j / 100, 4);
+                                        dr["硬切换成功率(%)"] = Math.Round(k / j * 100, 4);
                                     }
                                     if (double.TryParse(dr["MC0060400000008"].ToString(), out k))
                                     { 

@@ -160,7 +160,7 @@ namespace RNOP.UIDS.CDMA.BLL.Reports
             double? mainSectorFlow = null;
             #region 1-获取本扇区BTS的话务量
             objFilter.BtsOid = new string[] { sector.RelatedBts };
-            BlockReportDs = new ReportDS(configAlarmField, objFilter, "L00603");
+            BlockReportDs = new ReportDS(configField, objFilter, "L00603");
             DataSet dsMainResult = BlockReportDs.PerfDataQuery(currentAlysTime, configField, fieldList, string.Empty);
             foreach (DataTable dr in dsMainResult.Tables)
             {
@@ -189,7 +189,7 @@ namespace RNOP.UIDS.CDMA.BLL.Reports
                     }
                 }
                 objFilter.BtsOid = btsOid.ToArray();
-                BlockReportDs = new ReportDS(configAlarmField, objFilter, "L00603");
+                BlockReportDs = new ReportDS(configField, objFilter, "L00603");
                 DataSet dsResult = BlockReportDs.PerfDataQuery(currentAlysTime, configField, fieldList, string.Empty);
                 foreach (DataTable dr in dsResult.Tables)
                 {

@@ -164,7 +164,7 @@ namespace RNOP.UIDS.CDMA.BLL.Reports
                                             dr["连接失败次数"] = Math.Round(val1 - val2, 4);
                                         }
                             }
-                            temp = (dt as MDataTable).SelectGroupByInto("result", "sum(连接失败次数) 连接失败次数,carr_id,related_bsc", string.Empty, "carr_id, related_bsc");
+                            temp = (dt as MDataTable).SelectGroupByInto("result", "sum(连接失败次数) 连接失败次数,carr_id,related_bsc,oid", string.Empty, "carr_id, related_bsc, oid");
                             strManufacturer = "中兴";
                         }
                         if (dt.TableName.StartsWith("perf_carr_c_hw_v6"))
@@ -182,7 +182,7 @@ namespace RNOP.UIDS.CDMA.BLL.Reports
                                             dr["连接失败次数"] = Math.Round(val1 - val2, 4);
                                         }
                             }
-                            temp = (dt as MDataTable).SelectGroupByInto("result", "sum(连接失败次数) 连接失败次数,carr_id,related_bsc", string.Empty, "carr_id, related_bsc");
+                            temp = (dt as MDataTable).SelectGroupByInto("result", "sum(连接失败次数) 连接失败次数,carr_id,related_bsc,oid", string.Empty, "carr_id, related_bsc, oid");
                             strManufacturer = "华为";
                         }
                         if (result == null && temp != null)

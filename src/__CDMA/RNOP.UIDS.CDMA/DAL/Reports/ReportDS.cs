@@ -305,7 +305,7 @@ namespace RNOP.UIDS.CDMA.DAL.Reports
                 AdoNetHelper.Instance.Fill(strSQL, tmpResult);
 
                 tmpResult.SetupCaptions();
-                tmpResult.TableName = pIns.ObjectName;
+                tmpResult.TableName = pIns.ObjectName + "_3";
 
                 resultSet.Tables.Add(tmpResult);
 
