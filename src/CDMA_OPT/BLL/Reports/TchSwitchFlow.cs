@@ -4,31 +4,15 @@ using System.Data;
 using System.Windows.Forms;
 using System.Collections;
 using RNOP.Framework;
-using RNOP.UIDS.Share.Constants;
 using RNOP.UIDS.CDMA.BLL.Theme;
 using RNOP.UIDS.Share;
 using RNOP.UIDS.Share.Model;
-using RNOP.UIDS.BLL.Share.Interface;
 using RNOP.UIDS.CDMA.DAL.BaseData;
-using RNOP.UIDS.CDMA.DAL.Theme.NeiCell;
 using RNOP.UIDS.CDMA.Model.Conditions;
-using RNOP.UIDS.CDMA.DAL.DataManage;
-using RNOP.UIDS.CDMA.DAL.Common;
 using RNOP.UIDS.CDMA.Model.BaseData;
-using RNOP.UIDS.CDMA.Model.Theme.NeiCell;
-using RNOP.UIDS.Application;
-using RNOP.UIDS.Share.Filter;
-using RNOP.UIDS.CDMA.DAL.Theme.MacroCell;
-using RNOP.UIDS.CDMA.Model.DataManage;
 using RNOP.UIDS.CustomObjects;
-using RNOP.UIDS.CDMA.Constants;
-using RNOP.UIDS.Application.ReportWordToFile;
 using RNOP.UIDS.BLL.Share.Utils;
-using RNOP.UIDS.Common;
-using RNOP.Common;
 using RNOP.UIDS.DAL.Share;
-using RNOP.UIDS.CDMA.DAL.Indicator;
-using RNOP.UIDS.CDMA.Model.Indicator;
 using RNOP.UIDS.CDMA.DAL.Reports;
 using Ralvitor.RNOP.Common.Jobs;
 
@@ -185,7 +169,7 @@ namespace RNOP.UIDS.CDMA.BLL.Reports
                                 if (double.TryParse(dr["MC0060400000007"].ToString(), out j))
                                 {
                                     if (double.TryParse(dr["MC0060400000008"].ToString(), out k) && j > 0)
-                                        dr["硬切换成功率(%)"] = Math.Round(k / j / 100, 4);
+                                        dr["硬切换成功率(%)"] = Math.Round(k / j * 100, 4);
                                 }
                             }
                         }
@@ -251,7 +235,7 @@ namespace RNOP.UIDS.CDMA.BLL.Reports
                                 {
                                     if (double.TryParse(dr["MC0060400000008"].ToString(), out k) && j > 0)
                                     {
-                                        dr["硬切换成功率(%)"] = Math.Round(k / j / 100, 4);
+                                        dr["硬切换成功率(%)"] = Math.Round(k / j * 100, 4);
                                     }
                                     if (double.TryParse(dr["MC0060400000008"].ToString(), out k))
                                     { 
