@@ -508,7 +508,8 @@ create table cfg_city (
     province_id integer,
     order_id integer,
     lon_left_top real,
-    lat_left_top real
+    lat_left_top real,
+    ab_name text
 );
 
 create table cfg_district (
@@ -1554,4 +1555,190 @@ create table cfg_obj_attr (
     column_name text,
     caption text,
     order_id integer
+);
+
+-- Work orders (IWorkOrder): complaint orders from the complaint system (service 601, wf_zjzd_orig_compliant_order;
+-- its input fields other than the coded ones go to the db_field_name of wf_cfg_serv_param_field), dispatched orders
+-- (wf_zjzd_dipatch_order), the log of the interface calls (wf_web_service_log), complaints with blind spots (ts_info,
+-- service 604); order numbers are <cfg_city.ab_name>-<yyyyMMdd>-<n>; departments and persons of plat_user
+create table wf_cfg_service (
+    service_id integer,
+    service_version text,
+    service_name text,
+    service_desc text,
+    param_tag_in text,
+    param_tag_out text,
+    provider_id text,
+    customer_id text,
+    provide_name text,
+    customer_name text,
+    db_tbl_name text
+);
+
+create table wf_cfg_serv_param_field (
+    param_type integer,
+    service_id integer,
+    service_version text,
+    field_name text,
+    lc_name text,
+    db_field_name text,
+    data_type integer,
+    max_len integer,
+    dec_digits integer,
+    is_mandatory integer,
+    is_set_val integer,
+    order_no integer,
+    constraint_desc text,
+    meaning text,
+    is_viewed1 integer,
+    is_viewed2 integer,
+    is_viewed3 integer,
+    remark text
+);
+
+create table wf_zjzd_orig_compliant_order (
+    city_id integer,
+    wf_sn text,
+    wf_day_sn integer,
+    src_main_sn text,
+    belonged_city text,
+    enter_time datetime,
+    first_recept_time datetime,
+    reponse_duration real,
+    latest_reponse_time datetime,
+    urgent_flag text,
+    service_option integer,
+    complaint_category integer,
+    complaint_desc text,
+    solve_person text,
+    cur_process_status integer,
+    cur_suspend_status integer,
+    request_start_time datetime,
+    request_stop_time datetime,
+    permit_start_time datetime,
+    permit_stop_time datetime,
+    cue_finish_status integer,
+    finish_remark text,
+    dispatch_solv_order_status integer,
+    dispatch_solv_order_num integer,
+    related_order1 text,
+    related_order2 text,
+    related_order3 text,
+    related_order4 text,
+    related_order5 text
+);
+
+create table wf_zjzd_dipatch_order (
+    city_id integer,
+    city_name text,
+    wf_sn text,
+    rnop_wf_sn text,
+    wf_day_sn integer,
+    wf_type_id integer,
+    rnop_wf_type_id integer,
+    wf_context_id integer,
+    rnop_wf_context_id integer,
+    severity text,
+    rnop_severity integer,
+    order_cause text,
+    rnop_order_cause text,
+    order_desc text,
+    rnop_order_desc text,
+    generate_time datetime,
+    req_person text,
+    dispatch_person text,
+    approve_nop_person text,
+    receive_person text,
+    cur_process_status integer,
+    is_related_compliant integer,
+    is_update_db integer,
+    related_compliant_sn text,
+    related_sector_oid_list text,
+    related_sector_lcname_list text,
+    source_id text,
+    first_recept_time datetime,
+    ordert_obj_code text,
+    order_detail text,
+    approve_main_person text,
+    solve_person text,
+    finish_desc text,
+    db_update_desc text,
+    valid_desc text,
+    contactor_phone text,
+    attached_file_num text,
+    ftp_host text,
+    ftp_account text,
+    ftp_file_list text,
+    reserve_txt1 text,
+    reserve_txt2 text,
+    reserve_txt3 text,
+    reserve_txt4 text,
+    reserve_txt5 text,
+    reserve_txt6 text,
+    reserve_txt7 text,
+    reserve_txt8 text,
+    reserve_txt9 text,
+    reserve_txt10 text,
+    ext_sys_sn text,
+    finish_time datetime,
+    finish_remark text
+);
+
+create table wf_web_service_log (
+    provice_id integer,
+    invoke_time datetime,
+    last_sec integer,
+    invoke_client_id text,
+    invoke_server_id text,
+    in_service_id integer,
+    out_service_id integer,
+    is_success integer,
+    fail_remark text,
+    input_para_str text,
+    input_para_str_extend1 text,
+    input_para_str_extend2 text,
+    input_para_str_extend3 text,
+    input_para_str_extend4 text,
+    input_para_str_extend5 text,
+    return_str text
+);
+
+create table ts_info (
+    ts_id text,
+    accept_date datetime,
+    handle_date datetime,
+    ts_problem_date datetime,
+    ts_phenomenon text,
+    ts_imsi_code text,
+    ts_clog_code text,
+    service_type text,
+    ts_user_name text,
+    linkman text,
+    linktel text,
+    ts_level integer,
+    user_type integer,
+    ts_detail text,
+    ts_local_net text,
+    ts_work_type text,
+    ts_addr_type integer,
+    ts_area text,
+    ts_addr text,
+    longitude text,
+    latitude text,
+    handle_result text,
+    reason_type integer,
+    handle_detail text,
+    call_type integer,
+    blind_addr text,
+    scene_test_info text,
+    import_user text,
+    import_date datetime,
+    import_mode integer
+);
+
+create table plat_user (
+    user_id text,
+    user_lcname text,
+    dept_name text,
+    city_id integer
 );

@@ -901,3 +901,33 @@ insert into cfg_obj_attr (obj_type, layer, net_type, view_name, table_name, date
     ('perf1X', '0', '6', '小区性能数据', 'perf_sector_1x_c_3', 'start_time', 'related_bts', '所属BTS', 3),
     ('perf1X', '0', '6', '小区性能数据', 'perf_sector_1x_c_3', 'start_time', 's_hour', '小时', 4),
     ('perf1X', '0', '6', '小区性能数据', 'perf_sector_1x_c_3', 'start_time', 'MC9960400000023', 'TCH话务量', 5);
+
+-- Work orders (WfCfgService.GetServiceParam, NewErrorParam): the interface services the code answers by id (13 the
+-- error result, 601 a new complaint order, 602 a dispatched order finished, 603 the result of a suspension request,
+-- 604 complaints with blind spots); the fields of 601 (input 1: field_name as sent, db_field_name its column of
+-- wf_zjzd_orig_compliant_order, data_type 1 text, 2 number, 4 date and time; output 2) and of the error result
+insert into wf_cfg_service (service_id, service_version, service_name, service_desc, param_tag_in, param_tag_out, db_tbl_name) values
+    (13, '1.0', 'ERROR_RESULT', '错误信息', null, 'ERROR_INFO', null),
+    (601, '1.0', 'NEW_COMPLAINT_ORDER', '新增投诉工单', 'COMPLAINT_ORDER', 'COMPLAINT_RESULT', 'wf_zjzd_orig_compliant_order'),
+    (602, '1.0', 'DIPATCH_ORDER_FINISH', '派发工单处理完成', 'DIPATCH_ORDER', 'DIPATCH_RESULT', 'wf_zjzd_dipatch_order'),
+    (603, '1.0', 'SUSPEND_APPROVE_RESULT', '投诉工单挂起审批结果', 'SUSPEND_APPROVE', 'SUSPEND_RESULT', 'wf_zjzd_orig_compliant_order'),
+    (604, '1.0', 'BLIND_COMPLAINT_DATA', '盲区投诉数据', 'COMPLAINT_DATA', 'COMPLAINT_DATA_RESULT', 'ts_info');
+insert into wf_cfg_serv_param_field (param_type, service_id, field_name, lc_name, db_field_name, data_type, is_mandatory, order_no) values
+    (1, 601, 'src_main_sn', '投诉工单号', 'src_main_sn', 1, 1, 1),
+    (1, 601, 'belonged_city', '所属地市', 'belonged_city', 1, 1, 2),
+    (1, 601, 'first_recept_time', '首次受理时间', 'first_recept_time', 4, 1, 3),
+    (1, 601, 'reponse_duration', '处理时限(小时)', 'reponse_duration', 2, 1, 4),
+    (1, 601, 'urgent_flag', '紧急程度', 'urgent_flag', 1, 0, 5),
+    (1, 601, 'service_option', '服务分类', 'service_option', 2, 0, 6),
+    (1, 601, 'complaint_category', '投诉类型', 'complaint_category', 2, 0, 7),
+    (1, 601, 'complaint_desc', '投诉内容', 'complaint_desc', 1, 0, 8),
+    (2, 601, 'return_code', '返回码', null, 2, 1, 1),
+    (2, 601, 'src_main_sn', '投诉工单号', null, 1, 1, 2),
+    (2, 601, 'rnop_main_sn', '网优平台工单号', null, 1, 1, 3),
+    (2, 601, 'belonged_city', '所属地市', null, 1, 1, 4),
+    (2, 601, 'is_repeat_recept', '是否重复受理', null, 1, 1, 5),
+    (2, 601, 'first_recept_time', '首次受理时间', null, 4, 1, 6),
+    (2, 601, 'message', '信息', null, 1, 0, 7),
+    (2, 13, 'error_code', '错误码', null, 2, 1, 1),
+    (2, 13, 'error_sub_code', '错误子码', null, 2, 1, 2),
+    (2, 13, 'error_message', '错误信息', null, 1, 1, 3);

@@ -53,9 +53,9 @@ namespace RNOP.UIDS.CDMA.Host
             if (text.StartsWith("{") && text.EndsWith("}"))
                 text = text.Substring(1, text.Length - 2);
             string[] pairs = Split(text, ';').Where(p => p.Length > 0).ToArray();
-            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Dictionary<,>))
+            if (type.IsGenericType && (type.GetGenericTypeDefinition() == typeof(Dictionary<,>) || type.GetGenericTypeDefinition() == typeof(IDictionary<,>)))
             {
-                IDictionary dictionary = (IDictionary)Activator.CreateInstance(type);
+                IDictionary dictionary = (IDictionary)Activator.CreateInstance(typeof(Dictionary<,>).MakeGenericType(type.GetGenericArguments()));
                 Type[] types = type.GetGenericArguments();
                 foreach (string[] pair in pairs.Select(p => p.Split(new[] { '=' }, 2)))
                     dictionary.Add(Convert(pair[0].Trim(), types[0]), Convert(pair[1], types[1]));

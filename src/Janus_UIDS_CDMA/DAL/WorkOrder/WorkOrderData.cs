@@ -1,22 +1,18 @@
 using System;
 using System.Globalization;
 using System.Text;
-using to = RNOP.UIDS.CDMA.Interface.TinyOrange;
-using toSvr = RNOP.UIDS.CDMA.Interface.ServiceInterface;
-using toNewDef = RNOP.UIDS.CDMA.Interface.TinyOrange.NewDefine;
 using System.Collections.Generic;
 using System.Data;
-using Share = RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.CDMA.Model.Service;
 using System.Data.Common;
 using RNOP.UIDS.Model;
 using RNOP.UIDS.CDMA.Model;
-using RNOP.UIDS.CDMA.Model.WorkOrder;
-using RNOP.UIDS.CDMA.Model.Task;
 
 namespace RNOP.UIDS.CDMA.DAL.WorkOrder
 {
+  using Share = RNOP.UIDS.DAL.Share;
+
   /// <summary>
   /// 工单数据库操作类
   /// </summary>

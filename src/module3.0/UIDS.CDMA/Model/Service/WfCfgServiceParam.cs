@@ -2,10 +2,9 @@ using System;
 using System.Data;
 using System.Collections.Generic;
 using RNOP.UIDS.CustomObjects;
-using ELVOLIX.UIDS.DAL.NI;
 using RNOP.UIDS.DAL.Share;
 
-namespace ELVOLIX.UIDS.CDMA.Model.Service
+namespace RNOP.UIDS.CDMA.Model.Service
 {
     public class WfCfgServiceParam
     {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using RNOP.UIDS.DAL;
-using RNOP.UIDS.DAL.DB;
 using RNOP.Framework;
 namespace RNOP.UIDS.CDMA.BLL.WorkOrder
 {

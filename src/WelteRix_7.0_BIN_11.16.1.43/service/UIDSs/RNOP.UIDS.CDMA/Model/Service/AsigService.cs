@@ -4,7 +4,6 @@ using System.Xml;
 using System.IO;
 using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.UIDS.CDMA.Model.BaseData;
-using RNOP.UIDS.Utility;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.Model;
 
