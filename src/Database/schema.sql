@@ -1742,3 +1742,105 @@ create table plat_user (
     dept_name text,
     city_id integer
 );
+
+-- Blind spots (IBlind): the active blind points, the sectors related to each (added with the point) and the sectors a
+-- blind point affects (with their TOP-N counts); problem sectors (IProblemSector): active ones and, once cancelled,
+-- their history; work-order files (ISCWorkFileMgr, the files under cfg_app_config ScWorkFIleFtpRoot); types of the
+-- hot points of test plans (ModWorkTestType, category 1)
+create table wf_blind_point_active (
+    add_date datetime,
+    point_sn integer,
+    city_id integer,
+    city_name text,
+    area_name text,
+    town_name text,
+    detail_adress text,
+    longitude real,
+    latitude real,
+    env_type text,
+    in_or_out_door text,
+    is_1x_blind text,
+    is_do_blind text,
+    is_planed text
+);
+
+create table wf_blind_sector_active (
+    add_date datetime,
+    blind_point_sn integer,
+    blind_city_id integer,
+    blind_detail_adress text,
+    related_sector_oid text,
+    related_sector_lcname text,
+    add_cause_id integer,
+    add_cause_remark text
+);
+
+create table wf_blind_sector_rel_active (
+    blind_city_id integer,
+    affected_sector_oid text,
+    sector_topn_times integer
+);
+
+create table wf_problem_sector_active (
+    city_id integer,
+    city_name text,
+    sector_oid text,
+    sector_lcname text,
+    related_bts text,
+    related_bsc text,
+    related_mgw text,
+    related_msc text,
+    add_cause_id integer,
+    add_cause_remark text,
+    add_start_time datetime,
+    add_latest_time datetime,
+    add_count integer,
+    last_cause text,
+    solve_cond text,
+    remark text
+);
+
+create table wf_problem_sector_history (
+    city_id integer,
+    city_name text,
+    sector_oid text,
+    sector_lcname text,
+    related_bts text,
+    related_bsc text,
+    related_mgw text,
+    related_msc text,
+    add_cause_id integer,
+    add_cause_remark text,
+    add_start_time datetime,
+    add_latest_time datetime,
+    add_count integer,
+    last_cause text,
+    solve_cond text,
+    remark text,
+    cancel_cause text,
+    cancel_time datetime
+);
+
+create table wf_sc_work_file (
+    wf_sn text,
+    wf_day_sn integer,
+    province_id integer,
+    city_id integer,
+    time_stamp datetime,
+    file_type text,
+    file_list text,
+    file_path text,
+    file_remark text,
+    user_name text,
+    download_count integer
+);
+
+create table mod_work_test_type (
+    category_id integer,
+    type_id integer,
+    type_code text,
+    type_name text,
+    parent_id integer,
+    order_id integer,
+    remark text
+);

@@ -931,3 +931,8 @@ insert into wf_cfg_serv_param_field (param_type, service_id, field_name, lc_name
     (2, 13, 'error_code', '错误码', null, 2, 1, 1),
     (2, 13, 'error_sub_code', '错误子码', null, 2, 1, 2),
     (2, 13, 'error_message', '错误信息', null, 1, 1, 3);
+
+-- Work-order files (SCWorkFileMgrData): the folder holding the files (relative to the current directory) and the file types
+insert into cfg_app_config (app_key, app_value, remark) values
+    ('ScWorkFIleFtpRoot', 'data/scwork', '工单文件的存放目录'),
+    ('WFSCWorkFileTypes', '优化方案,测试报告,其它', '工单文件类型');

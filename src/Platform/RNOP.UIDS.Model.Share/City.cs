@@ -47,6 +47,14 @@ namespace RNOP.UIDS.Model.Share
             set { ObjectName = value; }
         }
 
+        /// <summary>省份ID</summary>
+        [FieldMap("province_id")]
+        public int? ProvinceId { get; set; }
+
+        /// <summary>地市简称（工单编号的前缀）</summary>
+        [FieldMap("ab_name")]
+        public string AbName { get; set; }
+
         /// <summary>地市栅格区域左上角的经度（话单的栅格行列号从此点起算）</summary>
         [FieldMap("lon_left_top")]
         public double LonLeftTop { get; set; }

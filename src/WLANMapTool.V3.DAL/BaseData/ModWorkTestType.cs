@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using RNOP.UIDS.CustomObjects.Mapper;
-using RNOP.UIDS.CDMA.Model.ConfigInfo;
-using RNOP.UIDS.CDMA.Model.CustomObjects;
-using RNOP.UIDS.Model.System;
+using RNOP.Framework;
 
 namespace RNOP.UIDS.CDMA.Model.BaseData
 {

@@ -1,5 +1,4 @@
 using System.Data;
-using RNOP.Common;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.Model.Share;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using RNOP.UIDS.CustomObjects;
-using RNOP.UIDS.CDMA.Model.WorkOrder;
 using RNOP.UIDS.CDMA.Model.BaseData;
 using RNOP.UIDS.DAL.Share;
 using RNOP.UIDS.DAL;

@@ -1,7 +1,6 @@
 using RNOP.UIDS.CDMA.DAL.WorkOrder;
 using RNOP.UIDS.CDMA.Model.BaseData;
 using RNOP.UIDS.CustomObjects;
-using RNOP.UIDS.Model.Share.Conditions;
 using RNOP.Framework.Attributes;
 
 namespace RNOP.UIDS.CDMA.BLL.WorkOrder

@@ -6,9 +6,7 @@ using RNOP.UIDS.CustomObjects.Mapper;
 using RNOP.UIDS.Utils.Logger;
 using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.Framework;
-using RNOP.UIDS.Share.Model.Conditions;
-using RNOP.UIDS.Share.Model.BaseData;
-using RNOP.UIDS.CDMA.Model.Base;
+using RNOP.UIDS.Model.Share.BaseData;
 
 
 namespace RNOP.UIDS.CDMA.Model.BaseData
