@@ -1844,3 +1844,38 @@ create table mod_work_test_type (
     order_id integer,
     remark text
 );
+
+-- System: KPI groups (PlatPmCounterVGroup), vendor version names (PlatCurrentInfo), the carrier frequencies of each
+-- vendor (CfgCarrFreqDefine: vendor_id, version_id, sys_type 0 1X) and of each OMC (CarrfreqDefine: omc_oid, bsc_oid,
+-- city_id)
+create table plat_pm_counter_vgroup (
+    vgroup_id integer,
+    vgroup_name text,
+    parent_id integer,
+    vendor_id integer,
+    version_id integer,
+    level_id text,
+    service_type integer,
+    sys_group_id text,
+    promote_info text,
+    order_id integer,
+    s_comment text,
+    v_comment text
+);
+
+create table cfg_vendor_version (
+    vendor_id integer,
+    version_id integer,
+    version_name text
+);
+
+create table cfg_carrfreq_define (
+    vendor_id integer,
+    version_id integer,
+    carr_id integer,
+    carr_freq integer,
+    sys_type integer,
+    omc_oid text,
+    bsc_oid text,
+    city_id integer
+);

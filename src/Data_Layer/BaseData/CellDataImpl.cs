@@ -2,10 +2,10 @@ using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.Share.Model;
 
 
-namespace ELVOLIX.UIDS.CDMA.DAL.BaseData
+namespace RNOP.UIDS.CDMA.DAL.BaseData
 {
-    [RNOP.Framework.Attributes.ServiceImplementation(typeof(ELVOLIX.UIDS.Share.DAL.BaseData.ICellData))]
-    class CellDataImpl : ELVOLIX.UIDS.Share.DAL.BaseData.ICellData
+    [RNOP.Framework.Attributes.ServiceImplementation(typeof(RNOP.UIDS.Share.DAL.BaseData.ICellData))]
+    class CellDataImpl : RNOP.UIDS.Share.DAL.BaseData.ICellData
     {
         #region ICellData 成员
 

@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using RNOP.Framework;
+using RNOP.UIDS.CustomObjects.Mapper;
 
 namespace RNOP.UIDS.Model.Share.BaseData
 {
@@ -19,5 +22,11 @@ namespace RNOP.UIDS.Model.Share.BaseData
 
         /// <summary>用户中文名</summary>
         public string UserLcName { get; set; }
+
+        /// <summary>用户可见的地市：控制台用户不限地市，为全部地市</summary>
+        public IList<City> Cities
+        {
+            get { return ServiceLocator.GetInstance<IEntityBuilder>().GetList<City>(null, SortSpec.Create<City>("CityId")); }
+        }
     }
 }

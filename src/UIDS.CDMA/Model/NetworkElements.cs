@@ -6,13 +6,13 @@ using RNOP.Framework.Attributes;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.CustomObjects.Mapper;
 using RNOP.UIDS.Model;
-using ELVOLIX.UIDS.Share.Model.NetworkElements;
-using ELVOLIX.UIDS.CDMA.DAL.BaseData;
-using SectorTrans = ELVOLIX.UIDS.CDMA.DAL.BaseData.SectorTrans;
+using RNOP.UIDS.Share.Model.NetworkElements;
+using RNOP.UIDS.CDMA.DAL.BaseData;
+using SectorTrans = RNOP.UIDS.CDMA.DAL.BaseData.SectorTrans;
 using RNOP.UIDS.DAL.Share.BaseData;
-using ELVOLIX.UIDS.DAL.Model;
+using RNOP.UIDS.DAL.Model;
 
-namespace ELVOLIX.UIDS.CDMA.Model
+namespace RNOP.UIDS.CDMA.Model
 {
     [ServiceImplementation(typeof(INetworkElements))]
     internal class NetworkElements : NetworkElementsBase

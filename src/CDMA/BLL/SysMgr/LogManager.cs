@@ -1,6 +1,6 @@
 using RNOP.Framework;
 using RNOP.Framework.Attributes;
-using RNOP.UIDS.BLL.CDMA.SysMgr;
+using RNOP.UIDS.Utils.Logging;
 
 namespace RNOP.UIDS.CDMA.BLL.SysMgr
 {

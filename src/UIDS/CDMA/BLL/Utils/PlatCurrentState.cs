@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using RNOP.UIDS.CDMA.DAL.Utils;
 using RNOP.UIDS.CDMA.Model.BaseData;
 using RNOP.UIDS.Model.Share.BaseData;
+using RNOP.UIDS.Model.Share;
 
 namespace RNOP.UIDS.CDMA.BLL.Utils
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using RNOP.UIDS.CustomObjects.Mapper;
-using RNOP.UIDS.CustomObjects.Role;
 using RNOP.Framework;
 
 namespace RNOP.UIDS.CDMA.Model.BaseData

@@ -1,15 +1,14 @@
 using System;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
-using RNOP.Framework.Attributes;
+using RNOP.UIDS.Utils.Logging;
 
-namespace RNOP.UIDS.Utils.Logging
+namespace RNOP.UIDS.BLL.Share.SysMgr
 {
     /// <summary>
-    /// 日志管理，日志写入log4net中以类的全名命名的日志
+    /// 日志管理，日志写入log4net中以类的全名命名的日志；各制式的LogManager继承它并注册为ILogManager
     /// </summary>
-    [ServiceImplementation(typeof(ILogManager))]
-    public class LogManager : ILogManager
+    public class LogManagerShare
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ILog GetCurrentClassLogger()

@@ -1,0 +1,9 @@
+namespace RNOP.UIDS.Model
+{
+    /// <summary>
+    /// 机房（网元类型）
+    /// </summary>
+    public class SiteRoom
+    {
+    }
+}
