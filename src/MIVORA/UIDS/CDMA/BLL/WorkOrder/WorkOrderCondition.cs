@@ -104,7 +104,7 @@ namespace RNOP.UIDS.CDMA.BLL.WorkOrder
                 
                 if (isLike)
                 {
-                    string val = WrapValue(_value);
+                    string val = _value is string ? ((string)_value).Replace("'", "''") : WrapValue(_value);
                     filter = string.Format(sb.ToString(),val);
                 }
                 else
