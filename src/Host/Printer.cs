@@ -47,7 +47,11 @@ namespace RNOP.UIDS.CDMA.Host
             else if (value is IDictionary)
             {
                 foreach (DictionaryEntry entry in (IDictionary)value)
-                    writer.WriteLine(Text(entry.Key) + "\t" + Text(entry.Value));
+                {
+                    writer.WriteLine(Text(entry.Key) + (entry.Value is DataTable ? "" : "\t" + Text(entry.Value)));
+                    if (entry.Value is DataTable)
+                        Print(entry.Value, writer);
+                }
             }
             else if (value is IEnumerable && !(value is string))
             {

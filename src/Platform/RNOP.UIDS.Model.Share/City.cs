@@ -47,10 +47,6 @@ namespace RNOP.UIDS.Model.Share
             set { ObjectName = value; }
         }
 
-        /// <summary>省份ID</summary>
-        [FieldMap("province_id")]
-        public int? ProvinceId { get; set; }
-
         /// <summary>地市简称（工单编号的前缀）</summary>
         [FieldMap("ab_name")]
         public string AbName { get; set; }
@@ -70,6 +66,10 @@ namespace RNOP.UIDS.Model.Share
         {
             return new GeoPoint(LatLeftTop, LonLeftTop);
         }
+
+        /// <summary>省份ID</summary>
+        [FieldMap("province_id")]
+        public int? ProvinceId { get; set; }
 
         public string Key
         {

@@ -193,6 +193,11 @@ namespace RNOP.UIDS.CDMA.Model.BaseData
             return GetCarrFreqsByCity(cityId, carrId, null);
         }
 
+        public static IList<CfgCarrFreqDefine> GetCarrFreqsByCity(int cityId)
+        {
+            return GetCarrFreqsByCity(cityId, null, null);
+        }
+
         public static IList<CfgCarrFreqDefine> GetCarrFreqsByCity(int cityId, int sysType, int? carrId)
         {
             return GetCarrFreqsByCity(cityId, carrId, sysType);
