@@ -18,12 +18,6 @@ namespace RNOP.UIDS.Model.Share.BaseData
             get { return current ?? (current = new LoginUser { UserName = Environment.UserName, UserLcName = Environment.UserName }); }
         }
 
-        /// <summary>用户可见的地市：控制台用户可见全部地市（表cfg_city）</summary>
-        public IList<City> Cities
-        {
-            get { return ServiceLocator.GetInstance<IEntityBuilder>().GetList<City>(); }
-        }
-
         /// <summary>用户可见地市的ID，以“_”分隔</summary>
         public string CacheCityIds
         {
@@ -46,6 +40,12 @@ namespace RNOP.UIDS.Model.Share.BaseData
         public string SqlCityIds
         {
             get { return string.Empty; }
+        }
+
+        /// <summary>用户可见的地市：控制台用户不限地市，为全部地市</summary>
+        public IList<City> Cities
+        {
+            get { return ServiceLocator.GetInstance<IEntityBuilder>().GetList<City>(null, SortSpec.Create<City>("CityId")); }
         }
     }
 }

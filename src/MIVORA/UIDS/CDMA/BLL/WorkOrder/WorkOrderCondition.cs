@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using RNOP.UIDS.DAL;
-using RNOP.UIDS.DAL.DB;
 using RNOP.Framework;
 namespace RNOP.UIDS.CDMA.BLL.WorkOrder
 {
@@ -105,7 +104,7 @@ namespace RNOP.UIDS.CDMA.BLL.WorkOrder
                 
                 if (isLike)
                 {
-                    string val = WrapValue(_value);
+                    string val = _value is string ? ((string)_value).Replace("'", "''") : WrapValue(_value);
                     filter = string.Format(sb.ToString(),val);
                 }
                 else
