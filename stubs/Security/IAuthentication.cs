@@ -9,6 +9,9 @@ namespace Ralvitor.RNOP.Common.Security
     public interface IAuthentication
     {
         AuthnedUser CurrentAuthnedUser { get; }
+
+        /// <summary>以用户名和密码登录，失败时抛出AuthnException</summary>
+        void Login(string userName, string password);
     }
 
     /// <summary>已认证的用户</summary>
@@ -39,6 +42,12 @@ namespace Ralvitor.RNOP.Common.Security
         public AuthnedUser CurrentAuthnedUser
         {
             get { return new AuthnedUser(Environment.UserName); }
+        }
+
+        /// <summary>控制台没有登录服务，无法验证密码：总是拒绝</summary>
+        public void Login(string userName, string password)
+        {
+            throw new AuthnException("控制台没有登录服务，当前用户为操作系统用户" + Environment.UserName);
         }
     }
 }

@@ -12,6 +12,18 @@ namespace RNOP.UIDS.CDMA.DAL.BaseData
         /// <summary>扇区</summary>
         public static readonly TableNameDic neCell = new TableNameDic("ne_sector_c");
 
+        /// <summary>载频</summary>
+        public static readonly TableNameDic neCarr = new TableNameDic("ne_carr_c");
+
+        /// <summary>BSC</summary>
+        public static readonly TableNameDic neBsc = new TableNameDic("ne_bsc_c");
+
+        /// <summary>MSC</summary>
+        public static readonly TableNameDic neMsc = new TableNameDic("ne_msc_c");
+
+        /// <summary>OMC</summary>
+        public static readonly TableNameDic neOmc = new TableNameDic("ne_omc_c");
+
         private readonly string tableName;
 
         private TableNameDic(string tableName)
@@ -22,6 +34,12 @@ namespace RNOP.UIDS.CDMA.DAL.BaseData
         public string TableName
         {
             get { return tableName; }
+        }
+
+        /// <summary>当前配置表（necur_*）</summary>
+        public string CurrTableName
+        {
+            get { return "necur_" + tableName.Substring(3); }
         }
 
         /// <summary>

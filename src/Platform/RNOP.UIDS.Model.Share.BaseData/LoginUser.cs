@@ -18,6 +18,12 @@ namespace RNOP.UIDS.Model.Share.BaseData
             get { return current ?? (current = new LoginUser { UserName = Environment.UserName, UserLcName = Environment.UserName }); }
         }
 
+        /// <summary>以登录的用户为当前用户</summary>
+        public static void InitCurrentUser(string userId)
+        {
+            current = new LoginUser { UserName = userId, UserLcName = userId };
+        }
+
         /// <summary>用户可见地市的ID，以“_”分隔</summary>
         public string CacheCityIds
         {

@@ -1,6 +1,7 @@
 using System;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.Model.Share;
+using RNOP.UIDS.Model.Share.BaseData;
 
 namespace RNOP.UIDS.CDMA.BLL.Objects
 {

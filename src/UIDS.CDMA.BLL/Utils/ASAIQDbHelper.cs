@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.OleDb;
 using System.Configuration;
 using Ralvitor.RNOP.Common.Jobs;
-using Ralvitor.RNOP.Common.Logging;
 using RNOP.Framework;
 using RNOP.UIDS.CustomObjects;
 

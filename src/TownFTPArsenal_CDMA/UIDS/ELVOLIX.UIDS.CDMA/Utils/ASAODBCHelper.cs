@@ -2,8 +2,9 @@ using System;
 using System.Collections.Generic;
 using Microsoft.Win32;
 using System.Configuration;
+using RNOP;
 
-namespace ELVOLIX.UIDS.CDMA.Utils
+namespace RNOP.UIDS.CDMA.Utils
 {
     public class ASAODBCHelper
     {
