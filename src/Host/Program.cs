@@ -36,7 +36,7 @@ namespace RNOP.UIDS.CDMA.Host
   flow <模块>[,<模块>...] [--<上下文属性> <值>]... [--set <模块>.<参数>=<值>]...
         在同一个分析上下文上依次执行模块，结果分类不是第一个分类时停止。上下文属性：
         --ObjectFilter 'CityID=1;CellOid=S1,S2'   --AnalysisTime 'StartDate=2010-06-01;EndDate=2010-06-07;Hours=8,9'
-        --CarrFreq 283   --DataTimeStamp 2010-06-07；--set 按参数缺省值的类型转换";
+        --CarrFreq 283   --DataTimeStamp 2010-06-07；--set 按参数页声明的输入类型转换（百分比、小数参数可取小数，如 0.95）";
 
         public static int Main(string[] args)
         {
