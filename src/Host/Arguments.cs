@@ -87,7 +87,7 @@ namespace RNOP.UIDS.CDMA.Host
         }
 
         /// <summary>
-        /// 表：制表符分隔的文本文件，如call输出的表（可有"# 表名"行，然后是列名行和数据行）
+        /// 表：制表符分隔的文本文件，如call输出的表（可有"# 表名"行，然后是列名行和数据行）；值都是call输出的时间（或为空）的列为时间列
         /// </summary>
         private static DataTable ReadTable(string file, Type type)
         {
@@ -96,10 +96,14 @@ namespace RNOP.UIDS.CDMA.Host
             int first = lines.Length > 0 && lines[0].StartsWith("# ") ? 1 : 0;
             if (first == 1)
                 table.TableName = lines[0].Substring(2);
-            foreach (string column in lines[first].Split('\t'))
-                table.Columns.Add(column);
-            foreach (string line in lines.Skip(first + 1))
-                table.Rows.Add(line.Split('\t'));
+            string[][] rows = lines.Skip(first + 1).Select(l => l.Split('\t')).ToArray();
+            DateTime time;
+            string[] columns = lines[first].Split('\t');
+            for (int i = 0; i < columns.Length; i++)
+                table.Columns.Add(columns[i], rows.Any(r => r[i] != "") && rows.All(r => r[i] == "" || DateTime.TryParseExact(r[i], "yyyy-MM-dd HH:mm:ss",
+                    CultureInfo.InvariantCulture, DateTimeStyles.None, out time)) ? typeof(DateTime) : typeof(string));
+            foreach (string[] row in rows)
+                table.Rows.Add(row.Select((v, i) => v == "" && table.Columns[i].DataType == typeof(DateTime) ? (object)DBNull.Value : v).ToArray());
             return table;
         }
 
@@ -159,10 +163,14 @@ namespace RNOP.UIDS.CDMA.Host
         }
 
         /// <summary>
-        /// 按声明顺序找第一个参数个数相同且参数都能转换的方法（或构造函数），返回转换后的参数
+        /// 在参数个数相同且参数都能转换的方法（或构造函数）中取参数类型最具体的一个（数值、日期、枚举、对象先于数组和列表，数组和列表先于字符串），
+        /// 同样具体的取先声明的；返回转换后的参数
         /// </summary>
         public static T Bind<T>(IEnumerable<T> candidates, string[] args, out object[] values) where T : MethodBase
         {
+            T bound = null;
+            values = null;
+            int best = -1;
             foreach (T method in candidates)
             {
                 ParameterInfo[] parameters = method.GetParameters();
@@ -170,15 +178,42 @@ namespace RNOP.UIDS.CDMA.Host
                     continue;
                 try
                 {
-                    values = parameters.Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
-                    return method;
+                    object[] converted = parameters.Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
+                    int specific = parameters.Sum(p => Specificity(p.ParameterType));
+                    if (specific > best)
+                    {
+                        bound = method;
+                        values = converted;
+                        best = specific;
+                    }
                 }
-                catch (Exception ex) when (ex is FormatException || ex is ArgumentException || ex is InvalidCastException || ex is OverflowException || ex is MissingMethodException)
+                catch (Exception ex) when (ex is FormatException || ex is ArgumentException || ex is InvalidCastException || ex is OverflowException || ex is MissingMethodException
+                    || ex is IOException || ex is IndexOutOfRangeException)
                 {
                 }
             }
-            values = null;
-            return null;
+            return bound;
+        }
+
+        /// <summary>
+        /// 以"属性=值;属性=值"给出的对象（不是字符串、表、数组、列表或字典）
+        /// </summary>
+        public static bool IsObject(Type type)
+        {
+            return type.IsClass && type != typeof(string) && type != typeof(object) && !typeof(DataTable).IsAssignableFrom(type) && !typeof(IEnumerable).IsAssignableFrom(type);
+        }
+
+        /// <summary>
+        /// 字符串（和object）接受任何文本为0，数组和列表为1，其他类型为2
+        /// </summary>
+        private static int Specificity(Type type)
+        {
+            if (type.IsByRef)
+                type = type.GetElementType();
+            type = Nullable.GetUnderlyingType(type) ?? type;
+            if (type == typeof(string) || type == typeof(object))
+                return 0;
+            return ElementType(type) != null ? 1 : 2;
         }
     }
 }

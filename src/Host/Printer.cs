@@ -41,7 +41,13 @@ namespace RNOP.UIDS.CDMA.Host
             }
             else if (HoldsTables(value))
             {
-                foreach (MemberInfo member in Members(value))
+                MemberInfo[] others = Members(value).Where(m => !IsTable(m)).ToArray();
+                if (others.Length > 0)   // 其他属性和字段一行，然后是各个表
+                {
+                    writer.WriteLine(string.Join("\t", others.Select(m => m.Name)));
+                    writer.WriteLine(string.Join("\t", others.Select(m => Text(Value(m, value)))));
+                }
+                foreach (MemberInfo member in Members(value).Where(m => IsTable(m) && Value(m, value) != null))
                     Print(Value(member, value), writer);
             }
             else if (value is IDictionary)
@@ -55,16 +61,17 @@ namespace RNOP.UIDS.CDMA.Host
             }
             else if (value is IEnumerable && !(value is string))
             {
-                bool header = true;
+                Type last = null;
                 foreach (object item in (IEnumerable)value)
                 {
-                    if (item is DataTable || item is System.Collections.Generic.IEnumerable<DataTable>)   // 如ref参数带回的表
+                    if (item is DataTable || item is System.Collections.Generic.IEnumerable<DataTable> || HoldsTables(item))   // 如ref参数带回的表
                     {
                         Print(item, writer);
+                        last = null;
                         continue;
                     }
-                    PrintObject(item, writer, header);
-                    header = false;
+                    PrintObject(item, writer, last != (item == null ? null : item.GetType()));   // 类型变了时再输出标题行
+                    last = item == null ? null : item.GetType();
                 }
             }
             else
@@ -101,12 +108,17 @@ namespace RNOP.UIDS.CDMA.Host
         }
 
         /// <summary>
-        /// 公共属性和字段都是表或表的数组的对象（如核查结果），逐个输出这些表
+        /// 有公共属性或字段是表或表的数组的对象（如核查结果、CFC统计结果），逐个输出这些表
         /// </summary>
         private static bool HoldsTables(object value)
         {
-            Type[] types = IsSimple(value) ? new Type[0] : Members(value).Select(m => m is PropertyInfo ? ((PropertyInfo)m).PropertyType : ((FieldInfo)m).FieldType).ToArray();
-            return types.Length > 0 && types.All(t => typeof(DataTable).IsAssignableFrom(t) || typeof(System.Collections.Generic.IEnumerable<DataTable>).IsAssignableFrom(t));
+            return !IsSimple(value) && !(value is IEnumerable) && Members(value).Any(IsTable);
+        }
+
+        private static bool IsTable(MemberInfo member)
+        {
+            Type type = member is PropertyInfo ? ((PropertyInfo)member).PropertyType : ((FieldInfo)member).FieldType;
+            return typeof(DataTable).IsAssignableFrom(type) || typeof(System.Collections.Generic.IEnumerable<DataTable>).IsAssignableFrom(type);
         }
 
         private static bool IsSimple(object value)
@@ -120,6 +132,8 @@ namespace RNOP.UIDS.CDMA.Host
                 return "";
             if (value is DateTime)
                 return ((DateTime)value).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+            if (value is IDictionary)   // 与参数的写法相同：键=值;键=值
+                return string.Join(";", ((IDictionary)value).Keys.Cast<object>().Select(k => Text(k) + "=" + Text(((IDictionary)value)[k])));
             if (value is IEnumerable && !(value is string))
                 return string.Join(",", ((IEnumerable)value).Cast<object>().Select(Text));
             return Convert.ToString(value, CultureInfo.InvariantCulture);

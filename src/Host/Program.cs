@@ -146,6 +146,8 @@ namespace RNOP.UIDS.CDMA.Host
                 object result = target.Invoke(instance, values);
                 if (target.GetParameters().Any(p => p.ParameterType.IsByRef))   // ref参数带回的值接在返回值之后
                     result = new[] { result }.Concat(values.Where((v, i) => target.GetParameters()[i].ParameterType.IsByRef)).Where(v => v != null).ToList();
+                else if (target.ReturnType == typeof(void))   // 没有返回值的方法：输出调用后它得到的对象参数（方法填写的结果）
+                    result = values.Where((v, i) => Arguments.IsObject(target.GetParameters()[i].ParameterType) && v != null).ToList();
                 FieldInfo field;
                 while (next >= 0 && next < args.Length - 1 && result != null
                     && (field = result.GetType().GetField(args[next + 1], BindingFlags.Public | BindingFlags.Instance)) != null)

@@ -124,14 +124,22 @@ namespace RNOP.UIDS.CDMA.Tests
         public void CfcStatisticsCountTheChosenCfcsOfTheRecords()
         {
             CreateRecords();
-            MDataTable records = (MDataTable)Program.Call("ICfcQry", "QryCfcData8", new[] { "1", "1", "6", Day, "false", "S1,S2,S3", "全部", "true" });
-            Assert.Equal(12, records.Rows.Count);
-            CfcQryCfg settings = Settings();
-            settings.IsUserSet = false;
-            CfcQryResult result = NewResult(false);
-            ServiceLocator.GetInstance<ICfcQry>().GetCfcCountData(false, "1", records, settings, result);
-            Assert.Equal(new[] { "1 5 11 45.45", "9 6 11 54.55" }, Rows(result.CfcTable, "cfc", "cfcNum", "allNum", "cfcPercent"));
-            Assert.Equal(new[] { "BSC1 天河BSC 1 5", "BSC1 天河BSC 9 6" }, Rows(result.CfcNeTable, "neId", "neName", "cfc", "cfcNum"));
+            // as on the command line: the records as call prints them, the settings and the result's tables as arguments
+            string records = Path.GetTempFileName(), cfc = Path.GetTempFileName(), ne = Path.GetTempFileName(), time = Path.GetTempFileName();
+            using (StreamWriter writer = new StreamWriter(records))
+                Printer.Print(Program.Call("ICfcQry", "QryCfcData8", new[] { "1", "1", "6", Day, "false", "S1,S2,S3", "全部", "true" }), writer);
+            File.WriteAllText(cfc, "cfc\tcfcMean\tcfcNum\tallNum\tcfcPercent\n");
+            File.WriteAllText(ne, "neId\tneName\tcfc\tcfcMean\tcfcNum\tallNum\tcfcPercent\n");
+            File.WriteAllText(time, "time\tneId\tneName\tcfc\tcfcMean\tcfcNum\tallNum\tcfcPercent\n");
+            string settings = "IsUserSet=false;CfcDefaultSelectCfcId={1=1,9};CfcGroupFilter={1_1='9','26'};CfcCfcId={1_9=1;1_26=1}";
+            string result = "CfcTable=" + cfc + ";CfcNeTable=" + ne + ";CfcTimeTable=" + time + ";CfcDicTimeAllNum=;CfcDicTimeCurNum=";
+            StringWriter printed = new StringWriter();
+            Printer.Print(Program.Call("ICfcQry", "GetCfcCountData", new[] { "false", "1", records, settings, result }), printed);
+            Assert.Contains("\n1\t\t5\t11\t45.45\n9\t\t6\t11\t54.55\n", printed.ToString().Replace("\r", ""));
+            Assert.Contains("\nBSC1\t天河BSC\t9\t\t6\t11\t54.55", printed.ToString().Replace("\r", ""));
+            // per cell: the records' times are read back as times
+            CfcQryResult cells = (CfcQryResult)((System.Collections.IList)Program.Call("ICfcQry", "GetCfcCellCountData", new[] { "false", "false", "1", "5", records, settings, result }))[1];
+            Assert.Equal(new[] { "S1 1 2 4", "S1 9 2 4", "S2 1 2 3", "S2 9 1 3", "S3 9 3 4", "S3 1 1 4" }, Rows(cells.CfcNeTable, "neId", "cfc", "cfcNum", "allNum"));
         }
 
         [Fact]

@@ -95,6 +95,19 @@ namespace RNOP.UIDS.CDMA.Tests
         }
 
         [Fact]
+        public void ANumberBindsTheGroupOverloadAListTheArrayOneAndTextTheImsiOne()
+        {
+            TestDatabase.Create();
+            Customers("InsertCustomer", Imsi1, "13300000001", "张三", "男", "广州", "P1", "-", "4");
+            Customers("InsertCustomer", Imsi2, "13300000002", "李四", "女", "广州", "P2", "-", "5");
+            Customers("InsertCustomer", Imsi3, "13300000003", "王五", "男", "深圳", "P3", "-", "1");
+            Assert.Equal(new[] { Imsi1 }, Column((DataTable)Customers("GetCustomers", "4"), "imsi"));
+            Assert.Equal(new[] { "王五" }, Column((DataTable)Customers("GetCustomers", Imsi3), "name"));
+            Assert.True((bool)Customers("DeleteCustomer", "4,5"));
+            Assert.Equal(new[] { Imsi3 }, Column((DataTable)Customers("GetCustomers"), "imsi"));
+        }
+
+        [Fact]
         public void GroupsAreInsertedListedAndUpdated()
         {
             TestDatabase.Create();
