@@ -206,10 +206,10 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Equal(new[] { "2010-06-02 08:00" }, Column(Analyse("1", Imsi2, "1").VipCdlTable, "call_start_time"));
             Assert.Equal(0, Analyse("1", "460030000000009", "None").Flag);
 
-            // 查询：按城市的厂家、版本读mod_common_cfgdata 'VIPUser'所配的表；没有厂家的城市跳过；短号码按MDN匹配
+            // 查询：按每个城市的厂家、版本读mod_common_cfgdata 'VIPUser'所配的表；没有厂家的城市跳过；短号码按MDN匹配
             IList<MDataTable> tables = (IList<MDataTable>)Program.Call(QueryService, "GetVIPCustomerInfo", new[] {
-                "CityIds=2,4;VIPCustomerNbs=13300000001;TempVendorID=2;TempVersionID=6", "2=vip_name;4=vip_name", "true" });
-            Assert.Equal(new[] { "中兴用户" }, Column(tables.Single(), "vip_name"));
+                "CityIds=1,2,4;VIPCustomerNbs=13300000001", "1=vip_name;2=vip_name;4=vip_name", "true" });
+            Assert.Equal(new[] { "DT_1 张三", "DT_1 张三", "DT_2 中兴用户" }, tables.SelectMany(t => Column(t, "vip_name").Select(n => t.TableName + " " + n)));
             tables = (IList<MDataTable>)Program.Call(QueryService, "GetVIPCustomerInfo", new[] {
                 "CityIds=3;VIPCustomerNbs=" + Imsi1 + ";TempVendorID=4;TempVersionID=32", "3=vip_name", "true" });
             Assert.Equal(new[] { "阿朗用户" }, Column(tables.Single(), "vip_name"));

@@ -32,7 +32,7 @@ namespace RNOP.UIDS.CDMA.DAL.VIPCustomer
                 foreach (ModCommCfgData modCommCfg in vFrom)
                 {
                     string itemText = modCommCfg.ItemText;
-                    if (itemText == vipCustomerFilter.ServiceType + "_" + vipCustomerFilter.TempVendorID + "_" + vipCustomerFilter.TempVersionID)
+                    if (itemText == vipCustomerFilter.ServiceType + "_" + vendorId + "_" + versionId)
                     {
                         vipCDLTableName = modCommCfg.ItemValue;
                         break;
