@@ -150,6 +150,17 @@ namespace RNOP.UIDS.CDMA.Tests
         }
 
         [Fact]
+        public void NewSiteCellsTakeTheirOwnTAdd()
+        {
+            TestDatabase.Execute("insert into para_sector_1x_c_hw_v6 (oid, time_stamp, city_id, t_add) values ('S3','2010-06-02 00:00:00',1,-12)");
+            OneX(10, "S3", "B2", 1, 1, "38, 38, 0, 0, 0", "1, 1, 0, 0, 0"); // -12.5 dB: under S3's T_ADD -12, over the default -13
+            OneX(10, "S4", "B2", 1, 1, "38, 38, 0, 0, 0", "1, 1, 0, 0, 0");
+
+            Assert.Equal(new Dictionary<string, float> { { "S3", 0 }, { "S4", 1 } }, Values(Program.Call("IPilotPollutionFactory", "GetCalculator",
+                new[] { "OneX", "--then", "CalcForNewSite", "1", "2010-06-01", "1", "10", "B2", "B1", "--then", "SourceSiteValue" })));
+        }
+
+        [Fact]
         public void DoPollutionNeedsEnoughStrongPilotsOfThePilotSetWithinTheSinrSpread()
         {
             Do(10, "S1", "58, 57, 56, 55, 0", "1, 1, 1, 1, 0");    // 4 strong within 1.5 dB

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Collections;
+using System.Linq;
 using System.Data.SqlClient;
 using Ralvitor.RNOP.Common;
 using Ralvitor.RNOP.Common.Jobs;
@@ -404,7 +405,9 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.PilotPollution {
                 }
 
                 JobProgressListener.ReportWorkProgress("初始化这个计算器所有的Tadd值");
-                calcor.PrepareDataForCalc(tmpTable);
+                string tAddTable = tableName == siteOidField ? AdoNetHelper.Instance.SaveMiddleTempTable(siteOids.SelectMany(GetSectorsByBtsId), "oid") : tmpTable;
+                calcor.PrepareDataForCalc(tAddTable);
+                if (tAddTable != tmpTable) AdoNetHelper.Instance.DeleteMiddleTempTable(tAddTable);
 
                 JobProgressListener.ReportWorkProgress("执行话单查询");
                 //因数据库中Oid的长度不一致,特采取下面的算法,第一步:inner join oid常用表,第二步,left join 各个话单表
