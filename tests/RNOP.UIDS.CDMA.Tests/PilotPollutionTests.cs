@@ -173,6 +173,18 @@ namespace RNOP.UIDS.CDMA.Tests
         }
 
         [Fact]
+        public void CoverageMinimumIsTheSmallestValue()
+        {
+            TestDatabase.Execute("insert into cdl_raw_1x_1_hwv6 (call_start_time, s_hour, city_id, init_site_oid, init_sector_oid, call_len, cfc, grid_row, grid_col) values " +
+                "('2010-06-01 10:00:00',10,1,'B1','S1',30,1,111,818), ('2010-06-01 10:05:00',10,1,'B1','S1',90,1,112,819), ('2010-06-01 12:00:00',12,1,'B2','S3',120,1,222,204)");
+            const string callLen = "CDLFieldName=call_len;CDLMinScope=0;CDLMaxScope=100000";
+
+            Assert.Equal(30, ((GlobalStatIndex)Coverage("Average", callLen, "Grid", "--then", "GlobalStatIndexData")).minResult);
+            Assert.Equal(30, ((GlobalStatIndex)Coverage("Average", callLen, "Grid", "--then", "ReGroupStat", AroundB1, Groups)).minResult);
+            Assert.Equal(new Dictionary<string, float> { { "11_81", 30 }, { "22_20", 120 } }, Values(Coverage("Min", callLen, "Grid", "--then", "GetAllGridValue")));
+        }
+
+        [Fact]
         public void CoverageGroupsValuesInScopeAndSharesAbnormalRecordsPerSectorAndGrid()
         {
             TestDatabase.Execute("insert into cdl_raw_1x_1_hwv6 (call_start_time, s_hour, city_id, init_site_oid, init_sector_oid, call_len, cfc, grid_row, grid_col) values " +

@@ -240,7 +240,7 @@ namespace RNOP.UIDS.CDMA.BLL.GIS
                 caclStorage.counterValues.Add(value.Value);
                 if (value > caclStorage.maxResult)
                     caclStorage.maxResult = value.Value;
-                if (value < caclStorage.minResult)
+                if (caclStorage.count == 0 || value < caclStorage.minResult)
                     caclStorage.minResult = value.Value;
                 caclStorage.amount += value.Value;
             }
@@ -281,7 +281,7 @@ namespace RNOP.UIDS.CDMA.BLL.GIS
                 caclStorage.counterValues.Add(value.Value);
                 if (value > caclStorage.maxResult)
                     caclStorage.maxResult = value.Value;
-                if (value < caclStorage.minResult)
+                if (caclStorage.count == 0 || value < caclStorage.minResult)
                     caclStorage.minResult = value.Value;
                 caclStorage.amount += value.Value;
             }
@@ -550,6 +550,7 @@ namespace RNOP.UIDS.CDMA.BLL.GIS
             }
 
             int recordIndex = 0;
+            int valueCount = 0;
             try
             {
                 foreach (var row in recordEnumerator.Records)
@@ -607,7 +608,7 @@ namespace RNOP.UIDS.CDMA.BLL.GIS
                     {
                         globalStatIndex.amount += value.Value;
                         if (value.Value > globalStatIndex.maxResult) globalStatIndex.maxResult = value.Value;
-                        if (value.Value < globalStatIndex.minResult) globalStatIndex.minResult = value.Value;
+                        if (valueCount++ == 0 || value.Value < globalStatIndex.minResult) globalStatIndex.minResult = value.Value;
                     }
 
                     //分组统计常规结果
@@ -894,6 +895,7 @@ namespace RNOP.UIDS.CDMA.BLL.GIS
                 || _colorGridResultList.Count <= 0)
                 return null;
             allSamplingCount = 0;
+            int gridCount = 0;
             foreach (var item in _colorGridResultList)
             {
                 if (!item.Key.IsInGeoArea(basePoint, alysAreaPolygon, gridWidth)) continue;
@@ -902,7 +904,7 @@ namespace RNOP.UIDS.CDMA.BLL.GIS
                 gsi.cdlCount += caclStorage.cdlCount;
                 gsi.amount += caclStorage.amount;
 
-                if (gsi.minResult > caclStorage.minResult)
+                if (gridCount++ == 0 || gsi.minResult > caclStorage.minResult)
                     gsi.minResult = caclStorage.minResult;
 
                 if (gsi.maxResult < caclStorage.maxResult)
