@@ -70,9 +70,11 @@ namespace RNOP.UIDS.CDMA.Tests
             TestDatabase.Execute(
                 "insert into plat_gap_pm_loginfo values ('BSC1', '广州BSC1', 1, 1, 'L00602', '2010-06-01 10:00:00', 1), ('BSC1', '广州BSC1', 1, 1, 'L00604', '2010-06-01 10:00:00', 1), " +
                 "('BSC1', '广州BSC1', 1, 1, 'L00605', '2010-06-01 10:00:00', 1), ('BSC1', '广州BSC1', 1, 1, 'L00602', '2010-06-01 11:00:00', 1), " +
-                "('BSC1', '广州BSC1', 1, 1, 'L00605', '2010-06-01 11:00:00', 0), ('BSC1', '广州BSC1', 1, 1, 'L00605', '2010-06-02 10:00:00', 1)");
+                "('BSC1', '广州BSC1', 1, 1, 'L00605', '2010-06-01 11:00:00', 0), ('BSC1', '广州BSC1', 1, 1, 'L00605', '2010-06-02 10:00:00', 1), " +
+                "('BSC2', '广州BSC2', 1, 4, 'L00602', '2010-06-01 10:00:00', 1)");
+            // 每个BSC和小时一行：同一小时的BSC2缺载频数据
             MDataTable perfect = (MDataTable)Call("IDataPerfectChk", "GetBscPerfPerfect", "1", "2010-06-01");
-            Assert.Equal(new[] { "BSC1 10 1", "BSC1 11 2" },
+            Assert.Equal(new[] { "BSC1 10 1", "BSC1 11 2", "BSC2 10 2" },
                 perfect.Rows.Cast<DataRow>().Select(r => r["oid"] + " " + ((DateTime)r["timeStamp"]).Hour + " " + r["perfect"]));
             Assert.Equal(new[] { "BSC1", "BSC2" }, Column((MDataTable)Call("IDataPerfectChk", "GetBscList", "1", "2010-06-01"), "oid"));
         }
@@ -148,8 +150,8 @@ namespace RNOP.UIDS.CDMA.Tests
                 .Select(r => r["oid"] + " " + ((DateTime)r["timeStamp"]).Day + " " + r["perfect"]));
             Assert.Equal(new[] { "BSC2" }, ((MDataTable)Call("IDataPerfectChk", "GetBscParaPerfect", "1", "4", "2010", "6")).Rows.Cast<DataRow>().Select(r => r["oid"]));
             Assert.Equal(new[] { "BSC2" }, Column((MDataTable)Call("IDataPerfectChk", "GetBscList", "1", "4", "2010-06-01"), "oid"));
-            Assert.Equal(new[] { "10 1", "11 1" }, ((MDataTable)Call("IDataPerfectChk", "GetCellPerfPerfect", "BSC1", "2010-06-01")).Rows.Cast<DataRow>()
-                .Select(r => ((DateTime)r["timeStamp"]).Hour + " " + r["perfect"]));
+            Assert.Equal(new[] { "S1 10 1", "S1 11 1", "S2 10 1" }, ((MDataTable)Call("IDataPerfectChk", "GetCellPerfPerfect", "BSC1", "2010-06-01")).Rows.Cast<DataRow>()
+                .Select(r => r["oid"] + " " + ((DateTime)r["timeStamp"]).Hour + " " + r["perfect"]));
         }
 
         [Fact]

@@ -75,7 +75,7 @@ namespace RNOP.UIDS.CDMA.BLL.DataMgr {
             AdoNetHelper.Instance.Fill(string.Format(SqlContent.SqlPlatGapPmLoginfo, condstr), dtPerfInfo);
             
             if (dtPerfInfo != null && dtPerfInfo.Rows.Count > 0) {
-                MDataTable bscTime = dtPerfInfo.Group("start_time");
+                MDataTable bscTime = dtPerfInfo.Group("bscoid,start_time");
                 foreach (DataRow rowTime in bscTime.Rows) {
                     DataRow myRow = dtPerfect.NewRow();
                     Int32 haveData = 0;
@@ -86,7 +86,7 @@ namespace RNOP.UIDS.CDMA.BLL.DataMgr {
                         result.DataLevel = listPerf[j].ItemValue;
                         result.DataName = listPerf[j].ItemText;
                         DataRow[] rows = dtPerfInfo.Select(
-                            " start_time='" + time + "' and level_id='" + listPerf[j].ItemValue + "'");
+                            " bscoid='" + rowTime["bscoid"] + "' and start_time='" + time + "' and level_id='" + listPerf[j].ItemValue + "'");
                         if (rows!=null && rows.Length>0) {
                             myRow["oid"] = rows[0]["bscoid"];
                             myRow["lcName"] = rows[0]["bsc_name"];
@@ -125,11 +125,11 @@ namespace RNOP.UIDS.CDMA.BLL.DataMgr {
             AdoNetHelper.Instance.Fill(string.Format(SqlContent.SqlPerfCellG3, condstr), dtPerfInfo);
             
             if (dtPerfInfo != null && dtPerfInfo.Rows.Count > 0) {
-                MDataTable bscTime = dtPerfInfo.Group("start_time");
+                MDataTable bscTime = dtPerfInfo.Group("oid,start_time");
                 foreach (DataRow rowTime in bscTime.Rows) {
                     DataRow myRow = dtPerfect.NewRow();
                     String time = rowTime["start_time"].ToString();
-                    DataRow[] rows = dtPerfInfo.Select(" start_time='" + time + "'");
+                    DataRow[] rows = dtPerfInfo.Select(" oid='" + rowTime["oid"] + "' and start_time='" + time + "'");
                     if (rows != null && rows.Length > 0) {
                         DataResult result = new DataResult();
                         result.DataLevel = "L00004";
