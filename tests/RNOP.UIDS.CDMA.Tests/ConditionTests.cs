@@ -23,9 +23,13 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Equal(range, time.GetTimeWhere());
             Assert.Equal(range, time.ToString());
 
-            // 只选一天也是整天；带时分的起止日期按天取整
-            AlysTime oneDay = new AlysTime(June7.AddHours(9), June7.AddHours(9));
+            // 只选一天也是整天；带时分的起止时刻保留（起始时刻前的记录不取）
+            AlysTime oneDay = new AlysTime(June7, June7);
             Assert.Equal("start_time>=" + Date("2010-06-07 00:00:00") + " and start_time<=" + Date("2010-06-07 23:59:59"),
+                oneDay.GetTimeWhere());
+            oneDay.StartDate = June7.AddHours(8);
+            oneDay.EndDateTimeInclusive = false;
+            Assert.Equal("start_time>=" + Date("2010-06-07 08:00:00") + " and start_time<" + Date("2010-06-08 00:00:00"),
                 oneDay.GetTimeWhere());
         }
 

@@ -91,7 +91,7 @@ namespace RNOP.UIDS.CustomObjects
         }
 
         /// <summary>
-        /// 时间条件：startField&gt;=起始日0点 and endField&lt;=结束日23:59:59 [and hourField in (小时)]。
+        /// 时间条件：startField&gt;=BeginDateTime and endField&lt;=EndDateTime [and hourField in (小时)]。
         /// 24以上的小时不是钟点而是实际忙时（RNOP.UIDS.DAL.Share.BusyHourType），不进入小时条件
         /// </summary>
         public string GetTimeWhere(string hourField, string startField, string endField)
@@ -105,10 +105,10 @@ namespace RNOP.UIDS.CustomObjects
             return where;
         }
 
-        /// <summary>不带小时的时间条件，按整天：起始日0点至结束日的最后一秒</summary>
+        /// <summary>不带小时的时间条件：BeginDateTime至EndDateTime，只有日期时即起始日0点至结束日的最后一秒</summary>
         public string GetTimeWhereWithoutHour(string startField, string endField)
         {
-            return GetWhere(startField, StartDate.Date, endField, EndDate.Date.AddDays(1).AddSeconds(-1));
+            return GetWhere(startField, BeginDateTime, endField, EndDateTime);
         }
 
         /// <summary>同GetTimeWhereWithoutHour</summary>
