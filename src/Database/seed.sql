@@ -1178,6 +1178,8 @@ insert into plat_pm_counter_def (counter_id, vendor_id, version_id, table_name, 
     ('MC0260100800013', 2, 3, 'perf_carr1x_c_tortavia_v3', '软切换呼叫拥塞', 'F0813', 'L00605', null, 1, 1, 1, 1),
     ('MC0260102600006', 2, 3, 'perf_carr1x_c_tortavia_v3', '掉话次数(坏帧导致掉话)', 'F2606', 'L00605', null, 1, 1, 1, 1),
     ('MC0260102600007', 2, 3, 'perf_carr1x_c_tortavia_v3', '掉话次数(反向无信号导致掉话)', 'F2607', 'L00605', null, 1, 1, 1, 1);
+-- the index of each counter's field (PlatPmCounterDef.GetAll, CounterData.GetCounter): the number of its field name Fnnnn
+update plat_pm_counter_def set field_ind = cast(substr(field_name, 2) as integer);
 -- the switch parameters the switch reports check (named in the code; the health range and advice are the user's:
 -- health_min, health_max, advice_value of plat_para_attrdef)
 insert into plat_para_attrdef (para_id, vendor_id, version_id, table_name, field_name, lc_name, level_id, service_type, is_used, is_valid) values

@@ -196,6 +196,9 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Equal(new[] { "I1:S2" }, Rows((DataTable)Call("ICommonGis", "GetIndoorMapData", "1", "2010-06-01"), "oid", "relatedSector"));
             DataTable stat = (DataTable)Call("ICommonGis", "GetPerfStatData", "S1,S2", "MC0060400000016,MC0060400000020", "1,2", "StartDate=2010-06-01;EndDate=2010-06-01");
             Assert.Equal(new[] { "TCH话务量(不含切换)(话音):12:4", "TCH掉话次数:4:1.3333" }, Rows(stat, "counterName", "statValueSum", "statValueAvg"));
+            DataTable ranges = (DataTable)Call("ICommonGis", "GetSKpiRangeData", "CityID=1;CellOid=S1,S2,S3", "MC0060400000020",
+                "RangeID=1;MinValue=0;MaxValue=2,RangeID=2;MinValue=2;MaxValue=10", "StartDate=2010-06-01;EndDate=2010-06-01");
+            Assert.Equal(new[] { "1:S1:1", "1:S2:0", "2:S1:3", "2:S3:9" }, Rows(ranges, "rangeID", "oid", "MC0060400000020").OrderBy(r => r));
             Assert.Equal(new[] { "1:PN" }, Rows((DataTable)Call("ICommonGis", "GetGisThemePara"), "themeParaID", "themeParaName"));
             Assert.Equal(new[] { "S1:天河1:10", "S3:越秀1:30" }, Rows((DataTable)Call("ICommonGis", "GetThemeParaData", "CityID=1", "1", "2010-06-01"), "oid", "lcName", "F0001"));
 

@@ -1797,9 +1797,9 @@ namespace RNOP.UIDS.CDMA.DAL.GISData
             try
             {
                 BaseObject obj = CounterData.GetField(counterID);
-                List<DataQueryColumn> dataQueryColumns = new List<DataQueryColumn>();
                 for (int i = 0; i < kpiRange.Length; i++)
                 {
+                    List<DataQueryColumn> dataQueryColumns = new List<DataQueryColumn>();
                     dataQueryColumns.Add(new DataQueryColumn(kpiRange[i].RangeID.ToString(), "rangeID", false));
                     dataQueryColumns.Add(new DataQueryColumn("oid", false));
                     dataQueryColumns.Add(new DataQueryColumn("''", "lcName", false));//邻区缺失为空
