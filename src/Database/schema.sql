@@ -2360,7 +2360,8 @@ create table wf_top_ne_result (
     exe_gp text
 );
 
--- GIS map data (CommonGis, CommonGisData): repeaters and indoor distribution systems by day (ne_*) and current
+-- GIS map data (CommonGis, CommonGisData): repeaters, indoor distribution systems and RRUs (is_indoor 1: the indoor
+-- layer) by day (ne_*) and current
 -- (necur_*; ne_repeater_c as issue 19's Specialties reads it, with the map's columns), the theme parameters of the map
 -- (mod_commongis_themepara, each a view parameter of mod_common_paraview: the table and column of each vendor and
 -- version, vendor 0 every vendor), the KPI threshold templates (template_type 1 single counter, 2 several counters)
@@ -2408,6 +2409,45 @@ create table necur_indoor_c (
     pn integer,
     longitude real,
     latitude real
+);
+
+create table ne_rru_c (
+    oid text,
+    ext_oid text,
+    time_stamp datetime,
+    insert_time datetime,
+    serial_no integer,
+    city_id integer,
+    district_id integer,
+    lc_name text,
+    pn integer,
+    ant_faceid integer,
+    related_bts text,
+    related_sector text,
+    address text,
+    longitude real,
+    latitude real,
+    ant_num integer,
+    ant_azimuth integer,
+    ant_direct_type text,
+    hor_bandwidth real,
+    is_indoor integer
+);
+
+create table necur_rru_c (
+    oid text,
+    city_id integer,
+    lc_name text,
+    pn integer,
+    ant_faceid integer,
+    related_bts text,
+    related_sector text,
+    longitude real,
+    latitude real,
+    ant_azimuth integer,
+    ant_direct_type text,
+    hor_bandwidth real,
+    is_indoor integer
 );
 
 create table mod_commongis_themepara (
