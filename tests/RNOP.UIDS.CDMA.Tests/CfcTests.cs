@@ -118,6 +118,8 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Equal(new[] { "4 26" }, Rows(Program.Call("ICFCDefine", "GetCfcValueData", new[] { "1,4", "-", "1", "-" }), "vendorId", "cfcValue"));
             DataSet relation = (DataSet)Program.Call("ICFCDefine", "GetRelationCFC", new[] { "4", "9", "-", "-" });
             Assert.Equal(new[] { "3 Fade timer", "5 Handoff" }, relation.Tables[0].Rows[0].GetChildRows("cfcRelation").Select(r => r["qualValue"] + " " + r["enQual"]));
+            DataSet detail = (DataSet)Program.Call("ICriterion", "GetCfcDetail", new[] { "4", "9", "-" });
+            Assert.Equal(new[] { "3 Fade timer", "5 Handoff" }, detail.Tables[0].Rows[0].GetChildRows("cfcRelation").Select(r => r["qualValue"] + " " + r["enQual"]));
         }
 
         [Fact]

@@ -31,7 +31,7 @@ namespace RNOP.UIDS.CustomObjects.Persistence
         }
 
         /// <summary>
-        /// 结果表的列名为属性名，标题为[Column]的ColumnCaption
+        /// 结果表的列名为属性名，标题为[Column]的ColumnCaption；整数列同Oracle的NUMBER为decimal
         /// </summary>
         public MDataTable RetrieveCustomTable<T>(params QueryStruct[] conditions)
         {
@@ -40,7 +40,7 @@ namespace RNOP.UIDS.CustomObjects.Persistence
             DataTable rows = AdoNetHelper.Instance.QueryDataTable(BuildSelect(typeof(T), conditions, out fields, out captions));
             MDataTable table = new MDataTable();
             foreach (MappedField field in fields)
-                table.Columns.Add(field.Name, rows.Columns[field.Column].DataType).Caption = captions[field.Name];
+                table.Columns.Add(field.Name, rows.Columns[field.Column].DataType == typeof(long) ? typeof(decimal) : rows.Columns[field.Column].DataType).Caption = captions[field.Name];
             foreach (DataRow row in rows.Rows)
                 table.Rows.Add(fields.Select(f => row[f.Column]).ToArray());
             return table;
