@@ -70,8 +70,9 @@ namespace RNOP.UIDS.CDMA.Host
                         last = null;
                         continue;
                     }
-                    PrintObject(item, writer, last != (item == null ? null : item.GetType()));   // 类型变了时再输出标题行
-                    last = item == null ? null : item.GetType();
+                    Type type = item == null ? null : item.GetType();
+                    PrintObject(item, writer, last != type);   // 类型变了时再输出标题行
+                    last = type;
                 }
             }
             else

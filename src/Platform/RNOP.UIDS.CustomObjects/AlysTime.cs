@@ -117,10 +117,10 @@ namespace RNOP.UIDS.CustomObjects
             return GetTimeWhereWithoutHour(startField, endField);
         }
 
-        /// <summary>不带小时的时间条件，按时刻：BeginDateTime至EndDateTime</summary>
+        /// <summary>同GetTimeWhereWithoutHour</summary>
         public string GetDateTimeWhereWithoutHour(string startField, string endField)
         {
-            return GetWhere(startField, BeginDateTime, endField, EndDateTime);
+            return GetTimeWhereWithoutHour(startField, endField);
         }
 
         /// <summary>按默认字段的时间条件</summary>
