@@ -457,8 +457,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.PilotPollution {
         /// <param name="siteOids"></param>
         /// <param name="sectorOids"></param>
         private void QueryData(int cityId, AlysTime time, int? carr, string[] siteOids, string[] sectorOids) {
-            if (_cdlCalcorCache == null)
-                _cdlCalcorCache = new Dictionary<int, PilotPollutionVendorCalc>();
+            _cdlCalcorCache = new Dictionary<int, PilotPollutionVendorCalc>();
 
             _cdlQueryDataCache = new Dictionary<int, MDataTable>();
 
