@@ -238,7 +238,7 @@ namespace RNOP.UIDS.CDMA.BLL.GIS
             if (value.HasValue)
             {
                 caclStorage.counterValues.Add(value.Value);
-                if (value > caclStorage.maxResult)
+                if (caclStorage.count == 0 || value > caclStorage.maxResult)
                     caclStorage.maxResult = value.Value;
                 if (caclStorage.count == 0 || value < caclStorage.minResult)
                     caclStorage.minResult = value.Value;
@@ -279,7 +279,7 @@ namespace RNOP.UIDS.CDMA.BLL.GIS
             if (value.HasValue)
             {
                 caclStorage.counterValues.Add(value.Value);
-                if (value > caclStorage.maxResult)
+                if (caclStorage.count == 0 || value > caclStorage.maxResult)
                     caclStorage.maxResult = value.Value;
                 if (caclStorage.count == 0 || value < caclStorage.minResult)
                     caclStorage.minResult = value.Value;
@@ -607,7 +607,7 @@ namespace RNOP.UIDS.CDMA.BLL.GIS
                     if (isCdlRowValid && value != null)
                     {
                         globalStatIndex.amount += value.Value;
-                        if (value.Value > globalStatIndex.maxResult) globalStatIndex.maxResult = value.Value;
+                        if (valueCount == 0 || value.Value > globalStatIndex.maxResult) globalStatIndex.maxResult = value.Value;
                         if (valueCount++ == 0 || value.Value < globalStatIndex.minResult) globalStatIndex.minResult = value.Value;
                     }
 
@@ -907,7 +907,7 @@ namespace RNOP.UIDS.CDMA.BLL.GIS
                 if (gridCount++ == 0 || gsi.minResult > caclStorage.minResult)
                     gsi.minResult = caclStorage.minResult;
 
-                if (gsi.maxResult < caclStorage.maxResult)
+                if (gridCount == 1 || gsi.maxResult < caclStorage.maxResult)
                     gsi.maxResult = caclStorage.maxResult;
 
                 foreach (var value in caclStorage.counterValues)
