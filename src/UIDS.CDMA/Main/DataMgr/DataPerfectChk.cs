@@ -114,22 +114,25 @@ namespace RNOP.UIDS.CDMA.BLL.DataMgr {
         }
 
         public MDataTable GetCellPerfPerfect(string bscOid, DateTime dateStamp) {
+            //设置级别
+            string condstr = string.Format(" where  related_bsc='{0}' and {1} ",
+                    bscOid, GetDateTimeExpress(dateStamp));
+            return GetCellPerfect(string.Format(SqlContent.SqlPerfCellG3, condstr), "start_time");
+        }
+
+        private static MDataTable GetCellPerfect(string sql, string timeField) {
             MDataTable dtPerfect = CreateColumnsDTDataPerfect();
             MDataTable dtPerfInfo = new MDataTable();
             PerfectInfo info = new PerfectInfo();
             info.DataResult = new DataResult[1];
-           
-            //设置级别
-            string condstr = string.Format(" where  related_bsc='{0}' and {1} ",
-                    bscOid, GetDateTimeExpress(dateStamp));
-            AdoNetHelper.Instance.Fill(string.Format(SqlContent.SqlPerfCellG3, condstr), dtPerfInfo);
+            AdoNetHelper.Instance.Fill(sql, dtPerfInfo);
             
             if (dtPerfInfo != null && dtPerfInfo.Rows.Count > 0) {
-                MDataTable bscTime = dtPerfInfo.Group("oid,start_time");
+                MDataTable bscTime = dtPerfInfo.Group("oid," + timeField);
                 foreach (DataRow rowTime in bscTime.Rows) {
                     DataRow myRow = dtPerfect.NewRow();
-                    String time = rowTime["start_time"].ToString();
-                    DataRow[] rows = dtPerfInfo.Select(" oid='" + rowTime["oid"] + "' and start_time='" + time + "'");
+                    String time = rowTime[timeField].ToString();
+                    DataRow[] rows = dtPerfInfo.Select(" oid='" + rowTime["oid"] + "' and " + timeField + "='" + time + "'");
                     if (rows != null && rows.Length > 0) {
                         DataResult result = new DataResult();
                         result.DataLevel = "L00004";
@@ -137,7 +140,7 @@ namespace RNOP.UIDS.CDMA.BLL.DataMgr {
                         result.IsData = true;
                         info.DataResult[0] = result;
                         myRow["oid"] = rows[0]["oid"].ToString();
-                        myRow["timeStamp"] = rows[0]["start_time"].ToString();
+                        myRow["timeStamp"] = rows[0][timeField].ToString();
                         myRow["perfect"] = 1;
                         myRow["perfectInfo"] = info;
                     }
@@ -175,7 +178,7 @@ namespace RNOP.UIDS.CDMA.BLL.DataMgr {
 
             if (dtPerfInfo != null && dtPerfInfo.Rows.Count > 0)
             {
-                MDataTable bscTime = dtPerfInfo.Group("time_stamp");
+                MDataTable bscTime = dtPerfInfo.Group("bscoid,time_stamp");
                 foreach (DataRow rowBsc in bscTime.Rows)
                 {
                     DataRow myRow = dtPerfect.NewRow();
@@ -188,7 +191,7 @@ namespace RNOP.UIDS.CDMA.BLL.DataMgr {
                         result.DataLevel = listPara[j].ItemValue;
                         result.DataName = listPara[j].ItemText;
                         DataRow[] rows = dtPerfInfo.Select(
-                            " time_stamp='" + time + "' and level_id='" + listPara[j].ItemValue + "'");
+                            " bscoid='" + rowBsc["bscoid"] + "' and time_stamp='" + time + "' and level_id='" + listPara[j].ItemValue + "'");
                         if (rows != null && rows.Length > 0)
                         {
                             myRow["oid"] = rows[0]["bscoid"];
@@ -218,8 +221,8 @@ namespace RNOP.UIDS.CDMA.BLL.DataMgr {
         }
 
         public MDataTable GetCellParaPerfect(string bscOid, Int32 year, Int32 month) {
-            MDataTable dtPerfect = CreateColumnsDTDataPerfect();
-            return dtPerfect;
+            string condstr = string.Format(" where related_bsc='{0}' and {1} ", bscOid, GetDateExpress(year, month));
+            return GetCellPerfect(string.Format(SqlContent.SqlParaCellGVendor, GetTableParaCellVendor(bscOid), condstr), "time_stamp");
         }
         #endregion
 
@@ -324,7 +327,7 @@ namespace RNOP.UIDS.CDMA.BLL.DataMgr {
 
             if (dtVendorTable != null) {
                 DataRow[] rows = dtVendorTable.Select(
-                    " version_id=" + verOid + " and vendor_id=" + vendorOid + " and level_id='L00004'");
+                    " version_id=" + verOid + " and vendor_id=" + vendorOid + " and level_id='L00604'");
                 if (rows != null && rows.Length > 0) {
                     tableName = rows[0]["para_table"].ToString();
                 }
