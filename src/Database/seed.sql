@@ -1104,8 +1104,6 @@ insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order
     ('CustomQuery', '基站', 'L00603', 1, 1),
     ('CustomQuery', '扇区', 'L00604', 1, 2),
     ('CustomQuery', '载频', 'L00605', 1, 3);
--- the type of the counters (a filter on a counter compares numbers when it starts with 'dec')
-update plat_pm_counter_def set data_type = 'decimal' where data_type is null;
 
 -- Cell drill-down (CellAlys.CellCounterTrend, GetAdjCellPerf): the counters of a cell's hourly trend
 insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order_id) values
@@ -1178,6 +1176,8 @@ insert into plat_pm_counter_def (counter_id, vendor_id, version_id, table_name, 
     ('MC0260100800013', 2, 3, 'perf_carr1x_c_tortavia_v3', '软切换呼叫拥塞', 'F0813', 'L00605', null, 1, 1, 1, 1),
     ('MC0260102600006', 2, 3, 'perf_carr1x_c_tortavia_v3', '掉话次数(坏帧导致掉话)', 'F2606', 'L00605', null, 1, 1, 1, 1),
     ('MC0260102600007', 2, 3, 'perf_carr1x_c_tortavia_v3', '掉话次数(反向无信号导致掉话)', 'F2607', 'L00605', null, 1, 1, 1, 1);
+-- the type of the counters (a filter on a counter compares numbers when it starts with 'dec')
+update plat_pm_counter_def set data_type = 'decimal' where data_type is null;
 -- the index of each counter's field (PlatPmCounterDef.GetAll, CounterData.GetCounter): the number of its field name Fnnnn
 update plat_pm_counter_def set field_ind = cast(substr(field_name, 2) as integer);
 -- the switch parameters the switch reports check (named in the code; the health range and advice are the user's:
