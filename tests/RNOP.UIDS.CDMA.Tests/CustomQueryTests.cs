@@ -65,6 +65,10 @@ namespace RNOP.UIDS.CDMA.Tests
                 "CityID=1;CellOid=S1,S2,S3", "FieldCode=MC0060400000020;FilterString=>;FilterValue=0;NextLogic=and,FieldCode=pn;FilterString=<;FilterValue=30;NextLogic=", "ne_sector_c");
             Assert.Equal(new[] { "S1:10:5.5:10", "S1:11:4.5:10" }, Rows(table, "oid", "start_time", "MC0060400000016", "pn"));
             Assert.Equal("TCH话务量(不含切换)(话音)", table.Columns["MC0060400000016"].Caption);
+            // 报表的计数器（呼叫建立成功次数F0002）也按数值过滤
+            TestDatabase.Execute("update perf_sector_1x_c_hw_v6_3 set F0002 = F0020");
+            Assert.Equal(new[] { "S1:10", "S1:11", "S3:10" }, Rows((DataTable)Call("IQuery", "GetData", "MC0060400000002", "2010-06-01", "StartDate=2010-06-01;EndDate=2010-06-01",
+                "CityID=1;CellOid=S1,S2,S3", "FieldCode=MC0060400000002;FilterString=>=;FilterValue=1;NextLogic=", "ne_sector_c"), "oid", "start_time"));
 
             Call("IQuery", "AddQueryTemplate", "TemplateName=掉话;VendorId=1;VersionId=6;LevelID=L00604;NeFields=pn;PerfFields=MC0060400000016,MC0060400000020;ParaFields=[];Conditions=[];UserName=" + Environment.UserName + ";IsShare=0;TemplateTheme=1;Remark=");
             Call("IQuery", "AddQueryTemplate", "TemplateName=共享;VendorId=1;VersionId=6;LevelID=L00604;NeFields=pn;PerfFields=[];ParaFields=[];Conditions=[];UserName=other;IsShare=1;TemplateTheme=1;Remark=");

@@ -150,14 +150,20 @@ namespace RNOP.UIDS.CDMA.Tests
         }
 
         [Fact]
-        public void NewSiteCellsTakeTheirOwnTAdd()
+        public void NewSiteAndNeighbourCellsTakeTheirOwnTAdd()
         {
-            TestDatabase.Execute("insert into para_sector_1x_c_hw_v6 (oid, time_stamp, city_id, t_add) values ('S3','2010-06-02 00:00:00',1,-12)");
+            TestDatabase.Execute("insert into para_sector_1x_c_hw_v6 (oid, time_stamp, city_id, t_add) values ('S3','2010-06-02 00:00:00',1,-12), ('S2','2010-06-02 00:00:00',1,-12)");
             OneX(10, "S3", "B2", 1, 1, "38, 38, 0, 0, 0", "1, 1, 0, 0, 0"); // -12.5 dB: under S3's T_ADD -12, over the default -13
             OneX(10, "S4", "B2", 1, 1, "38, 38, 0, 0, 0", "1, 1, 0, 0, 0");
+            OneX(10, "S1", "B1", 1, 1, "38, 38, 0, 0, 0", "1, 1, 0, 0, 0");
+            OneX(10, "S2", "B1", 1, 1, "38, 38, 0, 0, 0", "1, 1, 0, 0, 0");
+            string[] newSite = { "OneX", "--then", "CalcForNewSite", "1", "2010-06-01", "1", "10", "B2", "B1", "--then" };
 
-            Assert.Equal(new Dictionary<string, float> { { "S3", 0 }, { "S4", 1 } }, Values(Program.Call("IPilotPollutionFactory", "GetCalculator",
-                new[] { "OneX", "--then", "CalcForNewSite", "1", "2010-06-01", "1", "10", "B2", "B1", "--then", "SourceSiteValue" })));
+            Assert.Equal(new Dictionary<string, float> { { "S3", 0 }, { "S4", 1 } },
+                Values(Program.Call("IPilotPollutionFactory", "GetCalculator", newSite.Concat(new[] { "SourceSiteValue" }).ToArray())));
+            // 邻站开通后的计算用邻站扇区自己的T_ADD
+            Assert.Equal(new Dictionary<string, float> { { "S1", 1 }, { "S2", 0 } },
+                Values(Program.Call("IPilotPollutionFactory", "GetCalculator", newSite.Concat(new[] { "GetAdjSiteValueAfter", "Oid=B1" }).ToArray())));
         }
 
         [Fact]
@@ -173,15 +179,21 @@ namespace RNOP.UIDS.CDMA.Tests
         }
 
         [Fact]
-        public void CoverageMinimumIsTheSmallestValue()
+        public void CoverageMinimumAndMaximumAreTheSmallestAndLargestValue()
         {
             TestDatabase.Execute("insert into cdl_raw_1x_1_hwv6 (call_start_time, s_hour, city_id, init_site_oid, init_sector_oid, call_len, cfc, grid_row, grid_col) values " +
                 "('2010-06-01 10:00:00',10,1,'B1','S1',30,1,111,818), ('2010-06-01 10:05:00',10,1,'B1','S1',90,1,112,819), ('2010-06-01 12:00:00',12,1,'B2','S3',120,1,222,204)");
-            const string callLen = "CDLFieldName=call_len;CDLMinScope=0;CDLMaxScope=100000";
+            const string callLen = "CDLFieldName=call_len;CDLMinScope=-100000;CDLMaxScope=100000";
 
             Assert.Equal(30, ((GlobalStatIndex)Coverage("Average", callLen, "Grid", "--then", "GlobalStatIndexData")).minResult);
             Assert.Equal(30, ((GlobalStatIndex)Coverage("Average", callLen, "Grid", "--then", "ReGroupStat", AroundB1, Groups)).minResult);
             Assert.Equal(new Dictionary<string, float> { { "11_81", 30 }, { "22_20", 120 } }, Values(Coverage("Min", callLen, "Grid", "--then", "GetAllGridValue")));
+
+            // 全为负值时最大值也从第一个值开始
+            TestDatabase.Execute("update cdl_raw_1x_1_hwv6 set call_len = -call_len");
+            Assert.Equal(-30, ((GlobalStatIndex)Coverage("Average", callLen, "Grid", "--then", "GlobalStatIndexData")).maxResult);
+            Assert.Equal(-30, ((GlobalStatIndex)Coverage("Average", callLen, "Grid", "--then", "ReGroupStat", AroundB1, Groups)).maxResult);
+            Assert.Equal(new Dictionary<string, float> { { "11_81", -30 }, { "22_20", -120 } }, Values(Coverage("Max", callLen, "Grid", "--then", "GetAllGridValue")));
         }
 
         [Fact]
