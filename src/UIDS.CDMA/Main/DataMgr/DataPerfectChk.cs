@@ -119,36 +119,6 @@ namespace RNOP.UIDS.CDMA.BLL.DataMgr {
                     bscOid, GetDateTimeExpress(dateStamp));
             return GetCellPerfect(string.Format(SqlContent.SqlPerfCellG3, condstr), "start_time");
         }
-
-        private static MDataTable GetCellPerfect(string sql, string timeField) {
-            MDataTable dtPerfect = CreateColumnsDTDataPerfect();
-            MDataTable dtPerfInfo = new MDataTable();
-            PerfectInfo info = new PerfectInfo();
-            info.DataResult = new DataResult[1];
-            AdoNetHelper.Instance.Fill(sql, dtPerfInfo);
-            
-            if (dtPerfInfo != null && dtPerfInfo.Rows.Count > 0) {
-                MDataTable bscTime = dtPerfInfo.Group("oid," + timeField);
-                foreach (DataRow rowTime in bscTime.Rows) {
-                    DataRow myRow = dtPerfect.NewRow();
-                    String time = rowTime[timeField].ToString();
-                    DataRow[] rows = dtPerfInfo.Select(" oid='" + rowTime["oid"] + "' and " + timeField + "='" + time + "'");
-                    if (rows != null && rows.Length > 0) {
-                        DataResult result = new DataResult();
-                        result.DataLevel = "L00004";
-                        result.DataName = "小区";
-                        result.IsData = true;
-                        info.DataResult[0] = result;
-                        myRow["oid"] = rows[0]["oid"].ToString();
-                        myRow["timeStamp"] = rows[0][timeField].ToString();
-                        myRow["perfect"] = 1;
-                        myRow["perfectInfo"] = info;
-                    }
-                    dtPerfect.Rows.Add(myRow);
-                }
-            }
-            return dtPerfect;
-        }
                 
 
         public MDataTable GetBscParaPerfect(Int32 cityID, Int32 year, Int32 month) {
@@ -268,6 +238,36 @@ namespace RNOP.UIDS.CDMA.BLL.DataMgr {
         private string GetBscOids(int vendorId) {
             StringBuilder sb = new StringBuilder();
             return sb.ToString();
+        }
+
+        private static MDataTable GetCellPerfect(string sql, string timeField) {
+            MDataTable dtPerfect = CreateColumnsDTDataPerfect();
+            MDataTable dtPerfInfo = new MDataTable();
+            PerfectInfo info = new PerfectInfo();
+            info.DataResult = new DataResult[1];
+            AdoNetHelper.Instance.Fill(sql, dtPerfInfo);
+            
+            if (dtPerfInfo != null && dtPerfInfo.Rows.Count > 0) {
+                MDataTable bscTime = dtPerfInfo.Group("oid," + timeField);
+                foreach (DataRow rowTime in bscTime.Rows) {
+                    DataRow myRow = dtPerfect.NewRow();
+                    String time = rowTime[timeField].ToString();
+                    DataRow[] rows = dtPerfInfo.Select(" oid='" + rowTime["oid"] + "' and " + timeField + "='" + time + "'");
+                    if (rows != null && rows.Length > 0) {
+                        DataResult result = new DataResult();
+                        result.DataLevel = "L00004";
+                        result.DataName = "小区";
+                        result.IsData = true;
+                        info.DataResult[0] = result;
+                        myRow["oid"] = rows[0]["oid"].ToString();
+                        myRow["timeStamp"] = rows[0][timeField].ToString();
+                        myRow["perfect"] = 1;
+                        myRow["perfectInfo"] = info;
+                    }
+                    dtPerfect.Rows.Add(myRow);
+                }
+            }
+            return dtPerfect;
         }
 
         private static MDataTable CreateColumnsDTDataPerfect() {
