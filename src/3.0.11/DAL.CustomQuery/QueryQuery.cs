@@ -96,7 +96,11 @@ namespace RNOP.UIDS.CDMA.DAL.CustomQuery
                 string[] arrFilterValue = new string[0];
                 if (resultFields.Count > 0)
                 {
-                   arrFilterValue = strFilterValue.Split(',');
+                   arrFilterValue = new string[resultFields.Count];
+                   for (int k = 0; k < resultFields.Count; k++)
+                   {
+                      arrFilterValue[k] = "" + resultFields[k].FilterValue;
+                   }
                 }
                 string[] arrNextLogic = new string[0];
                 if (resultFields.Count > 0)
@@ -454,9 +458,14 @@ namespace RNOP.UIDS.CDMA.DAL.CustomQuery
                 if (arrFieldCode.Length > 0)
                 {
                    sbSql.Append(" and  ");
-                   if (sbSql.ToString().Trim().ToUpper().EndsWith("AND"))
+                   string strFilterEnd = sbFilterRelation.ToString().Trim().ToUpper();
+                   if (strFilterEnd.EndsWith("AND"))
                    {
-                      sbSql.Append("(" + sbFilterRelation + " and 1=1 )");
+                      sbSql.Append("(" + sbFilterRelation + " 1=1 )");
+                   }
+                   else if (strFilterEnd.EndsWith("OR"))
+                   {
+                      sbSql.Append("(" + sbFilterRelation + " 1=0 )");
                    }
                    else
                    {
