@@ -170,8 +170,9 @@ namespace RNOP.UIDS.CDMA.BLL.Reports
                     MDataTable result = dtMainResult.SelectGroupByInto("result",
                         "oid, lc_name 站名,sum(MC0060300000066) MC0060300000066",
                         "", "oid,lc_name");
-                    if (result.Rows.Count > 0)
-                        mainSectorFlow = double.Parse(result.Rows[0]["MC0060300000066"].ToString());
+                    double flowValue = 0;
+                    if (result.Rows.Count > 0 && BasicOperatorHelper.TryParse(result.Rows[0]["MC0060300000066"].ToString(), ref flowValue))
+                        mainSectorFlow = flowValue;
                 }
             }
             #endregion
@@ -220,7 +221,7 @@ namespace RNOP.UIDS.CDMA.BLL.Reports
                                 NeiResult.Rows[i]["与本站距离(Km)"] = Math.Round(BasicOperatorHelper.GetDistance(
                                                                               mainLongitude,
                                                                               mainLatitude, bts.Longitude, bts.Latitude), 4);
-                                NeiResult.Rows[i]["本站话务量"] = mainSectorFlow;
+                                NeiResult.Rows[i]["本站话务量"] = (object)mainSectorFlow ?? DBNull.Value;
                                 if (mainSectorFlow != null)
                                     NeiResult.Rows[i]["差值(本站-邻站)"] = Math.Round((
                                         double?)(mainSectorFlow - double.Parse(NeiResult.Rows[i]["MC0060300000066"].ToString())) ?? 0, 4);
