@@ -296,9 +296,9 @@ namespace RNOP.UIDS.CDMA.BLL.Theme
                 else
                 {
                     //循环前那个100的回退条数去修改WayCount值
-                    for (int j = 0; j < nBookcount; j++)
+                    for (int j = 0; j < nBookcount && i > 0; j++)
                     {
-                        nbrOnewayTable.Rows[i - j]["WayCount"] = nBookcount;
+                        nbrOnewayTable.Rows[i - 1 - j]["WayCount"] = nBookcount;
                     } 
 
                     firstNeiOid1 = dr[oidColName].ToString();
@@ -327,6 +327,16 @@ namespace RNOP.UIDS.CDMA.BLL.Theme
                 }
 
                 i++;
+            }
+
+            //最后一笔数据
+            if (nBookcount > 0)
+            {
+                i--;
+                for (int j = 0; j < nBookcount; j++)
+                {
+                    nbrOnewayTable.Rows[i - j]["WayCount"] = nBookcount;
+                }
             }
 
             int cityId = (int)objFilter.CityID[0];
@@ -417,9 +427,9 @@ namespace RNOP.UIDS.CDMA.BLL.Theme
                 else
                 {
                     //循环前那个100的回退条数去修改WayCount值
-                    for (int j = 0; j < nBookcount; j++)
+                    for (int j = 0; j < nBookcount && i > 0; j++)
                     {
-                        nbrOnewayTable.Rows[i - j]["WayCount"] = nBookcount;
+                        nbrOnewayTable.Rows[i - 1 - j]["WayCount"] = nBookcount;
                     }
 
                     firstNeiOid1 = dr[oidColName].ToString();
@@ -448,6 +458,16 @@ namespace RNOP.UIDS.CDMA.BLL.Theme
                 }
 
                 i++;
+            }
+
+            //最后一笔数据
+            if (nBookcount > 0)
+            {
+                i--;
+                for (int j = 0; j < nBookcount; j++)
+                {
+                    nbrOnewayTable.Rows[i - j]["WayCount"] = nBookcount;
+                }
             }
 
             int cityId = (int)objFilter.CityID[0];
@@ -607,9 +627,9 @@ namespace RNOP.UIDS.CDMA.BLL.Theme
                 else
                 {
                     //循环前那个100的回退条数去修改WayCount值
-                    for (int j = 0; j < nBookcount; j++)
+                    for (int j = 0; j < nBookcount && i > 0; j++)
                     {
-                        nbrTwowayTable.Rows[i - j]["WayCount"] = nBookcount;
+                        nbrTwowayTable.Rows[i - 1 - j]["WayCount"] = nBookcount;
                     }
 
                     firstNeiOid1 = dr[oidColName].ToString();
@@ -778,9 +798,9 @@ namespace RNOP.UIDS.CDMA.BLL.Theme
                 else if (nBookcount > 0)
                 {
                     //循环前那个100的回退条数去修改WayCount值
-                    for (int j = 0; j < nBookcount; j++)
+                    for (int j = 0; j < nBookcount && i > 0; j++)
                     {
-                        nbrTwowayTable.Rows[i - j]["WayCount"] = nBookcount;
+                        nbrTwowayTable.Rows[i - 1 - j]["WayCount"] = nBookcount;
                     }
 
                     firstNeiOid1 = dr[oidColName].ToString();
