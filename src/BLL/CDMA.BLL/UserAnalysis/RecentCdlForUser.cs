@@ -84,7 +84,7 @@ namespace RNOP.UIDS.CDMA.BLL.UserAlys
                         rowValues[i] = 0;
                     else
                         rowValues[i] = (long)((decimal)row[name]);
-                    allBiggerZero = rowValues[i] <= newSeqValues[i];
+                    allBiggerZero = allBiggerZero || rowValues[i] <= newSeqValues[i];
                 }
                 if (!allBiggerZero)
                 {
