@@ -338,22 +338,29 @@ namespace RNOP.UIDS.CDMA.BLL.CDL
 
             tempTableName = AdoNetHelper.Instance.SaveMiddleTempTable(neTable, new string[] { "oid" });
 
-            if (serviceType != BusinessTypes.ALL)
-                condition.Add(CdlRecord.ServiceType, serviceType.GetHashCode());
-            if (carrFreq != null)
-                condition.Add(CdlRecord.InitCarrierFreq, carrFreq);
-            if (entryType != EntryTypes.ALL)
-                condition.Add(CdlRecord.GenerateType, entryType.GetHashCode());
+            try
+            {
+                if (serviceType != BusinessTypes.ALL)
+                    condition.Add(CdlRecord.ServiceType, serviceType.GetHashCode());
+                if (carrFreq != null)
+                    condition.Add(CdlRecord.InitCarrierFreq, carrFreq);
+                if (entryType != EntryTypes.ALL)
+                    condition.Add(CdlRecord.GenerateType, entryType.GetHashCode());
 
-            MDataTable table;
-            if (tempTableName.Trim() == string.Empty)
-                table = Query(bgProcess, cityId, columns, condition);
-            else
-                table = Query(bgProcess, cityId, columns, condition, tempTableName, moiOid);
-            table.TableName = "DTCFCQuery";
-            table.SetupCaptions();
+                MDataTable table;
+                if (tempTableName.Trim() == string.Empty)
+                    table = Query(bgProcess, cityId, columns, condition);
+                else
+                    table = Query(bgProcess, cityId, columns, condition, tempTableName, moiOid);
+                table.TableName = "DTCFCQuery";
+                table.SetupCaptions();
 
-            return table;
+                return table;
+            }
+            finally
+            {
+                AdoNetHelper.Instance.DeleteMiddleTempTable(tempTableName);
+            }
         }
 
         public static MDataTable Query(IBackgroundProcessWrapper bgProcess, int cityId, int vendorId, int versionId, object[] neElements, AlysTime alysTime, BusinessTypes[] serviceType, int? carrFreq, EntryTypes entryType, int[] cfcValues)
