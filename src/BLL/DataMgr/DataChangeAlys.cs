@@ -390,7 +390,16 @@ namespace RNOP.UIDS.CDMA.BLL.DataMgr
                     szADJ = "," + row["adj_no"];
                 }
 
-                string strKey = row["oid"] + szADJ;
+                StringBuilder sbKey = new StringBuilder();
+                for (int index = 0; index < strArray.Length; index++)
+                {
+                    if (!string.IsNullOrEmpty(sbKey.ToString()))
+                    {
+                        sbKey.Append(",");
+                    }
+                    sbKey.Append(row[strArray[index]]);
+                }
+                string strKey = sbKey.ToString();
                 if (!dicInnerResultAfter.ContainsKey(strKey))
                 {
                     for (int i = 0; i < paraName.Length; i++)
