@@ -48,7 +48,7 @@ namespace RNOP.UIDS.CDMA.BLL.Reports
         /// <summary>
         /// 目标Carr容器
         /// </summary>
-        static readonly List<string> carrDefine = new List<string>();
+        readonly List<string> carrDefine = new List<string>();
 
         readonly int RequestN;
 
