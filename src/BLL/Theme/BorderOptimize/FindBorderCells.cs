@@ -52,6 +52,8 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.BorderOptimize
             List<string> cellResult = new List<string>(sourceCells.Length * 10);
             //第一步要使用的bts列表
             List<string> btsResult = new List<string>(sourceCells.Length * 10);//BTS列表
+            //已搜索过邻近BTS的源BTS列表
+            List<string> searchedBts = new List<string>(sourceCells.Length);
             //所有的找中BTS的最小距离
             Dictionary<string, MinDistanceBts> minDistanceBtsDics = new Dictionary<string, MinDistanceBts>(sourceCells.Length);
 
@@ -64,9 +66,13 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.BorderOptimize
                 if (cell == null)
                 continue;
                 #region 加入源小区所属的BTS列表
-                if (!btsResult.Contains(cell.RelatedBts))
+                if (!searchedBts.Contains(cell.RelatedBts))
                 {
-                    btsResult.Add(cell.RelatedBts);
+                    searchedBts.Add(cell.RelatedBts);
+                    if (!btsResult.Contains(cell.RelatedBts))
+                    {
+                        btsResult.Add(cell.RelatedBts);
+                    }
                     minDistanceBtsDics.Add(cell.RelatedBts, new MinDistanceBts());//添加至探索列表
                 }
                 else
