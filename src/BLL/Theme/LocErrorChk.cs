@@ -154,14 +154,15 @@ namespace RNOP.UIDS.CDMA.BLL.Theme {
             strSqlDetail.Append(" order by a.related_sector");
             string strSQL = strSqlDetail.ToString();
 
-            System.Data.Common.DbDataReader reader = AdoNetHelper.Instance.GetDataReader(strSQL);
-            while (reader.Read()) {
-                DataRow row = table.NewRow();
-                int count = reader.FieldCount;
-                for (int i = 0; i < count; i++) {
-                    row[i] = reader[i];
+            using (System.Data.Common.DbDataReader reader = AdoNetHelper.Instance.GetDataReader(strSQL)) {
+                while (reader.Read()) {
+                    DataRow row = table.NewRow();
+                    int count = reader.FieldCount;
+                    for (int i = 0; i < count; i++) {
+                        row[i] = reader[i];
+                    }
+                    table.Rows.Add(row);
                 }
-                table.Rows.Add(row);
             }
             table = TablesManager.TableFormat(table);
             table.SetupCaptions();
