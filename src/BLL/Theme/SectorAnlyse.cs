@@ -366,7 +366,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme {
                     var mdttmp = CdlRecord.Query(ucdb, ucdq);
                     foreach (DataColumn datacol in mdttmp.Columns) {
                         if (CdlCfgAlysData.GetCdlCfgAlysDataList("CallingQualityCounters", iNewVendorId, iNewVersionId, datacol.ColumnName, "", "").Count != 0) datacol.ColumnName = CdlCfgAlysData.
-                                GetCdlCfgAlysDataList("CallingQualityCounters", iNewVendorId, iNewVersionId, datacol.ColumnName, "", "")[0].Alias;
+                                GetCdlCfgAlysDataList("CallingQualityCounters", iNewVendorId, iNewVersionId, datacol.ColumnName, "", "")[0].Content;
                     }
 
                     mdtcdl.Merge(mdttmp);
@@ -381,10 +381,11 @@ namespace RNOP.UIDS.CDMA.BLL.Theme {
                 //根据统计内容和频点产生统计表的字段
                 foreach (CdlCfgAlysData cdc in cdl) {
                     var curCdc = cdc;
+                    counterDef = CdlCounterDef.GetDictByVendorVersion(curCdc.VendorId, curCdc.VersionId);
                     if (counterDef != null) {
                         {
                             foreach (CdlCounterDef ccd in counterDef.Values) {
-                                if (curCdc.Content == ccd.FieldName && curCdc.VendorId == ccd.VendorId && curCdc.VersionId == ccd.VersionId) {
+                                if (curCdc.Content == ccd.FieldName && curCdc.VendorId == ccd.VendorId && curCdc.VersionId == ccd.VersionId && !tbSectorQuality.Columns.Contains(curCdc.Content)) {
                                     dataColumn = new DataColumn();
                                     dataColumn.ColumnName = curCdc.Content;
                                     dataColumn.Caption = curCdc.Alias;
@@ -528,12 +529,14 @@ namespace RNOP.UIDS.CDMA.BLL.Theme {
                                                                                    iVersionId, "", "", "");
                 var counterDefines = CdlCounterDef.GetDictByVendorVersion(iVendorId, iVersionId);
                 foreach (CdlCfgAlysData d in dsSectorQualityCounters) {
+                    cdlCounterDefs = new List<CdlCounterDef>();
                     foreach (CdlCounterDef cd in counterDefines.Values) {
                         if (cd.VendorId == d.VendorId && cd.VersionId == d.VersionId && (d.Content.Contains(cd.CdlId) || d.Content.Contains(cd.FieldName))
                             && cd.ServiceType == serviceType) {
                             cdlCounterDefs.Add(cd);
                         }
                     }
+                    d.CdlConterDefs = cdlCounterDefs;
                 }
                 return dsSectorQualityCounters;
             } catch (Exception ex) {
