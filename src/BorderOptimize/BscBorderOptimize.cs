@@ -110,7 +110,8 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.BorderOptimize
             int cityId = Convert.ToInt32(_objFilter.CityID[0]);
             string queryString = optimize.BuildQueryBscBorderSql(_tmpTableName, dateExpress, !isFilterChoosed, cityId);
             JobProgressListener.ReportWorkProgress("开始查询数据");
-            DbDataReader dr = AdoNetHelper.Instance.GetDataReader(queryString);
+            using (DbDataReader dr = AdoNetHelper.Instance.GetDataReader(queryString))
+            {
             double count = 0;
             while (dr.Read())
             {
@@ -124,6 +125,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.BorderOptimize
                 {
                     JobProgressListener.ReportWorkProgress("正在查询邻区数据，己经完成" + count.ToString());
                 }
+            }
             }
         }
 
