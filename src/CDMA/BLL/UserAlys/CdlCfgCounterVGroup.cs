@@ -33,7 +33,7 @@ namespace RNOP.UIDS.CDMA.BLL.UserAlys
 
         public static CdlCfgCounterVGroup GetById(int vGroupId, int vendorId, int versionId)
         {
-            return Builder.GetOne<CdlCfgCounterVGroup>(vGroupId.ToString() + vendorId.ToString() + versionId.ToString());
+            return Builder.GetOne<CdlCfgCounterVGroup>(vGroupId.ToString() + "_" + vendorId.ToString() + "_" + versionId.ToString());
         }
         #endregion
 
@@ -54,7 +54,7 @@ namespace RNOP.UIDS.CDMA.BLL.UserAlys
             get
             {
                 
-                return vGroupId.ToString()+vendorId.ToString()+versionId.ToString();
+                return vGroupId.ToString()+"_"+vendorId.ToString()+"_"+versionId.ToString();
             }
         }
 
