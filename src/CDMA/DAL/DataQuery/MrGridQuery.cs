@@ -23,6 +23,8 @@ namespace RNOP.UIDS.CDMA.DAL.DataQuery
             {
                 foreach (DataRow dr in tList.Rows)
                 {
+                    if (dr.IsNull(valueCol))
+                        continue;
                     points.Add(new GridPoint(int.Parse(dr["grid_row"].ToString()), int.Parse(dr["grid_col"].ToString())), float.Parse(dr[valueCol].ToString()));
                 }
             }
