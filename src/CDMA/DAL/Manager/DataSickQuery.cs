@@ -56,7 +56,7 @@ namespace RNOP.UIDS.CDMA.DAL.Manager
             string strFileName = string.Empty;
             if (!string.IsNullOrEmpty(sickElement.FileNames))
             {
-                strFileName = new FileInfo(sickElement.FileNames).Name;
+                strFileName = GetShortFileNames(sickElement.FileNames);
             }
             builder.AppendFormat("'{0}'", Quote(strFileName));
             builder.Append(")");
@@ -69,8 +69,8 @@ namespace RNOP.UIDS.CDMA.DAL.Manager
             builder.AppendFormat("time_stamp = {0},occured_time ={1},oid ='{2}' ,level_id ='{3}'," ,
                 AdoNetHelper.Instance.GetDateTimeExpression(sickElement.TimeStamp),
                 AdoNetHelper.Instance.GetDateTimeExpression(sickElement.OccuredTime), Quote(sickElement.Oid), Quote(sickElement.LevelId));
-            builder.AppendFormat("related_bsc = '{0} ',source_module ='{1} ',case_type = '{2}'," , Quote(GetRelatedBsc(sickElement.Oid,sickElement.LevelId)), Quote(sickElement.SourceModule), Quote(sickElement.CaseType));
-            builder.AppendFormat("config_info ='{0} ',para_info = '{1}' ,perf_info ='{2}' ,alarm_info ='{3}'," ,
+            builder.AppendFormat("related_bsc = '{0}',source_module ='{1}',case_type = '{2}'," , Quote(GetRelatedBsc(sickElement.Oid,sickElement.LevelId)), Quote(sickElement.SourceModule), Quote(sickElement.CaseType));
+            builder.AppendFormat("config_info ='{0}',para_info = '{1}' ,perf_info ='{2}' ,alarm_info ='{3}'," ,
                  Quote(sickElement.ConfigInfo),  Quote(sickElement.ParaInfo.ToString()),  Quote(sickElement.PerfInfo.ToString()),
                  Quote(sickElement.AlarmInfo.ToString()));
             builder.AppendFormat("measure ='{0}' ,work_id ='{1}',remark = '{2}'," , Quote(sickElement.Measure) ,  Quote(sickElement.WorkId) ,  Quote(sickElement.Remark));
@@ -78,11 +78,20 @@ namespace RNOP.UIDS.CDMA.DAL.Manager
             string strFileName = string.Empty;
             if (!string.IsNullOrEmpty(sickElement.FileNames))
             {
-                strFileName = new FileInfo(sickElement.FileNames).Name;
+                strFileName = GetShortFileNames(sickElement.FileNames);
             }
             builder.AppendFormat("filenames ='{0}'", Quote(strFileName));            
             builder.AppendFormat(" Where case_id = {0}", sickElement.CaseId);
             return builder.ToString();
+        }
+        private static string GetShortFileNames(string fileNames)
+        {
+            string[] parts = fileNames.Split(',');
+            for (int i = 0; i < parts.Length; i++)
+            {
+                parts[i] = new FileInfo(parts[i]).Name;
+            }
+            return string.Join(",", parts);
         }
         private static string GetDeleteSql(int caseid)
         {
