@@ -189,7 +189,7 @@ namespace RNOP.UIDS.CDMA.DAL.Template
                                     sql += " " + counter.TableName + "{0}." + counter.FieldName + pes.operatorString + pes.operatorValue + pes.nextLogic;
                                     temp = pes.nextLogic;
                                 }
-                                if (sql.EndsWith(temp))
+                                if (temp != null && sql.EndsWith(temp))
                                     sql = sql.Substring(0, sql.Length - temp.Length);
                                 sql += ") " + es.nextLogic;
                             }
