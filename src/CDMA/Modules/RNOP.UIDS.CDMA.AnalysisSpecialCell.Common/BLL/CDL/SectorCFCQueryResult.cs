@@ -109,7 +109,7 @@ namespace RNOP.UIDS.CDMA.BLL.CDL
                     newRow["s_5min"] = temp.Rows[i]["s_5min"];
                     newRow["cfc"] = temp.Rows[i]["cfc"];
                     if (i < temp.Rows.Count - 1)
-                        newRow["cfc_count"] = queryMDataTable2.Select("call_start_time < '" + temp.Rows[i + 1]["call_start_time"].ToString() + "' and s_hour =" + temp.Rows[i]["s_hour"].ToString() + " and s_5min = " + temp.Rows[i]["s_5min"].ToString() + " and cfc = " + temp.Rows[i]["cfc"].ToString()).Length;
+                        newRow["cfc_count"] = queryMDataTable2.Select("s_hour =" + temp.Rows[i]["s_hour"].ToString() + " and s_5min = " + temp.Rows[i]["s_5min"].ToString() + " and cfc = " + temp.Rows[i]["cfc"].ToString()).Length;
                     else
                         newRow["cfc_count"] = queryMDataTable2.Select("call_start_time >= '" + temp.Rows[i]["call_start_time"] + "' and s_hour =" + temp.Rows[i]["s_hour"].ToString() + " and s_5min = " + temp.Rows[i]["s_5min"].ToString() + " and cfc = " + temp.Rows[i]["cfc"].ToString()).Length;
                     queryMDataTable.Rows.Add(newRow);
@@ -193,7 +193,7 @@ namespace RNOP.UIDS.CDMA.BLL.CDL
                     newRow["s_5min"] = mdt.Rows[i]["s_5min"];
                     newRow["cfc"] = mdt.Rows[i]["cfc"];
                     if (i < mdt.Rows.Count - 1)
-                        newRow["cfc_count"] = queryMDataTable2.Select("call_start_time < '" + mdt.Rows[i + 1]["call_start_time"].ToString() + "' and s_hour =" + mdt.Rows[i]["s_hour"].ToString() + " and s_5min = " + mdt.Rows[i]["s_5min"].ToString() + " and cfc = " + mdt.Rows[i]["cfc"].ToString()).Length;
+                        newRow["cfc_count"] = queryMDataTable2.Select("s_hour =" + mdt.Rows[i]["s_hour"].ToString() + " and s_5min = " + mdt.Rows[i]["s_5min"].ToString() + " and cfc = " + mdt.Rows[i]["cfc"].ToString()).Length;
                     else
                         newRow["cfc_count"] = queryMDataTable2.Select("call_start_time >= '" + mdt.Rows[i]["call_start_time"] + "' and s_hour =" + mdt.Rows[i]["s_hour"].ToString() + " and s_5min = " + mdt.Rows[i]["s_5min"].ToString() + " and cfc = " + mdt.Rows[i]["cfc"].ToString()).Length;
                     queryMDataTable.Rows.Add(newRow);
@@ -279,7 +279,7 @@ namespace RNOP.UIDS.CDMA.BLL.CDL
                     newRow["s_5min"] = mdt.Rows[i]["s_5min"];
                     newRow["cfc"] = mdt.Rows[i]["cfc"];
                     if (i < mdt.Rows.Count - 1)
-                        newRow["cfc_count"] = queryMDataTable2.Select("call_start_time < '" + mdt.Rows[i + 1]["call_start_time"].ToString() + "' and s_hour =" + mdt.Rows[i]["s_hour"].ToString() + " and s_5min = " + mdt.Rows[i]["s_5min"].ToString() + " and cfc = " + mdt.Rows[i]["cfc"].ToString()).Length;
+                        newRow["cfc_count"] = queryMDataTable2.Select("s_hour =" + mdt.Rows[i]["s_hour"].ToString() + " and s_5min = " + mdt.Rows[i]["s_5min"].ToString() + " and cfc = " + mdt.Rows[i]["cfc"].ToString()).Length;
                     else
                         newRow["cfc_count"] = queryMDataTable2.Select("call_start_time >= '" + mdt.Rows[i]["call_start_time"] + "' and s_hour =" + mdt.Rows[i]["s_hour"].ToString() + " and s_5min = " + mdt.Rows[i]["s_5min"].ToString() + " and cfc = " + mdt.Rows[i]["cfc"].ToString()).Length;
                     queryMDataTable.Rows.Add(newRow);
@@ -361,7 +361,7 @@ namespace RNOP.UIDS.CDMA.BLL.CDL
                     newRow["s_5min"] = mdt.Rows[i]["s_5min"];
                     newRow["cfc"] = mdt.Rows[i]["cfc"];
                     if (i < mdt.Rows.Count - 1)
-                        newRow["cfc_count"] = queryMDataTable2.Select("call_start_time < '" + mdt.Rows[i + 1]["call_start_time"] + "' and s_hour =" + mdt.Rows[i]["s_hour"].ToString() + " and s_5min = " + mdt.Rows[i]["s_5min"].ToString() + " and cfc = " + mdt.Rows[i]["cfc"].ToString()).Length;
+                        newRow["cfc_count"] = queryMDataTable2.Select("s_hour =" + mdt.Rows[i]["s_hour"].ToString() + " and s_5min = " + mdt.Rows[i]["s_5min"].ToString() + " and cfc = " + mdt.Rows[i]["cfc"].ToString()).Length;
                     else
                         newRow["cfc_count"] = queryMDataTable2.Select("call_start_time >= '" + mdt.Rows[i]["call_start_time"] + "' and s_hour =" + mdt.Rows[i]["s_hour"].ToString() + " and s_5min = " + mdt.Rows[i]["s_5min"].ToString() + " and cfc = " + mdt.Rows[i]["cfc"].ToString()).Length;
                     queryMDataTable.Rows.Add(newRow);
@@ -829,6 +829,8 @@ namespace RNOP.UIDS.CDMA.BLL.CDL
                     String cfcType = String.Empty;
                     if (GetCfcDef(cfcvalue).CfcType == null || GetCfcDef(cfcvalue).CfcType.Trim() == String.Empty)
                         cfcType = "UnKnown";
+                    else
+                        cfcType = GetCfcDef(cfcvalue).CfcType;
                     if (!String.IsNullOrEmpty(cfcType))
                     {
                         int n = 0;
