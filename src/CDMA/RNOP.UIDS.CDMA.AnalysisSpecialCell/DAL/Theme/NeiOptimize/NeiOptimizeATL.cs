@@ -165,7 +165,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
                    tgt_pn
               from {0} a
              {1}
-             where pn = tgt_pn and pn > 0 and oid <> tgt_oid
+             where pn = tgt_pn and pn > 0 and a.oid <> tgt_oid
                and time_stamp = {2}
                {3}";
             string cityStr = string.Empty;
@@ -286,7 +286,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
 
                 if (sectorJoinOrIn.SqlBuildType == NeCollectionSqlBuildType.JoinTempTable)
                 {
-                    tmpSectorJoin = string.Format(" inner join {0} b on b.oid = a.oid", sectorJoinOrIn.SqlPart);
+                    tmpSectorJoin = string.Format(" inner join {0} s on s.oid = a.oid", sectorJoinOrIn.SqlPart);
                 }
                 else if (sectorJoinOrIn.SqlBuildType == NeCollectionSqlBuildType.InExp)
                 {
@@ -327,7 +327,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
                          where a.time_stamp = {4} {5} {6} {7} {8} {9}  {10} {11} {12}";
                 if (sectorJoinOrIn.SqlBuildType == NeCollectionSqlBuildType.JoinTempTable)
                 {
-                    tmpSectorJoin = string.Format(" inner join {0} b on b.oid = a.related_sector", sectorJoinOrIn.SqlPart);
+                    tmpSectorJoin = string.Format(" inner join {0} s on s.oid = a.related_sector", sectorJoinOrIn.SqlPart);
                 }
                 else if (sectorJoinOrIn.SqlBuildType == NeCollectionSqlBuildType.InExp)
                 {
@@ -341,7 +341,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
 
                 if (carrJoinOrIn.SqlBuildType == NeCollectionSqlBuildType.JoinTempTable)
                 {
-                    tmpCarrOidJoin = string.Format(" inner join {0} b on b.oid = a.oid", carrJoinOrIn.SqlPart);
+                    tmpCarrOidJoin = string.Format(" inner join {0} r on r.oid = a.oid", carrJoinOrIn.SqlPart);
                 }
                 else if (carrJoinOrIn.SqlBuildType == NeCollectionSqlBuildType.InExp)
                 {
@@ -436,7 +436,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
 
                 if (filter.SectorOid != null && filter.SectorOid.Length > 0)
                 {
-                    tmpSectorJoin = string.Format(" inner join {0} b on b.oid = a.tgt_oid", tmpSectorTableName);
+                    tmpSectorJoin = string.Format(" inner join {0} s on s.oid = a.tgt_oid", tmpSectorTableName);
                 }
                 #endregion
             }
@@ -473,7 +473,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
                          where a.time_stamp = {4} {5} {6} {7} {8} {9}";
                 if (filter.SectorOid != null && filter.SectorOid.Length > 0)
                 {
-                    tmpSectorJoin = string.Format(" inner join {0} b on b.oid = a.tgt_related_sector", tmpSectorTableName);
+                    tmpSectorJoin = string.Format(" inner join {0} s on s.oid = a.tgt_related_sector", tmpSectorTableName);
                 }
 
                 if (filter.CarrFreq.HasValue)
@@ -483,7 +483,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
 
                 if (filter.CarrOid != null && filter.CarrOid.Length > 0)
                 {
-                    tmpCarrOidJoin = string.Format(" inner join {0} b on b.oid = a.tgt_oid", tmpCarrOidTableName);
+                    tmpCarrOidJoin = string.Format(" inner join {0} r on r.oid = a.tgt_oid", tmpCarrOidTableName);
                 }
                 #endregion
             }
