@@ -347,7 +347,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme
                 foreach (DataRow row in polluteTable.Rows)
                 {
                     string omc = EscapeSqlLiteral(row["Omc"].ToString());
-                    if (Convert.ToInt32(row["Nrf3Ho"]) > 0)
+                    if (polluteTable.Columns.Contains("Nrf3Ho") && row["Nrf3Ho"] != DBNull.Value && Convert.ToInt32(row["Nrf3Ho"]) > 0)
                     {
                         string site = EscapeSqlLiteral(row["Nrf3Site"].ToString());
                         string paf = row["Nrf3Paf"].ToString();
@@ -363,7 +363,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme
                             resultTable.Rows.Add(newRow);
                         }
                     }
-                    if (Convert.ToInt32(row["Nrf4Ho"]) > 0)
+                    if (polluteTable.Columns.Contains("Nrf4Ho") && row["Nrf4Ho"] != DBNull.Value && Convert.ToInt32(row["Nrf4Ho"]) > 0)
                     {
                         string site = EscapeSqlLiteral(row["Nrf4Site"].ToString());
                         string paf = row["Nrf4Paf"].ToString();
@@ -379,7 +379,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme
                             resultTable.Rows.Add(newRow);
                         }
                     }
-                    if (Convert.ToInt32(row["Nrf5Ho"]) > 0)
+                    if (polluteTable.Columns.Contains("Nrf5Ho") && row["Nrf5Ho"] != DBNull.Value && Convert.ToInt32(row["Nrf5Ho"]) > 0)
                     {
                         string site = EscapeSqlLiteral(row["Nrf5Site"].ToString());
                         string paf = row["Nrf5Paf"].ToString();
