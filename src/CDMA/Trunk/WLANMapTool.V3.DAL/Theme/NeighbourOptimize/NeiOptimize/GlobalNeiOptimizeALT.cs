@@ -186,13 +186,14 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
         protected override string BuildQueryOfReverseAdjNoSql(string templateTableName, string timeStamp)
         {
             string subStringExp = RNOP.UIDS.DAL.Share.AdoNetHelper.Instance.GetSubStringFuncExpression("b.oid", "0", "length(b.oid)-2");
+            string tgtSubStringExp = RNOP.UIDS.DAL.Share.AdoNetHelper.Instance.GetSubStringFuncExpression("b.tgtoid", "0", "length(b.tgtoid)-2");
             string querySql = @"
                 select a.adj_no, b.oid,b.tgtoid
                   from {0} a, {1} b
                  where a.tgt_oid = {3}
-                   and a.oid = {3}
+                   and a.oid = {4}
                    and a.time_stamp = {2}";
-            return string.Format(querySql, this.GetParaTableName(), templateTableName, timeStamp, subStringExp);
+            return string.Format(querySql, this.GetParaTableName(), templateTableName, timeStamp, subStringExp, tgtSubStringExp);
         }
     }
 }
