@@ -260,8 +260,9 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.PilotPollution
             {
                 for (int i = 0; i < this._related_SiteIdFields.Length; i++)
                 {
-                    int ncellID = int.Parse(row[this._related_SiteIdFields[i]].ToString());
-                    int sectorID = int.Parse(row[this._related_SectorIdFields[i]].ToString());
+                    int ncellID, sectorID;
+                    if (!int.TryParse(row[this._related_SiteIdFields[i]].ToString(), out ncellID) || !int.TryParse(row[this._related_SectorIdFields[i]].ToString(), out sectorID))
+                        continue;
                     CSector sector = CSector.GetByCellIdAndSectorId(currentBscId, ncellID, sectorID);
                     if (sector != null && !result.Contains(sector))
                         result.Add(sector);
