@@ -78,16 +78,16 @@ namespace RNOP.UIDS.CDMA.DAL.Theme
                 }
             }
 
-            if (bscOids.Length > 0)
+            if (bscOids.Length > 0 || tmpTableName.Trim() == "")
             {
                 sbSql.Append(" from ").Append(tableName);
             }
             else
             {
-                sbSql.Append(" from ").Append(tableName).Append(",");
+                sbSql.Append(" from ").Append(tableName).Append(",").Append(tmpTableName);
             }
             //临时表
-            sbSql.Append(tmpTableName).Append("  where  time_stamp=").Append(AdoNetHelper.Instance.GetDateExpression(timeStamp));
+            sbSql.Append("  where  time_stamp=").Append(AdoNetHelper.Instance.GetDateExpression(timeStamp));
             sbSql.Append(" and city_id=").Append(cityId.ToString());
 
             //BSC
