@@ -99,7 +99,14 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.Synthetic
                                 ds.Tables.Add(mdata);
 
                                 List<string> yColumns = new List<string>();
-                                ds.Tables.Add(mdata.SelectGroupByInto("TAdd分布统计", string.Format("count({0}) 出现次数,{0} TAdd", hashtable[sTableName]), "", hashtable[sTableName].ToString()));
+                                MDataTable distribution = mdata.SelectGroupByInto("TAdd分布统计", string.Format("count({0}) 出现次数,{0} TAdd", hashtable[sTableName]), "", hashtable[sTableName].ToString());
+                                if (ds.Tables.Contains("TAdd分布统计"))
+                                {
+                                    distribution.Merge(ds.Tables["TAdd分布统计"]);
+                                    ds.Tables.Remove("TAdd分布统计");
+                                    distribution = distribution.SelectGroupByInto("TAdd分布统计", "sum(出现次数) 出现次数,TAdd", "", "TAdd");
+                                }
+                                ds.Tables.Add(distribution);
                                 yColumns.Add("出现次数");
 
                                 ChartDescriptor chart = new ChartDescriptor("分布图", ChartTypes.Pie, "TAdd分布统计", "TAdd", yColumns);
