@@ -126,7 +126,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
             else
             {
                 m_sqlBuildType = NeCollectionSqlBuildType.InExp;
-                SqlPart = "'" + NeiOptimizeBaseHelper.JoinArray(cellOids, "','") + "'";
+                SqlPart = "'" + NeiOptimizeBaseHelper.JoinArray(Array.ConvertAll<string, string>(cellOids, s => s == null ? s : s.Replace("'", "''")), "','") + "'";
             }
             
         }
