@@ -406,12 +406,12 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
                 inBtsSql = string.Format(" and {0}.related_bts in ({1})", "a", btsJoinOrIn.SqlPart);
 
             if (sectorJoinOrIn.SqlBuildType == NeCollectionSqlBuildType.JoinTempTable)
-                joinSectorSql = string.Format(" inner join {0} b on b.oid = a.related_sector", sectorJoinOrIn.SqlPart);
+                joinSectorSql = string.Format(" inner join {0} c on c.oid = a.related_sector", sectorJoinOrIn.SqlPart);
             else if (sectorJoinOrIn.SqlBuildType == NeCollectionSqlBuildType.InExp)
                 inSectorSql = string.Format(" and {0}.related_sector in ({1})", "a", sectorJoinOrIn.SqlPart);
 
             if (carrJoinOrIn.SqlBuildType == NeCollectionSqlBuildType.JoinTempTable)
-                joinCarrSql = string.Format(" inner join {0} b on b.oid = a.oid", carrJoinOrIn.SqlPart);
+                joinCarrSql = string.Format(" inner join {0} d on d.oid = a.oid", carrJoinOrIn.SqlPart);
             else if (carrJoinOrIn.SqlBuildType == NeCollectionSqlBuildType.InExp)
                 inCarrSql = string.Format(" and {0}.oid in ({1})", "a", carrJoinOrIn.SqlPart);
             #endregion
@@ -503,7 +503,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
                                         union 
 
                                         {1}";
-                    sqlStr = string.Format(sqlTail, sqlStr1, sqlStr2);
+                    sqlStr = string.IsNullOrEmpty(sqlStr2) ? sqlStr1 : string.Format(sqlTail, sqlStr1, sqlStr2);
                     break;
             }
             #endregion
@@ -550,9 +550,9 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
                 carrFrenqency = string.Format("and {0}.tgt_carr_freq = {1}", "a", filter.CarrFreq.Value);
 
             if (filter.SectorOid != null && filter.SectorOid.Length > 0)
-                joinSectorSql = string.Format(" inner join {0} b on b.oid = a.tgt_related_sector", tmpSectorTableName);
+                joinSectorSql = string.Format(" inner join {0} c on c.oid = a.tgt_related_sector", tmpSectorTableName);
             if (filter.CarrOid != null && filter.CarrOid.Length > 0)
-                joinCarrSql = string.Format(" inner join {0} b on b.oid = a.tgt_oid", tmpCarrOidTableName);
+                joinCarrSql = string.Format(" inner join {0} d on d.oid = a.tgt_oid", tmpCarrOidTableName);
 
             const string sqlCommon = @"                        
                         select a.oid,
