@@ -120,10 +120,11 @@ namespace RNOP.UIDS.CDMA.DAL.Theme
                 sb.Append("(");
                 foreach (uint hour in alysTime.Hours)
                 {
+                    DateTime endTime = alysTime.EndDate.Date.AddHours(hour + 1);
                     sb.AppendFormat(" (t.call_start_time >= to_date('{0} {1}:00:00', 'YYYY-MM-DD hh24:mi:ss') and "
                          + " t.call_start_time <  to_date('{2} {3}:00:00', 'YYYY-MM-DD hh24:mi:ss')) or",
-                         alysTime.StartDate.ToShortDateString(), hour, alysTime.EndDate.ToShortDateString(),
-                         hour + 1);
+                         alysTime.StartDate.ToShortDateString(), hour, endTime.ToShortDateString(),
+                         endTime.Hour);
                 }
                 string strSql = sb.ToString();
                 strSql = strSql.Substring(0, strSql.Length - 3) + ")";
