@@ -330,7 +330,7 @@ namespace RNOP.UIDS.CDMA.Model.Service
                 _serviceDesc = doc.SelectSingleNode(rootName + "/SERVICE_INSTANCE/SERVICE_DESC").InnerText;
 
                 _serviceContent = new Dictionary<string, object>();
-                if (doc.SelectSingleNode(rootName + "/SERVICE_INSTANCE/SERVICE_CONTENT").FirstChild.HasChildNodes != false)
+                if (doc.SelectSingleNode(rootName + "/SERVICE_INSTANCE/SERVICE_CONTENT").FirstChild != null && doc.SelectSingleNode(rootName + "/SERVICE_INSTANCE/SERVICE_CONTENT").FirstChild.HasChildNodes != false)
                 {
                     if (_serviceID == 604)
                     {
@@ -358,7 +358,9 @@ namespace RNOP.UIDS.CDMA.Model.Service
             }
             else if (rootName.ToUpper() == "SERVICE")
             {
-                if (doc.SelectSingleNode(rootName).FirstChild.HasChildNodes != false)
+                if (_serviceContent == null)
+                    _serviceContent = new Dictionary<string, object>();
+                if (doc.SelectSingleNode(rootName).FirstChild != null && doc.SelectSingleNode(rootName).FirstChild.HasChildNodes != false)
                 {
                     foreach (object temNode in doc.SelectSingleNode(rootName).FirstChild.ChildNodes)
                     {
