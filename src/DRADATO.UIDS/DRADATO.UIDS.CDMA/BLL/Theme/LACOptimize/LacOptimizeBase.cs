@@ -250,11 +250,13 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.LACOptimize
             timeRange.StartField = timeRange.EndField = "start_time";
             sqlBuilder.AppendFormat("select  Round(avg(maxval),4) from (select max({0}) as maxval from {1} where {2} and city_Id = {3} group by oid) a",
                 attrDef.FieldName, attrDef.TableName + "_3", timeRange.ToString(), _cityId);
-            DbDataReader reader = AdoNetHelper.Instance.GetDataReader(sqlBuilder.ToString());
-            while (reader.Read())
+            using (DbDataReader reader = AdoNetHelper.Instance.GetDataReader(sqlBuilder.ToString()))
             {
-                double r = 0;
-                if (double.TryParse(reader[0].ToString(),out r)) return r;
+                while (reader.Read())
+                {
+                    double r = 0;
+                    if (double.TryParse(reader[0].ToString(),out r)) return r;
+                }
             }
             return null;
         }
@@ -265,11 +267,13 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.LACOptimize
             StringBuilder sqlBuilder = new StringBuilder(100);
             sqlBuilder.AppendFormat("select {0} from {1} where time_stamp={2} and city_id={3} and rownum<=1",
                 attrDef.FieldName, attrDef.TableName, AdoNetHelper.Instance.GetDateExpression(dt), _cityId);
-            DbDataReader reader = AdoNetHelper.Instance.GetDataReader(sqlBuilder.ToString());
-            while (reader.Read())
+            using (DbDataReader reader = AdoNetHelper.Instance.GetDataReader(sqlBuilder.ToString()))
             {
-                double r = 0;
-                if (double.TryParse(reader[0].ToString(), out r)) return r;
+                while (reader.Read())
+                {
+                    double r = 0;
+                    if (double.TryParse(reader[0].ToString(), out r)) return r;
+                }
             }
             return null;
         }
@@ -280,11 +284,13 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.LACOptimize
             StringBuilder sqlBuilder = new StringBuilder(100);
             sqlBuilder.AppendFormat("select round(avg(maxval),3) from (select max({0}) as maxval from {1} where time_stamp={2} and city_Id = {3} group by oid) a",
                 attrDef.FieldName, attrDef.TableName, AdoNetHelper.Instance.GetDateExpression(dt), _cityId);
-            DbDataReader reader = AdoNetHelper.Instance.GetDataReader(sqlBuilder.ToString());
-            while (reader.Read())
+            using (DbDataReader reader = AdoNetHelper.Instance.GetDataReader(sqlBuilder.ToString()))
             {
-                double r = 0;
-                if (double.TryParse(reader[0].ToString(), out r)) return r;
+                while (reader.Read())
+                {
+                    double r = 0;
+                    if (double.TryParse(reader[0].ToString(), out r)) return r;
+                }
             }
             return null;
         }
@@ -295,11 +301,13 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.LACOptimize
             StringBuilder sqlBuilder = new StringBuilder(100);
             sqlBuilder.AppendFormat("select round(avg({0}),4) as maxval from {1} where time_stamp={2} and city_Id = {3} ",
                 attrDef.FieldName, attrDef.TableName, AdoNetHelper.Instance.GetDateExpression(dt), _cityId);
-            DbDataReader reader = AdoNetHelper.Instance.GetDataReader(sqlBuilder.ToString());
-            while (reader.Read())
+            using (DbDataReader reader = AdoNetHelper.Instance.GetDataReader(sqlBuilder.ToString()))
             {
-                double r = 0;
-                if (double.TryParse(reader[0].ToString(), out r)) return r;
+                while (reader.Read())
+                {
+                    double r = 0;
+                    if (double.TryParse(reader[0].ToString(), out r)) return r;
+                }
             }
             return null;
 
@@ -402,11 +410,13 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.LACOptimize
             sqlBuilder.AppendFormat("select {0} as LacId, count(*) as lacSize from {1} where city_id = {2} and time_stamp={3} group by {0}",
                 attrDef.FieldName, attrDef.TableName, _cityId, AdoNetHelper.Instance.GetDateExpression(dt));
             JobProgressListener.ReportWorkProgress("正在检查");
-            DbDataReader reader = AdoNetHelper.Instance.GetDataReader(sqlBuilder.ToString());
-            while(reader.Read())
+            using (DbDataReader reader = AdoNetHelper.Instance.GetDataReader(sqlBuilder.ToString()))
             {
-                JudgeEveryLacSize(dtResult, standardLacSize4, standardLacSize3,
-                    reader[0] as string, double.Parse(reader[1].ToString()));
+                while(reader.Read())
+                {
+                    JudgeEveryLacSize(dtResult, standardLacSize4, standardLacSize3,
+                        reader[0] as string, double.Parse(reader[1].ToString()));
+                }
             }
             return dtResult;
         }
