@@ -305,7 +305,7 @@ namespace RNOP.UIDS.CDMA.DAL.DataMgr
             string sTime = AdoNetHelper.Instance.GetDateExpression(timeFilter.startTime);
             string eTime = AdoNetHelper.Instance.GetDateExpression(timeFilter.endTime);
 
-            string strSql = "select oid,'' lcName,time_stamp, '' paraName ," + filedName + " as paraValue "
+            string strSql = "select oid,'' lcName,time_stamp, '' paraName ," + (string.IsNullOrEmpty(filedName) ? "''" : filedName) + " as paraValue "
                     + " from " + dataTable.ObjectName + " where  "
                     + sb.ToString() + " and time_stamp>=" + sTime + "and time_stamp<=" + eTime;
 
@@ -516,7 +516,7 @@ namespace RNOP.UIDS.CDMA.DAL.DataMgr
                 {
                     strMiddleTable = AdoNetHelper.Instance.SaveMiddleTempTable(objOid, "cellOid", "tableObj");
 
-                    strSql = "select distinct " + keylist + "," + paraField + " from " + dataTable.ObjectName + " a ,"
+                    strSql = "select count(distinct " + paraField + ") from " + dataTable.ObjectName + " a ,"
                        + strMiddleTable + " m where a.oid=m.cellOid and time_stamp>="
                        + (AdoNetHelper.Instance.GetDateExpression(timeFilter.startTime)) + " and time_stamp<="
                        + (AdoNetHelper.Instance.GetDateExpression(timeFilter.endTime));
@@ -552,7 +552,7 @@ namespace RNOP.UIDS.CDMA.DAL.DataMgr
             {
                 Console.WriteLine(e.Message);
             }
-            int i = System.Convert.ToInt32(dt.Rows[0][0]);
+            int i = dt.Rows.Count > 0 ? System.Convert.ToInt32(dt.Rows[0][0]) : 0;
             if (i > 1)
             {
                 return true;
