@@ -264,6 +264,7 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
                 XmlNodeList groupList = doc.SelectNodes(groupXpathExpression);
                 foreach (XmlNode thisNode in groupList)
                 {
+                    groupId = "";
                     if (thisNode.Attributes["group_id"] != null)
                     {
                         groupId = Convert.ToString(thisNode.Attributes["group_id"].Value);
@@ -415,6 +416,8 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
             XmlNodeList groupList = doc.SelectNodes(groupXpathExpression);
             foreach (XmlNode thisNode in groupList)
             {
+                groupId2 = "";
+                groupDef = "";
                 if (thisNode.Attributes["group_id"] != null && thisNode.Attributes["group_name"] != null && thisNode.Attributes["cfc_id"] != null)
                 {
                     groupId2 = Convert.ToString(thisNode.Attributes["group_id"].Value);
