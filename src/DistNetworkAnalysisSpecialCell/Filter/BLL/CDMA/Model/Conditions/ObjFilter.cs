@@ -79,6 +79,7 @@ namespace RNOP.UIDS.CDMA.Model.Conditions
             }
             else
             {
+                CellOid = null;
                 createMiddleTableSql = GetMiddleTempTableAndSql("", "");
             }
             return createMiddleTableSql;
@@ -315,7 +316,7 @@ namespace RNOP.UIDS.CDMA.Model.Conditions
             {
                 createMiddleTableSql = "  where 0=1 ";
             }
-            if (carrFreq != null && carrFreq.ToString().Trim() != "" && IsNumericValue(carrFreq))
+            if (carrFreq != null && carrFreq.ToString().Trim() != "" && carrFreq.Trim() != "0" && IsNumericValue(carrFreq))
             {
                 createMiddleTableSql += string.Format("and ( c.carr_freq={0}  or  c.tgt_carr_freq={0} )", carrFreq);
             }
