@@ -55,7 +55,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.SWParaOptimize
                  
                 double pro = 0;
                  
-                DbDataReader dr = AdoNetHelper.Instance.GetDataReader(sql);
+                using (DbDataReader dr = AdoNetHelper.Instance.GetDataReader(sql))
                 
                 while (dr.Read())
                 {
@@ -255,9 +255,9 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.SWParaOptimize
                 }
                 sql += " and a.time_stamp=" + AdoNetHelper.Instance.GetDateExpression( timeStamp );
 
-                DbDataReader dr = AdoNetHelper.Instance.GetDataReader(sql);
-                
                 int count = 0;
+                
+                using (DbDataReader dr = AdoNetHelper.Instance.GetDataReader(sql))
                 while (dr.Read())
                 {
                     if (JobProgressListener.CheckPauseAndAbort() )
