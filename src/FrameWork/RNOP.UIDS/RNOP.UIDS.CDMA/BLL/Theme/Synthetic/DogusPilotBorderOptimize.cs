@@ -228,7 +228,8 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.Synthetic
            //查询数据并添加到返回的DataTable里
            ReportProgress("开始查询数据");
 
-           System.Data.Common.DbDataReader dr = AdoNetHelper.Instance.GetDataReader(quSql);
+           using (System.Data.Common.DbDataReader dr = AdoNetHelper.Instance.GetDataReader(quSql))
+           {
 
            double i = 0;
 
@@ -244,6 +245,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.Synthetic
                {
                    ReportProgress("正在查询邻区数据，己经完成" + i.ToString());
                }
+           }
            }
        }
 
