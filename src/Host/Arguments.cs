@@ -38,7 +38,7 @@ namespace RNOP.UIDS.CDMA.Host
                 return ReadTable(text, type);
             Type element = ElementType(type);
             if (element == typeof(DataRow))
-                return ReadTable(text, typeof(DataTable)).Rows.Cast<DataRow>().ToList();
+                return type.IsArray ? (object)ReadTable(text, typeof(DataTable)).Rows.Cast<DataRow>().ToArray() : ReadTable(text, typeof(DataTable)).Rows.Cast<DataRow>().ToList();
             if (element != null)
             {
                 string[] items = text == "[]" || text == "" ? new string[0] : Split(text, ',');
