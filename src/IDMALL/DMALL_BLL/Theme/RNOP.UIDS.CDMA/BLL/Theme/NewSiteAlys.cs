@@ -42,6 +42,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme
                 dtRet = queryDt.Clone();
             // 剔除重复
             List<string> oids = new List<string>();
+            if (queryDt != null)
             foreach (DataRow row in queryDt.Rows)
             {
                 string oid = row["oid"].ToString();
@@ -169,9 +170,10 @@ namespace RNOP.UIDS.CDMA.BLL.Theme
                 if (longitude > 0 || latitude > 0)
                 {
                     IList<CBts> btss = CBts.GetListByCity(cityId);
+                    IList<string> neiOids = NewSiteAlysQuery.GetNeiSites(bts, birth);
                     foreach (CBts boid in btss)
                     {
-                        if (boid.Oid == btsOid)
+                        if (boid.Oid == btsOid || !neiOids.Contains(boid.Oid))
                             continue;
                         DataRow dr = dt.NewRow();
                         dr["oid"] = boid.Oid;
