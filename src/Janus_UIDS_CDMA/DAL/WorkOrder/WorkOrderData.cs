@@ -212,8 +212,10 @@ namespace RNOP.UIDS.CDMA.DAL.WorkOrder
                     valuesPart += string.Format("{0},", Share.AdoNetHelper.Instance.GetDateTimeExpression(DateTime.Parse(item.Value.ToString())));
                     break;
                   case 6:
+                    valuesPart += "null,";
                     break;
                   case 10:
+                    valuesPart += "null,";
                     break;
                   default:
                     valuesPart += "null,";
@@ -844,7 +846,7 @@ namespace RNOP.UIDS.CDMA.DAL.WorkOrder
       try
       {
         string sql = string.Format(SqlContent.sqlGetDept, cityId);
-        DbDataReader dr = Share.AdoNetHelper.Instance.GetDataReader(sql);
+        using (DbDataReader dr = Share.AdoNetHelper.Instance.GetDataReader(sql))
         while (dr.Read())
         {
           string str = dr.GetString(0);
@@ -875,7 +877,7 @@ namespace RNOP.UIDS.CDMA.DAL.WorkOrder
       try
       {
         string sql = string.Format(SqlContent.sqlGetPerson, EscapeSql(deptName));
-        DbDataReader dr = Share.AdoNetHelper.Instance.GetDataReader(sql);
+        using (DbDataReader dr = Share.AdoNetHelper.Instance.GetDataReader(sql))
         while (dr.Read())
         {
           string perId = dr.GetString(0);
