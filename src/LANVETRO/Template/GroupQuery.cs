@@ -152,16 +152,16 @@ namespace RNOP.UIDS.CDMA.DAL.Template
                                 StringBuilder sbstruct = new StringBuilder(expStruct.perfES.Length * 20);
                                 foreach (PerfExpStruct pExpStruct in expStruct.perfES)
                                 {
-                                    if (structLogical.Length > 0)
-                                    {
-                                        sbstruct.AppendFormat(" {0} ", structLogical);
-                                    }
                                     PlatPmCounterDef temppmcounter = PlatPmCounterDef.GetById(pExpStruct.field);
                                     if (temppmcounter == null)
                                     {
                                     }
                                     else
                                     {
+                                        if (structLogical.Length > 0)
+                                        {
+                                            sbstruct.AppendFormat(" {0} ", structLogical);
+                                        }
                                         if (temppmcounter.CounterType == 3)
                                         {
                                             sbstruct.Append(" 1=1 ");
@@ -232,16 +232,16 @@ namespace RNOP.UIDS.CDMA.DAL.Template
                                 StringBuilder sbstruct = new StringBuilder(expStruct.perfES.Length * 20);
                                 foreach (PerfExpStruct pExpStruct in expStruct.perfES)
                                 {
-                                    if (structLogical.Length > 0)
-                                    {
-                                        sbstruct.AppendFormat(" {0} ", structLogical);
-                                    }
                                     PlatPmCounterDef temppmcounter = PlatPmCounterDef.GetById(pExpStruct.field);
                                     if (temppmcounter == null)
                                     {
                                     }
                                     else
                                     {
+                                        if (structLogical.Length > 0)
+                                        {
+                                            sbstruct.AppendFormat(" {0} ", structLogical);
+                                        }
                                         sbstruct.AppendFormat(" @{0}@ {1} {2} ", temppmcounter.CounterId, pExpStruct.operatorString, pExpStruct.operatorValue);
                                         structLogical = pExpStruct.nextLogic;
                                     }
