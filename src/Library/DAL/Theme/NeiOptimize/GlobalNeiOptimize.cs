@@ -1277,7 +1277,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
                     isSameSite = 1;
                 }
                 this._dtOriginalAdjList.Rows.Add(srcSector.Oid, srcSector.CarrFreq, srcSector.Pn, 0,
-                                                 item.Key, sector.CarrFreq, sector.Pn,
+                                                 item.Value.TgtSectorOid, sector.CarrFreq, sector.Pn,
                                                  srcSector.RelatedBts, sector.RelatedBts,
                                                  item.Value.SrcCarrOid, item.Value.TgtCarrOid, "add", isSameSite,
                                                  item.Value.SwitchTimes, item.Value.SwitchPercent,
@@ -1316,8 +1316,9 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
             {
                 string carrOid = srcRow["carrOid"].ToString();
                 string tgtCarrOid = item + carrOid.Substring(carrOid.LastIndexOf("."));
+                CSector tgtSector = GetSectorByOid(item);
                 DataRow r = this._dtOriginalAdjList.Rows.Add(srcRow[0], srcRow[1], srcRow[2],
-                                                 -1, item, srcRow[1], srcRow[2],
+                                                 -1, item, srcRow[1], tgtSector == null ? srcRow[2] : (object)tgtSector.Pn,
                                                  srcRow["relatedBts"], srcRow["relatedBts"],
                                                  carrOid, tgtCarrOid, "add", 1,0,0,0);
 
@@ -1431,7 +1432,8 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
             CreateAdjQuerySql(ref querySql, _tmpTableName, cityId, timeStampString, _carrFreq,isFilterChoosed);
 
             JobProgressListener.ReportWorkProgress("开始查询数据");
-            System.Data.Common.DbDataReader tempDataReader = AdoNetHelper.Instance.GetDataReader(querySql);
+            using (System.Data.Common.DbDataReader tempDataReader = AdoNetHelper.Instance.GetDataReader(querySql))
+            {
             List<string> tempColumns = NeiOptimizeBaseHelper.GetColumnsFromDbDataReader(tempDataReader);
             double successCount = 0;
             while (tempDataReader.Read())
@@ -1446,6 +1448,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
                 {
                     JobProgressListener.ReportWorkProgress("正在查询邻区数据，己经完成" + successCount.ToString());
                 }
+            }
             }
         }
 
