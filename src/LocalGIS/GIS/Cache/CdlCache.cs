@@ -116,15 +116,19 @@ namespace RNOP.UIDS.CDMA.BLL.GIS.Cache
                 {//l模拟一次事物一起提交
                     m_transaction.Commit();
                 }
+            }
+            catch (Exception exc)
+            {
+                LogHandle.Error(exc);
+                throw;
+            }
+            finally
+            {
                 if (m_connection != null)
                 {
                     m_connection.Close();
                     m_connection.Dispose();
                 }
-            }
-            catch (Exception exc)
-            {
-                LogHandle.Error(exc);
             }
         }
 
@@ -227,6 +231,8 @@ namespace RNOP.UIDS.CDMA.BLL.GIS.Cache
                 catch (Exception exc)
                 {
                     System.Windows.Forms.MessageBox.Show(exc.ToString());
+                    h.ExecuteNonQuery("drop table " + tableName);
+                    throw;
                 }
                 #endregion
             }
