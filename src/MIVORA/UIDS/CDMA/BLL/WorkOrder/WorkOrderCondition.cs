@@ -35,6 +35,7 @@ namespace RNOP.UIDS.CDMA.BLL.WorkOrder
         /// <returns></returns>
         public override string ToString()
         {
+            if (_strFilter != null) return _strFilter;
             return GetTextByCounterFilter();
         }
         private string GetTextByCounterFilter()
