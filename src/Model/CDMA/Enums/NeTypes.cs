@@ -12,7 +12,14 @@ namespace RNOP.UIDS.CDMA.Model.Enums
         public static NeTypes GetNeTypesByLevelId(string levelId)
         {
             PlatObjLevel obj = PlatObjLevel.GetById(levelId);
-            object name = Enum.Parse(typeof(NeTypes), obj.LeveLName, true);
+            object name = null;
+            try
+            {
+                name = Enum.Parse(typeof(NeTypes), obj.LeveLName, true);
+            }
+            catch (ArgumentException)
+            {
+            }
 
             if (name == null)
             {
@@ -29,7 +36,14 @@ namespace RNOP.UIDS.CDMA.Model.Enums
         /// </summary>
         public static NeTypes GetNeTypesByName(string neTypeName)
         {
-            object name = Enum.Parse(typeof(NeTypes), neTypeName, true);
+            object name = null;
+            try
+            {
+                name = Enum.Parse(typeof(NeTypes), neTypeName, true);
+            }
+            catch (ArgumentException)
+            {
+            }
             if (name == null)
             {
                 return NeTypes.None;
