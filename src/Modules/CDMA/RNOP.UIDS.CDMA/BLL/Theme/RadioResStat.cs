@@ -119,12 +119,14 @@ namespace RNOP.UIDS.CDMA.BLL.Theme
             {
                 
                 var tmpRow=resChangetable.NewRow();
+                if (!referenceDictionary.ContainsKey(statTable.Rows[n]["对象名称"].ToString()))
+                    continue;
                 for (int m = 0; m < statTable.Columns.Count - 2; m++)
                 {
                     tmpRow["对象名称"] = statTable.Rows[n][0].ToString();
                     tmpRow[m*3+1] = statDictionary[tmpRow["对象名称"].ToString()][m + 2].ToString();
                     tmpRow[m*3+2] = referenceDictionary[tmpRow["对象名称"].ToString()][m + 2].ToString();
-                    if (tmpRow[m * 3 + 2].ToString() == "")
+                    if (tmpRow[m * 3 + 2].ToString() == "" || tmpRow[m * 3 + 1].ToString() == "")
                         return null;
                     tmpRow[m*3+3] = Math.Abs(int.Parse(tmpRow[m*3+2].ToString()) - int.Parse(tmpRow[m * 3 + 1].ToString()));
                 }
