@@ -202,6 +202,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme
             catch (Exception ex)
             {
                 Console.WriteLine(ex.Message);
+                throw;
             }
 
             resultDt.TableName = "DTRepeaterAlysResult";
@@ -451,6 +452,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme
             catch (Exception ex)
             {
                 Console.WriteLine(ex.Message);
+                throw;
             }
 
             resultDt.TableName = "DTRepeaterAlysResult";
