@@ -519,7 +519,7 @@ namespace ELVOLIX.UIDS.CDMA.DAL.Theme.NeiOptimize
 
                 if (sectorJoinOrIn.SqlBuildType == NeCollectionSqlBuildType.JoinTempTable)
                 {
-                    joinTables2 = string.Format(" inner join {0} b on b.oid = a.related_sector", sectorJoinOrIn.SqlPart);
+                    joinTables2 = string.Format(" inner join {0} c on c.oid = a.related_sector", sectorJoinOrIn.SqlPart);
                 }
                 else if (sectorJoinOrIn.SqlBuildType == NeCollectionSqlBuildType.InExp)
                 {
@@ -533,7 +533,7 @@ namespace ELVOLIX.UIDS.CDMA.DAL.Theme.NeiOptimize
 
                 if (carrJoinOrIn.SqlBuildType == NeCollectionSqlBuildType.JoinTempTable)
                 {
-                    joinTables3 = string.Format(" inner join {0} b on b.oid = a.oid", carrJoinOrIn.SqlPart);
+                    joinTables3 = string.Format(" inner join {0} d on d.oid = a.oid", carrJoinOrIn.SqlPart);
                 }
                 else if (carrJoinOrIn.SqlBuildType == NeCollectionSqlBuildType.InExp)
                 {
@@ -570,7 +570,7 @@ namespace ELVOLIX.UIDS.CDMA.DAL.Theme.NeiOptimize
 
                 if (sectorJoinOrIn.SqlBuildType == NeCollectionSqlBuildType.JoinTempTable)
                 {
-                    joinTables2 = string.Format(" inner join {0} b on b.oid = a.oid", sectorJoinOrIn.SqlPart);
+                    joinTables2 = string.Format(" inner join {0} c on c.oid = a.oid", sectorJoinOrIn.SqlPart);
                 }
                 else if (sectorJoinOrIn.SqlBuildType == NeCollectionSqlBuildType.InExp)
                 {
@@ -670,7 +670,7 @@ namespace ELVOLIX.UIDS.CDMA.DAL.Theme.NeiOptimize
 
                 if (filter.SectorOid != null && filter.SectorOid.Length > 0)
                 {
-                    joinTables2 = string.Format(" inner join {0} b on b.oid = a.tgt_related_sector", tmpSectorTableName);
+                    joinTables2 = string.Format(" inner join {0} c on c.oid = a.tgt_related_sector", tmpSectorTableName);
                 }
 
                 if (filter.CarrFreq != null)
@@ -680,7 +680,7 @@ namespace ELVOLIX.UIDS.CDMA.DAL.Theme.NeiOptimize
 
                 if (filter.CarrOid != null && filter.CarrOid.Length > 0)
                 {
-                    joinTables3 = string.Format(" inner join {0} b on b.oid = a.tgt_oid", tmpCarrOidTableName);
+                    joinTables3 = string.Format(" inner join {0} d on d.oid = a.tgt_oid", tmpCarrOidTableName);
                 }
                 #endregion
             }
@@ -712,7 +712,7 @@ namespace ELVOLIX.UIDS.CDMA.DAL.Theme.NeiOptimize
 
                 if (filter.SectorOid != null && filter.SectorOid.Length > 0)
                 {
-                    joinTables2 = string.Format(" inner join {0} b on b.oid = a.tgt_oid", tmpSectorTableName);
+                    joinTables2 = string.Format(" inner join {0} c on c.oid = a.tgt_oid", tmpSectorTableName);
                 }
             }
             #endregion
