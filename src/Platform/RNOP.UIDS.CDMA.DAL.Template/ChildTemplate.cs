@@ -24,7 +24,7 @@ namespace RNOP.UIDS.CDMA.DAL.Template
 
         public static MDataTable GetAreaTemplataInfoByModlID(string modlId)
         {
-            return Query(SqlContent.modlRegionInfoSql + " where nearea_modl_id=" + modlId);
+            return Query(SqlContent.modlRegionInfoSql + " where nearea_modl_id='" + Escape(modlId) + "'");
         }
 
         public static MDataTable GetSimpleAreaTemplataInfo(string analysisName)
@@ -42,7 +42,7 @@ namespace RNOP.UIDS.CDMA.DAL.Template
 
         public static bool DeleteAreaMdl(string modlId)
         {
-            return AdoNetHelper.Instance.DoExecute("delete from mod_pmq_nearea_list_info where nearea_modl_id=" + modlId) > 0;
+            return AdoNetHelper.Instance.DoExecute("delete from mod_pmq_nearea_list_info where nearea_modl_id='" + Escape(modlId) + "'") > 0;
         }
 
         #endregion
@@ -56,7 +56,7 @@ namespace RNOP.UIDS.CDMA.DAL.Template
 
         public static MDataTable GetExpressionTemplataInfoByModlID(string modlId)
         {
-            return Query(SqlContent.modlExpressionInfoSql + " where guide_modl_id=" + modlId);
+            return Query(SqlContent.modlExpressionInfoSql + " where guide_modl_id='" + Escape(modlId) + "'");
         }
 
         public static MDataTable GetSimpleExpressionTemplataInfo(string analysisName)
@@ -85,7 +85,7 @@ namespace RNOP.UIDS.CDMA.DAL.Template
 
         public static bool DeleteGuidMdl(string modlId)
         {
-            return AdoNetHelper.Instance.DoExecute("delete from mod_pmq_guide_info where guide_modl_id=" + modlId) > 0;
+            return AdoNetHelper.Instance.DoExecute("delete from mod_pmq_guide_info where guide_modl_id='" + Escape(modlId) + "'") > 0;
         }
 
         #endregion
@@ -99,7 +99,7 @@ namespace RNOP.UIDS.CDMA.DAL.Template
 
         public static MDataTable GetResultTemplataInfoByModlID(string modlId)
         {
-            return Query(SqlContent.modlResultInfoSql + " where result_modl_id=" + modlId);
+            return Query(SqlContent.modlResultInfoSql + " where result_modl_id='" + Escape(modlId) + "'");
         }
 
         public static MDataTable GetSimpleResultTemplataInfo(string analysisName)
@@ -123,7 +123,7 @@ namespace RNOP.UIDS.CDMA.DAL.Template
 
         public static bool DeleteResultMdl(string modlId)
         {
-            return AdoNetHelper.Instance.DoExecute("delete from mod_pmq_result_info where result_modl_id=" + modlId) > 0;
+            return AdoNetHelper.Instance.DoExecute("delete from mod_pmq_result_info where result_modl_id='" + Escape(modlId) + "'") > 0;
         }
 
         #endregion
