@@ -8,10 +8,15 @@ namespace RNOP.UIDS.CustomObjects.Persistence
     /// </summary>
     public static class GenNewId
     {
+        private static readonly object SyncRoot = new object();
+
         public static long Generate()
         {
-            AdoNetHelper.Instance.DoExecute("insert into plat_gen_id default values");
-            return Convert.ToInt64(AdoNetHelper.Instance.ExecuteScalar("select max(id) from plat_gen_id"));
+            lock (SyncRoot)
+            {
+                AdoNetHelper.Instance.DoExecute("insert into plat_gen_id default values");
+                return Convert.ToInt64(AdoNetHelper.Instance.ExecuteScalar("select max(id) from plat_gen_id"));
+            }
         }
     }
 }
