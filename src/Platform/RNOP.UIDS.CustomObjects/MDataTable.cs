@@ -447,7 +447,18 @@ namespace RNOP.UIDS.CustomObjects
         {
             foreach (string key in keys)
             {
-                if (!row1[key].Equals(row2[key]))
+                object value1 = row1[key];
+                object value2 = row2[key];
+                if (value1 is string && value2 is string)
+                {
+                    DataTable table = row1.Table;
+                    CompareOptions options = CompareOptions.IgnoreKanaType | CompareOptions.IgnoreWidth;
+                    if (!table.CaseSensitive)
+                        options |= CompareOptions.IgnoreCase;
+                    if (table.Locale.CompareInfo.Compare((string)value1, (string)value2, options) != 0)
+                        return false;
+                }
+                else if (!value1.Equals(value2))
                     return false;
             }
             return true;
