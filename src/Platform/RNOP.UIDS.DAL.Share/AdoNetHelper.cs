@@ -283,7 +283,10 @@ namespace RNOP.UIDS.DAL.Share
             using (DbTransaction transaction = connection.BeginTransaction())
             {
                 using (DbCommand command = CreateCommand(connection, create.ToString()))
+                {
+                    command.Transaction = transaction;
                     command.ExecuteNonQuery();
+                }
                 using (DbCommand command = CreateCommand(connection, insert))
                 {
                     command.Transaction = transaction;
