@@ -90,8 +90,9 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.OverCoverAlys
 
                 #endregion
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                LogHandle.Error("OverCoverAlys-QueryOverCover内部错误", ex);
             }
 
             return dtRest;  
@@ -129,7 +130,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.OverCoverAlys
             InitOverCoverCfg(overCoverCfg);
 
             int i = 1;
-            int step = 80 / (cityVendorList.Count * 2);
+            int step = cityVendorList.Count > 0 ? 80 / (cityVendorList.Count * 2) : 0;
 
             MDataTable souDt;
 
@@ -184,7 +185,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.OverCoverAlys
             InitOverCoverCfg(overCoverCfg);
 
             int i = 1;
-            int step = 80 / (cityVendorList.Count * 2);
+            int step = cityVendorList.Count > 0 ? 80 / (cityVendorList.Count * 2) : 0;
 
             MDataTable souDt;
             
@@ -378,6 +379,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.OverCoverAlys
                         {
                             space = RNOP.UIDS.Utils.Geography.GeoUtils.GetDistanceMeters(gridLat, gridLon, LonLat[1], LonLat[0]);
                         }
+                        else continue;
                     }
                     else
                     {
