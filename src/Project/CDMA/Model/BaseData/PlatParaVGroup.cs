@@ -74,7 +74,7 @@ namespace RNOP.UIDS.CDMA.Model.BaseData
                 }
                 else
                 {
-                    IList<PlatParaVGroup> list4 = GetPlatParaVGroupList(group.VGroupId, vendorId, versionId, "");
+                    IList<PlatParaVGroup> list4 = GetPlatParaVGroupList(group.VGroupId, vendorId, versionId, levelId);
                     if ((list4 != null) && (list4.Count > 0))
                     {
                         list2.Add(group);
