@@ -368,6 +368,8 @@ namespace RNOP.UIDS.CDMA.BLL.CDL
                 ta.Rows.Add(neElements[i]);
             }
             string _TempTableName = AdoNetHelper.Instance.SaveMiddleTempTable(ta, "oid");
+            try
+            {
 
 
             if (businessType != BusinessTypes.ALL)
@@ -382,6 +384,11 @@ namespace RNOP.UIDS.CDMA.BLL.CDL
             table.TableName = "DTCFCQuery";
             table.SetupCaptions();
             return table;
+            }
+            finally
+            {
+                AdoNetHelper.Instance.DeleteMiddleTempTable(_TempTableName);
+            }
         }
 
         public MDataTable Query(int cityId, int vendorId, int versionId, ServiceTypes serviceType,
