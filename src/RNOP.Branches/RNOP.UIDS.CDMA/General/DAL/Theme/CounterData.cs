@@ -90,7 +90,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme
         public static string GetFilter(ObjFilter objFilter)
         {
             string filter = " 1=1 ";
-            if (objFilter.CityID != null)
+            if (objFilter.CityID != null && objFilter.CityID.Length > 0)
             {
                 string strCity = "";
                 for (int i = 0; i < objFilter.CityID.Length; i++)
@@ -99,7 +99,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme
                 }
                 filter = filter + " and (" + strCity.Substring(2) + ")";
             }
-            if (objFilter.DistrictID != null)
+            if (objFilter.DistrictID != null && objFilter.DistrictID.Length > 0)
             {
                 string strDistrict = "";
                 for (int i = 0; i < objFilter.DistrictID.Length; i++)
@@ -108,7 +108,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme
                 }
                 filter = filter + " and (" + strDistrict.Substring(2) + ")";
             }
-            if (objFilter.GeoAreaID != null)
+            if (objFilter.GeoAreaID != null && objFilter.GeoAreaID.Length > 0)
             {
                 string strGeoArea = "";
                 for (int i = 0; i < objFilter.GeoAreaID.Length; i++)
@@ -189,7 +189,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme
         public static string GetFilter(ObjFilter objFilter, string levelId)
         {
             string filter = " 1=1 ";
-            if (objFilter.CityID != null)
+            if (objFilter.CityID != null && objFilter.CityID.Length > 0)
             {
                 string strCity = "";
                 for (int i = 0; i < objFilter.CityID.Length; i++)
@@ -198,7 +198,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme
                 }
                 filter = filter + " and (" + strCity.Substring(2) + ")";
             }
-            if (objFilter.DistrictID != null)
+            if (objFilter.DistrictID != null && objFilter.DistrictID.Length > 0)
             {
                 string strDistrict = "";
                 for (int i = 0; i < objFilter.DistrictID.Length; i++)
@@ -207,7 +207,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme
                 }
                 filter = filter + " and (" + strDistrict.Substring(2) + ")";
             }
-            if (objFilter.GeoAreaID != null)
+            if (objFilter.GeoAreaID != null && objFilter.GeoAreaID.Length > 0)
             {
                 string strGeoArea = "";
                 for (int i = 0; i < objFilter.GeoAreaID.Length; i++)
@@ -368,13 +368,13 @@ namespace RNOP.UIDS.CDMA.DAL.Theme
         {
             if (hashPara == null)
             {
-                hashPara = new MHashtable();
+                MHashtable hash = new MHashtable();
                 if (CacheManager.platPmCounterDef != null)
                 {
                     foreach (DataRow dr in ((DataTable)CacheManager.platPmCounterDef).Rows)
                     {
-                        if (!hashPara.Contains(dr["counter_id"].ToString()))
-                            hashPara.Add(dr["counter_id"].ToString(), new BaseObject(dr["lc_name"].ToString(), dr["field_ind"].ToString()));
+                        if (!hash.Contains(dr["counter_id"].ToString()))
+                            hash.Add(dr["counter_id"].ToString(), new BaseObject(dr["lc_name"].ToString(), dr["field_ind"].ToString()));
                     }
                 }
                 else
@@ -384,10 +384,11 @@ namespace RNOP.UIDS.CDMA.DAL.Theme
                     DataTable dtPara = AdoNetHelper.Instance.QueryDataTable(sql);
                     foreach (DataRow dr in dtPara.Rows)
                     {
-                        if (!hashPara.Contains(dr["counter_id"].ToString()))
-                            hashPara.Add(dr["counter_id"].ToString(), new BaseObject(dr["lc_name"].ToString(), dr["field_ind"].ToString()));
+                        if (!hash.Contains(dr["counter_id"].ToString()))
+                            hash.Add(dr["counter_id"].ToString(), new BaseObject(dr["lc_name"].ToString(), dr["field_ind"].ToString()));
                     }
                 }
+                hashPara = hash;
             }
             return hashPara;
         }
@@ -398,13 +399,13 @@ namespace RNOP.UIDS.CDMA.DAL.Theme
         {
             if (hashPmPara == null)
             {
-                hashPmPara = new MHashtable();
+                MHashtable hash = new MHashtable();
                 if (CacheManager.platPmCounterDef != null)
                 {
                     foreach (DataRow dr in ((DataTable)CacheManager.platPmCounterDef).Rows)
                     {
-                        if (!hashPmPara.Contains(dr["counter_id"].ToString()))
-                            hashPmPara.Add(dr["counter_id"].ToString(), dr);
+                        if (!hash.Contains(dr["counter_id"].ToString()))
+                            hash.Add(dr["counter_id"].ToString(), dr);
                     }
                 }
                 else
@@ -414,10 +415,11 @@ namespace RNOP.UIDS.CDMA.DAL.Theme
                     DataTable dtPara = AdoNetHelper.Instance.QueryDataTable(sql);
                     foreach (DataRow dr in dtPara.Rows)
                     {
-                        if (!hashPmPara.Contains(dr["counter_id"].ToString()))
-                            hashPmPara.Add(dr["counter_id"].ToString(), dr);
+                        if (!hash.Contains(dr["counter_id"].ToString()))
+                            hash.Add(dr["counter_id"].ToString(), dr);
                     }
                 }
+                hashPmPara = hash;
             }
             return hashPmPara;
         }
