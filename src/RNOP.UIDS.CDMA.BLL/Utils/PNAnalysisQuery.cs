@@ -21,6 +21,7 @@ namespace RNOP.UIDS.CDMA.DAL.Utils
     /// </summary>
     public class PNAnalysisQuery
     {
+        [ThreadStatic]
         private static bool flag=false;     // 先设置flag,不改变原方法接口
         #region 核查样本
 
@@ -56,11 +57,11 @@ namespace RNOP.UIDS.CDMA.DAL.Utils
                         {
                             if (longitude > 0)
                             {
-                                dr["longitude"] = Math.Round(longitude, 2);
+                                dr["longitude"] = longitude;
                             }
                             if (latitude > 0)
                             {
-                                dr["latitude"] = Math.Round(latitude, 2);
+                                dr["latitude"] = latitude;
                             }
                         }
                     }
@@ -154,6 +155,7 @@ namespace RNOP.UIDS.CDMA.DAL.Utils
                 // 复用已有的方法判断
                 flag = true;
                 MDataTable checkResult = SameAdjPNCheck(sectorOid, new ObjFilter(), pn, checkTypes, pilotInc,timeStamp);
+                flag = false;
                 if (checkResult == null)
                 {
                     return checkResult;
@@ -168,7 +170,7 @@ namespace RNOP.UIDS.CDMA.DAL.Utils
                     }
                     else
                     {
-                        double dSDistance = BasicOperatorHelper.GetDistance(longitude, latitude, Math.Round(Convert.ToDouble(checkResult.Rows[i]["longitude"]), 2), Math.Round(Convert.ToDouble(checkResult.Rows[i]["latitude"]), 2));
+                        double dSDistance = BasicOperatorHelper.GetDistance(longitude, latitude, Convert.ToDouble(checkResult.Rows[i]["longitude"]), Convert.ToDouble(checkResult.Rows[i]["latitude"]));
                         if (dSDistance > area)
                         {
                             checkResult.Rows.RemoveAt(i);
@@ -264,8 +266,11 @@ namespace RNOP.UIDS.CDMA.DAL.Utils
                     tempCdmaSectorData.Columns.Add("switchCount");//增加个定义列
                     //根据厂家，版本查找对应的切换表
                     IList<VendorTableInfo> allList = VendorTableInfo.GetVendorInfoList(objFilter);
+                    paraTable = null;
+                    paraTableName = string.Empty;
                     foreach (VendorTableInfo vti in allList)
                     {
+                        if (string.IsNullOrEmpty(vti.ParaAdjTableName) || !vti.ParaAdjTableName.Split(',').Contains(para)) continue;
                         paraTableName = vti.PerfAdjTable;
                         int versionId = vti.VersionId;
                         int vendorId = vti.VendorId;
