@@ -81,7 +81,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
                 }
                 else
                 {
-                    return key.SourceOid.CompareTo(SourceOid);
+                    return key.SourceOid == SourceOid ? String.CompareOrdinal(key.TargetOid, TargetOid) : key.SourceOid.CompareTo(SourceOid);
                 }
             }
             return -1;
