@@ -62,7 +62,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.OverCover
                      if (sector == null)
                          continue;
                      cellname = sector.LcName;
-                     tags.Add(cellname + "过覆盖严重程度", Math.Round(val, 2));//小数点后两位
+                     tags[cellname + "过覆盖严重程度"] = Math.Round(val, 2);//小数点后两位
                 }
             }
 
