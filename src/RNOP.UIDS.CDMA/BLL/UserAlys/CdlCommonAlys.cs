@@ -666,7 +666,7 @@ namespace RNOP.UIDS.CDMA.BLL.UserAlys
             catch (Exception ex)
             {
                 LogHandle.Error(ex.Message, ex);
-
+                throw;
             }
 
             return mdataTable;
@@ -1063,8 +1063,8 @@ namespace RNOP.UIDS.CDMA.BLL.UserAlys
                 {
 
                     DataRow[] rows =
-                        mdt.Select(string.Format(" calling_number = '{0}' or called_number = '{0}'",
-                                                 userNumber));
+                        mdt.Select(string.Format(" {1} = '{0}' or {2} = '{0}'",
+                                                 userNumber, strCallingNumberCounterId, strCalledNumberCounterId));
                     foreach (DataRow row in rows)
                     {
                         row[0] = clientGroupInfo.ClienGroupName;
@@ -1073,9 +1073,9 @@ namespace RNOP.UIDS.CDMA.BLL.UserAlys
 
                 }
             }
-            if (!selectedCounterListOlder.Contains(strCallingNumberCounterId)) mdtResult.Columns.Remove(("calling_number"));
-            if (!selectedCounterListOlder.Contains(strCalledNumberCounterId)) mdtResult.Columns.Remove(("called_number"));
-            if (!selectedCounterListOlder.Contains(strInitSiteOidCounterId)) mdtResult.Columns.Remove(("init_site_oid"));
+            if (!selectedCounterListOlder.Contains(strCallingNumberCounterId)) mdtResult.Columns.Remove((strCallingNumberCounterId));
+            if (!selectedCounterListOlder.Contains(strCalledNumberCounterId)) mdtResult.Columns.Remove((strCalledNumberCounterId));
+            if (!selectedCounterListOlder.Contains(strInitSiteOidCounterId)) mdtResult.Columns.Remove((strInitSiteOidCounterId));
             mdtResult.AcceptChanges();
             return mdtResult;
         }
@@ -1527,7 +1527,7 @@ namespace RNOP.UIDS.CDMA.BLL.UserAlys
                         }
                     }
                     string fliter = sbF.ToString();
-                    DataRow[] rows = result.Select(fliter.Remove(fliter.LastIndexOf("and")));
+                    DataRow[] rows = result.Select(fliter.Length == 0 ? string.Empty : fliter.Remove(fliter.LastIndexOf("and")));
                     MDataTable filterTable = result.Clone();
                     filterTable = filterTable.BuildTable(rows);
                     filterTable.AcceptChanges();
@@ -1540,8 +1540,10 @@ namespace RNOP.UIDS.CDMA.BLL.UserAlys
                 #endregion
             }
 
-            catch
+            catch (Exception ex)
             {
+                LogHandle.Error(ex.Message, ex);
+                throw;
             }
             finally
             {
@@ -2355,7 +2357,7 @@ namespace RNOP.UIDS.CDMA.BLL.UserAlys
 
                     foreach (double threshold in thresholds)
                     {
-                        int intThreshold = (int)threshold;
+                        double intThreshold = threshold;
                         if (JobProgressListener.CheckPauseAndAbort())
                         {
                             return backValue;
@@ -2787,6 +2789,7 @@ namespace RNOP.UIDS.CDMA.BLL.UserAlys
         {
             string temp = string.Empty;
             string strSql = ConstructSQLString(vendorId, versionId, objFilter, alysTime, sendCount, out temp);
+            if (strSql == null) return new MDataTable("DTSmsCheck");
 
             IDatabase database = ServiceLocator.GetInstance<IDatabase>();
             database.CreateDataTable = MDataTable.CreateMDataTable;
@@ -3018,7 +3021,7 @@ namespace RNOP.UIDS.CDMA.BLL.UserAlys
             }
             if (vendorId == 4)
             {
-                if (cfcV != 1)
+                if (cfcV != 1 && cfcV != 2)
                 {
                     return true;
                 }
