@@ -40,7 +40,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.SWParaOptimize
                     return null;
                 }
                 double rows0 = 0;
-                DbDataReader dr = AdoNetHelper.Instance.GetDataReader(sql);
+                using (DbDataReader dr = AdoNetHelper.Instance.GetDataReader(sql))
                 while (dr.Read())
                 {
                     #region
@@ -95,7 +95,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.SWParaOptimize
                         {
                             continue;   //第二扇区为空
                         }
-                        wRefOneWayDelay = Convert.ToDouble(dr["tLast_PSMMRec_wRefOneWayDelay"]);
+                        double wLastRefOneWayDelay = Convert.ToDouble(dr["tLast_PSMMRec_wRefOneWayDelay"]);
                         if (sectorSW2 != null && sectorSW2.PnInc != null
                             && sectorSW2.PnInc > 0)
                         {
@@ -104,7 +104,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.SWParaOptimize
                                && (phase = Convert.ToDouble(dr["tLast_PSMMRec_awAct_Phase" + i])) > 0
                                && phase < 65535)
                             {
-                                ret = Compute(sectorSW2.PnInc.Value, phase, wRefOneWayDelay);
+                                ret = Compute(sectorSW2.PnInc.Value, phase, wLastRefOneWayDelay);
                                 #region 统计W
                                 List<double> arr = new List<double>();
                                 if (!gridArraies.ContainsKey(sLastOid))
