@@ -220,14 +220,15 @@ namespace RNOP.UIDS.CDMA.DAL.DataMgr
                     continue;
                 dataTypeName += "," + hashDataType1[dataTypeIDs[i]];
             }
-            return dataTypeName.Substring(1);
+            return dataTypeName.Length > 0 ? dataTypeName.Substring(1) : "";
         }
 
 		public static ActionResult UpdateSliceTimes(SliceTime sliceTime)
         {
             try
             {
-                DeleteSliceTimes(sliceTime.timeID.ToString(), false);
+                if (!DeleteSliceTimes(sliceTime.timeID.ToString(), false).IsSuccess)
+                    return new ActionResult(false, true, "修改失败");
                 return AddSliceTimes(sliceTime);
             }
             catch (Exception ex)
@@ -278,7 +279,7 @@ namespace RNOP.UIDS.CDMA.DAL.DataMgr
                 string sql;
                 if (sliceTime.holidayID == null)    //非节假日
                 {
-                    sql = "insert into mod_dataslice_time(time_id,start_date,end_date,slice_time,is_holiday,project_id,datatype_idlist,city_list,user_name,time_stamp,s_comment) values(" + GetMaxID("time_id", "mod_dataslice_time") + ",'" + SqlQuote(sliceTime.startDate) + "','" + SqlQuote(sliceTime.endDate) + "','" + SqlQuote(sliceTime.sliceTime) + "',0," + sliceTime.projectID + ",'"
+                    sql = "insert into mod_dataslice_time(time_id,start_date,end_date,slice_time,is_holiday,project_id,datatype_idlist,city_list,user_name,time_stamp,s_comment) values(" + (sliceTime.timeID == 0 ? GetMaxID("time_id", "mod_dataslice_time") : sliceTime.timeID) + ",'" + SqlQuote(sliceTime.startDate) + "','" + SqlQuote(sliceTime.endDate) + "','" + SqlQuote(sliceTime.sliceTime) + "',0," + sliceTime.projectID + ",'"
                                                                 + SqlQuote(sliceTime.dataTypeIDList) + "','" + SqlQuote(sliceTime.cityList) + "','" + SqlQuote(sliceTime.userName) + "','" + SqlQuote(sliceTime.timeStamp) + "','" + SqlQuote(sliceTime.comment) + "')";
 					
                     i = AdoNetHelper.Instance.DoExecute(sql);                    
@@ -315,7 +316,7 @@ namespace RNOP.UIDS.CDMA.DAL.DataMgr
                         else
                         {
                             sliceTime.startDate = sliceTime.holidayYear + "-" + dt.Rows[0]["start_date"].ToString();
-                            sliceTime.endDate = sliceTime.holidayYear + "-" + dt.Rows[0]["end_date"].ToString();
+                            sliceTime.endDate = sliceTime.holidayYear + "-" + (dt.Rows[0]["end_date"].ToString() == "" ? dt.Rows[0]["start_date"] : dt.Rows[0]["end_date"]).ToString();
                         }
                         sliceTime.comment = dt.Rows[0]["holiday_name"].ToString();
                     }
