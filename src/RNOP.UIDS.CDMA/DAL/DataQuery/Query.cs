@@ -574,17 +574,18 @@ namespace RNOP.UIDS.CDMA.DAL.DataQuery
                         strText.Append(" group by ");
                         for (int j = 0; j < lstCommonField.Count; j++)
                         {
-                            if (lstCommonField[j].IndexOf(" as ") != -1)
+                            string groupField = lstCommonField[j];
+                            if (groupField.IndexOf(" as ") != -1)
                             {
-                                string str = lstCommonField[j].Substring(0, lstCommonField[j].IndexOf(" as "));
+                                string str = groupField.Substring(0, groupField.IndexOf(" as "));
                                 if (str == "''" || str == "0")
                                 {
                                     continue;
                                 }
-                                lstCommonField[j] = str;
+                                groupField = str;
 
                             }
-                            strText.Append(lstCommonField[j] + ",");
+                            strText.Append(groupField + ",");
                         }
                         if (strText.ToString().EndsWith("group by "))
                             strText = strText.Replace("group by ", "");
@@ -612,7 +613,7 @@ namespace RNOP.UIDS.CDMA.DAL.DataQuery
                     
                     IDatabase database = RNOP.Framework.ServiceLocator.GetInstance<IDatabase>();
                     ((IWorkComponent)database).JobProgressListener = JobProgressListener;
-                    IDataReader reader = database.ExecuteReader(strText.ToString());
+                    using (IDataReader reader = database.ExecuteReader(strText.ToString()))
                     while (reader.Read())
                     {
                         if (JobProgressListener.CheckPauseAndAbort())
@@ -826,7 +827,7 @@ namespace RNOP.UIDS.CDMA.DAL.DataQuery
                 foreach (var cityId in cityIds)
                 {
                     string timeSql1 = CityTimeSql(time, cityId);
-                    if (busyHour.Length > 1)
+                    if (busyHour.Length > 1 && timeSql1.Length > 0)
                     {
                         busyHour += " or ";
                     }
@@ -855,7 +856,7 @@ namespace RNOP.UIDS.CDMA.DAL.DataQuery
                 foreach (var id in mscIds)
                 {
                     string timeSql1 = MscTimeSql(time, id);
-                    if (busyHour.Length > 1)
+                    if (busyHour.Length > 1 && timeSql1.Length > 0)
                     {
                         busyHour += " or ";
                     }
@@ -1296,7 +1297,7 @@ namespace RNOP.UIDS.CDMA.DAL.DataQuery
             IList<CMsc> mscs = CMsc.GetMscs();
             foreach(CMsc msc in mscs)
             {
-                if (msc.CityList.Contains(cityId.ToString()))
+                if (msc.CityList.Split(',').Any(c => c.Trim() == cityId.ToString()))
                 {
                     return msc.Oid;
                 }
@@ -1589,7 +1590,7 @@ namespace RNOP.UIDS.CDMA.DAL.DataQuery
                     strFont = column.DbFunction.Name + "(";
                     if (column.DbFunction.LstPara == null || column.DbFunction.LstPara.Count == 0)
                     {
-                        if (column.DbFunction.IsCheckFormula && def.UnitId == (int)PmCounterUnitTypes.PERCENT && !string.IsNullOrEmpty(def.Formula) && def.Formula.IndexOf("@") != -1)
+                        if (column.DbFunction.IsCheckFormula && def != null && def.UnitId == (int)PmCounterUnitTypes.PERCENT && !string.IsNullOrEmpty(def.Formula) && def.Formula.IndexOf("@") != -1)
                         {
                             string strFomu = "";
                             string formu = FormatFormula(def.Formula);
@@ -1619,7 +1620,7 @@ namespace RNOP.UIDS.CDMA.DAL.DataQuery
                         }
                         else
                         {
-                            strFont = strFont + def.FieldName + ")";
+                            strFont = strFont + (def != null ? def.FieldName : column.FieldName) + ")";
                         }
                     }
                     else
@@ -1678,7 +1679,7 @@ namespace RNOP.UIDS.CDMA.DAL.DataQuery
                     lstCommonField.Add(strFont);
                     
                 }
-                if (!table.Columns.Contains(column.FieldName))
+                if (!table.Columns.Contains(column.FieldAlias))
                 {
                     table.Columns.Add(column.FieldAlias);
                 }
