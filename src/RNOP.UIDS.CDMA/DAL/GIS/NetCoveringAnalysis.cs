@@ -94,8 +94,8 @@ namespace RNOP.UIDS.CDMA.DAL.GISData
             }
             try
             {
-                minValue = float.Parse(dataTable.Rows[0]["cdl_min_scope"].ToString());
-                maxValue = float.Parse(dataTable.Rows[0]["cdl_max_scope"].ToString());
+                minValue = dataTable.Rows[0]["cdl_min_scope"].ToString().Trim() == string.Empty ? float.MinValue : float.Parse(dataTable.Rows[0]["cdl_min_scope"].ToString());
+                maxValue = dataTable.Rows[0]["cdl_max_scope"].ToString().Trim() == string.Empty ? float.MaxValue : float.Parse(dataTable.Rows[0]["cdl_max_scope"].ToString());
             }
             catch
             {
