@@ -18,10 +18,10 @@ namespace RNOP.UIDS.CDMA.DAL.ParaMgr
         {
             List<string> levels = new List<string>();
             string sql = SqlContent.paraLevelList;
-            string where = " where vendor_id=" + vendor + " ";
+            string where = " where vendor_id='" + EscapeSql(vendor) + "' ";
             if (version != null)
             {
-                where += " and version_id=" + version + "";
+                where += " and version_id='" + EscapeSql(version) + "'";
             }
             DataTable dt = AdoNetHelper.Instance.QueryDataTable(sql + where);
             foreach (DataRow dr in dt.Rows)
@@ -37,10 +37,10 @@ namespace RNOP.UIDS.CDMA.DAL.ParaMgr
         {
             List<BaseObject> groups = new List<BaseObject>();
             string sql = SqlContent.paraTypeList;
-            string where = " where vendor_id=" + vendor + "  and level_id='" + EscapeSql(typeLevel) + "' ";
+            string where = " where vendor_id='" + EscapeSql(vendor) + "'  and level_id='" + EscapeSql(typeLevel) + "' ";
             if (version != null)
             {
-                where += " and version_id= " + version + "";
+                where += " and version_id= '" + EscapeSql(version) + "'";
             }
 
             DataTable dt;
@@ -123,6 +123,8 @@ namespace RNOP.UIDS.CDMA.DAL.ParaMgr
             MDataTable dtPara = PlatParaAttrDef.GetAllTable();
             foreach (DataRow dr in dtPara.Rows)
             {
+                if (dr["vgroup_id"].ToString() != groupID)
+                    continue;
                 paraFields.Add(dr["para_id"].ToString());
             }
             return paraFields;
@@ -279,7 +281,7 @@ namespace RNOP.UIDS.CDMA.DAL.ParaMgr
             try
             {
                 ParaTableInfo pTableInfo = GetParaTableField(paraID);
-                string sql = "select related_bsc," + TablesManager.FieldCodeToName(pTableInfo.FieldInfo[0].FieldName)+" as "+paraID+" , count(*) 数量 ";
+                string sql = "select related_bsc," + TablesManager.FieldCodeToName(pTableInfo.FieldInfo[0].FieldName)+" as \""+paraID.Replace("\"", "\"\"")+"\" , count(*) 数量 ";
                 sql = sql + " from " + pTableInfo.TableName + " where serial_no=0 and city_id=" + cityID;
                 sql = sql + " and time_stamp=" + AdoNetHelper.Instance.GetDateExpression(DateTime.Parse(paraTime));
                 if (objFilter != null)
@@ -366,7 +368,7 @@ namespace RNOP.UIDS.CDMA.DAL.ParaMgr
             ParaTableInfo p = new ParaTableInfo();
             try
             {
-                string sql = string.Format(SqlContent.paraTableFields, paraID);
+                string sql = string.Format(SqlContent.paraTableFields, EscapeSql(paraID));
                 DataTable dt = AdoNetHelper.Instance.QueryDataTable(sql);
                 foreach (DataRow dr in dt.Rows)
                 {
