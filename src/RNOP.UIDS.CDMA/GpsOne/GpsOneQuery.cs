@@ -8,6 +8,7 @@ using RNOP.UIDS.Model;
 using Ralvitor.RNOP.Common.Jobs;
 using RNOP.UIDS.CustomObjects;
 using System.Data;
+using System.Globalization;
 using RNOP.UIDS.CDMA.DAL.GpsOneData;
 using Ralvitor.RNOP.Common.UI;
 using RNOP.UIDS.Model.Share;
@@ -333,7 +334,7 @@ namespace RNOP.UIDS.CDMA.BLL.GpsOne
                     continue;
                 }
                 else
-                    sbFieldNames.Append(("," + fieldName + " as " + fieldName));
+                    sbFieldNames.Append(("," + nameColumnNameDic[fieldName] + " as " + fieldName));
             }
 
             //查询的几个城市
@@ -367,12 +368,12 @@ namespace RNOP.UIDS.CDMA.BLL.GpsOne
                         string[] value = whereType[1].Split(',');
                         if (GetGpsOneDataType(gpsOneDataType, single[1]))
                         {
-                            sbSqlWhere.Append(value[0] + " and " + nameColumnNameDic[single[1]]);
+                            sbSqlWhere.Append(ValidateSqlNumber(value[0]) + " and " + nameColumnNameDic[single[1]]);
                             if (whereType[0][1] == ']')
                                 sbSqlWhere.Append(" <= ");
                             else
                                 sbSqlWhere.Append(" < ");
-                            sbSqlWhere.Append(value[1] + " ");
+                            sbSqlWhere.Append(ValidateSqlNumber(value[1]) + " ");
                         }
                         else
                         {
@@ -392,7 +393,7 @@ namespace RNOP.UIDS.CDMA.BLL.GpsOne
                             string[] value = whereType[1].Split(',');
                             foreach (string temp in value)
                             {
-                                sbSqlWhere.Append(temp + ",");
+                                sbSqlWhere.Append(ValidateSqlNumber(temp) + ",");
                             }
                             sbSqlWhere.Remove(sbSqlWhere.Length - 1, 1);
                             sbSqlWhere.Append(") ");
@@ -413,7 +414,7 @@ namespace RNOP.UIDS.CDMA.BLL.GpsOne
                         sbSqlWhere.Append(" " + whereType[0] + " ");
                         if (GetGpsOneDataType(gpsOneDataType, single[1]))
                         {
-                            sbSqlWhere.Append(whereType[1]);
+                            sbSqlWhere.Append(ValidateSqlNumber(whereType[1]));
                         }
                         else
                             sbSqlWhere.Append("'" + EscapeSqlValue(whereType[1]) + "'");
@@ -835,6 +836,19 @@ namespace RNOP.UIDS.CDMA.BLL.GpsOne
             if (value == null)
                 return value;
             return value.Replace("'", "''");
+        }
+
+        /// <summary>
+        /// 校验数字类型的过滤值
+        /// </summary>
+        /// <param name="value"></param>
+        /// <returns></returns>
+        private static string ValidateSqlNumber(string value)
+        {
+            double number;
+            if (!double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out number))
+                throw new FormatException("过滤条件数值格式无效");
+            return value.Trim();
         }
 
         #endregion
