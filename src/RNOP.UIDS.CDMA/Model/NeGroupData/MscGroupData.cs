@@ -2,6 +2,7 @@ using System;
 using RNOP.UIDS.CDMA.DAL.BaseData;
 using RNOP.UIDS.Share.BLL;
 using System.Data;
+using System.Text.RegularExpressions;
 using RNOP.UIDS.CDMA.Model.BaseData;
 using RNOP.UIDS.CustomObjects;
 
@@ -37,7 +38,7 @@ namespace RNOP.UIDS.CDMA.Model.NeGroupData
                 mscDataTable.Rows.Clear();
                 foreach (DataRow dr in temp.Rows)
                 {
-                    if (dr["city_list"].ToString().IndexOf(cityid) == -1)
+                    if (!Regex.IsMatch(dr["city_list"].ToString(), @"(?<!\d)" + cityid + @"(?!\d)"))
                         continue;
                     mscDataTable.Rows.Add(dr.ItemArray);
                 }
