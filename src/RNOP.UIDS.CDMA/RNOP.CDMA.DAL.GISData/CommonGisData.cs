@@ -120,7 +120,7 @@ namespace RNOP.UIDS.CDMA.DAL.GISData
                 string sql = "select city_id as cityID,oid,lc_name as lcName,site_type as siteType,is_indoor as isIndoor ,'0' adminScope,'' relatedCityName,longitude,latitude ,'0' ContainOutdoorNotRruSectorBbu from  ne_bts_c  where serial_no=0 ";
                 if (isNeCurTable)
                 {
-                    sql = "select city_id as cityID,oid,lc_name as lcName,site_type as siteType,is_indoor as isIndoor ,'0' adminScope,'' relatedCityName,longitude,latitude ,'0' isIndoorSectorBbu   from  necur_bts_c   where serial_no=0 ";
+                    sql = "select city_id as cityID,oid,lc_name as lcName,site_type as siteType,is_indoor as isIndoor ,'0' adminScope,'' relatedCityName,longitude,latitude ,'0' ContainOutdoorNotRruSectorBbu   from  necur_bts_c   where serial_no=0 ";
                 }
                 string sql1 = sql + " and city_id in (" + cityIDstr + ")";
                 if (!isNeCurTable)
@@ -476,7 +476,7 @@ namespace RNOP.UIDS.CDMA.DAL.GISData
             Hashtable ht = new Hashtable();
             try
             {
-                string sql = "select oid,lc_name,sector_num,longitude,latitude,city_id from ne_vergerbts_c where time_stamp={0}";
+                string sql = "select oid,lc_name,sector_num,longitude,latitude,city_id from ne_vergerbts_c where time_stamp=(select max(time_stamp) from ne_vergerbts_c)";
                 DataTable dt = AdoNetHelper.Instance.QueryDataTable(sql);
                 foreach (DataRow dr in dt.Rows)
                 {
@@ -523,7 +523,7 @@ namespace RNOP.UIDS.CDMA.DAL.GISData
             Hashtable ht = new Hashtable();
             try
             {
-                string sql = "select oid,lac,cid,lc_name,ant_azimuth,sector_no,related_bts,pn,city_id from ne_vergersector_c where time_stamp={0}";
+                string sql = "select oid,lac,cid,lc_name,ant_azimuth,sector_no,related_bts,pn,city_id from ne_vergersector_c where time_stamp=(select max(time_stamp) from ne_vergersector_c)";
                 DataTable dt = AdoNetHelper.Instance.QueryDataTable(sql);
                 foreach (DataRow dr in dt.Rows)
                 {
@@ -1248,6 +1248,7 @@ namespace RNOP.UIDS.CDMA.DAL.GISData
             {
                 string[] vendorVerInfo = de.Value.ToString().Split('_');
                 BaseObject gisThemeObj = GetGisThemeObj(themeParaID, CounterData.ToInt(vendorVerInfo[0]), CounterData.ToInt(vendorVerInfo[1]));
+                if (gisThemeObj == null) continue;
                 BaseObject objNameAndKey = (BaseObject)gisThemeObj.ObjectKey;
 
                 levelID = objNameAndKey.ObjectName;
