@@ -229,8 +229,8 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.SWParaOptimize
 					sql = sql + " where city_id=" + (object)objFilter.CityID[0];
 				}
 				string str3 = sql + " and a.time_stamp=" + AdoNetHelper.Instance.GetDateExpression(timeStamp);
-				DbDataReader dataReader = AdoNetHelper.Instance.GetDataReader(str3);
 				int num = 0;
+				using (DbDataReader dataReader = AdoNetHelper.Instance.GetDataReader(str3))
 				while (dataReader.Read())
 				{
 					if (JobProgressListener.CheckPauseAndAbort())
@@ -685,7 +685,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.SWParaOptimize
 			double num = 0.0;
 			try
 			{
-				DbDataReader dataReader = AdoNetHelper.Instance.GetDataReader(sql);
+				using (DbDataReader dataReader = AdoNetHelper.Instance.GetDataReader(sql))
 				if (dataReader.Read())
 				{
 					num = dataReader.GetInt32(0);
