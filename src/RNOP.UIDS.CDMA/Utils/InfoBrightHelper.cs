@@ -68,6 +68,7 @@ namespace RNOP.UIDS.CDMA.Utils
         {
             JobProgressListener.ReportWorkProgress("开始查询... ...");
             MDataTable data = new MDataTable();
+            DbDataReader reader = null;
             try
             {
                 if (conn.State == System.Data.ConnectionState.Closed)
@@ -78,7 +79,7 @@ namespace RNOP.UIDS.CDMA.Utils
                 MySQLCommand cmd = new MySQLCommand(sql, conn);
                 cmd.FetchSize = FETCHSIZE;
                 cmd.CommandType = CommandType.Text;
-                DbDataReader reader = cmd.ExecuteReader();
+                reader = cmd.ExecuteReader();
                 data = CreateTableSchemaFromReader(reader);              
                 JobProgressListener.ReportWorkProgress("已经得到表结构，正在等待数据... ... ");
                 while (reader.Read())
@@ -99,9 +100,13 @@ namespace RNOP.UIDS.CDMA.Utils
             }
             catch (Exception ex)
             {
+                if (reader != null && !reader.IsClosed)
+                {
+                    reader.Close();
+                }
                 LogHandle.Error(ex);
                 JobProgressListener.ReportWorkProgress("查询遇到错误... ...");
-                return data;
+                throw;
             }
             JobProgressListener.ReportWorkProgress("查询结束。");
             return data;
