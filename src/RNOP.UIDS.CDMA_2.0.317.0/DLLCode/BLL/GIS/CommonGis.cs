@@ -188,7 +188,7 @@ namespace RNOP.UIDS.CDMA.BLL.GIS
                                         tRow["pn"] = rowCellVerge["pn"];
                                         tRow["btsOid"] = rowCellVerge["related_bts"];
                                         tRow["adminScope"] = DAL.BaseData.DataTrans.GetDictVal(Constant.Dict.ADMIN_SCOPE, "2");
-                                        tRow["relatedCityName"] = rowCellVerge["city_name"];
+                                        tRow["relatedCityName"] = RNOP.UIDS.DAL.Share.BaseData.CityData.GetCity(rowCellVerge["city_id"].ToString()) == null ? "" : RNOP.UIDS.DAL.Share.BaseData.CityData.GetCity(rowCellVerge["city_id"].ToString()).CityName;
 
                                         try
                                         {
@@ -201,8 +201,6 @@ namespace RNOP.UIDS.CDMA.BLL.GIS
                                             Console.WriteLine(e1.Message);
                                         }
                                         tRow["antAzimuth"] = rowCellVerge["ant_azimuth"];
-                                        tRow["covType"] = rowCellVerge["cov_type"];
-                                        tRow["HOR_BANDWIDTH"] = rowCellVerge["HOR_BANDWIDTH"];
                                         DTCellMap.Rows.Add(tRow);
                                     }
                                     catch (Exception e)
@@ -359,12 +357,11 @@ namespace RNOP.UIDS.CDMA.BLL.GIS
                             else
                             {
                                 DataRow orRow = (DataRow)hashBtsVerge[Oid];
-                                tRow["cityID"] = orRow["cityID"];
+                                tRow["cityID"] = orRow["city_id"];
                                 tRow["oid"] = orRow["oid"];
                                 tRow["lcName"] = orRow["lc_name"];
-                                tRow["siteType"] = RNOP.UIDS.CDMA.DAL.BaseData.DataTrans.GetDictVal(Constant.Dict.SITE_TYPE, orRow["siteType"]);
                                 tRow["adminScope"] = DAL.BaseData.DataTrans.GetDictVal(Constant.Dict.ADMIN_SCOPE, "2");
-                                tRow["relatedCityName"] = orRow["city_name"];
+                                tRow["relatedCityName"] = RNOP.UIDS.DAL.Share.BaseData.CityData.GetCity(orRow["city_id"].ToString()) == null ? "" : RNOP.UIDS.DAL.Share.BaseData.CityData.GetCity(orRow["city_id"].ToString()).CityName;
                                 tRow["longitude"] = orRow["longitude"];
                                 tRow["latitude"] = orRow["latitude"];
                             }
@@ -1763,7 +1760,7 @@ namespace RNOP.UIDS.CDMA.BLL.GIS
                     {
                         try
                         {
-                            List<DataRow> lstRelSect = hash_relBts_sectorTable[dr["oid"].ToString().Trim()];
+                            List<DataRow> lstRelSect = hash_relBts_sectorTable[dr[fieldKey].ToString().Trim()];
                             if (lstRelSect != null && lstRelSect.Count > 0)
                             {
                                 foreach (DataRow drRelSect in lstRelSect)
@@ -1794,7 +1791,7 @@ namespace RNOP.UIDS.CDMA.BLL.GIS
                     {
 
                         MDataTable table1 =
-                            DAL.BaseData.SectorData.FindSectors(new CBsc() { Oid = dr["oid"].ToString() });
+                            DAL.BaseData.SectorData.FindSectors(new CBsc() { Oid = dr[fieldKey].ToString() });
                         if (table1 != null && table1.Rows.Count > 0)
                         {
                             foreach (DataRow dr1 in table1.Rows)
@@ -1818,7 +1815,7 @@ namespace RNOP.UIDS.CDMA.BLL.GIS
                     foreach (DataRow dr in table.Rows)
                     {
                         MDataTable table1 =
-                            DAL.BaseData.SectorData.FindSectors(new CMsc() { Oid = dr["oid"].ToString() });
+                            DAL.BaseData.SectorData.FindSectors(new CMsc() { Oid = dr[fieldKey].ToString() });
                         if (table1 != null && table1.Rows.Count > 0)
                         {
                             foreach (DataRow dr1 in table1.Rows)
@@ -1841,7 +1838,7 @@ namespace RNOP.UIDS.CDMA.BLL.GIS
                     foreach (DataRow dr in table.Rows)
                     {
                         MDataTable table1 =
-                            DAL.BaseData.SectorData.FindSectors(new COmc() { Oid = dr["oid"].ToString() });
+                            DAL.BaseData.SectorData.FindSectors(new COmc() { Oid = dr[fieldKey].ToString() });
                         if (table1 != null && table1.Rows.Count > 0)
                         {
                             foreach (DataRow dr1 in table1.Rows)
@@ -1864,7 +1861,7 @@ namespace RNOP.UIDS.CDMA.BLL.GIS
                     List<string> lstSector = new List<string>();
                     foreach (DataRow dr in table.Rows)
                     {
-                        CCarr carr = CCarr.GetById(dr["oid"].ToString());
+                        CCarr carr = CCarr.GetById(dr[fieldKey].ToString());
                         if (carr == null) continue;
                         oid = carr.RelatedSector;
                         if (lstSector.Contains(oid)) continue;
