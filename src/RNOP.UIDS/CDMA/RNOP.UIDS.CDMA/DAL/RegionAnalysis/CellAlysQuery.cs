@@ -156,6 +156,7 @@ namespace RNOP.UIDS.CDMA.DAL.RegionAnalysis
                 {
                     foreach (CDMA.Model.BaseData.PlatParaAttrDef cdmaCounterParaAttrDef in paraList)
                     {
+                        if (cdmaCounterParaAttrDef.FieldInd == null) continue;
                         strSql = strSql + UIDS.DAL.Share.BaseData.TablesManagerBase.FieldCodeToName(cdmaCounterParaAttrDef.FieldInd.ToString()) + " as " + cdmaCounterParaAttrDef.ParaId + ",";
                     }
                 }
@@ -329,6 +330,7 @@ namespace RNOP.UIDS.CDMA.DAL.RegionAnalysis
             if (bts.Length > 0)
             {
                 lst.Add(bts);
+                if (tgtAdjCell != null)
                 foreach (DataRow row in tgtAdjCell.Rows)
                 {
                     if (row["tgt_related_bts"] == DBNull.Value) continue;
@@ -372,6 +374,7 @@ namespace RNOP.UIDS.CDMA.DAL.RegionAnalysis
                 {
                     LogHandle.Info(e.ToString());
                 }
+                UIDS.DAL.Share.AdoNetHelper.Instance.DeleteMiddleTempTable(tabname);
                 LogHandle.Info(sql);
             }
             return table;
@@ -397,8 +400,8 @@ namespace RNOP.UIDS.CDMA.DAL.RegionAnalysis
                 return table;
             }
             List<string> lst = new List<string>();
-            double long1 = ToString(tgtTable.Rows[0]["longitude"]) == "" ? 0 : double.Parse(ToString(tgtTable.Rows[0]["longitude"]));
-            double lat1 = ToString(tgtTable.Rows[0]["latitude"]) == "" ? 0 : double.Parse(ToString(tgtTable.Rows[0]["latitude"]));
+            double long1 = ToString(tb.Rows[0]["longitude"]) == "" ? 0 : double.Parse(ToString(tb.Rows[0]["longitude"]));
+            double lat1 = ToString(tb.Rows[0]["latitude"]) == "" ? 0 : double.Parse(ToString(tb.Rows[0]["latitude"]));
             if (long1 > 0 || lat1 > 0)
             {
                 foreach (DataRow row in tgtTable.Rows)
@@ -456,6 +459,7 @@ namespace RNOP.UIDS.CDMA.DAL.RegionAnalysis
             {
                 LogHandle.Info(e.ToString());
             }
+            UIDS.DAL.Share.AdoNetHelper.Instance.DeleteMiddleTempTable(strTabName);
             LogHandle.Info(strSql);
             return table;
         }
