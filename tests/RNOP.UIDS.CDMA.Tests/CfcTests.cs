@@ -151,7 +151,7 @@ namespace RNOP.UIDS.CDMA.Tests
             // 5-minute periods, cfc 9 more than 0 times and over 40% of the object's records in 2 periods running
             DataTable table = (DataTable)Program.Call("ICfcAbnormalMon", "GetCFCAbnormalData",
                 new[] { "CityID=1;CellOid=S1,S2,S3", "2010-06-01T10:00", "2010-06-01T12:00", "9", "5", "0", "0.4", "2" });
-            Assert.Equal(new[] { "S1 天河北1 2010-06-01 10:00:00 2010-06-01 10:10:00", "S3 越秀1 2010-06-01 10:00:00 2010-06-01 10:10:00" },
+            Assert.Equal(new[] { "S1 天河北1 2010-06-01 10:00:00 2010-06-01 10:10:00", "S3 越秀1 2010-06-01 10:00:00 2010-06-01 10:10:00", "S3 越秀1 2010-06-01 10:05:00 2010-06-01 10:15:00" },
                 table.Rows.Cast<DataRow>().Select(r => r["oid"] + " " + r["lcName"] + " " + ((DateTime)r["startTime"]).ToString("yyyy-MM-dd HH:mm:ss") + " " + ((DateTime)r["endTime"]).ToString("yyyy-MM-dd HH:mm:ss")));
             Assert.Equal("第 1 次出现 1 次，出现比例 50%；\n第 2 次出现 1 次，出现比例 100%。", table.Rows[0]["CFC9"]);
         }

@@ -180,7 +180,7 @@ namespace RNOP.UIDS.CDMA.BLL.CDL
                         }
                         for (int i = 0; i < cfcList.Length; i++)
                         {
-                            resultRow["endTime"] = startStamp.AddMinutes(statPeriod * lastNum * (k + 1));
+                            resultRow["endTime"] = startStamp.AddMinutes(statPeriod * (k + lastNum));
                             DateTime processStamp = Convert.ToDateTime(resultRow["endTime"]).AddMinutes(-statPeriod * lastNum);
                             resultRow["startTime"] = processStamp;
 
@@ -261,10 +261,12 @@ namespace RNOP.UIDS.CDMA.BLL.CDL
             else
             {
                 conditionString = string.Format(
-                    " and time_stamp = '{0}' and s_5min >= {1} and s_5min < {2}",
-                    startTime.AddHours(Math.Ceiling(Convert.ToDouble(statPeriod * lastIndex / 60))), 
-                    (statPeriod * (lastIndex - 1) % 60 / 5) < ((statPeriod * lastIndex % 60) / 5) ? (statPeriod * (lastIndex - 1) % 60 / 5) : ((statPeriod * lastIndex % 60) / 5),
-                    (statPeriod * (lastIndex - 1) % 60 / 5) > ((statPeriod * lastIndex % 60) / 5) ? (statPeriod * (lastIndex - 1) % 60 / 5) : ((statPeriod * lastIndex % 60) / 5));
+                    " and ((time_stamp = '{0}' and s_5min >= {1}) {4} (time_stamp = '{2}' and s_5min < {3}))",
+                    startTime.AddHours(statPeriod * (lastIndex - 1) / 60),
+                    statPeriod * (lastIndex - 1) % 60 / 5,
+                    startTime.AddHours(statPeriod * lastIndex / 60),
+                    statPeriod * lastIndex % 60 / 5,
+                    statPeriod * (lastIndex - 1) / 60 == statPeriod * lastIndex / 60 ? "and" : "or");
             }
             return conditionString;
         }
