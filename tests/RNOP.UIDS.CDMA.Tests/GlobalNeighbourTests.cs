@@ -202,15 +202,15 @@ namespace RNOP.UIDS.CDMA.Tests
         [Fact]
         public void PNPlanAdvisesThePnReusedFarthestAway()
         {
-            // S1的PN12也用于2.05公里外的S4：5倍半径（5公里）内为干扰；PN40只在20.48公里外的S5
+            // S1的PN12也用于2.05公里外的S4：5倍半径（5公里）内为干扰；网内没有用的PN（复用距离0）不算干扰，建议其中的第一个PN32
             PNPlanResult plan = PlanS1("1000");
-            Assert.Equal(new object[] { 12, 2, 2.05, 1, 40, 2, 20.48 }, new object[] { plan.CurPN, plan.CurPNReuseCount, plan.CurPNReuseDistance, plan.IsInterfere,
+            Assert.Equal(new object[] { 12, 2, 2.05, 1, 32, 1, 0.0 }, new object[] { plan.CurPN, plan.CurPNReuseCount, plan.CurPNReuseDistance, plan.IsInterfere,
                 plan.AdvicePN, plan.AdvicePNReuseCount, plan.AdvicePNReuseDistance });
-            Assert.Equal(new[] { "S5:40:20.48" }, Rows(plan.DTPlanPNSameBorder, "oid", "pn", "distance"));
+            Assert.Empty(Rows(plan.DTPlanPNSameBorder, "oid", "pn", "distance"));
 
             // 新开扇区（S6东1公里）
             PNPlanResult plan8 = (PNPlanResult)Call("IPNPlan", "PNPlanSector8", "1", Day, "1000", "4", "113.34", "23.1", "8", "1", "2", "0,4");
-            Assert.Equal(new object[] { 40, 2, 16.38 }, new object[] { plan8.AdvicePN, plan8.AdvicePNReuseCount, plan8.AdvicePNReuseDistance });
+            Assert.Equal(new object[] { 20, 1, 0.0 }, new object[] { plan8.AdvicePN, plan8.AdvicePNReuseCount, plan8.AdvicePNReuseDistance });
 
             TestDatabase.Execute("insert into ne_sector_c (oid, time_stamp, lc_name, city_id, related_bts, pn, is_indoor) values ('S9','2010-06-01 00:00:00','S9',1,'B9',44,0)");
             Assert.Equal("当前扇区经纬度为空！无法执行分析！", Inner(() => Call("IPNPlan", "PNPlanSector7", "1", "S9", Day, "1000", "4", "8", "1", "2", "[]")).Message);
@@ -265,9 +265,9 @@ namespace RNOP.UIDS.CDMA.Tests
             PNPlanResult plan = PlanS1("100");
             Assert.Equal(new[] { "0:预留PN", "12:存在twoway", "16:存在邻区同PN", "20:不满足同站扇区PN最小间隔", "24:存在同站同PN", "28:不满足同站扇区PN最小间隔", "4:预留PN", "8:存在oneway" },
                 Sorted(plan.DTPNIndisposed, "pn", "remark"));
-            // 半径100米：2.05公里复用不算干扰；没有复用的PN（复用距离0）都算干扰
+            // 半径100米：2.05公里复用不算干扰；没有复用的PN（复用距离0）也不算干扰，建议其中的第一个
             Assert.Equal(0, plan.IsInterfere);
-            Assert.Equal(new[] { "40:1:" }, Rows(plan.DTPNCandidate, "pn", "isOK", "remark").Where(r => !r.EndsWith("存在同PN干扰")).ToArray());
+            Assert.Equal(new[] { "32:1:" }, Rows(plan.DTPNCandidate, "pn", "isOK", "remark").Where(r => !r.EndsWith(":-1:")).ToArray());
 
             // S1（PN12）周围5公里内PN相同或相差一个增量4的扇区
             Assert.Equal(new[] { "S3:16:上邻:1.02", "S4:12:相同:2.05", "S6:8:下邻:3.07" },

@@ -137,7 +137,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.PNSitePlan
 
         private int CurrIsInterferce(double radius)
         {
-            bool isInterferce = IsInterference(this.CurrPNDistance, radius);
+            bool isInterferce = this.CurrPNDistance > 0 && IsInterference(this.CurrPNDistance, radius);
             if (isInterferce == true)
             {
                 return 1;
@@ -718,7 +718,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.PNSitePlan
                     DTPNCandidate.Rows.RemoveAt(i);
                     i--;
                 }
-                else if (IsInterference(reuseDistance, radius) == true)//同频干扰不满足
+                else if (reuseDistance > 0 && IsInterference(reuseDistance, radius) == true)//同频干扰不满足
                 {
                     DTPNCandidate.Rows[i]["remark"] = "存在同PN干扰";
                     DTPNCandidate.Rows[i]["isOK"] = 0;
@@ -765,6 +765,10 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.PNSitePlan
                 if (DTPNCandidate.Rows[i]["isOK"].ToString().Trim() == "-1")
                 {
                     double dtemp = double.Parse(DTPNCandidate.Rows[i]["reuseDistance"].ToString());
+                    if (dtemp == 0)//网内未复用的PN
+                    {
+                        return i;
+                    }
                     if (dtemp > reuseDistance)
                     {
                         reuseDistance = dtemp;
