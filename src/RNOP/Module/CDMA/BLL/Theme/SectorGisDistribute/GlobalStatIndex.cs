@@ -63,21 +63,21 @@ namespace RNOP.UIDS.CDMA.BLL.GIS
         /// <returns>统计结果表</returns>
         public RNOP.UIDS.CustomObjects.MDataTable GetSamplingResult(List<string> listCfc)
         {
-            if (_samplingCalcResultTable == null)
+            RNOP.UIDS.CustomObjects.MDataTable resultTable = new RNOP.UIDS.CustomObjects.MDataTable("全网覆盖分析采样统计");
+            System.Data.DataColumn dc = resultTable.Columns.Add("col1", typeof(string));
+            dc.Caption = "分组统计条件";
+            dc = resultTable.Columns.Add("col2", typeof(int));
+            dc.Caption = "分组采样点数";
+            dc = resultTable.Columns.Add("col3", typeof(float));
+            dc.Caption = "分组采样百分比";
+            foreach (KeyValuePair<GroupCondition, SamplingTempObject> kv in _samplingCalcResultList)
             {
-                _samplingCalcResultTable = new RNOP.UIDS.CustomObjects.MDataTable("全网覆盖分析采样统计");
-                System.Data.DataColumn dc = _samplingCalcResultTable.Columns.Add("col1", typeof(string));
-                dc.Caption = "分组统计条件";
-                dc = _samplingCalcResultTable.Columns.Add("col2", typeof(int));
-                dc.Caption = "分组采样点数";
-                dc = _samplingCalcResultTable.Columns.Add("col3", typeof(float));
-                dc.Caption = "分组采样百分比";
-                foreach (KeyValuePair<GroupCondition, SamplingTempObject> kv in _samplingCalcResultList)
+                if (listCfc == null || listCfc.Contains(kv.Key.ToString()))
                 {
-                    _samplingCalcResultTable.Rows.Add(new object[] { kv.Key.ToString(), kv.Value.groupSamplingCount, kv.Value.groupPercent });
+                    resultTable.Rows.Add(new object[] { kv.Key.ToString(), kv.Value.groupSamplingCount, kv.Value.groupPercent });
                 }
             }
-            return _samplingCalcResultTable;
+            return resultTable;
         }
         /// <summary>
         /// 得到满足要求的对象
