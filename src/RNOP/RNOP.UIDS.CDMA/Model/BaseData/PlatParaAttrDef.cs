@@ -330,7 +330,7 @@ namespace RNOP.UIDS.CDMA.Model.BaseData
                 queryCondition.AddAndElement("VersionId", ConditionOp.Equal, versionId);
             }
             //如果对象层不为空
-            if (!string.IsNullOrEmpty(levelId.Trim()))
+            if (levelId != null && !string.IsNullOrEmpty(levelId.Trim()))
             {
                 //对象层
                 queryCondition.AddAndElement("LevelId", ConditionOp.Equal, levelId);
@@ -408,11 +408,11 @@ namespace RNOP.UIDS.CDMA.Model.BaseData
         public static string GetCaption(string Para_id)
         {
             string Caption = "";
-            if (GetPlatParaAttrDefList(Para_id) != null)
+            if (GetPlatParaAttrDefListByCounterid(Para_id) != null)
             {
-                if (GetPlatParaAttrDefList(Para_id).Count > 0)
+                if (GetPlatParaAttrDefListByCounterid(Para_id).Count > 0)
                 {
-                Caption = GetPlatParaAttrDefList(Para_id)[0].LcName;
+                Caption = GetPlatParaAttrDefListByCounterid(Para_id)[0].LcName;
                 }
                 else
                 {
@@ -434,11 +434,11 @@ namespace RNOP.UIDS.CDMA.Model.BaseData
         public static string GetEnCaption(string Para_id)
         {
             string Caption = "";
-            if (GetPlatParaAttrDefList(Para_id) != null)
+            if (GetPlatParaAttrDefListByCounterid(Para_id) != null)
             {
-                if (GetPlatParaAttrDefList(Para_id).Count > 0)
+                if (GetPlatParaAttrDefListByCounterid(Para_id).Count > 0)
                 {
-                    Caption = GetPlatParaAttrDefList(Para_id)[0].EnName;
+                    Caption = GetPlatParaAttrDefListByCounterid(Para_id)[0].EnName;
                 }
                 else
                 {
