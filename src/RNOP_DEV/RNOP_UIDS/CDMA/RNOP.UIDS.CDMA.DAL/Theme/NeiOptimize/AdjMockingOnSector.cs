@@ -42,12 +42,12 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
                 net.tgt_oid relatedSector1,
                 net.tgt_pn pn1,
                 addedAdj.tgtoid relatedSector2,
-                net.tgt_pn pn2
+                addedAdj.tgtpn pn2
               from {1} net
              inner join {0} addedAdj on net.tgt_oid = addedAdj.oid
-             where addedAdj.pn = net.tgt_pn
+             where net.pn = addedAdj.tgtpn
                and addedAdj.pn > 0 and net.pn > 0
-               and addedAdj.oid <> net.tgt_oid
+               and net.oid <> addedAdj.tgtoid
                and net.time_stamp = {2}
                and net.city_id={3} 
             
