@@ -66,7 +66,10 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.CityBorder
 
             commandText.AppendFormat(" and (a.{0}<>0 or a.{1}<>1 or b.{2}<>'handover') ", firstColumn, incriticalcell, handoffmode);
 
-            var  dataReader =  AdoNetHelper.Instance.GetDataReader(commandText.ToString());
+            try
+            {
+            using (var  dataReader =  AdoNetHelper.Instance.GetDataReader(commandText.ToString()))
+            {
 
 
 
@@ -82,8 +85,13 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.CityBorder
                 advice = advice.Remove(advice.Length - 2);
                 reslutTable.Rows.Add(dataReader[0].ToString(), dataReader[1], dataReader[2], dataReader[3], dataReader[4], "硬切换参数配置错误：" + advice);
             }
+            }
+            }
+            finally
+            {
+                AdoNetHelper.Instance.DeleteMiddleTempTable(sectorTabaleName);
+            }
 
-            AdoNetHelper.Instance.DeleteMiddleTempTable(sectorTabaleName);
             return reslutTable;
         }
 
