@@ -132,7 +132,8 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
             {
                 try
                 {
-                    System.Data.Common.DbDataReader reader = AdoNetHelper.Instance.GetDataReader(sql);
+                    using (System.Data.Common.DbDataReader reader = AdoNetHelper.Instance.GetDataReader(sql))
+                    {
                     double rowCount = 0;
 
                     JobProgressListener.ReportWorkProgress("正在读取结果数据...");
@@ -180,6 +181,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
                         {
                             JobProgressListener.ReportWorkProgress("已经读取One Way结果数据 " + rowCount);
                         }
+                    }
                     }
                 }
                 catch (Exception e)
