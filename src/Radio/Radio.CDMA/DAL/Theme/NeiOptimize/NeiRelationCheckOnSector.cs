@@ -204,7 +204,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
             {
                 DataRow newRow = resultA.Rows.Add(dataRow.ItemArray);
                 newRow["flag"] = "正向缺失";
-                ExchangeAll(dataRow);
+                ExchangeAll(newRow);
             }
             return resultA;
         }
