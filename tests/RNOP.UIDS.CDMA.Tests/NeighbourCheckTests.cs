@@ -232,11 +232,11 @@ namespace RNOP.UIDS.CDMA.Tests
             // TORTAVIA的扇区级检查读L00611表：T2也配了T1
             Assert.Equal(new[] { "T1:T2:T3" }, Rows(Call("OneWayCheckOnTORTAVIASector", "CityID=2", Day, "0"), "relatedSector", "relatedSector1", "relatedSector2"));
 
-            // 跨厂家：S2所配的邻区，和网中各厂家（cfg_city_vendor的厂家，名称在cfg_vendor）配了S2的邻区
+            // 跨厂家：S2所配的邻区，和网中各厂家（cfg_city_vendor的厂家，名称在cfg_vendor）配了S2的邻区；正向缺失的行已换成缺的方向：S2应配T1
             TestDatabase.Execute("insert into cfg_vendor (vendor_id, lc_name) values (1,'华为'),(2,'TORTAVIA'),(4,'阿朗')");
             HwAdj("S2>S1", "S2>S3");
             CarrAdj("para_adjcarr_1x_c_tortavia_v3", "T1>S2");
-            Assert.Equal(new[] { "S2:S1:反向缺失", "S2:S3:反向缺失", "T1:S2:正向缺失" },
+            Assert.Equal(new[] { "S2:S1:反向缺失", "S2:S3:反向缺失", "S2:T1:正向缺失" },
                 Rows(Call("QueryAdjRelationWithCrossVendor", "S2", Day, "true", "0", "-"), "relatedSector", "tgtRelatedSector", "flag"));
 
             Assert.Equal("NeiOptimize 不支持未知厂商！", Error("OneWayCheck", "CityID=4", "3", "1", Day, "-").Message);

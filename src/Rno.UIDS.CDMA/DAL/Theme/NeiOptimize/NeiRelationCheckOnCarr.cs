@@ -434,7 +434,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
                 DataRow added = result.Rows.Add(row.ItemArray);
                 added["flag"] = "正向缺失";
 
-                ExchangeAll(row);
+                ExchangeAll(added);
             }
 
             return result;
