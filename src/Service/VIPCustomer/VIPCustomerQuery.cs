@@ -53,7 +53,10 @@ namespace RNOP.UIDS.CDMA.DAL.VIPCustomer
                 string sqlCounters = GetSqlCDLCounter(cdlCounters);
                 sb.Append(sqlCounters.Substring(0, sqlCounters.Length - 1));
             }
-            sb.AppendFormat(" from {0} t, {1} temp where 1=1 ", vipCDLTableName, tmpTableName);
+            if (!string.IsNullOrEmpty(tmpTableName))
+                sb.AppendFormat(" from {0} t, {1} temp where 1=1 ", vipCDLTableName, tmpTableName);
+            else
+                sb.AppendFormat(" from {0} t where 1=1 ", vipCDLTableName);
             if (!string.IsNullOrEmpty(vipCustomerFilter.AnotherNumber))
             {
                 sb.AppendFormat(" and {0} =vip_another_number ", SqlNumber(vipCustomerFilter.AnotherNumber));
