@@ -168,6 +168,10 @@ namespace RNOP.UIDS.CDMA.BLL.Theme
         public bool Update(Model.CCarr srcCarr, Model.CCarr tgtCarr, string remark, bool isExtnbr, int borderType)
         {
             var data = GetDataObject(srcCarr, tgtCarr, remark, isExtnbr, borderType);
+            if (data == null)
+            {
+                return false;
+            }
             return Update(data);
         }
 
