@@ -53,7 +53,7 @@ namespace RNOP.UIDS.CDMA.Model.NeGroupData
                 {
                     filter = filter.Replace("scene_type='未知'", "(scene_type='未知' or scene_type='' or scene_type is null)");
                     tempTable = MDataTable.CopyFrom(CWlanAp.GetSourceDataTableByFilter(filter));
-                    foreach (DataRow dr in table.Rows)
+                    foreach (DataRow dr in tempTable.Rows)
                         if (dr["scene_type"] == System.DBNull.Value || dr["scene_type"].ToString().Trim() == "")
                             dr["scene_type"] = "未知";
                 }
