@@ -48,7 +48,7 @@ namespace RNOP.UIDS.CDMA.DAL.VIPCustomer
                     SQL.Append(" and (");
                     for (int i = 0; i < serviceType.Length; i++)
                     {
-                        SQL.Append(" service_type = " + serviceType[i] + " ");
+                        SQL.Append(" service_type = " + (int)serviceType[i] + " ");
                         if (i < serviceType.Length - 1) SQL.Append(" or ");
                     }
                     SQL.Append(") ");
@@ -57,7 +57,8 @@ namespace RNOP.UIDS.CDMA.DAL.VIPCustomer
                 
                 
                 job.ReportWorkProgress("正在准备获取数据……");
-                IDataReader dr = AdoNetHelper.Instance.GetDataReader(SQL + "");
+                using (IDataReader dr = AdoNetHelper.Instance.GetDataReader(SQL + ""))
+                {
                 int Cnt = 0;
                 while (dr.Read())
                 {
@@ -75,6 +76,7 @@ namespace RNOP.UIDS.CDMA.DAL.VIPCustomer
                     }
                     tds.Rows.Add(tmpdr);
                     job.ReportWorkProgress(Cnt, "正在获取话单数据，以获取数量：");
+                }
                 }
                 if(AdoNetHelper.Instance.tmpTableNames.Contains(sTable))
                     AdoNetHelper.Instance.DeleteMiddleTempTable(sTable);
