@@ -40,7 +40,7 @@ namespace RNOP.UIDS.CDMA.Model.NeGroupData
             }
 
             //查询语句
-            strsecondFilter = filter.Substring(index + 1);
+            strsecondFilter = index < filter.Length ? filter.Substring(index + 1) : "";
             filter = strfirstFilter.Trim();
             DataTable tmpTable = CBts.GetSourceDataTableByFilter(filter);
 
