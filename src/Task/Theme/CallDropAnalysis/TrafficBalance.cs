@@ -243,7 +243,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.CallDropAnalysis
                     columnIndex = adjSectorNo * 2 + 1;
                 }
 
-                if (adjSectorNo < 4)    //只取前三小区数据
+                if (columnIndex == 1 || adjSectorNo < 4)    //源小区及前三小区数据
                 {
                     CSector adjCell = CSector.GetById(drData[1].ToString());
                     if (null != adjCell)
