@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using RNOP.UIDS.CustomObjects.Persistence.Attributes;
 using System.Collections;
+using System.Text.RegularExpressions;
 using RNOP.UIDS.Model.Share.BaseData;
 
 namespace RNOP.UIDS.CDMA.Model
@@ -80,6 +81,7 @@ namespace RNOP.UIDS.CDMA.Model
             List<string> oids = new List<string>();
             foreach (System.Data.DataRow row in rows)
             {
+                if (!Regex.IsMatch(row["city_list"].ToString(), string.Format(@"(?<!\d){0}(?!\d)", cityId))) continue;
                 oids.Add(row["oid"].ToString());
             }
             return Find(oids.ToArray());
