@@ -54,15 +54,18 @@ namespace RNOP.UIDS.CDMA.BLL.CDL
             // 创建一个新实例
             string key = buildKey(vendorId, versionId, serviceType);
             CdlVendorFields retVal;
-            if (!instances.ContainsKey(key))
+            lock (instances)
             {
-                retVal = new CdlVendorFields(vendorId, versionId, serviceType);
-                instances.Add(key, retVal);
-            }
-            else
-            {
-                // 查找已存在的实例
-                retVal = instances[key];
+                if (!instances.ContainsKey(key))
+                {
+                    retVal = new CdlVendorFields(vendorId, versionId, serviceType);
+                    instances.Add(key, retVal);
+                }
+                else
+                {
+                    // 查找已存在的实例
+                    retVal = instances[key];
+                }
             }
             return retVal;            
         }
