@@ -76,6 +76,7 @@ namespace RNOP.UIDS.CDMA.Utils
         {
             JobProgressListener.ReportWorkProgress("开始查询... ...");
             MDataTable tbl = new MDataTable();
+            OleDbDataReader dr = null;
             try
             {
                 if (conn.State == System.Data.ConnectionState.Closed)
@@ -85,7 +86,7 @@ namespace RNOP.UIDS.CDMA.Utils
                 LogHandle.Debug(sql);
                 OleDbCommand cmd = new OleDbCommand(sql, conn);       
                 cmd.CommandType = CommandType.Text;
-                OleDbDataReader dr = cmd.ExecuteReader();
+                dr = cmd.ExecuteReader();
                 tbl = this.CreateTableSchemaFromReader(dr);
 
                 JobProgressListener.ReportWorkProgress("已经得到表结构，正在等待数据... ... ");
@@ -109,9 +110,13 @@ namespace RNOP.UIDS.CDMA.Utils
             }
             catch (Exception e)
             {
+                if (dr != null && !dr.IsClosed)
+                {
+                    dr.Close();
+                }
                 LogHandle.Error(e);
                 JobProgressListener.ReportWorkProgress("查询遇到错误... ...");
-                return tbl;
+                throw;
             }
 
             JobProgressListener.ReportWorkProgress("查询结束。");
