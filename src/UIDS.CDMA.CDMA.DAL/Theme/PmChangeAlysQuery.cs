@@ -55,7 +55,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme
             columns.Add(new DataQueryColumn(counterID, "perf", true));
             if (objFilter.BscOid != null && objFilter.BscOid.Length > 0)
             {
-                lstFilter.Add(new DataQueryFilter("oid", objFilter.CellOid));
+                lstFilter.Add(new DataQueryFilter("related_bsc", objFilter.BscOid));
             }
             MDataTable dtSource = new MDataTable();
             MDataTable dt = new MDataTable();
@@ -302,7 +302,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme
 
             if (objFilter.BscOid != null && objFilter.BscOid.Length > 0)
             {
-                lstFilter.Add(new DataQueryFilter("oid", objFilter.CellOid));
+                lstFilter.Add(new DataQueryFilter("related_bsc", objFilter.BscOid));
             }
             #region 根据条件查找
             if (relationCounterIDs != null && relationCounterIDs.Length > 0)
