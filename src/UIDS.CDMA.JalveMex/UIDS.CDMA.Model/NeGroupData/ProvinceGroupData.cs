@@ -19,6 +19,10 @@ namespace RNOP.UIDS.CDMA.Model.NeGroupData
             {
                 filter = filter.Trim().Substring(3);
             }
+            if (string.IsNullOrEmpty(filter))
+            {
+                return AdoNetHelper.Instance.QueryDataTable(sqlStr);
+            }
             filter = filter.Replace("city_id", "(city_id");
             sqlStr = sqlStr + " where " + filter + " or city_id = '0')";
             return AdoNetHelper.Instance.QueryDataTable(sqlStr);
