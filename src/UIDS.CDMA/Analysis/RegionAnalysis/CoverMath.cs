@@ -438,7 +438,7 @@ namespace RNOP.UIDS.CDMA.BLL.RegionAnalysis
              getLineKAndC(line1start, line1end, out line1K, out line1C);
              getLineKAndC(line2start, line2end, out line2K, out line2C);
 
-             if (line1K == line2K)//重合的可能性不存在，因为如果重合只有一条线 
+             if (line1K == line2K || (Double.IsNaN(line1K) && Double.IsNaN(line2K)))//重合的可能性不存在，因为如果重合只有一条线 
              {
                  return null;
              }
