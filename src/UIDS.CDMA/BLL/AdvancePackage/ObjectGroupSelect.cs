@@ -211,7 +211,7 @@ namespace RNOP.UIDS.CDMA.BLL.AdvancePackage
                             bool iscon = false;
                             foreach (string cityid in cityIds)
                             {
-                                if (table.Rows[i]["city_list"].ToString().Contains(cityid))
+                                if (System.Text.RegularExpressions.Regex.IsMatch(table.Rows[i]["city_list"].ToString(), @"(?<!\d)" + cityid + @"(?!\d)"))
                                 {
                                     iscon = true;
                                     break;
@@ -230,7 +230,7 @@ namespace RNOP.UIDS.CDMA.BLL.AdvancePackage
                     }
 
                     List<string> oidList = new List<string>();
-                    if (table.Rows.Count > 0)
+                    if (table.Rows.Count > 0 && this.Childs == null)
                     {
                         this.Childs = new List<TreeNodeObject>();
                     }
@@ -291,6 +291,8 @@ namespace RNOP.UIDS.CDMA.BLL.AdvancePackage
 
         public static MDataTable tmpTable = null;
 
+        private static string tmpTableSource = null;
+
         private bool AddNeGroupFolder(ObjectGroupSelect selectObject)
         {
             ModCustomTree customTree = selectObject.customTree;
@@ -298,9 +300,10 @@ namespace RNOP.UIDS.CDMA.BLL.AdvancePackage
             {
                 bool needTable = true;
                 IGroupData groupData = new GroupData();
-                if (tmpTable == null)
+                if (tmpTable == null || tmpTableSource != customTree.DataSource)
                 {
                     tmpTable = MDataTable.TableToMTable(groupData.GetNeData(customTree.DataSource, "", needTable));
+                    tmpTableSource = customTree.DataSource;
                 }
                 System.Data.DataTable tmp2 = tmpTable.Filter(customTree.ParentKey + "=" + selectObject.ObjectKey);
 
@@ -319,7 +322,7 @@ namespace RNOP.UIDS.CDMA.BLL.AdvancePackage
                     novoObjectSelect.SelectedLevel = selectObject.selectedLevel;
                     novoObjectSelect.levelCount = selectObject.levelCount;                    
                     novoObjectSelect.NodeTag = customTree;
-                    novoObjectSelect.Parent = this;
+                    novoObjectSelect.Parent = selectObject;
                     novoObjectSelect.Id = customTree.Id;
                     novoObjectSelect.vendor = this.vendor;
                     novoObjectSelect.cityId = cityId;
@@ -414,7 +417,7 @@ namespace RNOP.UIDS.CDMA.BLL.AdvancePackage
                             }
                         }
 
-                        result = result.Replace("@", "").Replace(keyWord, keyValue);
+                        result = result.Replace("@" + keyWord, keyValue).Replace("@", "");
                     }
                 }
 
