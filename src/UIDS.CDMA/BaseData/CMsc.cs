@@ -37,7 +37,7 @@ namespace RNOP.UIDS.CDMA.Model
         /// </summary>
         public static IList<CMsc> GetMscs()
         {
-            IList<CMsc> list = builder.GetList<CMsc>(QueryCondition.Create<CSector>());
+            IList<CMsc> list = builder.GetList<CMsc>(QueryCondition.Create<CMsc>());
             return list;
         }
 
