@@ -110,7 +110,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
         /// </summary>
         protected string GetParaTableName()
         {
-            return PlatVendorTable.GetAdjParaTableName(this.VendorID, this.ServiceType, NeiOptimizeBaseHelper.GetAdjLevelId(this.AdjLevel));
+            return PlatVendorTable.GetAdjParaTableName(this.VendorID, this.ServiceType, NeiOptimizeBaseHelper.GetAdjLevelId(this.AdjLevel, this.VendorID));
         }
 
         /// <summary>
