@@ -146,7 +146,7 @@ namespace RNOP.UIDS.CDMA.Tests
                 "('BSC2', '广州BSC2', 1, 4, 'L00602', '2010-06-02 00:00:00', 1), ('BSC1', '广州BSC1', 1, 1, 'L00604', '2010-07-01 00:00:00', 1), ('BSC2', '广州BSC2', 1, 4, 'L00602', '2010-06-01 00:00:00', 1)",
                 "insert into para_sector_1x_c_hw_v6 (oid, time_stamp, related_bsc) values ('S1', '2010-06-02 00:00:00', 'BSC1'), ('S2', '2010-06-02 00:00:00', 'BSC1'), ('S1', '2010-07-02 00:00:00', 'BSC1'), ('S9', '2010-06-02 00:00:00', 'BSC2')",
                 "insert into perf_cell_g_3 values ('S1', 'BSC1', '2010-06-01 10:00:00'), ('S2', 'BSC1', '2010-06-01 10:00:00'), ('S1', 'BSC1', '2010-06-01 11:00:00'), ('S9', 'BSC2', '2010-06-01 12:00:00')");
-            // 参数按参数级别（BSC、扇区）检查，最后一个级别（扇区）有数据才完整；每个BSC和日期一行
+            // 参数按参数级别（BSC、扇区）检查，每个级别都有数据才完整；每个BSC和日期一行
             Assert.Equal(new[] { "BSC1 1 1", "BSC2 1 2", "BSC2 2 2" }, ((MDataTable)Call("IDataPerfectChk", "GetBscParaPerfect", "1", "2010", "6")).Rows.Cast<DataRow>()
                 .Select(r => r["oid"] + " " + ((DateTime)r["timeStamp"]).Day + " " + r["perfect"]));
             Assert.Equal(new[] { "BSC2", "BSC2" }, ((MDataTable)Call("IDataPerfectChk", "GetBscParaPerfect", "1", "4", "2010", "6")).Rows.Cast<DataRow>().Select(r => r["oid"]));

@@ -79,6 +79,7 @@ namespace RNOP.UIDS.CDMA.BLL.DataMgr {
                 foreach (DataRow rowTime in bscTime.Rows) {
                     DataRow myRow = dtPerfect.NewRow();
                     Int32 haveData = 0;
+                    info = GetPerfectInfo(listPerf);
                     String time = rowTime["start_time"].ToString();
                     for (int j = 0; j < listPerf.Count; j++) {
                         haveData = 0;
@@ -98,7 +99,7 @@ namespace RNOP.UIDS.CDMA.BLL.DataMgr {
                         info.DataResult[j] = result;
                     }
                     myRow["timeStamp"] = rowTime["start_time"];
-                    if (haveData>0)
+                    if (Array.TrueForAll(info.DataResult, delegate(DataResultShare r) { return r != null && r.IsData; }))
                     {
                         myRow["perfect"] = 1;
                     }
@@ -116,7 +117,7 @@ namespace RNOP.UIDS.CDMA.BLL.DataMgr {
         public MDataTable GetCellPerfPerfect(string bscOid, DateTime dateStamp) {
             //设置级别
             string condstr = string.Format(" where  related_bsc='{0}' and {1} ",
-                    bscOid, GetDateTimeExpress(dateStamp));
+                    bscOid.Replace("'", "''"), GetDateTimeExpress(dateStamp));
             return GetCellPerfect(string.Format(SqlContent.SqlPerfCellG3, condstr), "start_time");
         }
                 
@@ -153,6 +154,7 @@ namespace RNOP.UIDS.CDMA.BLL.DataMgr {
                 {
                     DataRow myRow = dtPerfect.NewRow();
                     Int32 haveData = 0;
+                    info = GetPerfectInfo(listPara);
                     String time = rowBsc["time_stamp"].ToString();
                     for (int j = 0; j < listPara.Count; j++)
                     {
@@ -175,7 +177,7 @@ namespace RNOP.UIDS.CDMA.BLL.DataMgr {
                         info.DataResult[j] = result;
                     }
                     myRow["timeStamp"] = rowBsc["time_stamp"];
-                    if (haveData > 0)
+                    if (Array.TrueForAll(info.DataResult, delegate(DataResultShare r) { return r != null && r.IsData; }))
                     {
                         myRow["perfect"] = 1;
                     }
@@ -191,7 +193,7 @@ namespace RNOP.UIDS.CDMA.BLL.DataMgr {
         }
 
         public MDataTable GetCellParaPerfect(string bscOid, Int32 year, Int32 month) {
-            string condstr = string.Format(" where related_bsc='{0}' and {1} ", bscOid, GetDateExpress(year, month));
+            string condstr = string.Format(" where related_bsc='{0}' and {1} ", bscOid.Replace("'", "''"), GetDateExpress(year, month));
             return GetCellPerfect(string.Format(SqlContent.SqlParaCellGVendor, GetTableParaCellVendor(bscOid), condstr), "time_stamp");
         }
         #endregion
