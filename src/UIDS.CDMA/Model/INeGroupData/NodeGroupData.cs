@@ -190,7 +190,7 @@ namespace RNOP.UIDS.CDMA.Model.NeGroupData
                     string id = dt.Rows[i][0].ToString();
                     dt.Rows.RemoveAt(i);
                     TRun(dt, id, ref cellid);
-                    i--;
+                    i = -1;
                 }
             }
             return cellid.ToString().Substring(0, cellid.Length - 1);
@@ -213,7 +213,7 @@ namespace RNOP.UIDS.CDMA.Model.NeGroupData
                     string id = dt.Rows[i][0].ToString();
                     dt.Rows.RemoveAt(i);
                     TRun(dt, id, ref strb);
-                    i--;
+                    i = -1;
                 }
             }
         }
