@@ -155,7 +155,7 @@ namespace RNOP.UIDS.CDMA.DAL.Utils
                         {
                             if (int.Parse(strImsi.Substring(7, 4)) >= 0 && int.Parse(strImsi.Substring(7, 4)) <= 99)
                             {
-                                minValue += ("00" + strImsi.Substring(9, 2));
+                                minValue += ("01" + strImsi.Substring(9, 2));
                             }
                             else if (int.Parse(strImsi.Substring(7, 4)) >= 5300 && int.Parse(strImsi.Substring(7, 4)) <= 5399)
                             {
@@ -172,7 +172,7 @@ namespace RNOP.UIDS.CDMA.DAL.Utils
                         }
                         else if (strImsi.Substring(6, 1) == "3")
                         {
-                            minValue += strImsi.Substring(8, 3);
+                            minValue += ("5" + strImsi.Substring(8, 3));
                         }
                     }
                     if (strImsi.StartsWith("460036"))
