@@ -113,7 +113,7 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Equal(new[] { "PS1" }, filter("[ )", "12,24"));
             Assert.Empty(filter("( )", "12,24"));
             Assert.Equal(new[] { "PS3" }, filter(">", "24"));
-            Assert.Empty(filter("Like", "2"));
+            Assert.Equal("只有字符类型的参数才能使用like操作符。", Record.Exception(() => filter("Like", "2")).InnerException.Message);
         }
         // 参数核查：PB1下PS1（载频PS1-1、PS1-2）、PS2（PS2-1、PS2-2），PB2下PS3（PS3-1，伪导频PS3-2）
         private static void CreateCarriers()

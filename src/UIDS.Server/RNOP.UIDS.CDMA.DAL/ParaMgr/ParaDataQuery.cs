@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text;
 using System.Data;
 using System.Data.Common;
+using System.Globalization;
 using RNOP.UIDS.CDMA.Model.BaseData;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.Model;
@@ -148,6 +149,8 @@ namespace RNOP.UIDS.CDMA.DAL.ParaMgr
                 }
                 AdoNetHelper.Instance.Fill(strSql + Where, ParaTable);
             }
+            catch (UIDSPromptException)
+            { throw; }
             catch (Exception ex)
             { Console.WriteLine(ex.Message); }
             return ParaTable;
@@ -198,6 +201,8 @@ namespace RNOP.UIDS.CDMA.DAL.ParaMgr
                 }
                 AdoNetHelper.Instance.Fill(strSql + Where, ParaTable);
             }
+            catch (UIDSPromptException)
+            { throw; }
             catch (Exception ex)
             { Console.WriteLine(ex.Message); }
             return ParaTable;
@@ -342,7 +347,7 @@ namespace RNOP.UIDS.CDMA.DAL.ParaMgr
             string where;
             string name = TablesManagerBase.FieldCodeToName(para[0]);
             if (!VadDataType(para[1]))
-                where = name + operate + paraValue;
+                where = name + operate + NumericValue(paraValue);
             else
                 where = name + operate + "'" + SqlQuote(paraValue) + "'";
             return where;
@@ -359,6 +364,14 @@ namespace RNOP.UIDS.CDMA.DAL.ParaMgr
         private static string SqlQuote(string value)
         {
             return value == null ? value : value.Replace("'", "''");
+        }
+
+        private static string NumericValue(string value)
+        {
+            double number;
+            if (!double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out number))
+                throw new UIDSPromptException("输入的过滤条件不正确！");
+            return value.Trim();
         }
 
 
@@ -413,7 +426,7 @@ namespace RNOP.UIDS.CDMA.DAL.ParaMgr
                         if (VadDataType(para[1]))
                         { sql = name + " >= '" + SqlQuote(r1[0]) + "' and " + name + " <= '" + SqlQuote(r1[1]) + "'"; }
                         else
-                            sql = name + " >= " + r1[0] + " and " + name + " <= " + r1[1];
+                            sql = name + " >= " + NumericValue(r1[0]) + " and " + name + " <= " + NumericValue(r1[1]);
 
                     }
                     else
@@ -428,7 +441,7 @@ namespace RNOP.UIDS.CDMA.DAL.ParaMgr
                         if (VadDataType(para[1]))
                         { sql = name + " > '" + SqlQuote(r2[0]) + "' and " + name + " <= '" + SqlQuote(r2[1]) + "'"; }
                         else
-                            sql = name + " > " + r2[0] + " and " + name + " <= " + r2[1];
+                            sql = name + " > " + NumericValue(r2[0]) + " and " + name + " <= " + NumericValue(r2[1]);
                     }
                     else
                     {
@@ -442,7 +455,7 @@ namespace RNOP.UIDS.CDMA.DAL.ParaMgr
                         if (VadDataType(para[1]))
                         { sql = name + " >= '" + SqlQuote(r3[0]) + "' and " + name + " < '" + SqlQuote(r3[1]) + "'"; }
                         else
-                            sql = name + " >= " + r3[0] + " and " + name + " < " + r3[1];
+                            sql = name + " >= " + NumericValue(r3[0]) + " and " + name + " < " + NumericValue(r3[1]);
                     }
                     else
                     {
@@ -456,7 +469,7 @@ namespace RNOP.UIDS.CDMA.DAL.ParaMgr
                         if (VadDataType(para[1]))
                         { sql = name + " >  '" + SqlQuote(r4[0]) + "' and " + name + " < '" + SqlQuote(r4[1]) + "'"; }
                         else
-                            sql = name + " > " + r4[0] + " and " + name + " < " + r4[1];
+                            sql = name + " > " + NumericValue(r4[0]) + " and " + name + " < " + NumericValue(r4[1]);
                     }
                     else
                     {
