@@ -86,6 +86,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.WeakCoverAlys
             }
             catch (Exception ex)
             {
+                LogHandle.Error("WeakCoverAlys-QueryWeakCover内部错误", ex);
             }
             return ret;
         }        
@@ -103,7 +104,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.WeakCoverAlys
             InitWeakCoverCfg(weakCoverCfg);//对弱覆盖计算的属性进行初始赋值s
 
             int nCurStep = 1;//统计迭代次数
-            int nNum = 80 / (vendorList.Count * 2); //每次完成后的进度total为80，完成进度每次为nNum 。
+            int nNum = vendorList.Count > 0 ? 80 / (vendorList.Count * 2) : 0; //每次完成后的进度total为80，完成进度每次为nNum 。
  
             foreach (CityVendor cityVendor in vendorList)
             {
@@ -146,7 +147,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.WeakCoverAlys
             InitWeakCoverCfg(weakCoverCfg);//初始化指标阀值。
 
             int nCurStep = 1;//统计迭代次数
-            int nNum = 80 / (vendorList.Count * 2); //每次完成后的进度
+            int nNum = vendorList.Count > 0 ? 80 / (vendorList.Count * 2) : 0; //每次完成后的进度
             foreach (CityVendor cityVendor in vendorList)
             {
                 JobProgressListener.ReportWorkProgress("查询厂商ID=" + cityVendor.VendorId.ToString() + "数据", nNum * nCurStep);
@@ -297,6 +298,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.WeakCoverAlys
                         {
                             distance = GeoUtils.GetDistanceMeters(lat, lon, lonLat[1], lonLat[0]);
                         }
+                        else continue;
                     }
                     else continue;
                     //得到指标，parameter和表达式；
