@@ -158,7 +158,7 @@ namespace RNOP.UIDS.CDMA.BLL.Reports
             var set = BlockReportDs.PerfDataQuery(currentAlysTime, configField, schargoupid, string.Empty);
             foreach (DataTable table in set.Tables)
             {
-                if (table.TableName.StartsWith("perf_bts_"))
+                if (table.TableName.StartsWith("perf_sector_"))
                 {
                     for (int j = 0; j < table.Columns.Count; j++)
                     {
@@ -318,7 +318,11 @@ namespace RNOP.UIDS.CDMA.BLL.Reports
                     MDataTable currentConnection = MDataTable.TableToMTable(table);    //基站话务量
                     MDataTable connTableCurrent = currentConnection.SelectGroupByInto("result", "oid, lc_name 站名,sum(MC0060300000066) MC0060300000066", "", "oid,lc_name");
                     if (connTableCurrent.Rows.Count > 0)
-                        currentConnectionNum = double.Parse(connTableCurrent.Rows[0]["MC0060300000066"].ToString());
+                    {
+                        double connValue = 0;
+                        if (BasicOperatorHelper.TryParse(connTableCurrent.Rows[0]["MC0060300000066"].ToString(), ref connValue))
+                            currentConnectionNum = connValue;
+                    }
                 }
             }
 
@@ -370,7 +374,7 @@ namespace RNOP.UIDS.CDMA.BLL.Reports
                             {
                                 currentCBTS = CBts.GetById(result.Rows[i]["oid"].ToString());//获得邻区的基站设备的经纬度
                                 result.Rows[i]["与本站距离(Km)"] = Math.Round(BasicOperatorHelper.GetDistance(currLongitude, currLatitude, currentCBTS.Longitude, currentCBTS.Latitude), 4);//两基站距离
-                                result.Rows[i]["本站话务量"] = currentConnectionNum;//本小区所属基站的话务量
+                                result.Rows[i]["本站话务量"] = (object)currentConnectionNum ?? DBNull.Value;//本小区所属基站的话务量
                                 if (currentConnectionNum != null)
                                     result.Rows[i]["差值(本站-邻站)"] = Math.Round((double)(currentConnectionNum - double.Parse(result.Rows[i]["MC0060300000066"].ToString())), 4);
                                 //结果基站话务量=本小区所属基站的话务量-邻区话务量
