@@ -179,6 +179,10 @@ namespace RNOP.UIDS.CDMA.BLL.Utils
                 LogHandle.Error(ex.Message);
                 return null;
             }
+            finally
+            {
+                _isReset = false;
+            }
         }
     }
 }
