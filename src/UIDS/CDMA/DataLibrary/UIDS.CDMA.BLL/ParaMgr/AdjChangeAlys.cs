@@ -134,7 +134,7 @@ namespace RNOP.UIDS.CDMA.BLL.ParaMgr
                     {
                         dtAdjStatNum.Rows[i]["isChange"] = "是";
                     }
-                    else
+                    else if (dtAdjStatNum.Rows[i]["isChange"] == System.DBNull.Value)
                     {
                         dtAdjStatNum.Rows[i]["isChange"] = "否";
                     }
@@ -283,7 +283,7 @@ namespace RNOP.UIDS.CDMA.BLL.ParaMgr
         private MDataTable SetDTAdjStatNum(MDataTable mdt, DateTime alysDate, DateTime compDate, string[] compKeys, string timeField)
         {
             MDataTable returnTable = new MDataTable();
-            mdt = mdt.SelectGroupByInto("", " count(related_sector),oid,adj_no,related_sector,time_stamp,related_bsc,s1lc_name,s1pn", "", " related_sector,time_stamp");
+            mdt = mdt.SelectGroupByInto("", " count(related_sector),oid,adj_no,related_sector," + timeField + ",related_bsc,s1lc_name,s1pn", "", " related_sector," + timeField);
             DataRow[] drAlysDate = mdt.Select(" " + timeField + "='" + alysDate + "'");
             DataRow[] drCompDate = mdt.Select(" " + timeField + "='" + compDate + "'");
             Dictionary<string, object> alysDateDictionary = new Dictionary<string, object>();
@@ -528,7 +528,7 @@ namespace RNOP.UIDS.CDMA.BLL.ParaMgr
                 drNew["tgtOid"] = dr["tgt_oid"];
                 drNew["tgtSectorOid"] = dr["tgt_related_sector"];
                 drNew["tgtLcName"] = dr["s2lc_name"];
-                drNew["tgtRelatedBsc"] = BscData.GetName(dr["related_bsc"].ToString()).ToString();
+                drNew["tgtRelatedBsc"] = BscData.GetName(dr["tgt_related_bsc"].ToString()).ToString();
                 drNew["tgtPn"] = dr["s2pn"];
                 returnTable.Rows.Add(drNew);
             }
@@ -590,6 +590,10 @@ namespace RNOP.UIDS.CDMA.BLL.ParaMgr
                 }
                 param = v.ParaAdjTableName.Split(',')[0];
                 string sql01 = "select adj.oid,adj.time_stamp,adj.serial_no,adj.insert_time,adj.city_id,adj.district_id,adj.related_msc,adj.related_bsc,adj.related_bts,adj.related_sector,adj.sector_id,adj.carr_id,adj.carr_freq,adj.adj_no,adj.tgt_oid,adj.tgt_district_id,adj.tgt_related_msc,adj.tgt_related_bsc,adj.tgt_related_bts,adj.tgt_related_sector,adj.tgt_sector_id,adj.tgt_carr_id,adj.tgt_carr_freq,adj.is_extnbr,";
+                if (!string.Equals(timeField, "time_stamp", StringComparison.OrdinalIgnoreCase))
+                {
+                    sql01 = sql01 + "adj." + timeField + ",";
+                }
                 sql01 = sql01 + sbParam.ToString();
                 sql01 = sql01 + "s1.lc_name as s1lc_name,s1.pn as s1pn,";
                 sql01 = sql01 + "s2.lc_name as s2lc_name,s2.pn as s2pn from ";
