@@ -494,8 +494,8 @@ namespace RNOP.UIDS.CDMA.BLL.GIS
             }
             catch (Exception ex)
             {
-                LogHandle.Info(ex);
-                recordEnumerator = null;
+                LogHandle.Error(ex);
+                throw;
             }
             finally
             {
@@ -621,6 +621,9 @@ namespace RNOP.UIDS.CDMA.BLL.GIS
             catch (Exception ex)
             {
                 LogHandle.Error(ex);
+                if (NeedCacheCdlData)
+                    cdlCacheController.EndLoadRow();
+                throw;
             }
             finally
             {
