@@ -262,7 +262,7 @@ namespace RNOP.UIDS.CDMA.DAL.Template
                 int ncounter = 0;
                 foreach (DataRow row in source.Rows)
                 {
-                    if (ncounter >= n && n != -1 && n != 0)
+                    if (ncounter >= n && n != -1 && n != 0 && (considerSameValue == false || hashTable.Contains(row[topnColumns].ToString()) == false))
                     {
                         break;
                     }
@@ -362,22 +362,27 @@ namespace RNOP.UIDS.CDMA.DAL.Template
         }
 
         private static Hashtable vipGroupMap;
+        private static readonly object vipGroupMapLock = new object();
         public static MDataTable GetVIPData(AnalysisModle _as, Region region, PerfExpression perfExpressionStruct, RNOP.UIDS.CDMA.Model.Template.Result fieldsResult, AlysTime time, Boolean addGroupRow, string perfDataGrading)
         {
-            FillGroupMap(region);
-            MDataTable dt = GetTemplateData(_as, region, perfExpressionStruct, fieldsResult, time, addGroupRow, perfDataGrading);
-            if (dt != null)
+            lock (vipGroupMapLock)
             {
-                dt.Columns.Add(new DataColumn("VIP分组"));
-                foreach (DataRow row in dt.Rows)
+                if (vipGroupMap != null) vipGroupMap.Clear();
+                FillGroupMap(region);
+                MDataTable dt = GetTemplateData(_as, region, perfExpressionStruct, fieldsResult, time, addGroupRow, perfDataGrading);
+                if (dt != null)
                 {
-                    if (vipGroupMap.Contains(row["oid"].ToString()))
+                    dt.Columns.Add(new DataColumn("VIP分组"));
+                    foreach (DataRow row in dt.Rows)
                     {
-                        row["VIP分组"] = vipGroupMap[row["oid"]];
+                        if (vipGroupMap.Contains(row["oid"].ToString()))
+                        {
+                            row["VIP分组"] = vipGroupMap[row["oid"]];
+                        }
                     }
                 }
+                return GroupQuery.TableFormat(dt, _as.ElementTtablename);
             }
-            return GroupQuery.TableFormat(dt, _as.ElementTtablename);
         }
         #endregion
         #endregion
