@@ -272,7 +272,7 @@ namespace RNOP.UIDS.CDMA.Model.BaseData
         
 		public static IList<CfgCarrFreqDefine> Find(int cityId)
 		{
-			return GetCarrFreqs((int?)null, null, cityId, null);
+			return GetCarrFreqsByCity(cityId);
 		}
 		
 		public static IList<CfgCarrFreqDefine> Find(string[] omcOid)
