@@ -54,16 +54,44 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.CallDropAnalysis
             foreach (CityVendor cv in cityVendors)
             {
                 tempRet = null;
+                MDataTable vendorPie;
                 switch (cv.VendorId)
                 {
                     case VendorDictionary.TORTAVIA:
-                        tempRet = DoAnalysisOnVendor(cv.VendorId,out dtPieChartTemp);
+                        tempRet = DoAnalysisOnVendor(cv.VendorId,out vendorPie);
                         break;
                     case VendorDictionary.HUAWEI:
-                        tempRet = DoAnalysisOnVendor(cv.VendorId,out dtPieChartTemp);
+                        tempRet = DoAnalysisOnVendor(cv.VendorId,out vendorPie);
                         break;
                     default:
                         throw new NotImplementedException("拥塞成因模块没有实现ATL厂商的算法！");
+                }
+                if (dtPieChartTemp.Columns.Count == 0)
+                {
+                    dtPieChartTemp = vendorPie;
+                }
+                else
+                {
+                    foreach (DataRow pieRow in vendorPie.Rows)
+                    {
+                        DataRow existing = null;
+                        foreach (DataRow r in dtPieChartTemp.Rows)
+                        {
+                            if (Equals(r["name"], pieRow["name"]))
+                            {
+                                existing = r;
+                                break;
+                            }
+                        }
+                        if (existing == null)
+                        {
+                            dtPieChartTemp.Rows.Add(pieRow.ItemArray);
+                        }
+                        else
+                        {
+                            existing["value"] = (int)existing["value"] + (int)pieRow["value"];
+                        }
+                    }
                 }
                 if (retval == null)
                 {
