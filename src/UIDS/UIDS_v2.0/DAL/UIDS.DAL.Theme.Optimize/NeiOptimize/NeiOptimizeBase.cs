@@ -115,7 +115,8 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
 
             try
             {
-                DbDataReader reader = AdoNetHelper.Instance.GetDataReader(sql);
+                using (DbDataReader reader = AdoNetHelper.Instance.GetDataReader(sql))
+                {
                 double count = 0;
 
                 JobProgressListener.ReportWorkProgress("正在读取结果数据...");
@@ -157,6 +158,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
                     }
 
                 }
+                }
             }
             catch (Exception ex)
             {
@@ -194,7 +196,8 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
 
             try
             {
-                DbDataReader reader = AdoNetHelper.Instance.GetDataReader(sql);
+                using (DbDataReader reader = AdoNetHelper.Instance.GetDataReader(sql))
+                {
                 double count = 0;
 
                 JobProgressListener.ReportWorkProgress("正在读取结果数据...");
@@ -222,6 +225,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
                         JobProgressListener.ReportWorkProgress("已经读取中兴邻接小区One Way结果数据 " + count);
                     }
 
+                }
                 }
             }
             catch (Exception ex)
@@ -593,7 +597,8 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
 
                 JobProgressListener.ReportWorkProgress("正在查询中兴邻接小区TwoWay数据...");
 
-                DbDataReader reader = AdoNetHelper.Instance.GetDataReader(sql);
+                using (DbDataReader reader = AdoNetHelper.Instance.GetDataReader(sql))
+                {
                 double count = 0;
 
                 var columns = GetColumnsFromDbDataReader(reader);
@@ -620,6 +625,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
                         JobProgressListener.ReportWorkProgress("已经读取中兴邻接小区Two Way结果数据 " + count);
                     }
                       
+                }
                 }
             }
             catch (Exception ex)
@@ -664,7 +670,8 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
                 string sql = BuildCheckSamePNSql(tempTableName, cityId, dateExpression, carrFreq, isEntireCity);
 
                 JobProgressListener.ReportWorkProgress("正在查询邻区同PN数据...");
-                DbDataReader reader = AdoNetHelper.Instance.GetDataReader(sql);
+                using (DbDataReader reader = AdoNetHelper.Instance.GetDataReader(sql))
+                {
                 double count = 0;
 
                 var columns = GetColumnsFromDbDataReader(reader);
@@ -692,6 +699,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
                     {
                         JobProgressListener.ReportWorkProgress("已经读取邻区同PN结果数据 " + count);
                     }
+                }
                 }
             }
             catch (Exception ex)
@@ -803,7 +811,8 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
                 if (JobProgressListener.CheckPauseAndAbort())
                     return returnTable;
 
-                DbDataReader reader = AdoNetHelper.Instance.GetDataReader(sql);
+                using (DbDataReader reader = AdoNetHelper.Instance.GetDataReader(sql))
+                {
                 double count = 0;
 
                 var columns = GetColumnsFromDbDataReader(reader);
@@ -827,6 +836,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
                         JobProgressListener.ReportWorkProgress("已经读取邻区PN错误结果数据 " + count);
                     }
 
+                }
                 }
             }
             catch (Exception ex)
@@ -1896,7 +1906,8 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
                 string sql = BuildCheckSameOidSql(tempTableName, cityId, dateExpression, isEntireCity);
 
                 JobProgressListener.ReportWorkProgress("正在进行自身邻区核查...");
-                DbDataReader reader = AdoNetHelper.Instance.GetDataReader(sql);
+                using (DbDataReader reader = AdoNetHelper.Instance.GetDataReader(sql))
+                {
                 double count = 0;
 
                 var columns = GetColumnsFromDbDataReader(reader);
@@ -1922,6 +1933,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
                     {
                         JobProgressListener.ReportWorkProgress("已经读取自身邻区核查结果数据 " + count);
                     }
+                }
                 }
             }
             catch (Exception ex)
@@ -2252,7 +2264,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
             string carrFreqFilter = string.Empty;
             if (carrFreq.HasValue && VendorID != (int)VendorType.Alcatel)
             {
-                carrFreqFilter = string.Format(" and b.carr_freq = {0}", carrFreq.Value);
+                carrFreqFilter = string.Format(" and a.carr_freq = {0}", carrFreq.Value);
             }
 
             string joinField = "oid";
@@ -2276,7 +2288,7 @@ select a.*
 		and a.tgt_oid = b.tgt_oid
 		and b.time_stamp = {1}
 		and b.city_id = {2}
- where a.city_id = {2}
+ where a.city_id = {2} {3}
 	 and b.oid is null";
 
             string tmpName = SaveTempTableWithOids(objFilter);
