@@ -306,7 +306,7 @@ namespace RNOP.UIDS.CDMA.BLL.CDL
                     {
                         drow["EQUIPNAME"] = "";
                         drow["EQUIPID"] = "";
-                        drow["ALLCOUNT"] = "";
+                        drow["ALLCOUNT"] = 0;
                         drow["NORMALCOUNT"] = 0;
                         drow["NORMALRATE"] = 0d;
                         for (int j = 0; j < cfcTable.Rows.Count; j++)
