@@ -197,6 +197,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme
             {
 
                 bscOids = kv.Value.ToArray(); //填充"BSC"类型
+                objFilter.BscOid = bscOids;
 
                 //根据扩展表的不同，分别将不同的BSC查询条件分开查询，得到查询结果
                 String[] tmpBscIds;
