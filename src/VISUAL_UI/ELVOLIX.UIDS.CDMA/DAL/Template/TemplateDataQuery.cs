@@ -31,7 +31,7 @@ namespace RNOP.UIDS.CDMA.DAL.Template
 
         public static bool DeleteTemplateItem(string templateID)
         {
-            string sql = "delete from mod_pmq_info where modl_id=" + templateID;
+            string sql = "delete from mod_pmq_info where modl_id='" + EscapeSqlText(templateID) + "'";
             return (AdoNetHelper.Instance.DoExecute(sql) > 0);
         }
 
@@ -189,7 +189,7 @@ namespace RNOP.UIDS.CDMA.DAL.Template
         public static DataTable GetTemplataInfo(string modlID)
         {
             string sql = " select modl_id,modl_name,modl_type,ispublish,create_user,create_date,nearea_modl_id,\r\n                guide_modl_id,result_modl_id,remark,analysisname,isdefault,netflag  " +
-                " from mod_pmq_info  where modl_id=" + modlID;
+                " from mod_pmq_info  where modl_id='" + EscapeSqlText(modlID) + "'";
             DataTable dt = AdoNetHelper.Instance.QueryDataTable(sql);
             return dt;
         }
