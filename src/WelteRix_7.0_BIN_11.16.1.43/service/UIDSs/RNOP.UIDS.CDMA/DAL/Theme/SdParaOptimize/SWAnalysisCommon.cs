@@ -40,7 +40,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.SWParaOptimize
                 }
 
                 double finishCount = 0;
-                DbDataReader dr = AdoNetHelper.Instance.GetDataReader(cdlSql);
+                using (DbDataReader dr = AdoNetHelper.Instance.GetDataReader(cdlSql))
                 while (dr.Read())
                 {
                     //任务暂停
