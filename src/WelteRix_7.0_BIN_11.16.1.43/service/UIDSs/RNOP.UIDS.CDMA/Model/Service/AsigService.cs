@@ -208,7 +208,7 @@ namespace RNOP.UIDS.CDMA.Model.Service
             {
                 _callMethod = xmlDoc.SelectSingleNode(rootName + "/IDA_SVR_COMPBILL/CALL_METHOD").InnerText;
 
-                if (xmlDoc.SelectSingleNode(rootName + "/IDA_SVR_COMPBILL/INPUT_XMLDATA").FirstChild.HasChildNodes)
+                if (xmlDoc.SelectSingleNode(rootName + "/IDA_SVR_COMPBILL/INPUT_XMLDATA").FirstChild != null && xmlDoc.SelectSingleNode(rootName + "/IDA_SVR_COMPBILL/INPUT_XMLDATA").FirstChild.HasChildNodes)
                 {
                     foreach (XmlNode colNode in xmlDoc.SelectSingleNode(rootName + "/IDA_SVR_COMPBILL/INPUT_XMLDATA").FirstChild.ChildNodes)
                     {
