@@ -8,6 +8,7 @@ namespace RNOP.UIDS.CDMA.Model.Template
     /// <summary>
     /// 定义排序字段
     /// </summary>
+    [Serializable]
     public class FieldsSort
     {
         /// <summary>
