@@ -428,7 +428,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme
                             }
                             itemp++;
                         }
-                        if (count == paraCondtions[i].ColorM.Count - 1 && sb.ToString().Trim().EndsWith("union"))
+                        if (sb.ToString().Trim().EndsWith("union"))
                         {
                             sb.Remove(sb.Length - 7, 7);
                         }
@@ -1003,8 +1003,16 @@ namespace RNOP.UIDS.CDMA.BLL.Theme
         private string GetCondtionStrNew(DateTime begin, DateTime end, DataModelOid dd)
         {
             StringBuilder sb = new StringBuilder();
-            sb.Append(" date>='").Append(begin.ToShortDateString()).Append("' ");
-            sb.Append(" and date <='").Append(end.ToShortDateString()).Append("' ");
+            sb.Append(" date in (");
+            for (DateTime d = begin.Date; d <= end.Date; d = d.AddDays(1))
+            {
+                if (d > begin.Date)
+                {
+                    sb.Append(",");
+                }
+                sb.Append("'").Append(d.ToShortDateString()).Append("'");
+            }
+            sb.Append(") ");
             if (dd.Level.Trim() == "载频级")
             {
                 sb.Append(" and SectorOid='").Append(dd.SectorOid).Append("' ");
@@ -1263,7 +1271,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme
                 }
                 itemp++;
             }
-            if (count == paraCondtions.ColorM.Count - 1 && sb.ToString().Trim().EndsWith("union"))
+            if (sb.ToString().Trim().EndsWith("union"))
             {
                 sb.Remove(sb.Length - 7, 7);
             }
