@@ -128,7 +128,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.LocErrorCheck
                                     // 设置value的相关域，如果DataTable有配置，需要从DataTable中得到我们所需要的值。
                                     value.timeStamp = Convert.ToDateTime(dataSet.Rows[num]["time_stamp"].ToString());
                                     value.distance = (float)Math.Round(calDistance_km, 2);
-                                    value.district = sTDic[districtId];
+                                    value.district = sTDic.ContainsKey(districtId) ? sTDic[districtId] : null;
                                     value.lcName = SectorData.GetName(dataSet.Rows[num]["related_sector"].ToString()).ToString();
                                     value.oid = dataSet.Rows[num]["related_sector"].ToString();
                                     value.relatedBsc = CBsc.GetById(dataSet.Rows[num]["related_bsc"].ToString()).LcName;
@@ -139,7 +139,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.LocErrorCheck
                                             value.relatedMsc = CMsc.GetById(dataSet.Rows[num]["related_msc"].ToString()).LcName;
                                         }
                                     }
-                                    value.tgtDistrict = sTDic[tgt_districtId];
+                                    value.tgtDistrict = sTDic.ContainsKey(tgt_districtId) ? sTDic[tgt_districtId] : null;
                                     value.tgtLcName = SectorData.GetName(dataSet.Rows[num]["tgt_related_sector"].ToString()).ToString();
                                     value.tgtOid = dataSet.Rows[num]["tgt_related_sector"].ToString();
                                     value.tgtRelatedBsc = CBsc.GetById(dataSet.Rows[num]["tgt_related_bsc"].ToString()).LcName;
