@@ -195,6 +195,10 @@ namespace RNOP.UIDS.CDMA.Tests
             HwAdj("S1>S2", "S2>S3");
             Assert.Equal(new[] { "S1.1:S2.1:S3.1:50:5" }, Rows(Call("OneWayCheckEnhanced", "CityID=1", "1", Day, "-", "0", "StartDate=2010-06-01;EndDate=2010-06-01"),
                 "oid", "oid1", "oid2", "oid_oid1_switch_cnt", "oid1_oid2_switch_cnt"));
+            // S1.1经S2.1、S4.1两条链到S3.1：两行的WayCount都是2
+            HwAdj("S1>S4", "S4>S3");
+            Assert.Equal(new[] { "S1.1:S2.1:S3.1:2", "S1.1:S4.1:S3.1:2" }, Rows(Call("OneWayCheckEnhanced", "CityID=1", "1", Day, "-", "0", "StartDate=2010-06-01;EndDate=2010-06-01"),
+                "oid", "oid1", "oid2", "WayCount"));
         }
 
         [Fact]
