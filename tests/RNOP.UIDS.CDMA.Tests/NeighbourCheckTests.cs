@@ -231,6 +231,7 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Equal(new[] { "T1.1:T2.1:T3.1" }, Rows(Tables(Flow("OneWayCheck", "CityID=2"), 0)[0], "oid", "oid1", "oid2"));
             Assert.Equal(new[] { "A1:A2:A3" }, Rows(Tables(Flow("OneWayCheck", "CityID=3"), 0)[0], "relatedSector", "relatedSector1", "relatedSector2"));
             Assert.Equal(new[] { "A1:A3:10" }, Rows(Tables(Flow("AdjSamePNCheck", "CityID=3"), 0)[0], "relatedSector", "tgtRelatedSector", "pn"));
+            Assert.Equal(new[] { "A1:A3:10" }, Rows(Tables(Flow("AdjSamePNCheck", "CityID=3;CellOid=A1,A3"), 0)[0], "relatedSector", "tgtRelatedSector", "pn"));
             Assert.Equal(new[] { "A1:A2:双向邻区", "A1:A3:反向缺失", "A2:A1:双向邻区", "A2:A3:反向缺失", "A3:A1:正向缺失", "A3:A2:正向缺失" },
                 Rows(Call("NeiCheck", "CityID=3", Day, "-", "4", "32"), "relatedSector", "tgtRelatedSector", "flag"));
             // TORTAVIA的扇区级检查读L00611表：T2也配了T1
