@@ -151,6 +151,7 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Equal(new[] { "S1.1:T1.1:省内边界" }, Rows((DataTable)Call("IImportantAdjRelations", "QueryLostInAdjListForUIGrid", "1", "1", "CityID=1", "-"), "oid", "tgt_oid", "BORDER_TYPE"));
 
             Assert.True((bool)Call("IImportantAdjRelations", "Update", s1, "Oid=T1.1;RelatedSector=T1;CarrFreq=283;CityId=2", "市际边界", "false", "2"));
+            Assert.False((bool)Call("IImportantAdjRelations", "Update", "Oid=S9.1;RelatedSector=S9;CarrFreq=283;CityId=1", "Oid=T1.1;RelatedSector=T1;CarrFreq=283;CityId=2", "市际边界", "false", "2"));
             Assert.True((bool)Call("IImportantAdjRelations", "Delete", "1", "S1.1", "S3.1"));
             Assert.False((bool)Call("IImportantAdjRelations", "Delete", "1", "S1.1", "S9.1"));
             Assert.Equal(new[] { "S1.1:T1.1:0:市际边界" }, Rows((DataTable)Call("IImportantAdjRelations", "Query", "1", "S1", "283"), "oid", "tgt_oid", "is_extnbr", "remark"));
