@@ -149,6 +149,9 @@ namespace RNOP.UIDS.CDMA.Tests
             // 昨天的邻区表中只配了S3.1：T1.1漏配
             Adj("para_adjcarrsf_1x_c_hw_v6", DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd"), "S1>S3:0");
             Assert.Equal(new[] { "S1.1:T1.1:省内边界" }, Rows((DataTable)Call("IImportantAdjRelations", "QueryLostInAdjListForUIGrid", "1", "1", "CityID=1", "-"), "oid", "tgt_oid", "BORDER_TYPE"));
+            // 频点283上T1.1漏配，201上没有重要邻区
+            Assert.Equal(new[] { "S1.1:T1.1" }, Rows((DataTable)Call("IImportantAdjRelations", "QueryLostInAdjListForUIGrid", "1", "1", "CityID=1", "283"), "oid", "tgt_oid"));
+            Assert.Empty(((DataTable)Call("IImportantAdjRelations", "QueryLostInAdjListForUIGrid", "1", "1", "CityID=1", "201")).Rows);
 
             Assert.True((bool)Call("IImportantAdjRelations", "Update", s1, "Oid=T1.1;RelatedSector=T1;CarrFreq=283;CityId=2", "市际边界", "false", "2"));
             Assert.False((bool)Call("IImportantAdjRelations", "Update", "Oid=S9.1;RelatedSector=S9;CarrFreq=283;CityId=1", "Oid=T1.1;RelatedSector=T1;CarrFreq=283;CityId=2", "市际边界", "false", "2"));
