@@ -114,6 +114,8 @@ namespace RNOP.UIDS.CDMA.Tests
                 "S6.1:删除:-1:因为超出最大邻区数量而删除原邻区", "S5.1:删除:-1:因为切换次数因素删除原邻区" },
                 Rows(result[1], "tgtCarrOid", "updateType", "newLevel", "Remark"));
             Assert.Equal("S4:400:0.6666667:2.05", Rows(result[1], "tgtOid", "switchAtt", "switchRate", "distance")[1]);
+            // 同站的S2.1带S2自己的PN
+            Assert.Equal("S2:24:283", Rows(result[1], "tgtOid", "tgtPn", "tgtCarrFreq")[0]);
             // 调整后的邻区列表：同站、新增、保留
             Assert.Equal(new[] { "S2:0", "S4:1", "S3:2" }, Rows(result[2], "tgtOid", "newLevel"));
             Assert.Equal("分析的厂商和版本不能为空", Inner(() => Optimize("CityID=1", "0", "0", Para)).Message);
