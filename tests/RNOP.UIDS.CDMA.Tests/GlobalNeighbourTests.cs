@@ -180,6 +180,12 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Equal(new[] { "S1.1:S3.1:2", "S1.1:S3.1:1" }, Rows(track, "oid", "tgtOid", "paraValue"));
             Assert.Equal(new[] { new DateTime(2010, 6, 1), new DateTime(2010, 6, 2) }, track.Rows.Cast<DataRow>().Select(r => (DateTime)r["timeStamp"]));
             Assert.Equal("2010-06-03没有数据", Inner(() => Call("IAdjChangeAlys", "GetAdjChangeResult", "CityID=1", "-", "2010-06-03", Day)).Message);
+
+            // 两个厂家的表：TORTAVIA的T1.1没有变化，华为小区的变化不被改掉
+            Adj("para_adjcarr_1x_c_tortavia_v3", Day, "T1>T2:0");
+            Adj("para_adjcarr_1x_c_tortavia_v3", "2010-06-02", "T1>T2:0");
+            result = (DataSet)Call("IAdjChangeAlys", "GetAdjChangeResult", "CityID=1,2", "tgt_oid,ho_method", "2010-06-02", Day);
+            Assert.Equal(new[] { "S1.1:是", "S2.1:是", "T1.1:否" }, Sorted(result.Tables["DTAdjStatNum"], "oid", "isChange"));
         }
 
         [Fact]
