@@ -243,6 +243,8 @@ namespace RNOP.UIDS.CDMA.Tests
             CarrAdj("para_adjcarr_1x_c_tortavia_v3", "T1>S2");
             Assert.Equal(new[] { "S2:S1:反向缺失", "S2:S3:反向缺失", "S2:T1:正向缺失" },
                 Rows(Call("QueryAdjRelationWithCrossVendor", "S2", Day, "true", "0", "-"), "relatedSector", "tgtRelatedSector", "flag"));
+            Assert.Equal(new[] { "A3:A1:正向缺失", "A3:A2:正向缺失" },
+                Rows(Call("QueryAdjRelationWithCrossVendor", "A3", Day, "true", "0", "-"), "relatedSector", "tgtRelatedSector", "flag"));
             // 按目标基站和扇区查邻区
             Assert.Equal(new[] { "S2.1:S1.1" }, Rows(Call("QueryAdjCellsByTargetNe", "1", "0", "1", "-", "-", "BS1", "S1", "-", Day, "-", "-"), "oid", "tgt_oid"));
 
