@@ -176,6 +176,9 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Equal("未超出门限", Category(noDate));
             Assert.Empty(Content(noDate).Tables.Cast<DataTable>());
             Assert.Empty(Content(Flow("TAddCheck", "CityID=3", "--DataTimeStamp", "2010-06-02")).Tables.Cast<DataTable>());
+            // 两个厂家的地市：T_ADD分布合在一张表
+            TestDatabase.Execute("insert into cfg_city_vendor (city_id, vendor_id, version_id) values (1,2,6)");
+            Assert.Equal(new[] { "2:-7" }, Rows(Content(Flow("TAddCheck", "CityID=1", "--DataTimeStamp", "2010-06-02")).Tables["TAdd分布统计"], "出现次数", "TAdd"));
         }
 
         // TORTAVIA话单：释放原因、覆盖干扰上报次数、FCH前向平均/最大/最小功率、FCH误帧数和测量帧数、激活集导频强度(63-值)*-0.5dB
