@@ -181,6 +181,17 @@ namespace RNOP.UIDS.CDMA.Tests
         }
 
         [Fact]
+        public void TheNeighbourSitesAreListedWhenTheCellsSiteHasNoTraffic()
+        {
+            // B1的话务量为空：本站话务量和差值为空
+            TestDatabase.Execute("insert into perf_bts_c_hw_v6_3 (oid, city_id, related_bsc, start_time, s_hour, F0066) values " +
+                "('B1',1,'BSC1','2010-06-01 10:00:00',10,null),('B2',1,'BSC1','2010-06-01 10:00:00',10,12.5)");
+
+            Assert.Equal(new[] { "体育中心站::" }, Rows(Tables(Call("TchBlockFlow", "S1", Time, "TrafficImBlance"))[0], "lc_name", "本站话务量", "差值(本站-邻站)"));
+            Assert.Equal(new[] { "体育中心站::" }, Rows(Tables(Call("TchBlockReport", Time, "S1", "GeConnectNum", "-"))[0], "lc_name", "本站话务量", "差值(本站-邻站)"));
+        }
+
+        [Fact]
         public void TchSwitchReportSumsTheSwitchCountersRanksTheCellsByFailuresAndChecksTheirParameters()
         {
             SwitchCounters();
