@@ -136,6 +136,21 @@ namespace RNOP.UIDS.CDMA.Tests
         }
 
         [Fact]
+        public void TrafficBalanceKeepsTheSourceCellThatSortsAfterFourCellsOfItsSite()
+        {
+            // B2站再加三个小区，越秀2(S5)排在同站四个小区之后：(1.5,2,5,5)的标准差1.63为不均衡
+            TestDatabase.Execute(
+                "insert into necur_sector_c (oid, lc_name, city_id, related_bsc, related_bts) values ('S41','越秀3',1,'BSC1','B2'), ('S42','越秀4',1,'BSC1','B2'), ('S43','越秀5',1,'BSC1','B2')",
+                "insert into perf_sector_1x_c_hw_v6_3 (oid, city_id, related_bsc, related_bts, start_time, s_hour, F0016) values " +
+                "('S41',1,'BSC1','B2','2010-06-02 10:00:00',10, 5.0), ('S42',1,'BSC1','B2','2010-06-02 10:00:00',10, 5.0), ('S43',1,'BSC1','B2','2010-06-02 10:00:00',10, 5.0)");
+
+            DataTable table = Result(Run("TrafficBalance", "--DataTimeStamp", "2010-06-02"), 0).Content.Tables["话务均衡"];
+
+            Assert.Contains("不均衡:越秀2:1.5:越秀1:2:越秀3:5", table.Rows.Cast<DataRow>().Select(r => string.Join(":", r.ItemArray.Take(7)
+                .Select(v => Convert.ToString(v, CultureInfo.InvariantCulture)))));
+        }
+
+        [Fact]
         public void TrafficBalanceFailsWithItsOwnMessageWithoutADataDate()
         {
             Exception error = Assert.Throws<Exception>(() => Run("TrafficBalance"));
