@@ -249,6 +249,16 @@ namespace RNOP.UIDS.CDMA.Tests
         }
 
         [Fact]
+        public void FindBorderModuleSearchesAroundTheSiteOfEachSourceCellEvenWhenItIsInRangeOfAnother()
+        {
+            // B5在B2东边1.5公里、离B1 3公里：S3的基站B2在S1的范围内，仍要在B2周围找
+            TestDatabase.Execute("insert into necur_bts_c (oid, lc_name, city_id, related_bsc, longitude, latitude) values ('B5','员村',1,'BSC1',113.360,23.140)",
+                "insert into necur_sector_c (oid, lc_name, city_id, related_bsc, related_bts) values ('S6','员村1',1,'BSC1','B5')");
+
+            Assert.Equal(new[] { "S1:否", "S2:是", "S3:否", "S6:是" }, Rows(Content(Flow("FindBorderModule", "CityID=1;CellOid=S1,S3"), 0).Tables[0], "小区OID", "是否扩展小区"));
+        }
+
+        [Fact]
         public void ASiteWithoutSitesInRangeTakesTheNearestOneTheRangeIsConfigurableAndUnknownCellsAreSkipped()
         {
             // B3的最近基站是3公里外的B4；25公里内有城市1的全部基站
