@@ -184,6 +184,20 @@ namespace RNOP.UIDS.CDMA.Tests
         }
 
         [Fact]
+        public void CheckOfTheBscsOfTwoCitiesCountsTheSectorsOfEachCityOnce()
+        {
+            CreateCarriers();
+            TestDatabase.Execute("insert into cfg_city (city_id, city_name, province_id) values (2,'深圳',1)",
+                "insert into necur_bsc_c (oid, lc_name, city_id, vendor_id, version_id) values ('PB3','福田BSC',2,1,6)",
+                "insert into necur_sector_c (oid, lc_name, city_id, related_bts, related_bsc, vendor_id) values ('PS4','福田1',2,'PT4','PB3',1)",
+                "insert into para_sector_1x_c_hw_v6 (oid, time_stamp, serial_no, city_id, related_bsc, related_bts, F0001, F0002) values ('PS4','2010-06-01 00:00:00',0,2,'PB3','PT4',12,4097)");
+            Model.ParaCheck.CheckParaResult result = (Model.ParaCheck.CheckParaResult)Check("GetCheckParaResult", "1", "6", "2010-06-01", "PB1,PB2,PB3", CheckedParameters());
+            // PN：广州PB1、PB2下3个扇区，深圳PB3下1个
+            Assert.Equal(new[] { "MP0160400100001:1:3:1", "MP0160400100001:2:1:1" },
+                Rows(result.DtCheckResult, "paraId", "cityId", "neNum", "rightNum").Where(r => r.StartsWith("MP0160400100001:")));
+        }
+
+        [Fact]
         public void FaultsAreTheValuesOutsideTheRangeAndStatisticsCountEachValueByBsc()
         {
             CreateCarriers();
