@@ -229,6 +229,11 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Equal(new[] { "PS1:不一致:一致:一致:一致:一致", "PS2:未知:一致:一致:不一致:不一致", "PS3:未知:一致:一致:一致:一致" },
                 Rows(tables.DtCheckResult, "oid", "adj", "Para1", "Para2", "Para3", "Para4"));
             Assert.Equal(new[] { "PS1-1:1", "PS1-2:1", "PS2-1:0", "PS2-2:0", "PS3-1:0", "PS3-2:0" }, Rows(tables.DtCheckDetail, "oid", "adjNum").OrderBy(r => r));
+            // 不给BSC和扇区时为整个地市；同时给BSC和扇区时按BSC
+            Func<string, string, int> carriers = (bscs, sectors) => ((BLL.Theme.CheckMultiCarrierTables)Check("CheckMultiCarrier", "1", "1", "2010-06-01",
+                "MP0160500100007,MP0160500100001,MP0160500100004,MP0160500100005", "是否伪导频,导频信道增益,激活集搜索窗,导频加入门限", "false", bscs, sectors)).DtCheckDetail.Rows.Count;
+            Assert.Equal(6, carriers("[]", "[]"));
+            Assert.Equal(4, carriers("PB1", "PS1"));
         }
 
         [Fact]
