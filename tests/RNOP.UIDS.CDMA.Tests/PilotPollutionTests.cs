@@ -100,6 +100,9 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Equal(new Dictionary<string, float> { { "S1", 1 }, { "S2", 0 } }, Sectors("OneX", "S1,S2"));
             Assert.Equal(new Dictionary<string, float> { { "10_20", 1 }, { "12_21", 0 } }, Values(Program.Call("IPilotPollutionFactory", "GetCalculator",
                 new[] { "OneX", "--then", "CalcForGrid", "1", "S1,S2", Time, "-", "--then", "GetAllGridResult" })));
+            // 话单没有导频的基站号和扇区号：S1的污染集为空
+            Assert.Empty((IEnumerable)Program.Call("IPilotPollutionFactory", "GetCalculator",
+                new[] { "OneX", "--then", "CalcForSectors", "1", "S1,S2", Time, "-", "--then", "PillotPollutionSet", "S1" }));
         }
 
         [Fact]
