@@ -154,6 +154,10 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Equal(new[] { "S1 天河北1 2010-06-01 10:00:00 2010-06-01 10:10:00", "S3 越秀1 2010-06-01 10:00:00 2010-06-01 10:10:00", "S3 越秀1 2010-06-01 10:05:00 2010-06-01 10:15:00" },
                 table.Rows.Cast<DataRow>().Select(r => r["oid"] + " " + r["lcName"] + " " + ((DateTime)r["startTime"]).ToString("yyyy-MM-dd HH:mm:ss") + " " + ((DateTime)r["endTime"]).ToString("yyyy-MM-dd HH:mm:ss")));
             Assert.Equal("第 1 次出现 1 次，出现比例 50%；\n第 2 次出现 1 次，出现比例 100%。", table.Rows[0]["CFC9"]);
+            // 45-minute periods: 10:45-11:30 spans the hour and holds S2's cfc 1 of 11:05, not S3's of 11:30
+            Assert.Equal(new[] { "S2 2010-06-01 10:00:00", "S2 2010-06-01 10:45:00" }, ((DataTable)Program.Call("ICfcAbnormalMon", "GetCFCAbnormalData",
+                new[] { "CityID=1;CellOid=S1,S2,S3", "2010-06-01T10:00", "2010-06-01T12:00", "1", "45", "0", "0.4", "1" })).Rows.Cast<DataRow>()
+                .Select(r => r["oid"] + " " + ((DateTime)r["startTime"]).ToString("yyyy-MM-dd HH:mm:ss")));
         }
 
         [Fact]
