@@ -171,6 +171,10 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Equal(new[] { "2010-06-01 10:00:00 2 1 1", "2010-06-01 10:05:00 1 0 1", "2010-06-01 10:10:00 1 1 0" },
                 ((DataTable)Program.Call("ICFCCustomQuery", "SectorCFCQuery10a", new[] { "1", "1", "6", "接入", "S1", "-", "ALL", "ALL", "StartDate=2010-06-01;EndDate=2010-06-02", "1,9", "--then", "CaptureData", "0", "5", "StartDate=2010-06-01;EndDate=2010-06-02" }))
                 .Rows.Cast<DataRow>().Select(r => ((DateTime)r["timeStamp"]).ToString("yyyy-MM-dd HH:mm:ss") + " " + r["allCount"] + " " + r["cfc1Count"] + " " + r["cfc9Count"]));
+            // a second cfc 1 of the 10:00 period, after its first cfc 9, is counted too
+            TestDatabase.Execute("insert into cdl_raw_1x_1_hwv6 (call_start_time, time_stamp, s_hour, s_5min, init_sector_oid, service_type, cfc) values ('2010-06-01 10:04:00','2010-06-01 10:00:00',10,0,'S1',0,1)");
+            DataRow period = ((DataTable)Program.Call("ICFCCustomQuery", "SectorCFCQuery10a", new[] { "1", "1", "6", "接入", "S1", "-", "ALL", "ALL", "StartDate=2010-06-01;EndDate=2010-06-02", "1,9", "--then", "CaptureData", "0", "5", "StartDate=2010-06-01;EndDate=2010-06-02" })).Rows[0];
+            Assert.Equal("3 2 1", period["allCount"] + " " + period["cfc1Count"] + " " + period["cfc9Count"]);
         }
 
         [Fact]
