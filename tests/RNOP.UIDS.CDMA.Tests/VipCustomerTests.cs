@@ -138,6 +138,9 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Equal(new[] { "2010-06-01 09:05", "2010-06-02 08:00" }, Column(records, "call_start_time"));
             Assert.Equal(new[] { "S1", "S2" }, Column(records, "init_sector_oid"));
             Assert.Equal("起始扇区", records.Columns["init_sector_oid"].Caption);
+            // 不给号码时按其余条件查全部VIP话单
+            records = ((IList<MDataTable>)Program.Call(QueryService, "GetVIPCustomerInfo", new[] { "CityIds=1;VIPCustomerNbs=[];AnotherNumber=10000", "1=vip_name", "false" })).Single();
+            Assert.Equal(new[] { "张三", "李四", "王五" }, Column(records, "vip_name"));
         }
 
         [Fact]
