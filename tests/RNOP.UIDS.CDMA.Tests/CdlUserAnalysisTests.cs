@@ -96,6 +96,8 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Equal(new object[] { "N600", "广东", "深圳", 1L, 1L, 0L }, new[] { user["mobileManufacture"], user["province"], user["city"], user["callCount"], user["successed"], user["failed"] });
             Assert.Equal(120000 / 3600000.0, (double)user["traffic"], 6);
             Assert.Equal(1.0, (double)Row(users, "13300003")["cfc_9Rate"]);
+            // no conditions: every user
+            Assert.Equal(3, ((DataTable)Call("AnalyseCdlByUser", "1", "1", "6", "0", "CityID=1;CellOid=S2", "StartDate=2010-06-01;EndDate=2010-06-03", "[]")).Rows.Count);
 
             // every call type: only the users with two calls or more and a failure
             users = (DataTable)Call("AnalyseCdlByUser", "1", "1", "6", "All", "CityID=1", "StartDate=2010-06-01;EndDate=2010-06-03",
