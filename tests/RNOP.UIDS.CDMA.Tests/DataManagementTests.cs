@@ -205,6 +205,13 @@ namespace RNOP.UIDS.CDMA.Tests
             ObjectGroupSelect network = ((List<ObjectGroupSelect>)Call("IBaseData", "GetNeSelectedObject", "1", "全网", "L00600", "-")).Single();
             network.InitChildList();
             Assert.Equal(new[] { "全网", "广州", "深圳" }, network.Childs.Select(c => c.ObjectName));
+
+            // 一级下有两个子树定义时，两者的节点都在
+            TestDatabase.Execute("insert into mod_custom_tree (id, parent_id, type_name, level_id, caption, data_source_type, data_source, key_field) values " +
+                "(8, -1, '重点站', 'L00604', '重点站', 0, null, null), (9, 8, '重点站', 'L00604', '天河', 3, 'B1', 'oid'), (10, 8, '重点站', 'L00604', '番禺', 3, 'B3', 'oid')");
+            ObjectGroupSelect sites = ((List<ObjectGroupSelect>)Call("IBaseData", "GetNeSelectedObject", "1", "重点站", "L00604", "-")).Single();
+            sites.InitChildList();
+            Assert.Equal("B1,B3", string.Join(",", sites.Childs.Select(c => c.ObjectKey)));
         }
 
         [Fact]
