@@ -166,6 +166,20 @@ namespace RNOP.UIDS.CDMA.Tests
         }
 
         [Fact]
+        public void TemplateTopNTakesTheCellsEqualToTheNthWhenAsked()
+        {
+            InsertTemplates();
+            // S1、S3在10点的掉话次数都是9：Top1算上与第1项相同的值时两个都在
+            TestDatabase.Execute("update perf_sector_1x_c_hw_v6_3 set F0020 = 9 where oid = 'S1' and s_hour = 10");
+            var region = new RNOP.UIDS.CDMA.Model.Template.Region { currentLevel = "L00604", netElements = new List<string> { "S1", "S2", "S3" } };
+            Result result = ((IResultObject)Call("ITemplateQuery", "GetResultObject", "1")).CurrentFieldsResult;
+            Func<bool, string[]> top = same => Rows(TemplateQuery.GetTopNData("MC0060400000020", "小区性能", region, result, null,
+                new AlysTime(new DateTime(2010, 6, 1), new DateTime(2010, 6, 1)), 1, "desc", 1, same), "oid", "MC0060400000020");
+            Assert.Equal(new[] { "S1:9", "S3:9" }, top(true).OrderBy(r => r));
+            Assert.Single(top(false));
+        }
+
+        [Fact]
         public void CellColourIsTheColourOfTheFirstConditionTheValuePasses()
         {
             List<CustomField> fields = new List<CustomField>
