@@ -180,6 +180,20 @@ namespace RNOP.UIDS.CDMA.Tests
         }
 
         [Fact]
+        public void TemplateConditionsLeaveOutACounterWithoutDefinition()
+        {
+            InsertTemplates();
+            // 掉话次数>1且一个没有定义的指标：没有定义的条件不算
+            PerfExpression expression = new PerfExpression { expressionStruct = new[] { new ExpressionStruct { nextLogic = "", perfES = new[] {
+                new PerfExpStruct { field = "MC0060400000020", operatorString = ">", operatorValue = "1", nextLogic = "and" },
+                new PerfExpStruct { field = "MC0000000000000", operatorString = ">", operatorValue = "0", nextLogic = "" } } } } };
+            var region = new RNOP.UIDS.CDMA.Model.Template.Region { currentLevel = "L00604", netElements = new List<string> { "S1", "S2", "S3" } };
+            Result result = ((IResultObject)Call("ITemplateQuery", "GetResultObject", "1")).CurrentFieldsResult;
+            Assert.Equal(new[] { "S1:3", "S3:9" }, Rows(TemplateQuery.GetTemplateData("小区性能", region, expression, result,
+                new AlysTime(new DateTime(2010, 6, 1), new DateTime(2010, 6, 1))), "oid", "MC0060400000020").OrderBy(r => r));
+        }
+
+        [Fact]
         public void CellColourIsTheColourOfTheFirstConditionTheValuePasses()
         {
             List<CustomField> fields = new List<CustomField>
