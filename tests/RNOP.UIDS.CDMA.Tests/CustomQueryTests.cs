@@ -86,6 +86,9 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Equal(new[] { "S1", "S2" }, query("FieldCode=related_bts;FilterString=like;FilterValue=B1;NextLogic="));
             Assert.Equal(new[] { "S3" }, query("FieldCode=related_bts;FilterString=not like;FilterValue=B1;NextLogic="));
             Assert.Equal(new[] { "S1", "S3" }, query("FieldCode=pn;FilterString=<;FilterValue=15;NextLogic=or,FieldCode=pn;FilterString=>=;FilterValue=30;NextLogic="));
+            // 最后一个条件也带着逻辑操作符
+            Assert.Equal(new[] { "S1" }, query("FieldCode=pn;FilterString=<;FilterValue=15;NextLogic=and"));
+            Assert.Equal(new[] { "S1" }, query("FieldCode=pn;FilterString=<;FilterValue=15;NextLogic=or"));
             Assert.Equal("过滤条件值不是有效的数字，请重新输入。", Error(() => query("FieldCode=pn;FilterString=>;FilterValue=1 or 1=1;NextLogic=")).Message);
             Assert.Equal("过滤条件操作符无效，请重新选择。", Error(() => query("FieldCode=pn;FilterString=> 0 or pn;FilterValue=1;NextLogic=")).Message);
             Assert.Equal("过滤条件字段无效，请重新选择。", Error(() => query("FieldCode=lac;FilterString=like;FilterValue=1;NextLogic=")).Message);
