@@ -160,6 +160,10 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Equal(new[] { "S1:2", "S2:1.5" }, Rows(Table(Run("CallDropTopN", ";Hours=25"), 0), "业务信道掉话率(%)"));
             Assert.Equal(new[] { "S3:0.9" }, Rows(Table(Run("CallDropTopN", ";Hours=24"), 0), "业务信道掉话率(%)"));
             Assert.Equal(new[] { "S4:5" }, Rows(Table(Run("CallDropTopN", ";Hours=26"), 0), "业务信道掉话率(%)"));
+            // 城市2的小区S5没有城市忙时：城市1的忙时照用
+            TestDatabase.Execute("insert into necur_sector_c (oid, lc_name, city_id, related_bts) values ('S5','福田1',2,'B5')");
+            Assert.Equal(new[] { "S1:2", "S2:1.5" }, Rows(Table(Program.Flow(new[] { "CallDropTopN" },
+                new[] { "--ObjectFilter", "CityID=1,2", "--AnalysisTime", "StartDate=2010-06-01;EndDate=2010-06-02;Hours=25" }), 0), "业务信道掉话率(%)"));
 
             // 查不到忙时（城市1在06-02没有忙时）：按配置LackRealBusyHourPolicy=ResultInEmpty，结果为空
             TestDatabase.Execute("delete from perf_net_1x_c_bh_3 where city_id = 1");
