@@ -279,5 +279,18 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Equal(new[] { "S1:紧急", "B1:重要" }, Rows((DataTable)Call("ICellAlys", "CellSectorInfo", "S1", day), "oid", "orig_severity"));
             Assert.Equal("没有找到指定OID对应的小区对象", Error(() => Call("ICommonGis", "GetNeBaseData", "S9", "L00604", "2010-06-01")).Message);
         }
+
+        [Fact]
+        public void AreaTrafficBalanceComparesTheSitesWithinTheDistanceOfTheSector()
+        {
+            TestDatabase.Execute(
+                "insert into necur_bts_c (oid, lc_name, city_id, longitude, latitude) values ('B0','从化站',1,113.500,23.300),('B1','天河站',1,113.330,23.140),('B2','越秀站',1,113.335,23.140)",
+                "update necur_sector_c set longitude=113.330, latitude=23.140 where oid='S1'",
+                "create table perf_bts_c_3 (oid text, city_id integer, start_time datetime, s_hour integer, F0016 real)",
+                "insert into perf_bts_c_3 values ('B0',1,'2010-06-01 10:00:00',10,1),('B1',1,'2010-06-01 10:00:00',10,5),('B2',1,'2010-06-01 10:00:00',10,7)",
+                "insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order_id) values ('SectorTrafficPoise','F0016','话务量',1,1)");
+            // S1 两公里内的基站B1、B2（B0在25公里外）
+            Assert.Equal(new[] { "B1:5", "B2:7" }, Rows((DataTable)Call("ICellAlys", "SectorTrafficPoiseCheck", "S1", "StartDate=2010-06-01;EndDate=2010-06-01", "2"), "bts_oid", "话务量"));
+        }
     }
 }
