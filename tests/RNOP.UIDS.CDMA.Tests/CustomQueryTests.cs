@@ -262,6 +262,18 @@ namespace RNOP.UIDS.CDMA.Tests
         }
 
         [Fact]
+        public void ThemeTableOfSitesGivesTheirCellsUnderTheKeyField()
+        {
+            TestDatabase.Execute("insert into necur_bts_c (oid, lc_name, city_id) values ('B1','天河站',1),('B2','越秀站',1)");
+            DataTable sites = new DataTable();
+            sites.Columns.Add("btsOid");
+            sites.Columns.Add("value");
+            sites.Rows.Add("B1", "5");
+            sites.Rows.Add("B2", "7");
+            Assert.Equal(new[] { "S1:5", "S2:5", "S3:7" }, Rows(new BLL.GIS.CommonGis().ThemeTableFormat(sites, "btsOid", "value"), "btsOid", "value").OrderBy(r => r));
+        }
+
+        [Fact]
         public void CellDrillDownGivesTheConfigNeighboursTheirPerformanceTheTrendAndTheAlarms()
         {
             TestDatabase.Execute(
