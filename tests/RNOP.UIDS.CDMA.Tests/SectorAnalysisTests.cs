@@ -21,7 +21,7 @@ namespace RNOP.UIDS.CDMA.Tests
         // 华为话单的列：接入距离、载频污染（起始和结束扇区的NRF3..5：切换次数、扇区号、OMC站号）、服务质量
         private static readonly string HwColumns = "call_start_time datetime, time_stamp datetime, s_hour integer, city_id integer, vendor_id integer, version_id integer, " +
             "omc_oid text, init_sector_oid text, last_sector_oid text, init_carr_freq integer, last_carr_freq integer, service_type integer, cfc integer, " +
-            "cur_subscriber_number text, init_lon real, init_lat real, init_pilot_str real, init_pilot_oneway_delay real, call_len real" +
+            "cur_subscriber_number text, calling_number text, init_lon real, init_lat real, init_pilot_str real, init_pilot_oneway_delay real, call_len real" +
             string.Concat(new[] { "init", "last" }.SelectMany(s => new[] { 3, 4, 5 }.Select(n =>
                 string.Format(", {0}_nrf{1}_ho integer, {0}_nrf{1}_paf integer, {0}_nrf{1}_site text", s, n))));
 
@@ -172,6 +172,18 @@ namespace RNOP.UIDS.CDMA.Tests
                 table.Rows.Cast<DataRow>().Select(r => ((DateTime)r[0]).ToString("yyyy-MM-dd HH:mm:ss") + ":" + string.Join(":",
                     new[] { "CdlCount", "call_len_201", "call_len_283", "init_pilot_str_201", "init_pilot_str_283" }.Select(c => r[c].ToString()))).ToArray());
             Assert.Null(Call("ISectorAnlyse", "SectorQuality", "[]", "-", Time, "3600", "Content=call_len;Alias=通话时长(秒)"));
+        }
+
+        [Fact]
+        public void SectorQualityOfACallingNumberSumsTheCountersOfItsRecordsPerHour()
+        {
+            TestDatabase.Execute("insert into cdl_cfg_alysdata (module_name, vendor_id, version_id, content, alias) values ('CallingQualityCounters',1,6,'call_len','通话时长(秒)')");
+            HuaweiRecords("call_start_time, time_stamp, s_hour, init_sector_oid, calling_number, call_len",
+                "('2010-06-01 10:05:00','2010-06-01 10:00:00',10,'S1','13300000001',60)", "('2010-06-01 10:15:00','2010-06-01 10:00:00',10,'S2','13300000001',30)",
+                "('2010-06-01 11:00:00','2010-06-01 11:00:00',11,'S1','13300000001',90)", "('2010-06-01 11:30:00','2010-06-01 11:00:00',11,'S1','13300000002',20)");
+
+            DataTable table = (DataTable)Call("ISectorAnlyse", "SectorQuality", "13300000001", Time, "ALL");
+            Assert.Equal(new[] { "10:90", "11:90" }, table.Rows.Cast<DataRow>().Select(r => ((DateTime)r["TIME_STAMP"]).Hour + ":" + r["call_len"]).ToArray());
         }
 
         // 定位类错误：各小区每小时的话务量和切换，阿朗的邻区站距，TORTAVIA的邻区位置区
