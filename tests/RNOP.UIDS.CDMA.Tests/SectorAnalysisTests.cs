@@ -359,6 +359,9 @@ namespace RNOP.UIDS.CDMA.Tests
                 day("{ItemValue=MC0169260050005;ColorM={ItemName=区间_0;OneSetBegin=90;OneBeginIsEqual=1;OneEndIsEqual=-1;ColorFlag=重}}", "[]"));
             Assert.Equal(new[] { "06/01/2010:S1:重" },
                 day("{ItemValue=MC0169260050005;ColorM={ItemName=区间_0;OneSetBegin=90;OneBeginIsEqual=1;OneEndIsEqual=-1;VCount=1;ColorFlag=重}}", "[]"));
+            // 最后两个区间没有门限，不参与查询
+            Assert.Equal(new[] { "06/01/2010:S1:重度重载", "06/01/2010:S2:轻度重载" },
+                day(TdIntervals.Replace("}}", "},{ItemName=区间_2;ColorFlag=空},{ItemName=区间_3;ColorFlag=空}}"), "[]"));
             // 同表指标（用户速率、时隙占用率和第二个表的用户数）：区间_1为速率高而占用和用户少，其他区间为速率低而占用和用户多
             Assert.Equal(new[] { "06/01/2010:S1:容量受限" },
                 day("{ItemValue=MC0169260050005;ColorM={ItemName=区间_0;UserSpeed=400;AgvTDPer=70;AgvUserCount=20;ColorFlag=容量受限}," +
