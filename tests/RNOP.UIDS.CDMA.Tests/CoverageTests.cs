@@ -182,10 +182,12 @@ namespace RNOP.UIDS.CDMA.Tests
         [Fact]
         public void CoverageSamplesAreCountedOnlyForVoiceRecordsOfCellsWhoseSiteHasAPosition()
         {
-            // S3的弱覆盖采样点比例3/10（门限0.3）；业务类型1的话单、没有经纬度的B4的小区S4不计
+            // S3的弱覆盖采样点比例3/10（门限0.3）；业务类型1的话单、没有经纬度的B4和经纬度为0的B5的小区S4、S5不计
+            TestDatabase.Execute("insert into necur_bts_c (oid, lc_name, city_id, longitude, latitude) values ('B5','南沙站',1,0,0)",
+                "insert into necur_sector_c (oid, lc_name, city_id, related_bts, related_bsc) values ('S5','南沙1',1,'B5','BSC1')");
             CoverageRecords(SampleRecords.Concat(Enumerable.Repeat("'S3','越秀1',283,2,113.340,23.141,-10,4", 4))
                 .Concat(new[] { "'S3','越秀1',283,2,113.340,23.1405,-14,2", "'S3','越秀1',283,2,113.340,23.1405,-14,2", "'S3','越秀1',283,1,113.340,23.1405,-14,2",
-                    "'S4','番禺1',283,2,113.350,23.1405,-20,2" }).ToArray());
+                    "'S4','番禺1',283,2,113.350,23.1405,-20,2", "'S5','南沙1',283,2,113.350,23.1405,-20,2" }).ToArray());
             Assert.Equal(new[] { "S1:2:4", "S3:3:10" }, Rows(Run("WeakCoverAlys", "CityID=1"), "SectorOID", "CoverNum", "CountNum").OrderBy(s => s).ToArray());
         }
 
