@@ -125,7 +125,7 @@ namespace RNOP.UIDS.CDMA.BLL.BaseData
         /// </summary>
         public static DataRow FindBsc(string oid)
         {
-            MDataTable table = FindBsces("oid='" + oid + "'");
+            MDataTable table = FindBsces("oid='" + oid.Replace("'", "''") + "'");
             return table.Rows.Count > 0 ? table.Rows[0] : null;
         }
     }
