@@ -123,6 +123,11 @@ namespace RNOP.UIDS.CDMA.Tests
             // S21 1、25码片：窗口6，过大；S22 5、30码片：窗口7大于5，过小，(int)(7*1.2+0.5)=8
             Assert.Equal(new[] { "S21:8:25(6):当前设置过大:7", "S22:5:30(7):当前设置过小:8" },
                 Rows(SWAnalysis("2", "2", "6").Tables["DTSWAnalysis"], "oid", "srchWinA", "actMaxValue", "remarkAct", "adviceActValue"));
+            // 末扇区也有参考单程时延的话单：首扇区仍按自己的时延计算
+            TestDatabase.Execute("insert into cdl_raw_1x_2_tortaviav6 (call_start_time, s_hour, init_sector_oid, last_sector_oid, tfirst_psmmrec_wrefonewaydelay," +
+                " tfirst_psmmrec_awact_phase0, tfirst_psmmrec_awact_phase1, tlast_psmmrec_wrefonewaydelay) values ('2010-06-01 11:00:00',11,'S21','S21',100,108,300,20)");
+            Assert.Equal(new[] { "S21:8:25(6):当前设置过大:7", "S22:5:30(7):当前设置过小:8" },
+                Rows(SWAnalysis("2", "2", "6").Tables["DTSWAnalysis"], "oid", "srchWinA", "actMaxValue", "remarkAct", "adviceActValue"));
             // S31 25码片：过大；S32 20码片（没有切换标志的导频不计）：窗口5大于4，过小
             Assert.Equal(new[] { "S31:9:25(6):当前设置过大:7", "S32:4:20(5):当前设置过小:6" },
                 Rows(SWAnalysis("3", "4", "32").Tables["DTSWAnalysis"], "oid", "srchWinA", "actMaxValue", "remarkAct", "adviceActValue"));
