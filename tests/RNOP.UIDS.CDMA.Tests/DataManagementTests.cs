@@ -77,6 +77,12 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Equal(new[] { "BSC1 10 1", "BSC1 11 2", "BSC2 10 2" },
                 perfect.Rows.Cast<DataRow>().Select(r => r["oid"] + " " + ((DateTime)r["timeStamp"]).Hour + " " + r["perfect"]));
             Assert.Equal(new[] { "BSC1", "BSC2" }, Column((MDataTable)Call("IDataPerfectChk", "GetBscList", "1", "2010-06-01"), "oid"));
+            // 每行的完整性详情是该行各级别的结果；06-02 10点缺扇区数据，不完整
+            Assert.Equal(new[] { "True True True", "True False False", "True False False" }, perfect.Rows.Cast<DataRow>()
+                .Select(r => string.Join(" ", ((RNOP.UIDS.CDMA.BLL.DataMgr.PerfectInfo)r["perfectInfo"]).DataResult.Select(d => d.IsData))));
+            TestDatabase.Execute("insert into plat_gap_pm_loginfo values ('BSC1', '广州BSC1', 1, 1, 'L00602', '2010-06-02 10:00:00', 1)");
+            Assert.Equal(new[] { "BSC1 10 2" }, ((MDataTable)Call("IDataPerfectChk", "GetBscPerfPerfect", "1", "2010-06-02")).Rows.Cast<DataRow>()
+                .Select(r => r["oid"] + " " + ((DateTime)r["timeStamp"]).Hour + " " + r["perfect"]));
         }
 
         [Fact]
