@@ -62,6 +62,11 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Equal(new[] { "S2 修改 pn 24 30", "S2 修改 lc_name 天河2 天河北2", "S4 新增 pn  48", "S4 新增 lc_name  越秀2", "S3 删除 pn 36 ", "S3 删除 lc_name 越秀1 " },
                 changes.Rows.Cast<DataRow>().Select(r => string.Join(" ", r["oid"], r["chgTypeName"], r["fieldName"], r["primalVal"], r["updateVal"])));
             Assert.Equal(new[] { "天河2", "天河2", "S4", "S4", "越秀1", "越秀1" }, Column(changes, "lcName"));
+
+            // 主键配置为多个字段时，只有参考日有、分析日没有的行是删除
+            TestDatabase.Execute("update mod_datachange_data set key_fieldlist = 'oid,city_id' where data_id = 1");
+            changes = (MDataTable)Call("IDataChangeAlys", "GetDataChangeResult", "CityID=1", "1", "pn", "2010-06-02", "2010-06-01");
+            Assert.Equal(new[] { "S3,1" }, changes.Rows.Cast<DataRow>().Where(r => r["chgTypeName"].Equals("删除")).Select(r => r["oid"].ToString()));
         }
 
         [Fact]
