@@ -102,6 +102,10 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Equal("2010年切片", ((MDataTable)Call("IDataSlice", "GetSliceProject")).Rows[0]["project_name"]);
             Assert.True(((ActionResult)Call("IDataSlice", "DeleteSliceTimes", "1", "false")).IsSuccess);
             Assert.Empty(((MDataTable)Call("IDataSlice", "GetSliceTimeTable")).Rows);
+
+            // 没有选数据类型的切片时间也能列出
+            Assert.True(((ActionResult)Call("IDataSlice", "AddSliceTimes", "startDate=2010-07-01;endDate=2010-07-07;projectID=1;dataTypeIDList=;cityList=1")).IsSuccess);
+            Assert.Equal("", ((MDataTable)Call("IDataSlice", "GetSliceTimeTable", "1")).Rows[0]["dataTypeListName"]);
         }
 
         [Fact]
