@@ -70,6 +70,7 @@ namespace RNOP.UIDS.CDMA.Tests
             object fields = Call("GetParaFieldsWithEnName", "1", "6", "L00604", "2", "1");
             Assert.Equal(new[] { "MP0160400100001:PN", "MP0160400100002:位置区码", "MP0160400100003:网络识别码", "MP0160400100004:系统识别码" }, Objects(fields));
             Assert.Equal(new[] { "CELL_PN", "CELL_LAC", "CELL_NID", "CELL_SID" }, ((IEnumerable)fields).Cast<BLL.ParaMgr.BaseObjectWithEnName>().Select(f => f.EnName));
+            Assert.Equal(new[] { "PN", "位置区码", "网络识别码", "系统识别码" }, ((IEnumerable)Call("GetParaFields", "2")).Cast<BaseObject>().Select(f => f.ObjectName));
         }
 
         [Fact]
