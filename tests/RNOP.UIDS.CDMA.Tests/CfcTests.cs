@@ -106,6 +106,8 @@ namespace RNOP.UIDS.CDMA.Tests
             // a number: its network code and H code (digits 4-7); an IMSI: digits 6-11
             Assert.Equal("广州", ((RNOP.UIDS.CDMA.Model.CMin)Program.Call("ICriterion", "MINQuery", new[] { "13300051234" })).CityName);
             Assert.Equal("深圳", ((RNOP.UIDS.CDMA.Model.CMin)Program.Call("ICriterion", "MINQuery", new[] { "460030910001234" })).CityName);
+            // an IMSI back to its number: 09 with 00xx is the block 0100-0199, 03 the block 5000-5998
+            Assert.Equal(new object[] { "13301231234", "13351231234" }, new[] { "460030900231234", "460030351231234" }.Select(i => Program.Call("ICriterion", "IMSIToMin", new[] { i })));
             Assert.Equal(new[] { "1 1", "1 9" }, Rows(Program.Call("ICriterion", "CFCQuery", new[] { "1", "-", "-" }), "VendorId", "CFCValue"));
         }
 
