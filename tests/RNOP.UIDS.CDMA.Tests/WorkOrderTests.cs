@@ -324,6 +324,9 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Equal(new[] { "重要", "一般", "一般" }, Column(orders, "urgent_flag"));
             Assert.Equal(new[] { "3", "77", "4" }, Column(orders, "service_option"));
             Assert.Equal(new[] { "104", "7722", "401" }, Column(orders, "complaint_category"));
+            // 数据类型为6的字段入库为空，工单照样入库
+            Call("IWorkOrder", "AddNewComplaintOrder", "ServiceID=601;ServiceContent={src_main_sn=C4;belonged_city=HZ;first_recept_time=2010-06-01;reponse_duration=1;complaint_desc=附件};" + Columns.Replace("complaint_desc;DataType=1", "complaint_desc;DataType=6"));
+            Assert.Equal(new[] { "" }, Column(Orders("GetOrigOrderInfo", "column=src_main_sn;op=EqualTo;value=C4"), "complaint_desc"));
 
             // 派发工单的严重程度：2为紧急、3为严重，其他为一般
             foreach (string severity in new[] { "1", "2", "3", "4" })
