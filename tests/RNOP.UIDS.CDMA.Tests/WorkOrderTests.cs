@@ -352,6 +352,7 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Equal(new[] { "Z03" }, select(new[] { "column=reponse_duration;op=GreaterThan;value=2", "column=city_id;op=EqualTo;value=1" }));
             Assert.Equal(new[] { "Z01" }, select(new[] { "column=complaint_desc;op=Like;value=O'Brien 01" }));
             Assert.Equal(new[] { "Z01", "Z02" }, select(new[] { "column=reponse_duration;op=LessOrEqualTo;value=2", "column=complaint_desc;op=Like;value=Brien" }));
+            Assert.Equal(new[] { "Z02" }, select(new[] { "strFilter=reponse_duration=2" }));
         }
     }
 }
