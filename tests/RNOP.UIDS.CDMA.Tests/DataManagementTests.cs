@@ -230,6 +230,16 @@ namespace RNOP.UIDS.CDMA.Tests
         }
 
         [Fact]
+        public void AStaticNeGroupTakesTheCellsOfAllItsNestedSubgroups()
+        {
+            // 分组10的下级分组12和13，12的下级分组14在它们之前一行
+            TestDatabase.Execute("insert into mod_negroup_detail (group_id, parent_id, group_name, group_mode, city_id) values (10, 0, '天河', 3, 1)",
+                "insert into mod_negroup_info (group_id, oid, lc_name, is_group, city_id) values (12, '14', null, 1, 1), (10, '12', null, 1, 1), (10, '13', null, 1, 1), " +
+                "(14, 'S1', '天河1', 0, 1), (13, 'S2', '天河2', 0, 1), (12, 'S3', '天河3', 0, 1), (10, 'S4', '天河4', 0, 1)");
+            Assert.Equal(new[] { "S1", "S2", "S3", "S4" }, Column((DataTable)Call("NodeGroupData", "GetNeData", "group_id='10'"), "oid"));
+        }
+
+        [Fact]
         public void TheProvinceDistributionLeavesOutOtherProvincesAndSitesWithoutAGrid()
         {
             TestDatabase.Execute(
