@@ -240,6 +240,15 @@ namespace RNOP.UIDS.CDMA.Tests
         }
 
         [Fact]
+        public void SceneTypeGroupsTakeACityConditionAlone()
+        {
+            TestDatabase.Execute("insert into necur_sector_c (oid, lc_name, city_id, related_bts) values ('S1', '天河1', 1, 'B1'), ('S4', '福田1', 2, 'B4')");
+            DataTable sectors = (DataTable)Call("SectorBySceneTypeData", "GetNeData", " and city_id=2");
+            Assert.Equal(new[] { "S4 福田1 未知" }, sectors.Rows.Cast<DataRow>().Select(r => r["oid"] + " " + r["lc_name"] + " " + r["scene_type"]));
+            Assert.Equal(new[] { "B4" }, Column((DataTable)Call("BtsBySceneTypeData", "GetNeData", " and city_id=2"), "oid"));
+        }
+
+        [Fact]
         public void TheProvinceDistributionLeavesOutOtherProvincesAndSitesWithoutAGrid()
         {
             TestDatabase.Execute(
