@@ -249,6 +249,13 @@ namespace RNOP.UIDS.CDMA.Tests
         }
 
         [Fact]
+        public void MscGroupsTakeTheMscsWhoseCityListHoldsTheCity()
+        {
+            TestDatabase.Execute("insert into necur_msc_c (oid, lc_name, city_list) values ('M1', '广州MSC', '1'), ('M2', '惠州MSC', '12'), ('M3', '省MSC', '0,1,2')");
+            Assert.Equal(new[] { "M1", "M3" }, Column((DataTable)Call("MscGroupData", "GetNeData", " and city_id=1"), "oid"));
+        }
+
+        [Fact]
         public void TheProvinceDistributionLeavesOutOtherProvincesAndSitesWithoutAGrid()
         {
             TestDatabase.Execute(
