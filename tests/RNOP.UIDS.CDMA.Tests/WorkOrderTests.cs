@@ -289,8 +289,8 @@ namespace RNOP.UIDS.CDMA.Tests
         {
             Create("insert into plat_pm_counter_vgroup (vgroup_id, vgroup_name, parent_id, vendor_id, version_id, level_id, service_type) values " +
                 "(1,'话务类',0,1,6,'L00604',0),(2,'掉话类',1,1,6,'L00604',0),(3,'EV-DO话务',0,1,6,'L00604',1),(4,'邻区话务',0,1,6,'L00607',3),(5,'话务',0,2,3,'L00604',0)",
-                "insert into cfg_city_vendor values (1,1,6),(2,2,3)", "insert into necur_omc_c (oid, lc_name, vendor_id, city_list) values ('OMC1','杭州OMC',1,'1'),('OMC2','宁波OMC',2,'2')",
-                "insert into cfg_carrfreq_define values (1,6,1,283,0,'OMC1','BSC1',1),(1,6,2,201,0,'OMC1','BSC1',1),(1,6,3,242,1,'OMC1','BSC1',1),(2,3,1,283,0,'OMC2','BSC21',2),(2,3,2,160,0,'OMC2','BSC21',2)");
+                "insert into cfg_city_vendor values (1,1,6),(2,2,3)", "insert into necur_omc_c (oid, lc_name, vendor_id, city_list) values ('OMC1','杭州OMC',1,'1'),('OMC2','宁波OMC',2,'2'),('OMC3','湖州OMC',2,'12')",
+                "insert into cfg_carrfreq_define values (1,6,1,283,0,'OMC1','BSC1',1),(1,6,2,201,0,'OMC1','BSC1',1),(1,6,3,242,1,'OMC1','BSC1',1),(2,3,1,283,0,'OMC2','BSC21',2),(2,3,2,160,0,'OMC2','BSC21',2),(2,3,3,37,0,'OMC3','BSC31',12)");
             Assert.Equal(new[] { 1, 2, 3, 4 }, ((IList<PlatPmCounterVGroup>)Call("PlatPmCounterVGroup", "GetPlatPmCounterVGroupList", "1", "6")).Select(g => g.VGroupId));
             Assert.Equal(new[] { 1, 3, 4 }, ((IList<PlatPmCounterVGroup>)Call("PlatPmCounterVGroup", "GetPlatPmCounterVGroupList", "1", "6", "0")).Select(g => g.VGroupId));
             Assert.Equal(new[] { 1, 2, 4 }, ((IList<PlatPmCounterVGroup>)Call("PlatPmCounterVGroup", "GetPlatPmCounterVGroupList", "1", "6", "-", "-", "-", "3")).Select(g => g.VGroupId));
