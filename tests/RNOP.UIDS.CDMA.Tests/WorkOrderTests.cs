@@ -299,6 +299,7 @@ namespace RNOP.UIDS.CDMA.Tests
 
             Assert.Equal("201,242,283", Call("CfgCarrFreqDefine", "GetCarrFreqLists", "1", "6", "-"));
             Assert.Equal(new[] { 201, 283 }, ((IList<CfgCarrFreqDefine>)Call("CfgCarrFreqDefine", "GetCarrFreqsByCity", "1", "-", "0")).Select(c => c.CarrFreq));
+            Assert.Equal(new[] { 201, 242, 283 }, ((IList<CfgCarrFreqDefine>)Call("CfgCarrFreqDefine", "Find", "1")).Select(c => c.CarrFreq));
             Assert.Equal(new[] { 283, 160 }, ((IList<CarrfreqDefine>)Call("CarrfreqDefine", "Find", "2")).Select(c => c.CarrFreq));
         }
 
