@@ -227,6 +227,14 @@ namespace RNOP.UIDS.CDMA.Tests
             ObjectGroupSelect sites = ((List<ObjectGroupSelect>)Call("IBaseData", "GetNeSelectedObject", "1", "重点站", "L00604", "-")).Single();
             sites.InitChildList();
             Assert.Equal("B1,B3", string.Join(",", sites.Childs.Select(c => c.ObjectKey)));
+
+            // MSC级别只留城市列表中有该城市的MSC（城市1不取列表12的MSC）
+            TestDatabase.Execute("insert into necur_msc_c (oid, lc_name, city_list) values ('M1', '广州MSC', '1'), ('M2', '惠州MSC', '12'), ('M3', '省MSC', '0,1,2')",
+                "insert into mod_custom_tree (id, parent_id, type_name, level_id, caption, data_source_type, data_source, key_field, caption_field) values " +
+                "(11, -1, 'MSC', 'L00601', 'MSC', 0, null, null, null), (12, 11, 'MSC', 'L00601', 'MSC', 1, 'select oid, lc_name, city_list from necur_msc_c', 'oid', 'lc_name')");
+            ObjectGroupSelect mscs = ((List<ObjectGroupSelect>)Call("IBaseData", "GetNeSelectedObject", "1", "MSC", "L00601", "-")).Single();
+            mscs.InitChildList();
+            Assert.Equal("M1,M3", string.Join(",", mscs.Childs.Select(c => c.ObjectKey)));
         }
 
         [Fact]
