@@ -106,6 +106,8 @@ namespace RNOP.UIDS.CDMA.Tests
             // a number: its network code and H code (digits 4-7); an IMSI: digits 6-11
             Assert.Equal("广州", ((RNOP.UIDS.CDMA.Model.CMin)Program.Call("ICriterion", "MINQuery", new[] { "13300051234" })).CityName);
             Assert.Equal("深圳", ((RNOP.UIDS.CDMA.Model.CMin)Program.Call("ICriterion", "MINQuery", new[] { "460030910001234" })).CityName);
+            // an IMSI back to its number: 09 with 00xx is the block 0100-0199, 03 the block 5000-5998
+            Assert.Equal(new object[] { "13301231234", "13351231234" }, new[] { "460030900231234", "460030351231234" }.Select(i => Program.Call("ICriterion", "IMSIToMin", new[] { i })));
             Assert.Equal(new[] { "1 1", "1 9" }, Rows(Program.Call("ICriterion", "CFCQuery", new[] { "1", "-", "-" }), "VendorId", "CFCValue"));
         }
 
@@ -151,9 +153,13 @@ namespace RNOP.UIDS.CDMA.Tests
             // 5-minute periods, cfc 9 more than 0 times and over 40% of the object's records in 2 periods running
             DataTable table = (DataTable)Program.Call("ICfcAbnormalMon", "GetCFCAbnormalData",
                 new[] { "CityID=1;CellOid=S1,S2,S3", "2010-06-01T10:00", "2010-06-01T12:00", "9", "5", "0", "0.4", "2" });
-            Assert.Equal(new[] { "S1 天河北1 2010-06-01 10:00:00 2010-06-01 10:10:00", "S3 越秀1 2010-06-01 10:00:00 2010-06-01 10:10:00" },
+            Assert.Equal(new[] { "S1 天河北1 2010-06-01 10:00:00 2010-06-01 10:10:00", "S3 越秀1 2010-06-01 10:00:00 2010-06-01 10:10:00", "S3 越秀1 2010-06-01 10:05:00 2010-06-01 10:15:00" },
                 table.Rows.Cast<DataRow>().Select(r => r["oid"] + " " + r["lcName"] + " " + ((DateTime)r["startTime"]).ToString("yyyy-MM-dd HH:mm:ss") + " " + ((DateTime)r["endTime"]).ToString("yyyy-MM-dd HH:mm:ss")));
             Assert.Equal("第 1 次出现 1 次，出现比例 50%；\n第 2 次出现 1 次，出现比例 100%。", table.Rows[0]["CFC9"]);
+            // 45-minute periods: 10:45-11:30 spans the hour and holds S2's cfc 1 of 11:05, not S3's of 11:30
+            Assert.Equal(new[] { "S2 2010-06-01 10:00:00", "S2 2010-06-01 10:45:00" }, ((DataTable)Program.Call("ICfcAbnormalMon", "GetCFCAbnormalData",
+                new[] { "CityID=1;CellOid=S1,S2,S3", "2010-06-01T10:00", "2010-06-01T12:00", "1", "45", "0", "0.4", "1" })).Rows.Cast<DataRow>()
+                .Select(r => r["oid"] + " " + ((DateTime)r["startTime"]).ToString("yyyy-MM-dd HH:mm:ss")));
         }
 
         [Fact]
@@ -167,6 +173,10 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Equal(new[] { "2010-06-01 10:00:00 2 1 1", "2010-06-01 10:05:00 1 0 1", "2010-06-01 10:10:00 1 1 0" },
                 ((DataTable)Program.Call("ICFCCustomQuery", "SectorCFCQuery10a", new[] { "1", "1", "6", "接入", "S1", "-", "ALL", "ALL", "StartDate=2010-06-01;EndDate=2010-06-02", "1,9", "--then", "CaptureData", "0", "5", "StartDate=2010-06-01;EndDate=2010-06-02" }))
                 .Rows.Cast<DataRow>().Select(r => ((DateTime)r["timeStamp"]).ToString("yyyy-MM-dd HH:mm:ss") + " " + r["allCount"] + " " + r["cfc1Count"] + " " + r["cfc9Count"]));
+            // a second cfc 1 of the 10:00 period, after its first cfc 9, is counted too
+            TestDatabase.Execute("insert into cdl_raw_1x_1_hwv6 (call_start_time, time_stamp, s_hour, s_5min, init_sector_oid, service_type, cfc) values ('2010-06-01 10:04:00','2010-06-01 10:00:00',10,0,'S1',0,1)");
+            DataRow period = ((DataTable)Program.Call("ICFCCustomQuery", "SectorCFCQuery10a", new[] { "1", "1", "6", "接入", "S1", "-", "ALL", "ALL", "StartDate=2010-06-01;EndDate=2010-06-02", "1,9", "--then", "CaptureData", "0", "5", "StartDate=2010-06-01;EndDate=2010-06-02" })).Rows[0];
+            Assert.Equal("3 2 1", period["allCount"] + " " + period["cfc1Count"] + " " + period["cfc9Count"]);
         }
 
         [Fact]

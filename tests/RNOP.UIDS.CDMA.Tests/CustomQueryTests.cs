@@ -86,6 +86,9 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Equal(new[] { "S1", "S2" }, query("FieldCode=related_bts;FilterString=like;FilterValue=B1;NextLogic="));
             Assert.Equal(new[] { "S3" }, query("FieldCode=related_bts;FilterString=not like;FilterValue=B1;NextLogic="));
             Assert.Equal(new[] { "S1", "S3" }, query("FieldCode=pn;FilterString=<;FilterValue=15;NextLogic=or,FieldCode=pn;FilterString=>=;FilterValue=30;NextLogic="));
+            // 最后一个条件也带着逻辑操作符
+            Assert.Equal(new[] { "S1" }, query("FieldCode=pn;FilterString=<;FilterValue=15;NextLogic=and"));
+            Assert.Equal(new[] { "S1" }, query("FieldCode=pn;FilterString=<;FilterValue=15;NextLogic=or"));
             Assert.Equal("过滤条件值不是有效的数字，请重新输入。", Error(() => query("FieldCode=pn;FilterString=>;FilterValue=1 or 1=1;NextLogic=")).Message);
             Assert.Equal("过滤条件操作符无效，请重新选择。", Error(() => query("FieldCode=pn;FilterString=> 0 or pn;FilterValue=1;NextLogic=")).Message);
             Assert.Equal("过滤条件字段无效，请重新选择。", Error(() => query("FieldCode=lac;FilterString=like;FilterValue=1;NextLogic=")).Message);
@@ -166,6 +169,34 @@ namespace RNOP.UIDS.CDMA.Tests
         }
 
         [Fact]
+        public void TemplateTopNTakesTheCellsEqualToTheNthWhenAsked()
+        {
+            InsertTemplates();
+            // S1、S3在10点的掉话次数都是9：Top1算上与第1项相同的值时两个都在
+            TestDatabase.Execute("update perf_sector_1x_c_hw_v6_3 set F0020 = 9 where oid = 'S1' and s_hour = 10");
+            var region = new RNOP.UIDS.CDMA.Model.Template.Region { currentLevel = "L00604", netElements = new List<string> { "S1", "S2", "S3" } };
+            Result result = ((IResultObject)Call("ITemplateQuery", "GetResultObject", "1")).CurrentFieldsResult;
+            Func<bool, string[]> top = same => Rows(TemplateQuery.GetTopNData("MC0060400000020", "小区性能", region, result, null,
+                new AlysTime(new DateTime(2010, 6, 1), new DateTime(2010, 6, 1)), 1, "desc", 1, same), "oid", "MC0060400000020");
+            Assert.Equal(new[] { "S1:9", "S3:9" }, top(true).OrderBy(r => r));
+            Assert.Single(top(false));
+        }
+
+        [Fact]
+        public void TemplateConditionsLeaveOutACounterWithoutDefinition()
+        {
+            InsertTemplates();
+            // 掉话次数>1且一个没有定义的指标：没有定义的条件不算
+            PerfExpression expression = new PerfExpression { expressionStruct = new[] { new ExpressionStruct { nextLogic = "", perfES = new[] {
+                new PerfExpStruct { field = "MC0060400000020", operatorString = ">", operatorValue = "1", nextLogic = "and" },
+                new PerfExpStruct { field = "MC0000000000000", operatorString = ">", operatorValue = "0", nextLogic = "" } } } } };
+            var region = new RNOP.UIDS.CDMA.Model.Template.Region { currentLevel = "L00604", netElements = new List<string> { "S1", "S2", "S3" } };
+            Result result = ((IResultObject)Call("ITemplateQuery", "GetResultObject", "1")).CurrentFieldsResult;
+            Assert.Equal(new[] { "S1:3", "S3:9" }, Rows(TemplateQuery.GetTemplateData("小区性能", region, expression, result,
+                new AlysTime(new DateTime(2010, 6, 1), new DateTime(2010, 6, 1))), "oid", "MC0060400000020").OrderBy(r => r));
+        }
+
+        [Fact]
         public void CellColourIsTheColourOfTheFirstConditionTheValuePasses()
         {
             List<CustomField> fields = new List<CustomField>
@@ -231,6 +262,18 @@ namespace RNOP.UIDS.CDMA.Tests
         }
 
         [Fact]
+        public void ThemeTableOfSitesGivesTheirCellsUnderTheKeyField()
+        {
+            TestDatabase.Execute("insert into necur_bts_c (oid, lc_name, city_id) values ('B1','天河站',1),('B2','越秀站',1)");
+            DataTable sites = new DataTable();
+            sites.Columns.Add("btsOid");
+            sites.Columns.Add("value");
+            sites.Rows.Add("B1", "5");
+            sites.Rows.Add("B2", "7");
+            Assert.Equal(new[] { "S1:5", "S2:5", "S3:7" }, Rows(new BLL.GIS.CommonGis().ThemeTableFormat(sites, "btsOid", "value"), "btsOid", "value").OrderBy(r => r));
+        }
+
+        [Fact]
         public void CellDrillDownGivesTheConfigNeighboursTheirPerformanceTheTrendAndTheAlarms()
         {
             TestDatabase.Execute(
@@ -247,6 +290,19 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Equal(new[] { "10:5.5:3", "11:4.5:1" }, Rows((DataTable)Call("ICellAlys", "CellCounterTrend", "S1", day), "start_time", "MC0060400000016", "MC0060400000020"));
             Assert.Equal(new[] { "S1:紧急", "B1:重要" }, Rows((DataTable)Call("ICellAlys", "CellSectorInfo", "S1", day), "oid", "orig_severity"));
             Assert.Equal("没有找到指定OID对应的小区对象", Error(() => Call("ICommonGis", "GetNeBaseData", "S9", "L00604", "2010-06-01")).Message);
+        }
+
+        [Fact]
+        public void AreaTrafficBalanceComparesTheSitesWithinTheDistanceOfTheSector()
+        {
+            TestDatabase.Execute(
+                "insert into necur_bts_c (oid, lc_name, city_id, longitude, latitude) values ('B0','从化站',1,113.500,23.300),('B1','天河站',1,113.330,23.140),('B2','越秀站',1,113.335,23.140)",
+                "update necur_sector_c set longitude=113.330, latitude=23.140 where oid='S1'",
+                "create table perf_bts_c_3 (oid text, city_id integer, start_time datetime, s_hour integer, F0016 real)",
+                "insert into perf_bts_c_3 values ('B0',1,'2010-06-01 10:00:00',10,1),('B1',1,'2010-06-01 10:00:00',10,5),('B2',1,'2010-06-01 10:00:00',10,7)",
+                "insert into mod_common_cfgdata (mod_name, item_text, item_value, is_valid, order_id) values ('SectorTrafficPoise','F0016','话务量',1,1)");
+            // S1 两公里内的基站B1、B2（B0在25公里外）
+            Assert.Equal(new[] { "B1:5", "B2:7" }, Rows((DataTable)Call("ICellAlys", "SectorTrafficPoiseCheck", "S1", "StartDate=2010-06-01;EndDate=2010-06-01", "2"), "bts_oid", "话务量"));
         }
     }
 }

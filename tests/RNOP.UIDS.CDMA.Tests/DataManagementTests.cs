@@ -62,6 +62,11 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Equal(new[] { "S2 修改 pn 24 30", "S2 修改 lc_name 天河2 天河北2", "S4 新增 pn  48", "S4 新增 lc_name  越秀2", "S3 删除 pn 36 ", "S3 删除 lc_name 越秀1 " },
                 changes.Rows.Cast<DataRow>().Select(r => string.Join(" ", r["oid"], r["chgTypeName"], r["fieldName"], r["primalVal"], r["updateVal"])));
             Assert.Equal(new[] { "天河2", "天河2", "S4", "S4", "越秀1", "越秀1" }, Column(changes, "lcName"));
+
+            // 主键配置为多个字段时，只有参考日有、分析日没有的行是删除
+            TestDatabase.Execute("update mod_datachange_data set key_fieldlist = 'oid,city_id' where data_id = 1");
+            changes = (MDataTable)Call("IDataChangeAlys", "GetDataChangeResult", "CityID=1", "1", "pn", "2010-06-02", "2010-06-01");
+            Assert.Equal(new[] { "S3,1" }, changes.Rows.Cast<DataRow>().Where(r => r["chgTypeName"].Equals("删除")).Select(r => r["oid"].ToString()));
         }
 
         [Fact]
@@ -77,6 +82,12 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Equal(new[] { "BSC1 10 1", "BSC1 11 2", "BSC2 10 2" },
                 perfect.Rows.Cast<DataRow>().Select(r => r["oid"] + " " + ((DateTime)r["timeStamp"]).Hour + " " + r["perfect"]));
             Assert.Equal(new[] { "BSC1", "BSC2" }, Column((MDataTable)Call("IDataPerfectChk", "GetBscList", "1", "2010-06-01"), "oid"));
+            // 每行的完整性详情是该行各级别的结果；06-02 10点缺扇区数据，不完整
+            Assert.Equal(new[] { "True True True", "True False False", "True False False" }, perfect.Rows.Cast<DataRow>()
+                .Select(r => string.Join(" ", ((RNOP.UIDS.CDMA.BLL.DataMgr.PerfectInfo)r["perfectInfo"]).DataResult.Select(d => d.IsData))));
+            TestDatabase.Execute("insert into plat_gap_pm_loginfo values ('BSC1', '广州BSC1', 1, 1, 'L00602', '2010-06-02 10:00:00', 1)");
+            Assert.Equal(new[] { "BSC1 10 2" }, ((MDataTable)Call("IDataPerfectChk", "GetBscPerfPerfect", "1", "2010-06-02")).Rows.Cast<DataRow>()
+                .Select(r => r["oid"] + " " + ((DateTime)r["timeStamp"]).Hour + " " + r["perfect"]));
         }
 
         [Fact]
@@ -91,6 +102,10 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Equal("2010年切片", ((MDataTable)Call("IDataSlice", "GetSliceProject")).Rows[0]["project_name"]);
             Assert.True(((ActionResult)Call("IDataSlice", "DeleteSliceTimes", "1", "false")).IsSuccess);
             Assert.Empty(((MDataTable)Call("IDataSlice", "GetSliceTimeTable")).Rows);
+
+            // 没有选数据类型的切片时间也能列出
+            Assert.True(((ActionResult)Call("IDataSlice", "AddSliceTimes", "startDate=2010-07-01;endDate=2010-07-07;projectID=1;dataTypeIDList=;cityList=1")).IsSuccess);
+            Assert.Equal("", ((MDataTable)Call("IDataSlice", "GetSliceTimeTable", "1")).Rows[0]["dataTypeListName"]);
         }
 
         [Fact]
@@ -146,7 +161,7 @@ namespace RNOP.UIDS.CDMA.Tests
                 "('BSC2', '广州BSC2', 1, 4, 'L00602', '2010-06-02 00:00:00', 1), ('BSC1', '广州BSC1', 1, 1, 'L00604', '2010-07-01 00:00:00', 1), ('BSC2', '广州BSC2', 1, 4, 'L00602', '2010-06-01 00:00:00', 1)",
                 "insert into para_sector_1x_c_hw_v6 (oid, time_stamp, related_bsc) values ('S1', '2010-06-02 00:00:00', 'BSC1'), ('S2', '2010-06-02 00:00:00', 'BSC1'), ('S1', '2010-07-02 00:00:00', 'BSC1'), ('S9', '2010-06-02 00:00:00', 'BSC2')",
                 "insert into perf_cell_g_3 values ('S1', 'BSC1', '2010-06-01 10:00:00'), ('S2', 'BSC1', '2010-06-01 10:00:00'), ('S1', 'BSC1', '2010-06-01 11:00:00'), ('S9', 'BSC2', '2010-06-01 12:00:00')");
-            // 参数按参数级别（BSC、扇区）检查，最后一个级别（扇区）有数据才完整；每个BSC和日期一行
+            // 参数按参数级别（BSC、扇区）检查，每个级别都有数据才完整；每个BSC和日期一行
             Assert.Equal(new[] { "BSC1 1 1", "BSC2 1 2", "BSC2 2 2" }, ((MDataTable)Call("IDataPerfectChk", "GetBscParaPerfect", "1", "2010", "6")).Rows.Cast<DataRow>()
                 .Select(r => r["oid"] + " " + ((DateTime)r["timeStamp"]).Day + " " + r["perfect"]));
             Assert.Equal(new[] { "BSC2", "BSC2" }, ((MDataTable)Call("IDataPerfectChk", "GetBscParaPerfect", "1", "4", "2010", "6")).Rows.Cast<DataRow>().Select(r => r["oid"]));
@@ -205,6 +220,47 @@ namespace RNOP.UIDS.CDMA.Tests
             ObjectGroupSelect network = ((List<ObjectGroupSelect>)Call("IBaseData", "GetNeSelectedObject", "1", "全网", "L00600", "-")).Single();
             network.InitChildList();
             Assert.Equal(new[] { "全网", "广州", "深圳" }, network.Childs.Select(c => c.ObjectName));
+
+            // 一级下有两个子树定义时，两者的节点都在
+            TestDatabase.Execute("insert into mod_custom_tree (id, parent_id, type_name, level_id, caption, data_source_type, data_source, key_field) values " +
+                "(8, -1, '重点站', 'L00604', '重点站', 0, null, null), (9, 8, '重点站', 'L00604', '天河', 3, 'B1', 'oid'), (10, 8, '重点站', 'L00604', '番禺', 3, 'B3', 'oid')");
+            ObjectGroupSelect sites = ((List<ObjectGroupSelect>)Call("IBaseData", "GetNeSelectedObject", "1", "重点站", "L00604", "-")).Single();
+            sites.InitChildList();
+            Assert.Equal("B1,B3", string.Join(",", sites.Childs.Select(c => c.ObjectKey)));
+
+            // MSC级别只留城市列表中有该城市的MSC（城市1不取列表12的MSC）
+            TestDatabase.Execute("insert into necur_msc_c (oid, lc_name, city_list) values ('M1', '广州MSC', '1'), ('M2', '惠州MSC', '12'), ('M3', '省MSC', '0,1,2')",
+                "insert into mod_custom_tree (id, parent_id, type_name, level_id, caption, data_source_type, data_source, key_field, caption_field) values " +
+                "(11, -1, 'MSC', 'L00601', 'MSC', 0, null, null, null), (12, 11, 'MSC', 'L00601', 'MSC', 1, 'select oid, lc_name, city_list from necur_msc_c', 'oid', 'lc_name')");
+            ObjectGroupSelect mscs = ((List<ObjectGroupSelect>)Call("IBaseData", "GetNeSelectedObject", "1", "MSC", "L00601", "-")).Single();
+            mscs.InitChildList();
+            Assert.Equal("M1,M3", string.Join(",", mscs.Childs.Select(c => c.ObjectKey)));
+        }
+
+        [Fact]
+        public void AStaticNeGroupTakesTheCellsOfAllItsNestedSubgroups()
+        {
+            // 分组10的下级分组12和13，12的下级分组14在它们之前一行
+            TestDatabase.Execute("insert into mod_negroup_detail (group_id, parent_id, group_name, group_mode, city_id) values (10, 0, '天河', 3, 1)",
+                "insert into mod_negroup_info (group_id, oid, lc_name, is_group, city_id) values (12, '14', null, 1, 1), (10, '12', null, 1, 1), (10, '13', null, 1, 1), " +
+                "(14, 'S1', '天河1', 0, 1), (13, 'S2', '天河2', 0, 1), (12, 'S3', '天河3', 0, 1), (10, 'S4', '天河4', 0, 1)");
+            Assert.Equal(new[] { "S1", "S2", "S3", "S4" }, Column((DataTable)Call("NodeGroupData", "GetNeData", "group_id='10'"), "oid"));
+        }
+
+        [Fact]
+        public void SceneTypeGroupsTakeACityConditionAlone()
+        {
+            TestDatabase.Execute("insert into necur_sector_c (oid, lc_name, city_id, related_bts) values ('S1', '天河1', 1, 'B1'), ('S4', '福田1', 2, 'B4')");
+            DataTable sectors = (DataTable)Call("SectorBySceneTypeData", "GetNeData", " and city_id=2");
+            Assert.Equal(new[] { "S4 福田1 未知" }, sectors.Rows.Cast<DataRow>().Select(r => r["oid"] + " " + r["lc_name"] + " " + r["scene_type"]));
+            Assert.Equal(new[] { "B4" }, Column((DataTable)Call("BtsBySceneTypeData", "GetNeData", " and city_id=2"), "oid"));
+        }
+
+        [Fact]
+        public void MscGroupsTakeTheMscsWhoseCityListHoldsTheCity()
+        {
+            TestDatabase.Execute("insert into necur_msc_c (oid, lc_name, city_list) values ('M1', '广州MSC', '1'), ('M2', '惠州MSC', '12'), ('M3', '省MSC', '0,1,2')");
+            Assert.Equal(new[] { "M1", "M3" }, Column((DataTable)Call("MscGroupData", "GetNeData", " and city_id=1"), "oid"));
         }
 
         [Fact]

@@ -114,6 +114,8 @@ namespace RNOP.UIDS.CDMA.Tests
                 "S6.1:删除:-1:因为超出最大邻区数量而删除原邻区", "S5.1:删除:-1:因为切换次数因素删除原邻区" },
                 Rows(result[1], "tgtCarrOid", "updateType", "newLevel", "Remark"));
             Assert.Equal("S4:400:0.6666667:2.05", Rows(result[1], "tgtOid", "switchAtt", "switchRate", "distance")[1]);
+            // 同站的S2.1带S2自己的PN
+            Assert.Equal("S2:24:283", Rows(result[1], "tgtOid", "tgtPn", "tgtCarrFreq")[0]);
             // 调整后的邻区列表：同站、新增、保留
             Assert.Equal(new[] { "S2:0", "S4:1", "S3:2" }, Rows(result[2], "tgtOid", "newLevel"));
             Assert.Equal("分析的厂商和版本不能为空", Inner(() => Optimize("CityID=1", "0", "0", Para)).Message);
@@ -149,8 +151,12 @@ namespace RNOP.UIDS.CDMA.Tests
             // 昨天的邻区表中只配了S3.1：T1.1漏配
             Adj("para_adjcarrsf_1x_c_hw_v6", DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd"), "S1>S3:0");
             Assert.Equal(new[] { "S1.1:T1.1:省内边界" }, Rows((DataTable)Call("IImportantAdjRelations", "QueryLostInAdjListForUIGrid", "1", "1", "CityID=1", "-"), "oid", "tgt_oid", "BORDER_TYPE"));
+            // 频点283上T1.1漏配，201上没有重要邻区
+            Assert.Equal(new[] { "S1.1:T1.1" }, Rows((DataTable)Call("IImportantAdjRelations", "QueryLostInAdjListForUIGrid", "1", "1", "CityID=1", "283"), "oid", "tgt_oid"));
+            Assert.Empty(((DataTable)Call("IImportantAdjRelations", "QueryLostInAdjListForUIGrid", "1", "1", "CityID=1", "201")).Rows);
 
             Assert.True((bool)Call("IImportantAdjRelations", "Update", s1, "Oid=T1.1;RelatedSector=T1;CarrFreq=283;CityId=2", "市际边界", "false", "2"));
+            Assert.False((bool)Call("IImportantAdjRelations", "Update", "Oid=S9.1;RelatedSector=S9;CarrFreq=283;CityId=1", "Oid=T1.1;RelatedSector=T1;CarrFreq=283;CityId=2", "市际边界", "false", "2"));
             Assert.True((bool)Call("IImportantAdjRelations", "Delete", "1", "S1.1", "S3.1"));
             Assert.False((bool)Call("IImportantAdjRelations", "Delete", "1", "S1.1", "S9.1"));
             Assert.Equal(new[] { "S1.1:T1.1:0:市际边界" }, Rows((DataTable)Call("IImportantAdjRelations", "Query", "1", "S1", "283"), "oid", "tgt_oid", "is_extnbr", "remark"));
@@ -174,6 +180,12 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Equal(new[] { "S1.1:S3.1:2", "S1.1:S3.1:1" }, Rows(track, "oid", "tgtOid", "paraValue"));
             Assert.Equal(new[] { new DateTime(2010, 6, 1), new DateTime(2010, 6, 2) }, track.Rows.Cast<DataRow>().Select(r => (DateTime)r["timeStamp"]));
             Assert.Equal("2010-06-03没有数据", Inner(() => Call("IAdjChangeAlys", "GetAdjChangeResult", "CityID=1", "-", "2010-06-03", Day)).Message);
+
+            // 两个厂家的表：TORTAVIA的T1.1没有变化，华为小区的变化不被改掉
+            Adj("para_adjcarr_1x_c_tortavia_v3", Day, "T1>T2:0");
+            Adj("para_adjcarr_1x_c_tortavia_v3", "2010-06-02", "T1>T2:0");
+            result = (DataSet)Call("IAdjChangeAlys", "GetAdjChangeResult", "CityID=1,2", "tgt_oid,ho_method", "2010-06-02", Day);
+            Assert.Equal(new[] { "S1.1:是", "S2.1:是", "T1.1:否" }, Sorted(result.Tables["DTAdjStatNum"], "oid", "isChange"));
         }
 
         [Fact]
@@ -202,15 +214,15 @@ namespace RNOP.UIDS.CDMA.Tests
         [Fact]
         public void PNPlanAdvisesThePnReusedFarthestAway()
         {
-            // S1的PN12也用于2.05公里外的S4：5倍半径（5公里）内为干扰；PN40只在20.48公里外的S5
+            // S1的PN12也用于2.05公里外的S4：5倍半径（5公里）内为干扰；网内没有用的PN（复用距离0）不算干扰，建议其中的第一个PN32
             PNPlanResult plan = PlanS1("1000");
-            Assert.Equal(new object[] { 12, 2, 2.05, 1, 40, 2, 20.48 }, new object[] { plan.CurPN, plan.CurPNReuseCount, plan.CurPNReuseDistance, plan.IsInterfere,
+            Assert.Equal(new object[] { 12, 2, 2.05, 1, 32, 1, 0.0 }, new object[] { plan.CurPN, plan.CurPNReuseCount, plan.CurPNReuseDistance, plan.IsInterfere,
                 plan.AdvicePN, plan.AdvicePNReuseCount, plan.AdvicePNReuseDistance });
-            Assert.Equal(new[] { "S5:40:20.48" }, Rows(plan.DTPlanPNSameBorder, "oid", "pn", "distance"));
+            Assert.Empty(Rows(plan.DTPlanPNSameBorder, "oid", "pn", "distance"));
 
             // 新开扇区（S6东1公里）
             PNPlanResult plan8 = (PNPlanResult)Call("IPNPlan", "PNPlanSector8", "1", Day, "1000", "4", "113.34", "23.1", "8", "1", "2", "0,4");
-            Assert.Equal(new object[] { 40, 2, 16.38 }, new object[] { plan8.AdvicePN, plan8.AdvicePNReuseCount, plan8.AdvicePNReuseDistance });
+            Assert.Equal(new object[] { 20, 1, 0.0 }, new object[] { plan8.AdvicePN, plan8.AdvicePNReuseCount, plan8.AdvicePNReuseDistance });
 
             TestDatabase.Execute("insert into ne_sector_c (oid, time_stamp, lc_name, city_id, related_bts, pn, is_indoor) values ('S9','2010-06-01 00:00:00','S9',1,'B9',44,0)");
             Assert.Equal("当前扇区经纬度为空！无法执行分析！", Inner(() => Call("IPNPlan", "PNPlanSector7", "1", "S9", Day, "1000", "4", "8", "1", "2", "[]")).Message);
@@ -265,9 +277,9 @@ namespace RNOP.UIDS.CDMA.Tests
             PNPlanResult plan = PlanS1("100");
             Assert.Equal(new[] { "0:预留PN", "12:存在twoway", "16:存在邻区同PN", "20:不满足同站扇区PN最小间隔", "24:存在同站同PN", "28:不满足同站扇区PN最小间隔", "4:预留PN", "8:存在oneway" },
                 Sorted(plan.DTPNIndisposed, "pn", "remark"));
-            // 半径100米：2.05公里复用不算干扰；没有复用的PN（复用距离0）都算干扰
+            // 半径100米：2.05公里复用不算干扰；没有复用的PN（复用距离0）也不算干扰，建议其中的第一个
             Assert.Equal(0, plan.IsInterfere);
-            Assert.Equal(new[] { "40:1:" }, Rows(plan.DTPNCandidate, "pn", "isOK", "remark").Where(r => !r.EndsWith("存在同PN干扰")).ToArray());
+            Assert.Equal(new[] { "32:1:" }, Rows(plan.DTPNCandidate, "pn", "isOK", "remark").Where(r => !r.EndsWith(":-1:")).ToArray());
 
             // S1（PN12）周围5公里内PN相同或相差一个增量4的扇区
             Assert.Equal(new[] { "S3:16:上邻:1.02", "S4:12:相同:2.05", "S6:8:下邻:3.07" },

@@ -195,6 +195,10 @@ namespace RNOP.UIDS.CDMA.Tests
             HwAdj("S1>S2", "S2>S3");
             Assert.Equal(new[] { "S1.1:S2.1:S3.1:50:5" }, Rows(Call("OneWayCheckEnhanced", "CityID=1", "1", Day, "-", "0", "StartDate=2010-06-01;EndDate=2010-06-01"),
                 "oid", "oid1", "oid2", "oid_oid1_switch_cnt", "oid1_oid2_switch_cnt"));
+            // S1.1经S2.1、S4.1两条链到S3.1：两行的WayCount都是2
+            HwAdj("S1>S4", "S4>S3");
+            Assert.Equal(new[] { "S1.1:S2.1:S3.1:2", "S1.1:S4.1:S3.1:2" }, Rows(Call("OneWayCheckEnhanced", "CityID=1", "1", Day, "-", "0", "StartDate=2010-06-01;EndDate=2010-06-01"),
+                "oid", "oid1", "oid2", "WayCount"));
         }
 
         [Fact]
@@ -227,17 +231,22 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Equal(new[] { "T1.1:T2.1:T3.1" }, Rows(Tables(Flow("OneWayCheck", "CityID=2"), 0)[0], "oid", "oid1", "oid2"));
             Assert.Equal(new[] { "A1:A2:A3" }, Rows(Tables(Flow("OneWayCheck", "CityID=3"), 0)[0], "relatedSector", "relatedSector1", "relatedSector2"));
             Assert.Equal(new[] { "A1:A3:10" }, Rows(Tables(Flow("AdjSamePNCheck", "CityID=3"), 0)[0], "relatedSector", "tgtRelatedSector", "pn"));
+            Assert.Equal(new[] { "A1:A3:10" }, Rows(Tables(Flow("AdjSamePNCheck", "CityID=3;CellOid=A1,A3"), 0)[0], "relatedSector", "tgtRelatedSector", "pn"));
             Assert.Equal(new[] { "A1:A2:双向邻区", "A1:A3:反向缺失", "A2:A1:双向邻区", "A2:A3:反向缺失", "A3:A1:正向缺失", "A3:A2:正向缺失" },
                 Rows(Call("NeiCheck", "CityID=3", Day, "-", "4", "32"), "relatedSector", "tgtRelatedSector", "flag"));
             // TORTAVIA的扇区级检查读L00611表：T2也配了T1
             Assert.Equal(new[] { "T1:T2:T3" }, Rows(Call("OneWayCheckOnTORTAVIASector", "CityID=2", Day, "0"), "relatedSector", "relatedSector1", "relatedSector2"));
 
-            // 跨厂家：S2所配的邻区，和网中各厂家（cfg_city_vendor的厂家，名称在cfg_vendor）配了S2的邻区
+            // 跨厂家：S2所配的邻区，和网中各厂家（cfg_city_vendor的厂家，名称在cfg_vendor）配了S2的邻区；正向缺失的行已换成缺的方向：S2应配T1
             TestDatabase.Execute("insert into cfg_vendor (vendor_id, lc_name) values (1,'华为'),(2,'TORTAVIA'),(4,'阿朗')");
             HwAdj("S2>S1", "S2>S3");
             CarrAdj("para_adjcarr_1x_c_tortavia_v3", "T1>S2");
-            Assert.Equal(new[] { "S2:S1:反向缺失", "S2:S3:反向缺失", "T1:S2:正向缺失" },
+            Assert.Equal(new[] { "S2:S1:反向缺失", "S2:S3:反向缺失", "S2:T1:正向缺失" },
                 Rows(Call("QueryAdjRelationWithCrossVendor", "S2", Day, "true", "0", "-"), "relatedSector", "tgtRelatedSector", "flag"));
+            Assert.Equal(new[] { "A3:A1:正向缺失", "A3:A2:正向缺失" },
+                Rows(Call("QueryAdjRelationWithCrossVendor", "A3", Day, "true", "0", "-"), "relatedSector", "tgtRelatedSector", "flag"));
+            // 按目标基站和扇区查邻区
+            Assert.Equal(new[] { "S2.1:S1.1" }, Rows(Call("QueryAdjCellsByTargetNe", "1", "0", "1", "-", "-", "BS1", "S1", "-", Day, "-", "-"), "oid", "tgt_oid"));
 
             Assert.Equal("NeiOptimize 不支持未知厂商！", Error("OneWayCheck", "CityID=4", "3", "1", Day, "-").Message);
             Assert.Equal("分析的厂商和版本不能为空", Error("NeiCheck", "CityID=1", Day, "-", "0", "0").Message);

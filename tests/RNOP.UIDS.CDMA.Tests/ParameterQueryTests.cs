@@ -70,6 +70,7 @@ namespace RNOP.UIDS.CDMA.Tests
             object fields = Call("GetParaFieldsWithEnName", "1", "6", "L00604", "2", "1");
             Assert.Equal(new[] { "MP0160400100001:PN", "MP0160400100002:位置区码", "MP0160400100003:网络识别码", "MP0160400100004:系统识别码" }, Objects(fields));
             Assert.Equal(new[] { "CELL_PN", "CELL_LAC", "CELL_NID", "CELL_SID" }, ((IEnumerable)fields).Cast<BLL.ParaMgr.BaseObjectWithEnName>().Select(f => f.EnName));
+            Assert.Equal(new[] { "PN", "位置区码", "网络识别码", "系统识别码" }, ((IEnumerable)Call("GetParaFields", "2")).Cast<BaseObject>().Select(f => f.ObjectName));
         }
 
         [Fact]
@@ -113,7 +114,7 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Equal(new[] { "PS1" }, filter("[ )", "12,24"));
             Assert.Empty(filter("( )", "12,24"));
             Assert.Equal(new[] { "PS3" }, filter(">", "24"));
-            Assert.Empty(filter("Like", "2"));
+            Assert.Equal("只有字符类型的参数才能使用like操作符。", Record.Exception(() => filter("Like", "2")).InnerException.Message);
         }
         // 参数核查：PB1下PS1（载频PS1-1、PS1-2）、PS2（PS2-1、PS2-2），PB2下PS3（PS3-1，伪导频PS3-2）
         private static void CreateCarriers()
@@ -184,6 +185,20 @@ namespace RNOP.UIDS.CDMA.Tests
         }
 
         [Fact]
+        public void CheckOfTheBscsOfTwoCitiesCountsTheSectorsOfEachCityOnce()
+        {
+            CreateCarriers();
+            TestDatabase.Execute("insert into cfg_city (city_id, city_name, province_id) values (2,'深圳',1)",
+                "insert into necur_bsc_c (oid, lc_name, city_id, vendor_id, version_id) values ('PB3','福田BSC',2,1,6)",
+                "insert into necur_sector_c (oid, lc_name, city_id, related_bts, related_bsc, vendor_id) values ('PS4','福田1',2,'PT4','PB3',1)",
+                "insert into para_sector_1x_c_hw_v6 (oid, time_stamp, serial_no, city_id, related_bsc, related_bts, F0001, F0002) values ('PS4','2010-06-01 00:00:00',0,2,'PB3','PT4',12,4097)");
+            Model.ParaCheck.CheckParaResult result = (Model.ParaCheck.CheckParaResult)Check("GetCheckParaResult", "1", "6", "2010-06-01", "PB1,PB2,PB3", CheckedParameters());
+            // PN：广州PB1、PB2下3个扇区，深圳PB3下1个
+            Assert.Equal(new[] { "MP0160400100001:1:3:1", "MP0160400100001:2:1:1" },
+                Rows(result.DtCheckResult, "paraId", "cityId", "neNum", "rightNum").Where(r => r.StartsWith("MP0160400100001:")));
+        }
+
+        [Fact]
         public void FaultsAreTheValuesOutsideTheRangeAndStatisticsCountEachValueByBsc()
         {
             CreateCarriers();
@@ -215,6 +230,11 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Equal(new[] { "PS1:不一致:一致:一致:一致:一致", "PS2:未知:一致:一致:不一致:不一致", "PS3:未知:一致:一致:一致:一致" },
                 Rows(tables.DtCheckResult, "oid", "adj", "Para1", "Para2", "Para3", "Para4"));
             Assert.Equal(new[] { "PS1-1:1", "PS1-2:1", "PS2-1:0", "PS2-2:0", "PS3-1:0", "PS3-2:0" }, Rows(tables.DtCheckDetail, "oid", "adjNum").OrderBy(r => r));
+            // 不给BSC和扇区时为整个地市；同时给BSC和扇区时按BSC
+            Func<string, string, int> carriers = (bscs, sectors) => ((BLL.Theme.CheckMultiCarrierTables)Check("CheckMultiCarrier", "1", "1", "2010-06-01",
+                "MP0160500100007,MP0160500100001,MP0160500100004,MP0160500100005", "是否伪导频,导频信道增益,激活集搜索窗,导频加入门限", "false", bscs, sectors)).DtCheckDetail.Rows.Count;
+            Assert.Equal(6, carriers("[]", "[]"));
+            Assert.Equal(4, carriers("PB1", "PS1"));
         }
 
         [Fact]

@@ -289,8 +289,8 @@ namespace RNOP.UIDS.CDMA.Tests
         {
             Create("insert into plat_pm_counter_vgroup (vgroup_id, vgroup_name, parent_id, vendor_id, version_id, level_id, service_type) values " +
                 "(1,'话务类',0,1,6,'L00604',0),(2,'掉话类',1,1,6,'L00604',0),(3,'EV-DO话务',0,1,6,'L00604',1),(4,'邻区话务',0,1,6,'L00607',3),(5,'话务',0,2,3,'L00604',0)",
-                "insert into cfg_city_vendor values (1,1,6),(2,2,3)", "insert into necur_omc_c (oid, lc_name, vendor_id, city_list) values ('OMC1','杭州OMC',1,'1'),('OMC2','宁波OMC',2,'2')",
-                "insert into cfg_carrfreq_define values (1,6,1,283,0,'OMC1','BSC1',1),(1,6,2,201,0,'OMC1','BSC1',1),(1,6,3,242,1,'OMC1','BSC1',1),(2,3,1,283,0,'OMC2','BSC21',2),(2,3,2,160,0,'OMC2','BSC21',2)");
+                "insert into cfg_city_vendor values (1,1,6),(2,2,3)", "insert into necur_omc_c (oid, lc_name, vendor_id, city_list) values ('OMC1','杭州OMC',1,'1'),('OMC2','宁波OMC',2,'2'),('OMC3','湖州OMC',2,'12')",
+                "insert into cfg_carrfreq_define values (1,6,1,283,0,'OMC1','BSC1',1),(1,6,2,201,0,'OMC1','BSC1',1),(1,6,3,242,1,'OMC1','BSC1',1),(2,3,1,283,0,'OMC2','BSC21',2),(2,3,2,160,0,'OMC2','BSC21',2),(2,3,3,37,0,'OMC3','BSC31',12)");
             Assert.Equal(new[] { 1, 2, 3, 4 }, ((IList<PlatPmCounterVGroup>)Call("PlatPmCounterVGroup", "GetPlatPmCounterVGroupList", "1", "6")).Select(g => g.VGroupId));
             Assert.Equal(new[] { 1, 3, 4 }, ((IList<PlatPmCounterVGroup>)Call("PlatPmCounterVGroup", "GetPlatPmCounterVGroupList", "1", "6", "0")).Select(g => g.VGroupId));
             Assert.Equal(new[] { 1, 2, 4 }, ((IList<PlatPmCounterVGroup>)Call("PlatPmCounterVGroup", "GetPlatPmCounterVGroupList", "1", "6", "-", "-", "-", "3")).Select(g => g.VGroupId));
@@ -299,6 +299,7 @@ namespace RNOP.UIDS.CDMA.Tests
 
             Assert.Equal("201,242,283", Call("CfgCarrFreqDefine", "GetCarrFreqLists", "1", "6", "-"));
             Assert.Equal(new[] { 201, 283 }, ((IList<CfgCarrFreqDefine>)Call("CfgCarrFreqDefine", "GetCarrFreqsByCity", "1", "-", "0")).Select(c => c.CarrFreq));
+            Assert.Equal(new[] { 201, 242, 283 }, ((IList<CfgCarrFreqDefine>)Call("CfgCarrFreqDefine", "Find", "1")).Select(c => c.CarrFreq));
             Assert.Equal(new[] { 283, 160 }, ((IList<CarrfreqDefine>)Call("CarrfreqDefine", "Find", "2")).Select(c => c.CarrFreq));
         }
 
@@ -324,6 +325,9 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Equal(new[] { "重要", "一般", "一般" }, Column(orders, "urgent_flag"));
             Assert.Equal(new[] { "3", "77", "4" }, Column(orders, "service_option"));
             Assert.Equal(new[] { "104", "7722", "401" }, Column(orders, "complaint_category"));
+            // 数据类型为6的字段入库为空，工单照样入库
+            Call("IWorkOrder", "AddNewComplaintOrder", "ServiceID=601;ServiceContent={src_main_sn=C4;belonged_city=HZ;first_recept_time=2010-06-01;reponse_duration=1;complaint_desc=附件};" + Columns.Replace("complaint_desc;DataType=1", "complaint_desc;DataType=6"));
+            Assert.Equal(new[] { "" }, Column(Orders("GetOrigOrderInfo", "column=src_main_sn;op=EqualTo;value=C4"), "complaint_desc"));
 
             // 派发工单的严重程度：2为紧急、3为严重，其他为一般
             foreach (string severity in new[] { "1", "2", "3", "4" })
@@ -349,6 +353,7 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Equal(new[] { "Z03" }, select(new[] { "column=reponse_duration;op=GreaterThan;value=2", "column=city_id;op=EqualTo;value=1" }));
             Assert.Equal(new[] { "Z01" }, select(new[] { "column=complaint_desc;op=Like;value=O'Brien 01" }));
             Assert.Equal(new[] { "Z01", "Z02" }, select(new[] { "column=reponse_duration;op=LessOrEqualTo;value=2", "column=complaint_desc;op=Like;value=Brien" }));
+            Assert.Equal(new[] { "Z02" }, select(new[] { "strFilter=reponse_duration=2" }));
         }
     }
 }
