@@ -135,7 +135,7 @@ namespace RNOP.UIDS.CDMA.DAL.BaseData {
             IList<CdlRawTableInfo> results = new List<CdlRawTableInfo>();
             Dictionary<string, CdlRawTableInfo> rawTableInfoDict = new Dictionary<string, CdlRawTableInfo>();
             IList<CdlCfgAlysData> alysDatas = CdlCfgAlysData.GetCdlCfgAlysDataList("DTCarrPolluteAlys", vendorId,
-                                                                                    null, null, null, null);
+                                                                                    versionId, null, null, null);
             if (alysDatas == null) {
                 return null;
             }
