@@ -48,7 +48,7 @@ namespace RNOP.UIDS.CDMA.DAL.BaseData
                 foreach (XmlNode item in itemlist)
                 {
                     string[] colNamelist = item.Attributes["colName"].Value.Split('|');
-                    string isCounterId = item.Attributes["isCounterId"].Value.ToUpper();
+                    string isCounterId = item.Attributes["isCounterId"] == null ? null : item.Attributes["isCounterId"].Value.ToUpper();
                     string isTrans = item.Attributes["isTrans"].Value.ToUpper();
                     if (isCounterId == null)
                         isCounterId = "";
