@@ -151,7 +151,7 @@ namespace RNOP.UIDS.CDMA.BLL.Utils
                             {
                                 string oid = strOid;
                                 CCarr carrier = CCarr.GetById(oid);
-                                if (carrier != null)
+                                if (carrier != null && !oidlist.Contains(carrier.RelatedBts))
                                 {
                                     oidlist.Add(carrier.RelatedBts);
                                 }
@@ -163,7 +163,7 @@ namespace RNOP.UIDS.CDMA.BLL.Utils
                             {
                                 string oid = strOid;
                                 CSector sector = CSector.GetById(oid);
-                                if (sector != null)
+                                if (sector != null && !oidlist.Contains(sector.RelatedBts))
                                 {
                                     oidlist.Add(sector.RelatedBts);
                                 }
@@ -284,7 +284,7 @@ namespace RNOP.UIDS.CDMA.BLL.Utils
                     string s = " and alarm_code "+(codes.Condition == AlarmParamCondition.Exclude ? " not " : string.Empty)+"in (";
                     foreach (string strTemp in codes.Value)
                     {
-                        s = s + strTemp + ",";
+                        s = s + "'" + strTemp.Replace("'", "''") + "',";
                     }
                     s = s.Remove(s.Length - 1);
                     s = s + ") ";
