@@ -385,6 +385,8 @@ namespace RNOP.UIDS.CDMA.BLL.DataMgr
             strTwo.AppendFormat("'{0}',", EscapeSql(neCluset.AreaType2.Trim()));
             strOne.Append(" AREA_TYPE3,");
             strTwo.AppendFormat("'{0}',", EscapeSql(neCluset.AreaType3.Trim()));
+            strOne.Append(" AREA_DESC,");
+            strTwo.AppendFormat("'{0}',", EscapeSql(neCluset.AreaDesc.Trim()));
             strOne.Append(" BTS_NUM,");
             strTwo.AppendFormat("{0},", neCluset.BtsNum.ToString());
             strOne.Append(" SECTOR_NUM,");
