@@ -329,6 +329,13 @@ namespace RNOP.UIDS.CDMA.BLL.Objects
             vti.adjTableName = adjTableName;
             vti.extCellTableName = extCellTableName;
             vti.perfAdjTable = perfAdjTable;
+            vti.paraBtsTableName = paraBtsTableName;
+            vti.paraBscTableName = paraBscTableName;
+            vti.paraChanTableName = paraChanTableName;
+            vti.paraMscTableName = paraMscTableName;
+            vti.paraFhsyTableName = paraFhsyTableName;
+            vti.cdlTable = cdlTable;
+            vti.cdlTableJoinKeys = cdlTableJoinKeys;
             vti.vendorId = vendorId;
             vti.versionId = versionId;
             return vti;
