@@ -84,14 +84,14 @@ namespace RNOP.UIDS.CDMA.DAL.General
             int iType =AdoNetHelper.Instance .MaxPrimaryValue("mod_mon_sevalm_type ", "mon_type_id ");
             string sqlType = string.Format(SqlContent.sqlAddMonitorType,
                 iType,
-                type.Name,
-                type.ObjectLevelID,
-                type.AlarmGenerateCondition,
-                type.AlarmResumeCondition,
-                type.AlarmResumeValueExp,
-                type.AlarmResumeSmsConExp,
-                type.UserName,
-                type.Remark,
+                EscapeSqlText(type.Name),
+                EscapeSqlText(type.ObjectLevelID),
+                EscapeSqlText(type.AlarmGenerateCondition),
+                EscapeSqlText(type.AlarmResumeCondition),
+                EscapeSqlText(type.AlarmResumeValueExp),
+                EscapeSqlText(type.AlarmResumeSmsConExp),
+                EscapeSqlText(type.UserName),
+                EscapeSqlText(type.Remark),
                 type.IsSmsMerge,
                 type.IsValid,
                 strDateTime,
@@ -278,7 +278,7 @@ namespace RNOP.UIDS.CDMA.DAL.General
                     return false;
                 }
                 string sqlAddMonitor = string.Format(SqlContent.sqlAddMonitorNE, monTypeId, instanceId,
-                    monitorNE.Oid, monitorNE.CityID, monitorNE.DistrictID, monitorNE.BscOid, monitorNE.RegionName, monitorNE.RegionPoint);
+                    EscapeSqlText(monitorNE.Oid), monitorNE.CityID, monitorNE.DistrictID, monitorNE.BscOid, EscapeSqlText(monitorNE.RegionName), monitorNE.RegionPoint);
                 int iRes = AdoNetHelper.Instance.DoExecute(sqlAddMonitor);
                 if (iRes == 1)
                 {
@@ -374,9 +374,9 @@ namespace RNOP.UIDS.CDMA.DAL.General
             string strExecuteTime = AutoMonitorPrivate.GetDateTimeString(shield.ExecuteTime, 1);
             string strCancelTime = AutoMonitorPrivate.GetDateTimeString(shield.CancelTime, 1);
             int iShield=AdoNetHelper.Instance .MaxPrimaryValue("mod_mon_shield_info ", "shield_id ");
-            string sqlAddShield = string.Format(SqlContent.sqlAddMonitorShield, iShield, shield.Name,
+            string sqlAddShield = string.Format(SqlContent.sqlAddMonitorShield, iShield, EscapeSqlText(shield.Name),
                                                     shield.RequestUser, strRequestTime, shield.IsRunning, shield.ExecuteUser,
-                                                    strExecuteTime, shield.Cause,shield.Remark,shield.CancelResion,
+                                                    strExecuteTime, EscapeSqlText(shield.Cause),EscapeSqlText(shield.Remark),shield.CancelResion,
                                                     shield.CancelPeople,strCancelTime,shield.ShieldTimeExp);
 
             int iRes = AdoNetHelper.Instance.DoExecute(sqlAddShield);
@@ -398,9 +398,9 @@ namespace RNOP.UIDS.CDMA.DAL.General
             string strRequestTime = AutoMonitorPrivate.GetDateTimeString(shield.RequestTime, 1);
             string strExecuteTime = AutoMonitorPrivate.GetDateTimeString(shield.ExecuteTime, 1);
             string strCancelTime = AutoMonitorPrivate.GetDateTimeString(shield.CancelTime, 1);
-            string sqlUpdateShield = string.Format(SqlContent.sqlUpdateMonitorShield, shield.Name,
+            string sqlUpdateShield = string.Format(SqlContent.sqlUpdateMonitorShield, EscapeSqlText(shield.Name),
                                                     shield.RequestUser, strRequestTime, shield.IsRunning, shield.ExecuteUser,
-                                                    strExecuteTime, shield.Cause,shield.Remark,shield.ID,shield.CancelResion,
+                                                    strExecuteTime, EscapeSqlText(shield.Cause),EscapeSqlText(shield.Remark),shield.ID,shield.CancelResion,
                                                     shield.CancelPeople,strCancelTime,shield.ShieldTimeExp);
             int iRes = AdoNetHelper.Instance.DoExecute(sqlUpdateShield);
             if (iRes == 1)
@@ -623,10 +623,10 @@ namespace RNOP.UIDS.CDMA.DAL.General
             bool hr = false;
 
             int iuserId=AdoNetHelper.Instance .MaxPrimaryValue("mod_mon_sms_user ", "user_id ");
-            string sqlAddSmsUser = string.Format(SqlContent.sqlAddMonitorSmsUser, iuserId, smsUser.Name,
+            string sqlAddSmsUser = string.Format(SqlContent.sqlAddMonitorSmsUser, iuserId, EscapeSqlText(smsUser.Name),
                                                     smsUser.CityID, smsUser.DistrictID, smsUser.Mobile1, smsUser.Mobile2,
                                                     smsUser.Mobile3, smsUser.IsUsed1, smsUser.IsUsed2, smsUser.IsUsed3,
-                                                    smsUser.EmailAddress,smsUser.IsUsedMail);
+                                                    EscapeSqlText(smsUser.EmailAddress),smsUser.IsUsedMail);
             int iRes = AdoNetHelper.Instance.DoExecute(sqlAddSmsUser);
             if (iRes == 1)
             {
@@ -644,10 +644,10 @@ namespace RNOP.UIDS.CDMA.DAL.General
         {
             bool hr = false;
 
-            string sqlUpdateSmsUser = string.Format(SqlContent.sqlUpdateMonitorSmsUser, smsUser.Name,
+            string sqlUpdateSmsUser = string.Format(SqlContent.sqlUpdateMonitorSmsUser, EscapeSqlText(smsUser.Name),
                                                     smsUser.CityID, smsUser.DistrictID, smsUser.Mobile1, smsUser.Mobile2,
                                                     smsUser.Mobile3, smsUser.IsUsed1, smsUser.IsUsed2, smsUser.IsUsed3,
-                                                    smsUser.EmailAddress,smsUser.IsUsedMail,smsUser.ID);
+                                                    EscapeSqlText(smsUser.EmailAddress),smsUser.IsUsedMail,smsUser.ID);
             int iRes = AdoNetHelper.Instance.DoExecute(sqlUpdateSmsUser);
             if (iRes == 1)
             {
@@ -971,7 +971,7 @@ namespace RNOP.UIDS.CDMA.DAL.General
         /// </summary>
         /// <param name="value"></param>
         /// <returns></returns>
-        private static string EscapeSqlText(string value)
+        internal static string EscapeSqlText(string value)
         {
             return value == null ? null : value.Replace("'", "''");
         }
@@ -1048,7 +1048,7 @@ namespace RNOP.UIDS.CDMA.DAL.General
             DataTable dt = new DataTable();
             string sqlKeyTable = "mod_mon_sevalm_ne ";
             string sqlWhere = " city_id ,oid";
-            string sqlWhereTable = "";
+            string sqlWhereTable = cityid.HasValue ? " where city_id=" + cityid.Value : "";
 
 
 
