@@ -29,8 +29,10 @@ namespace RNOP.UIDS.CDMA.DAL.General
             return string.Format("update mod_mon_sevalm_type set mon_type_name='{0}', object_level_id='{1}', alarm_generate_condition='{2}', " +
                 "alarm_resume_condition='{3}', alarm_resume_value_exp='{4}', alarm_resume_sms_cont_exp='{5}', user_name='{6}', remark='{7}', " +
                 "is_sms_merge={8}, is_valid={9}, time_stamp={10}, mon_category={11}, mon_mod={12}, stat_granularity={13}, publish_flag={14} " +
-                "where mon_type_id={15}", type.Name, type.ObjectLevelID, type.AlarmGenerateCondition, type.AlarmResumeCondition,
-                type.AlarmResumeValueExp, type.AlarmResumeSmsConExp, type.UserName, type.Remark, type.IsSmsMerge, type.IsValid,
+                "where mon_type_id={15}", AutoMonitorData.EscapeSqlText(type.Name), AutoMonitorData.EscapeSqlText(type.ObjectLevelID),
+                AutoMonitorData.EscapeSqlText(type.AlarmGenerateCondition), AutoMonitorData.EscapeSqlText(type.AlarmResumeCondition),
+                AutoMonitorData.EscapeSqlText(type.AlarmResumeValueExp), AutoMonitorData.EscapeSqlText(type.AlarmResumeSmsConExp),
+                AutoMonitorData.EscapeSqlText(type.UserName), AutoMonitorData.EscapeSqlText(type.Remark), type.IsSmsMerge, type.IsValid,
                 AutoMonitorPrivate.GetDateTimeString(type.TimeStamp, 1), type.MonCategory, type.MonMod, type.StatGranularity, type.PublishFlag, type.ID);
         }
 
