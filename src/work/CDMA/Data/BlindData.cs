@@ -100,7 +100,7 @@ namespace RNOP.UIDS.CDMA.DAL.WorkOrder
                 }
                 if (!string.IsNullOrEmpty(detailAdress))
                 {
-                    strCondition.Append(" and town_name like '%" + EscapeSql(detailAdress) + "%'");
+                    strCondition.Append(" and detail_adress like '%" + EscapeSql(detailAdress) + "%'");
                 }
                 if (envType != null)
                 {
@@ -226,9 +226,9 @@ namespace RNOP.UIDS.CDMA.DAL.WorkOrder
                 int state = 1;
                 string query = string.Format(SqlContent.sqlAddBlindPoint,
                         AdoNetHelper.Instance.GetDateTimeExpression(point.AddDate),
-                        point.PointSn, point.CityId, point.CityName, point.AreaName, point.TownName, point.DetailAdress,
-                        point.Longitude, point.Latitude, point.EnvType, point.InOrOutDoor, point.Is1xBlind, point.IsDoblind,
-                        point.IsPlaned);
+                        point.PointSn, point.CityId, EscapeSql(point.CityName), EscapeSql(point.AreaName), EscapeSql(point.TownName), EscapeSql(point.DetailAdress),
+                        point.Longitude, point.Latitude, EscapeSql(point.EnvType), EscapeSql(point.InOrOutDoor), EscapeSql(point.Is1xBlind), EscapeSql(point.IsDoblind),
+                        EscapeSql(point.IsPlaned));
                 state = AdoNetHelper.Instance.DoExecute(query);
                 if (state == 0)
                 {
@@ -241,8 +241,8 @@ namespace RNOP.UIDS.CDMA.DAL.WorkOrder
                 {
                     string q = string.Format(SqlContent.sqlAddBlindRelatedSector,
                       AdoNetHelper.Instance.GetDateTimeExpression(bs.AddDate),
-                       bs.BlindPointSn, bs.BlindCityId, bs.BlindDetailAdress, bs.RelatedSectorOid, bs.RelatedSectorLcname,
-                      bs.AddCauseId, bs.AddCauseRemark);
+                       bs.BlindPointSn, bs.BlindCityId, EscapeSql(bs.BlindDetailAdress), EscapeSql(bs.RelatedSectorOid), EscapeSql(bs.RelatedSectorLcname),
+                      bs.AddCauseId, EscapeSql(bs.AddCauseRemark));
                     sql = q;
                     state = AdoNetHelper.Instance.DoExecute(sql);
                     if (state == 0)
