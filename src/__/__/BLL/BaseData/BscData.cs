@@ -22,7 +22,7 @@ namespace RNOP.UIDS.CDMA.BLL.BaseData
         /// <returns></returns>
         public static MDataTable MatchingBsces(string name)
         {
-           return FindBsces(string.Format("lc_name like '%{0}%'",name));
+           return FindBsces(string.Format("lc_name like '%{0}%'",name == null ? null : name.Replace("'", "''")));
         }
 
         #region Bsc Find
@@ -115,7 +115,7 @@ namespace RNOP.UIDS.CDMA.BLL.BaseData
         /// <returns></returns>
         public static bool Exists(string oid)
         {
-            MDataTable table = FindBsces("oid='" + oid + "'");
+            MDataTable table = FindBsces("oid='" + (oid == null ? null : oid.Replace("'", "''")) + "'");
             if (table != null && table.Rows.Count > 0) return true;
             return false;
         }
