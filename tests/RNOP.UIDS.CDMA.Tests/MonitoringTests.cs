@@ -64,6 +64,11 @@ namespace RNOP.UIDS.CDMA.Tests
             DataTable ofSite = (DataTable)Call("IAlarmInfo", "QueryAlarm12", "S1,B1", "-", "BTS", "[]", "[]", "[]", "1",
                 "StartDate=2010-06-01;EndDate=2010-06-02", "0", "-", "[]", "false");
             Assert.Equal(new[] { "小区退服", "传输中断" }, Column(ofSite, "alarm_text"));
+            // 同一基站的两个扇区：基站的告警只列一次
+            TestDatabase.Execute("insert into necur_sector_c (oid, lc_name, city_id, related_bsc, related_bts, vendor_id) values ('S1','天河1',1,'BSC1','B1',1), ('S2','天河2',1,'BSC1','B1',1)");
+            DataTable ofSectors = (DataTable)Call("IAlarmInfo", "QueryAlarm12", "S1,S2", "-", "SECTOR", "[]", "[]", "[]", "1",
+                "StartDate=2010-06-01;EndDate=2010-06-02", "0", "-", "[]", "true");
+            Assert.Equal(new[] { "小区退服", "传输中断" }, Column(ofSectors, "alarm_text"));
             Assert.Equal(new[] { "紧急", "重要", "次要", "提示" }, ((IList<RNOP.UIDS.Model.BaseObject>)Call("IAlarmInfo", "GetAlarmSeverity"))
                 .Select(o => o.ObjectName));
         }
@@ -225,6 +230,12 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Equal(new[] { "1", "2" }, Column(results, "result_id"));
             DataTable counts = (DataTable)Call("IAutoMonitor", "GetMonitorGroupCount", "CityID=1");
             Assert.Equal(new[] { "1:2", "2:1" }, counts.Rows.Cast<DataRow>().Select(r => r["sevalm_level_id"] + ":" + r["cnt"]));
+
+            // 名称、条件和备注中的单引号照原样保存
+            Assert.True(Success(Call("IAutoMonitor", "AddMonitorType", "Name=O'Neil;AlarmGenerateCondition=name='x';UserName=admin;PublishFlag=2;TimeStamp=2010-06-01", "Name=黄色")));
+            Assert.Equal(new[] { "高掉话", "O'Neil" }, Column((DataTable)Call("IAutoMonitor", "GetMonitorTypes"), "mon_type_name"));
+            Assert.True(Success(Call("IAutoMonitor", "AddMonitorShield", "Name=割接;Cause=O'Neil;RequestTime=2010-06-01")));
+            Assert.True(Success(Call("IAutoMonitor", "UpdateMonitorSmsUser", "ID=1;Name=张工;CityID=1;EmailAddress=o'neil@x.cn")));
         }
 
         [Fact]
