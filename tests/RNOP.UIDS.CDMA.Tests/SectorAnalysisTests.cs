@@ -122,6 +122,14 @@ namespace RNOP.UIDS.CDMA.Tests
             // 结束扇区按last_*字段
             Assert.Equal(new[] { "S1:1" },
                 Rows((DataTable)Call("ISpecialties", "CarrPolluteAlys", "CityID=1", "终止", Time, "-", "10", "--then", "CarrPolluteDetails", "S3"), "sectorOid", "count"));
+
+            // 华为配了两个版本：每个版本的扇区只读本版本的话单表一次
+            TestDatabase.Execute("insert into cdl_cfg_alysdata (module_name, vendor_id, version_id, content, alias) " +
+                "select module_name, vendor_id, 7, replace(content, 'hwv6', 'hwv7'), alias from cdl_cfg_alysdata where module_name = 'DTCarrPolluteAlys'",
+                "insert into necur_sector_c (oid, lc_name, city_id, related_bts, sector_no, pn, vendor_id, version_id) values ('S4','天河西1',1,'B4',1,48,1,7)",
+                "create table cdl_raw_1x_1_hwv7 (" + HwColumns + ")",
+                "insert into cdl_raw_1x_1_hwv7 (call_start_time, s_hour, init_sector_oid, init_carr_freq, init_nrf3_ho) values ('2010-06-01 10:05:00',10,'S4',283,1)");
+            Assert.Equal(new[] { "S1:2", "S2:1", "S4:1" }, Rows((DataTable)Call("ISpecialties", "CarrPolluteAlys", "CityID=1", "初始", Time, "-", "10"), "sectorOid", "count"));
         }
 
         [Fact]
