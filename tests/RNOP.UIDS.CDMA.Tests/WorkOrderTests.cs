@@ -183,6 +183,8 @@ namespace RNOP.UIDS.CDMA.Tests
             DataTable points = (DataTable)Call("IBlind", "GetBlindData");
             Assert.Equal(new[] { "1", "2" }, Column(points, "point_sn"));
             Assert.Equal(new[] { "5", "5" }, Column(points, "sector_topn_times"));
+            // 地址中的单引号照原样保存
+            Assert.True(Result(Call("IBlind", "AddBlindPoint", "PointSn=3;" + point.Replace("文三路1号", "D'Arcy路1号") + "[]")).IsSuccess);
         }
 
         [Fact]
