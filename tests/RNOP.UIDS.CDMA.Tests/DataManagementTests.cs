@@ -113,6 +113,7 @@ namespace RNOP.UIDS.CDMA.Tests
         {
             Assert.Equal(new[] { "B2", "B3" }, Column((MDataTable)Call("IBaseData", "FindBtses", "越秀 B3", "1"), "oid"));
             Assert.Equal(new[] { "BSC1", "BSC2" }, Column((MDataTable)Call("IBaseData", "FindBsces", "广州", "1"), "oid"));
+            Assert.Empty(((MDataTable)Call("IBaseData", "FindBsces", "广州'")).Rows);
 
             TestDatabase.Execute("insert into mod_custom_tree (id, parent_id, type_name, level_id, caption, data_source_type, data_source, key_field, caption_field, filter_string, order_field) values " +
                 "(1, -1, '行政区域', 'L00604', '按地市', 0, null, null, null, null, null), " +
