@@ -1652,7 +1652,7 @@ create table perf_sector_1x_c_3 (
 );
 
 -- Border optimisation (QueryBaseData): the attribute views of cfg_obj_attr (one row a column of a view of an object
--- type: cell, para1X of a vendor and version, perf1X), the same table as issue 21's hot spots
+-- type: cell, para1X of a vendor and version, perf1X), the same table as the hot spots'
 create table cfg_obj_attr (
     obj_type text,
     layer text,
@@ -2362,7 +2362,7 @@ create table wf_top_ne_result (
 
 -- GIS map data (CommonGis, CommonGisData): repeaters, indoor distribution systems and RRUs (is_indoor 1: the indoor
 -- layer) by day (ne_*) and current
--- (necur_*; ne_repeater_c as issue 19's Specialties reads it, with the map's columns), the theme parameters of the map
+-- (necur_*; ne_repeater_c as Specialties reads it, with the map's columns), the theme parameters of the map
 -- (mod_commongis_themepara, each a view parameter of mod_common_paraview: the table and column of each vendor and
 -- version, vendor 0 every vendor), the KPI threshold templates (template_type 1 single counter, 2 several counters)
 -- and their ranges. Cell drill-down (CellAlys): perf_sector_c_3, the common hourly sector table (its F columns are

@@ -15,7 +15,7 @@ using Xunit;
 namespace RNOP.UIDS.CDMA.Tests
 {
     /// <summary>
-    /// 自定义查询及其模板、性能查询模板、GIS地图数据、小区分析（issue 23）
+    /// 自定义查询及其模板、性能查询模板、GIS地图数据、小区分析
     /// </summary>
     public class CustomQueryTests
     {
