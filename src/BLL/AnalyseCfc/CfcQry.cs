@@ -242,7 +242,7 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
             {
                 tahStr = tahStr.Substring(0, tahStr.Length - 1);
                 tahStr = "cfc in (" + tahStr + ")";
-                num = ((DataTable)mDataTable).Select(tahStr).Length;
+                num = mDataTable.Select(tahStr).Length;
                 dt1 = mDataTable.Filter(tahStr);
             }
             else
@@ -251,7 +251,7 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
             }
 
             //确认是否有符合条件的结果
-            if (((DataTable)dt1).Rows.Count == 0)
+            if (dt1.Rows.Count == 0)
             {
                 return;
             }
@@ -271,7 +271,7 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
                     neOid = l3[1];
                     cfcStrName = cfcGroupName[item.Key];
                     dt2 = dt1.Filter("cfc in (" + item.Value + ")");
-                    countsinglegroup = ((DataTable)dt2).Rows.Count;
+                    countsinglegroup = dt2.Rows.Count;
                     if (dicGroup.ContainsKey(neOid))
                     {
                         countsinglegroup = countsinglegroup + dicGroup[neOid];
@@ -286,7 +286,7 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
                         mmMeaning = "";
                         if (tagList[i].Length > 2)
                         {
-                            countofweight = ((DataTable)dt1).Select("cfc in (" + tagList[i] + ")").Length;
+                            countofweight = dt1.Select("cfc in (" + tagList[i] + ")").Length;
                             if (countofweight > 0)
                             {
                                 sWeight = tagList[i].Substring(1, tagList[i].Length - 2);
@@ -308,7 +308,7 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
                 for (int i = 0; i < curVendorNeList.Count; i++)
                 {
                     cfcStr = curVendorNeList[i].ToString();
-                    num5 = ((DataTable)mDataTable).Select(" cfc ='" + cfcStr + "' ").Length;
+                    num5 = mDataTable.Select(" cfc ='" + cfcStr + "' ").Length;
                     if (num5 > 0)
                     {
                         mmMeaning = "";
@@ -343,20 +343,20 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
             {
                 dt3 = dt1.SelectGroupByInto("", "count(init_bsc_oid),init_bsc_oid,call_start_time,cfc", "", "init_bsc_oid,call_start_time,cfc");
 
-                for (int j = 0; j < ((DataTable)dt3).Rows.Count; j++)
+                for (int j = 0; j < dt3.Rows.Count; j++)
                 {
-                    if (!(((DataTable)dt3).Rows[j]["init_bsc_oid"] == DBNull.Value))
+                    if (!(dt3.Rows[j]["init_bsc_oid"] == DBNull.Value))
                     {
-                        t = ((DataTable)dt3).Rows[j]["init_bsc_oid"].ToString();
+                        t = dt3.Rows[j]["init_bsc_oid"].ToString();
                         CBsc cbsc = CBsc.GetById(t);
                         if (cbsc != null)
                         {
                             s = cbsc.ChinaName;
                         }
-                        curTimeClalseStr = " init_bsc_oid= '" + t + "' and call_start_time = '" + ((DataTable)dt3).Rows[j]["call_start_time"].ToString().Trim() + "' ";
+                        curTimeClalseStr = " init_bsc_oid= '" + t + "' and call_start_time = '" + dt3.Rows[j]["call_start_time"].ToString().Trim() + "' ";
                         if (!dic.ContainsKey(curTimeClalseStr))
                         {
-                            curTimeNum = ((DataTable)dt1).Select(curTimeClalseStr).Length;
+                            curTimeNum = dt1.Select(curTimeClalseStr).Length;
                             if (dicTimeAll.ContainsKey(t))
                             {
                                 curTimeNum = curTimeNum + dicTimeAll[t];
@@ -366,12 +366,12 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
                             dic.Add(curTimeClalseStr, "");
                         }
                         //保存按时间分组的cfc统计结果
-                        neIdName = ((DataTable)dt3).Rows[j]["cfc"].ToString();
+                        neIdName = dt3.Rows[j]["cfc"].ToString();
                         if (cfcDicCfc.ContainsKey(curVendorId + "_" + neIdName))
                         {
                             neOid = cfcDicCfc[curVendorId + "_" + neIdName];
                             cfcStrName = cfcGroupName[curVendorId + "_" + neOid];
-                            countof = System.Convert.ToInt32(((DataTable)dt3).Rows[j]["countofinit_bsc_oid"]);
+                            countof = System.Convert.ToInt32(dt3.Rows[j]["countofinit_bsc_oid"]);
                             if (dicTimeCur.ContainsKey(t + "_" + neOid))
                             {
                                 countof = countof + dicTimeCur[t + "_" + neOid];
@@ -384,8 +384,8 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
                             {
                                 mmMeaning = cfcDefDic[curVendorId + "," + neIdName].LcMeaning;
                             }
-                            countofweight = System.Convert.ToInt32(((DataTable)dt3).Rows[j]["countofinit_bsc_oid"]);
-                            countcfc = System.Convert.ToInt32(((DataTable)dt3).Rows[j]["countofinit_bsc_oid"]);
+                            countofweight = System.Convert.ToInt32(dt3.Rows[j]["countofinit_bsc_oid"]);
+                            countcfc = System.Convert.ToInt32(dt3.Rows[j]["countofinit_bsc_oid"]);
                             countcfc = countofweight;
                             if (dicTimeCfc.ContainsKey(t + "_" + neIdName))
                             {
@@ -395,8 +395,8 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
                             dicTimeCfc.Add(t + "_" + neIdName, countcfc);
 
                             CfcQryFunc.saveNeGroupMtRst(cfcNeGroupTable, t, s, neOid, cfcStrName, countof, curTimeNum, neIdName, countofweight, mmMeaning);
-                            CfcQryFunc.saveTimeGroupMtRst(cfcTimeGroupTable, t, s, neOid, cfcStrName, countof, curTimeNum, ((DataTable)dt3).Rows[j]["call_start_time"].ToString(), neIdName, countcfc, mmMeaning);
-                            CfcQryFunc.saveTimeGroupMtRst(cfcLastTimeGroupTable, t, s, neOid, cfcStrName, countof, curTimeNum, ((DataTable)dt3).Rows[j]["call_start_time"].ToString(), neIdName, countcfc, mmMeaning);
+                            CfcQryFunc.saveTimeGroupMtRst(cfcTimeGroupTable, t, s, neOid, cfcStrName, countof, curTimeNum, dt3.Rows[j]["call_start_time"].ToString(), neIdName, countcfc, mmMeaning);
+                            CfcQryFunc.saveTimeGroupMtRst(cfcLastTimeGroupTable, t, s, neOid, cfcStrName, countof, curTimeNum, dt3.Rows[j]["call_start_time"].ToString(), neIdName, countcfc, mmMeaning);
                         }
                     }
                 }
@@ -404,20 +404,20 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
             else
             {
                 dt3 = dt1.SelectGroupByInto("", "count(cfc),init_bsc_oid,cfc,call_start_time", "", "init_bsc_oid,cfc,call_start_time");
-                for (int j = 0; j < ((DataTable)dt3).Rows.Count; j++)
+                for (int j = 0; j < dt3.Rows.Count; j++)
                 {
-                    if (((DataTable)dt3).Rows[j]["init_bsc_oid"] != DBNull.Value && ((DataTable)dt3).Rows[j]["cfc"] != DBNull.Value)
+                    if (dt3.Rows[j]["init_bsc_oid"] != DBNull.Value && dt3.Rows[j]["cfc"] != DBNull.Value)
                     {
-                        t = ((DataTable)dt3).Rows[j]["init_bsc_oid"].ToString();
+                        t = dt3.Rows[j]["init_bsc_oid"].ToString();
                         CBsc cbsc = CBsc.GetById(t);
                         if (cbsc != null)
                         {
                             s = cbsc.ChinaName;
                         }
-                        curTimeClalseStr = " init_bsc_oid= '" + t + "' and call_start_time = '" + ((DataTable)dt3).Rows[j]["call_start_time"].ToString().Trim() + "' ";
+                        curTimeClalseStr = " init_bsc_oid= '" + t + "' and call_start_time = '" + dt3.Rows[j]["call_start_time"].ToString().Trim() + "' ";
                         if (!dic.ContainsKey( curTimeClalseStr))
                         {
-                            curTimeNum = ((DataTable)dt1).Select(curTimeClalseStr).Length;
+                            curTimeNum = dt1.Select(curTimeClalseStr).Length;
                             if (dicTimeAll.ContainsKey(t))
                             {
                                 curTimeNum = curTimeNum + dicTimeAll[t];
@@ -427,7 +427,7 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
                             dic.Add(curTimeClalseStr, "");
                         }
                         //保存按时间分组的cfc统计结果
-                        neIdName = ((DataTable)dt3).Rows[j]["cfc"].ToString();
+                        neIdName = dt3.Rows[j]["cfc"].ToString();
                         mmMeaning = "";
                         if (cfcDefDic.ContainsKey(curVendorId + "," + neIdName))
                         {
@@ -437,7 +437,7 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
 
                         if (curVendorNeList.Contains(System.Convert.ToInt32(neIdName)))
                         {
-                            countof = System.Convert.ToInt32(((DataTable)dt3).Rows[j]["countofcfc"]);
+                            countof = System.Convert.ToInt32(dt3.Rows[j]["countofcfc"]);
                             if (dicTimeCur.ContainsKey(t + "_" + neIdName))
                             {
                                 countof = countof + dicTimeCur[t + "_" + neIdName];
@@ -445,11 +445,11 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
                             }
                             dicTimeCur.Add(t + "_" + neIdName, countof);
 
-                            CfcQryFunc.saveNeMtRst(cfcNeTable, t, s, ((DataTable)dt3).Rows[j]["cfc"].ToString(), mmMeaning,
-                                                   System.Convert.ToInt32(((DataTable)dt3).Rows[j]["countofcfc"]), curTimeNum);
-                            CfcQryFunc.saveTimeMtRst(cfcTimeTable, t, s, ((DataTable)dt3).Rows[j]["cfc"].ToString(), mmMeaning, countof, curTimeNum, ((DataTable)dt3).Rows[j]["call_start_time"].ToString());
+                            CfcQryFunc.saveNeMtRst(cfcNeTable, t, s, dt3.Rows[j]["cfc"].ToString(), mmMeaning,
+                                                   System.Convert.ToInt32(dt3.Rows[j]["countofcfc"]), curTimeNum);
+                            CfcQryFunc.saveTimeMtRst(cfcTimeTable, t, s, dt3.Rows[j]["cfc"].ToString(), mmMeaning, countof, curTimeNum, dt3.Rows[j]["call_start_time"].ToString());
 
-                            CfcQryFunc.saveTimeMtRst(cfcLastTimeTable, t, s, ((DataTable)dt3).Rows[j]["cfc"].ToString(), mmMeaning, countof, curTimeNum, ((DataTable)dt3).Rows[j]["call_start_time"].ToString());
+                            CfcQryFunc.saveTimeMtRst(cfcLastTimeTable, t, s, dt3.Rows[j]["cfc"].ToString(), mmMeaning, countof, curTimeNum, dt3.Rows[j]["call_start_time"].ToString());
                         }
 
 
@@ -668,7 +668,7 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
             {
                 tahStr = tahStr.Substring(0, tahStr.Length - 1);
                 tahStr = "cfc in (" + tahStr + ")";
-                num = ((DataTable)mDataTable).Select(tahStr).Length;
+                num = mDataTable.Select(tahStr).Length;
                 dt1 = mDataTable.Filter(tahStr);
             }
             else
@@ -677,7 +677,7 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
             }
 
             //确认是否有符合条件的结果
-            if (((DataTable)dt1).Rows.Count == 0)
+            if (dt1.Rows.Count == 0)
             {
                 return;
             }
@@ -698,7 +698,7 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
                     neOid = l3[1];
                     cfcStrName = cfcGroupName[item.Key];
                     dt2 = dt1.Filter("cfc in (" + item.Value + ")");
-                    countsinglegroup = ((DataTable)dt2).Rows.Count;
+                    countsinglegroup = dt2.Rows.Count;
                     if (dicGroup.ContainsKey(neOid))
                     {
                         countsinglegroup = countsinglegroup + dicGroup[neOid];
@@ -712,7 +712,7 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
                         mmMeaning = "";
                         if (tagList[i].Length > 2)
                         {
-                            countofweight = ((DataTable)dt1).Select("cfc in (" + tagList[i] + ")").Length;
+                            countofweight = dt1.Select("cfc in (" + tagList[i] + ")").Length;
                             if (countofweight > 0)
                             {
                                 sWeight = tagList[i].Substring(1, tagList[i].Length - 2);
@@ -734,7 +734,7 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
                 for (int i = 0; i < curVendorNeList.Count; i++)
                 {
                     cfcStr = curVendorNeList[i].ToString();
-                    num5 = ((DataTable)mDataTable).Select(" cfc ='" + cfcStr + "' ").Length;
+                    num5 = mDataTable.Select(" cfc ='" + cfcStr + "' ").Length;
                     if (num5 > 0)
                     {
                         mmMeaning = "";
@@ -768,23 +768,23 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
             if (isGroup)
             {
                 dt4 = dt1.SelectGroupByInto("", string.Concat(new object[] { "count(", neId, "),", neId, ",call_start_time,cfc" }), "", string.Concat(new object[] { neId, ",call_start_time,cfc" }));
-                if (((DataTable)dt4).Rows.Count > 0)
+                if (dt4.Rows.Count > 0)
                 {
 
-                    for (int j = 0; j < ((DataTable)dt4).Rows.Count; j++)
+                    for (int j = 0; j < dt4.Rows.Count; j++)
                     {
-                        if (!(((DataTable)dt4).Rows[j][neId] == DBNull.Value))
+                        if (!(dt4.Rows[j][neId] == DBNull.Value))
                         {
-                            t = ((DataTable)dt4).Rows[j][neId].ToString();
+                            t = dt4.Rows[j][neId].ToString();
                             RNOP.UIDS.CDMA.Model.CSector csector = CSector.GetById(t);
                             if (csector != null)
                             {
                                 s = csector.ChinaName;
                             }
-                            curTimeClalseStr = neId + " = '" + t + "' and call_start_time = '" + ((DataTable)dt4).Rows[j]["call_start_time"].ToString().Trim() + "' ";
+                            curTimeClalseStr = neId + " = '" + t + "' and call_start_time = '" + dt4.Rows[j]["call_start_time"].ToString().Trim() + "' ";
                             if (!dic3.ContainsKey(curTimeClalseStr))
                             {
-                                num3a = ((DataTable)dt1).Select(curTimeClalseStr).Length;
+                                num3a = dt1.Select(curTimeClalseStr).Length;
                                 if (dicNeAll.ContainsKey(t))
                                 {
                                     num3a = num3a + dicNeAll[t];
@@ -795,12 +795,12 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
                             }
 
                             //保存按时间分组的cfc统计结果
-                            neIdName = ((DataTable)dt4).Rows[j]["cfc"].ToString();
+                            neIdName = dt4.Rows[j]["cfc"].ToString();
                             if (cfcDicCfc.ContainsKey(curVendorId + "_" + neIdName))
                             {
                                 neOid = cfcDicCfc[curVendorId + "_" + neIdName];
                                 cfcStrName = cfcGroupName[curVendorId + "_" + neOid];
-                                countof = System.Convert.ToInt32(((DataTable)dt4).Rows[j]["countof" + neId]);
+                                countof = System.Convert.ToInt32(dt4.Rows[j]["countof" + neId]);
                                 if (dicNeCur.ContainsKey(t + "_" + neOid))
                                 {
                                     countof = countof + dicNeCur[t + "_" + neOid];
@@ -813,8 +813,8 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
                                 {
                                     mmMeaning = cfcDefDic[curVendorId + "," + neIdName].LcMeaning;
                                 }
-                                countofweight = System.Convert.ToInt32(((DataTable)dt4).Rows[j]["countof" + neId]);
-                                countcfc = System.Convert.ToInt32(((DataTable)dt4).Rows[j]["countof" + neId]);
+                                countofweight = System.Convert.ToInt32(dt4.Rows[j]["countof" + neId]);
+                                countcfc = System.Convert.ToInt32(dt4.Rows[j]["countof" + neId]);
                                 countcfc = countofweight;
                                 if (dicNeCfc.ContainsKey(t + "_" + neIdName))
                                 {
@@ -836,23 +836,23 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
             else
             {
                  dt4 = dt1.SelectGroupByInto("", string.Concat(new object[] { "count(cfc),", neId, ",cfc,call_start_time" }), "", string.Concat(new object[] { neId, ",call_start_time,cfc" }));
-                if (((DataTable)dt4).Rows.Count > 0)
+                if (dt4.Rows.Count > 0)
                 {
 
-                    for (int j = 0; j < ((DataTable)dt4).Rows.Count; j++)
+                    for (int j = 0; j < dt4.Rows.Count; j++)
                     {
-                        if (((DataTable)dt4).Rows[j][neId] != DBNull.Value && ((DataTable)dt4).Rows[j]["cfc"] != DBNull.Value)
+                        if (dt4.Rows[j][neId] != DBNull.Value && dt4.Rows[j]["cfc"] != DBNull.Value)
                         {
-                            t = ((DataTable)dt4).Rows[j][neId].ToString();
+                            t = dt4.Rows[j][neId].ToString();
                             RNOP.UIDS.CDMA.Model.CSector csector = CSector.GetById(t);
                             if (csector != null)
                             {
                                 s = csector.ChinaName;
                             }
-                            curTimeClalseStr = neId + " = '" + t + "' and call_start_time = '" + ((DataTable)dt4).Rows[j]["call_start_time"].ToString().Trim() + "' ";
+                            curTimeClalseStr = neId + " = '" + t + "' and call_start_time = '" + dt4.Rows[j]["call_start_time"].ToString().Trim() + "' ";
                             if (!dic3.ContainsKey(curTimeClalseStr))
                             {
-                                num3a = ((DataTable)dt1).Select(curTimeClalseStr).Length;
+                                num3a = dt1.Select(curTimeClalseStr).Length;
                                 if (dicNeAll.ContainsKey(t))
                                 {
                                     num3a = num3a + dicNeAll[t];
@@ -863,7 +863,7 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
                             }
 
                             //保存按时间分组的cfc统计结果
-                            neIdName = ((DataTable)dt4).Rows[j]["cfc"].ToString();                            
+                            neIdName = dt4.Rows[j]["cfc"].ToString();                            
                             mmMeaning = "";
                             if (cfcDefDic.ContainsKey(curVendorId + "," + neIdName))
                             {
@@ -873,8 +873,8 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
                             curVendorNeList =filterDefaultCfcDic[curVendorId];
                             if (curVendorNeList.Contains(System.Convert.ToInt32(neIdName)))
                             {
-                                CfcQryFunc.saveNeMtRst(cfcNeTable, t, s, ((DataTable)dt4).Rows[j]["cfc"].ToString(), mmMeaning,
-                                                      System.Convert.ToInt32(((DataTable)dt4).Rows[j]["countofcfc"]), num3a);
+                                CfcQryFunc.saveNeMtRst(cfcNeTable, t, s, dt4.Rows[j]["cfc"].ToString(), mmMeaning,
+                                                      System.Convert.ToInt32(dt4.Rows[j]["countofcfc"]), num3a);
                                 
                                 
                             }
@@ -893,13 +893,13 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
             if (isGroup)
             {
                 dt4 = dt1.SelectGroupByInto("", string.Concat(new object[] { "count(", neId, "),", neId, ",call_start_time,time_stamp,s_hour,s_5min,cfc" }), "", string.Concat(new object[] { neId, ",call_start_time,time_stamp,s_hour,s_5min,cfc" }));
-                if (((DataTable)dt4).Rows.Count > 0)
+                if (dt4.Rows.Count > 0)
                 {
-                    for (int j = 0; j < ((DataTable)dt4).Rows.Count; j++)
+                    for (int j = 0; j < dt4.Rows.Count; j++)
                     {
-                        if (!(((DataTable)dt4).Rows[j][neId] == DBNull.Value))
+                        if (!(dt4.Rows[j][neId] == DBNull.Value))
                         {
-                            dt = (DateTime)((DataTable)dt4).Rows[j]["call_start_time"];
+                            dt = (DateTime)dt4.Rows[j]["call_start_time"];
                             DateTime newKey = System.DateTime.MinValue;
                             foreach (KeyValuePair<DateTime, int> item in _cfcTotalTime)
                             {
@@ -914,18 +914,18 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
                                 }
                             }
 
-                            neIdName = ((DataTable)dt4).Rows[j]["cfc"].ToString();
+                            neIdName = dt4.Rows[j]["cfc"].ToString();
                             if (cfcDicCfc.ContainsKey(curVendorId + "_" + neIdName))
                             {
-                                t = ((DataTable)dt4).Rows[j][neId].ToString();
+                                t = dt4.Rows[j][neId].ToString();
                                 RNOP.UIDS.CDMA.Model.CSector csector = CSector.GetById(t);
                                 if (csector != null)
                                 {
                                     s = csector.ChinaName;
                                 }
-                                curTimeStamp = System.Convert.ToInt32(((DataTable)dt4).Rows[j]["s_5min"]);
-                                curHourStamp = System.Convert.ToInt32(((DataTable)dt4).Rows[j]["s_hour"]);
-                                s_time = ((DataTable)dt4).Rows[j]["time_stamp"].ToString();
+                                curTimeStamp = System.Convert.ToInt32(dt4.Rows[j]["s_5min"]);
+                                curHourStamp = System.Convert.ToInt32(dt4.Rows[j]["s_hour"]);
+                                s_time = dt4.Rows[j]["time_stamp"].ToString();
                                 curTimeClalseStr = neId + "= '" + t + "' and ( time_stamp<'" + s_time + "' or ( time_stamp='" + s_time + "' and s_5min <= " + curTimeStamp + "))";
                                 if (!dic4.ContainsKey(curTimeClalseStr))
                                 {
@@ -937,7 +937,7 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
                                     {
                                         num7 = 0;
                                     }
-                                    curTimeNum = ((DataTable)dt1).Select(curTimeClalseStr).Length + num7;
+                                    curTimeNum = dt1.Select(curTimeClalseStr).Length + num7;
 
                                     if (dicCount.ContainsKey(t))
                                     {
@@ -948,8 +948,8 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
                                 }
                                 neOid = cfcDicCfc[curVendorId + "_" + neIdName];
                                 cfcStrName = cfcGroupName[curVendorId + "_" + neOid];
-                                countof = System.Convert.ToInt32(((DataTable)dt4).Rows[j]["countof" + neId]);
-                                countcfc = System.Convert.ToInt32(((DataTable)dt4).Rows[j]["countof" + neId]);
+                                countof = System.Convert.ToInt32(dt4.Rows[j]["countof" + neId]);
+                                countcfc = System.Convert.ToInt32(dt4.Rows[j]["countof" + neId]);
                                 if (dicTimeCur.ContainsKey(t + "_" + neOid))
                                 {
                                     countcfc = countcfc + dicTimeCur[t + "_" + neOid];
@@ -986,13 +986,13 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
             else
             {
                 dt4 = dt1.SelectGroupByInto("", string.Concat(new object[] { "count(", neId, "),", neId, ",call_start_time,time_stamp,s_hour,s_5min,cfc" }), "", string.Concat(new object[] { neId, ",call_start_time,time_stamp,s_hour,s_5min,cfc" }));
-                if (((DataTable)dt4).Rows.Count > 0)
+                if (dt4.Rows.Count > 0)
                 {
-                    for (int j = 0; j < ((DataTable)dt4).Rows.Count; j++)
+                    for (int j = 0; j < dt4.Rows.Count; j++)
                     {
-                        if (!(((DataTable)dt4).Rows[j][neId] == DBNull.Value))
+                        if (!(dt4.Rows[j][neId] == DBNull.Value))
                         {
-                            dt = (DateTime)((DataTable)dt4).Rows[j]["call_start_time"];
+                            dt = (DateTime)dt4.Rows[j]["call_start_time"];
                             DateTime newKey = System.DateTime.MinValue;
                             foreach (KeyValuePair<DateTime, int> item in _cfcTotalTime)
                             {
@@ -1006,20 +1006,20 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
                                     newKey = item.Key;
                                 }
                             }
-                            neIdName = ((DataTable)dt4).Rows[j]["cfc"].ToString();
+                            neIdName = dt4.Rows[j]["cfc"].ToString();
                             curVendorNeList =filterDefaultCfcDic[curVendorId];
 
                             if (curVendorNeList.Contains(System.Convert.ToInt32(neIdName)))
                             {
-                                t = ((DataTable)dt4).Rows[j][neId].ToString();
+                                t = dt4.Rows[j][neId].ToString();
                                 RNOP.UIDS.CDMA.Model.CSector csector = CSector.GetById(t);
                                 if (csector != null)
                                 {
                                     s = csector.ChinaName;
                                 }
-                                curTimeStamp = System.Convert.ToInt32(((DataTable)dt4).Rows[j]["s_5min"]);
-                                curHourStamp = System.Convert.ToInt32(((DataTable)dt4).Rows[j]["s_hour"]);
-                                s_time = ((DataTable)dt4).Rows[j]["time_stamp"].ToString();
+                                curTimeStamp = System.Convert.ToInt32(dt4.Rows[j]["s_5min"]);
+                                curHourStamp = System.Convert.ToInt32(dt4.Rows[j]["s_hour"]);
+                                s_time = dt4.Rows[j]["time_stamp"].ToString();
                                 curTimeClalseStr = neId + "= '" + t + "' and ( time_stamp<'" + s_time + "' or ( time_stamp='" + s_time + "' and s_5min <= " + curTimeStamp + "))";
                                 if (!dic4.ContainsKey(curTimeClalseStr))
                                 {
@@ -1031,7 +1031,7 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
                                     {
                                         num7 = 0;
                                     }
-                                    curTimeNum = ((DataTable)dt1).Select(curTimeClalseStr).Length + num7;
+                                    curTimeNum = dt1.Select(curTimeClalseStr).Length + num7;
 
 
                                     if (dicCount.ContainsKey(t))
@@ -1041,8 +1041,8 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
                                     dicCount.Add(t, curTimeNum);
                                     dic4.Add(curTimeClalseStr, "");
                                 }
-                                countof = System.Convert.ToInt32(((DataTable)dt4).Rows[j]["countof" + neId]);
-                                countcfc = System.Convert.ToInt32(((DataTable)dt4).Rows[j]["countof" + neId]);
+                                countof = System.Convert.ToInt32(dt4.Rows[j]["countof" + neId]);
+                                countcfc = System.Convert.ToInt32(dt4.Rows[j]["countof" + neId]);
                                 if (dicTimeCur.ContainsKey(t + "_" + neIdName))
                                 {
                                     countcfc = countcfc + dicTimeCur[t + "_" + neIdName];

@@ -60,7 +60,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme
 
             int i = 0;
             float j = 0;
-            foreach (DataRow dr in ((DataTable)tempTable).Rows)
+            foreach (DataRow dr in tempTable.Rows)
             {
                 try
                 {
@@ -76,7 +76,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme
                     double val = CounterData.ToDouble(dr[counterID], 2);
                     double refer = CounterData.ToDouble(referVal, 2);
 
-                    DataRow newRow = ((DataTable)resultTable).NewRow();
+                    DataRow newRow = resultTable.NewRow();
 
                     dr["lcName"] = RNOP.UIDS.CDMA.DAL.BaseData.SectorData.GetName(oid);
 
@@ -91,16 +91,16 @@ namespace RNOP.UIDS.CDMA.BLL.Theme
                     bool isException = Math.Abs(val - refer) / refer > range;
                     dr["isException"] = isException ? "是" : "否";
 
-                    foreach (DataColumn dc in ((DataTable)tempTable).Columns)
+                    foreach (DataColumn dc in tempTable.Columns)
                     {
                         newRow[dc.ColumnName] = dr[dc.ColumnName];
                     }
 
-                    ((DataTable)resultTable).Rows.Add(newRow);
+                    resultTable.Rows.Add(newRow);
 
                     if (i % 100 == 0)
                     {
-                        j = i * 100 / ((DataTable)tempTable).Rows.Count;
+                        j = i * 100 / tempTable.Rows.Count;
                         JobProgressListener.CheckPauseAndAbort();
                         JobProgressListener.ReportWorkProgress(string.Format("正在分析  {0}%... ...", j.ToString()));
                     }
@@ -117,7 +117,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme
             }
 
             MDataTable resultTable2 = TablesManager.TableFormat(resultTable);
-            ((DataTable)resultTable2).TableName = "DTPmChangeResult";
+            resultTable2.TableName = "DTPmChangeResult";
             resultTable2.SetupCaptions();
             return resultTable2;
         }
@@ -132,7 +132,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme
 
             int i = 0;
             float j = 0;
-            foreach (DataRow dr in ((DataTable)tempTable).Rows)
+            foreach (DataRow dr in tempTable.Rows)
             {
                 try
                 {
@@ -149,7 +149,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme
                     double refer = CounterData.ToDouble(referVal, 2);
                     double rval = Math.Abs(val - refer);
 
-                    DataRow newRow = ((DataTable)resultTable).NewRow();
+                    DataRow newRow = resultTable.NewRow();
 
                     dr["lcName"] = RNOP.UIDS.CDMA.DAL.BaseData.SectorData.GetName(oid);
 
@@ -165,15 +165,15 @@ namespace RNOP.UIDS.CDMA.BLL.Theme
                     if (rval < thresholdMin || rval > thresholdMax) isException = true;
                     dr["isException"] = isException ? "是" : "否";
 
-                    foreach (DataColumn dc in ((DataTable)tempTable).Columns)
+                    foreach (DataColumn dc in tempTable.Columns)
                     {
                         newRow[dc.ColumnName] = dr[dc.ColumnName];
                     }
 
-                    ((DataTable)resultTable).Rows.Add(newRow);
+                    resultTable.Rows.Add(newRow);
                     if (i % 100 == 0)
                     {
-                        j = i * 100 / ((DataTable)tempTable).Rows.Count;
+                        j = i * 100 / tempTable.Rows.Count;
                         JobProgressListener.CheckPauseAndAbort();
                         JobProgressListener.ReportWorkProgress(string.Format("正在分析  {0}%... ...", j.ToString()));
                     }
@@ -190,7 +190,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme
             }
 
             MDataTable resultTable2 = TablesManager.TableFormat(resultTable);
-            ((DataTable)resultTable2).TableName = "DTPmChangeResult";
+            resultTable2.TableName = "DTPmChangeResult";
             resultTable2.SetupCaptions();
             return resultTable2;
         }
@@ -203,14 +203,14 @@ namespace RNOP.UIDS.CDMA.BLL.Theme
             range = range / 100;
             int i = 0;
             float j = 0;
-            foreach (DataRow dr in ((DataTable)tempTable).Rows)
+            foreach (DataRow dr in tempTable.Rows)
             {
                 try
                 {
                     string oid = dr["oid"].ToString();
                     double val = CounterData.ToDouble(dr[counterID], 2);
 
-                    DataRow newRow = ((DataTable)resultTable).NewRow();
+                    DataRow newRow = resultTable.NewRow();
 
                     dr["lcName"] = RNOP.UIDS.CDMA.DAL.BaseData.SectorData.GetName(oid);
 
@@ -226,16 +226,16 @@ namespace RNOP.UIDS.CDMA.BLL.Theme
                     bool isException = Math.Abs(val - referenceValue) / referenceValue > range;
                     dr["isException"] = isException ? "是" : "否";
 
-                    foreach (DataColumn dc in ((DataTable)tempTable).Columns)
+                    foreach (DataColumn dc in tempTable.Columns)
                     {
                         newRow[dc.ColumnName] = dr[dc.ColumnName];
                     }
 
-                    ((DataTable)resultTable).Rows.Add(newRow);
+                    resultTable.Rows.Add(newRow);
 
                     if (i % 100 == 0)
                     {
-                        j = i * 100 / ((DataTable)tempTable).Rows.Count;
+                        j = i * 100 / tempTable.Rows.Count;
                         JobProgressListener.CheckPauseAndAbort();
                         JobProgressListener.ReportWorkProgress(string.Format("正在分析  {0}%... ...", j.ToString()));
                     }
@@ -252,7 +252,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme
             }
 
             MDataTable resultTable2 = TablesManager.TableFormat(resultTable);
-            ((DataTable)resultTable2).TableName = "DTPmChangeResult";
+            resultTable2.TableName = "DTPmChangeResult";
             resultTable2.SetupCaptions();
             return resultTable2;
         }
@@ -265,7 +265,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme
 
             int i = 0;
             float j = 0;
-            foreach (DataRow dr in ((DataTable)tempTable).Rows)
+            foreach (DataRow dr in tempTable.Rows)
             {
                 try
                 {
@@ -273,7 +273,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme
                     double val = CounterData.ToDouble(dr[counterID], 2);
                     double rval = Math.Abs(val - referenceValue);
 
-                    DataRow newRow = ((DataTable)resultTable).NewRow();
+                    DataRow newRow = resultTable.NewRow();
 
                     dr["lcName"] = RNOP.UIDS.CDMA.DAL.BaseData.SectorData.GetName(oid);
 
@@ -290,16 +290,16 @@ namespace RNOP.UIDS.CDMA.BLL.Theme
                     if (rval < thresholdMin || rval > thresholdMax) isException = true;
                     dr["isException"] = isException ? "是" : "否";
 
-                    foreach (DataColumn dc in ((DataTable)tempTable).Columns)
+                    foreach (DataColumn dc in tempTable.Columns)
                     {
                         newRow[dc.ColumnName] = dr[dc.ColumnName];
                     }
 
-                    ((DataTable)resultTable).Rows.Add(newRow);
+                    resultTable.Rows.Add(newRow);
 
                     if (i % 100 == 0)
                     {
-                        j = i * 100 / ((DataTable)tempTable).Rows.Count;
+                        j = i * 100 / tempTable.Rows.Count;
                         JobProgressListener.CheckPauseAndAbort();
                         JobProgressListener.ReportWorkProgress(string.Format("正在分析  {0}%... ...", j.ToString()));
                     }
@@ -316,7 +316,7 @@ namespace RNOP.UIDS.CDMA.BLL.Theme
             }
 
             MDataTable resultTable2 = TablesManager.TableFormat(resultTable);
-            ((DataTable)resultTable2).TableName = "DTPmChangeResult";
+            resultTable2.TableName = "DTPmChangeResult";
             resultTable2.SetupCaptions();
             return resultTable2;
         }

@@ -371,7 +371,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme
                 MHashtable hash = new MHashtable();
                 if (CacheManager.platPmCounterDef != null)
                 {
-                    foreach (DataRow dr in ((DataTable)CacheManager.platPmCounterDef).Rows)
+                    foreach (DataRow dr in CacheManager.platPmCounterDef.Rows)
                     {
                         if (!hash.Contains(dr["counter_id"].ToString()))
                             hash.Add(dr["counter_id"].ToString(), new BaseObject(dr["lc_name"].ToString(), dr["field_ind"].ToString()));
@@ -402,7 +402,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme
                 MHashtable hash = new MHashtable();
                 if (CacheManager.platPmCounterDef != null)
                 {
-                    foreach (DataRow dr in ((DataTable)CacheManager.platPmCounterDef).Rows)
+                    foreach (DataRow dr in CacheManager.platPmCounterDef.Rows)
                     {
                         if (!hash.Contains(dr["counter_id"].ToString()))
                             hash.Add(dr["counter_id"].ToString(), dr);

@@ -56,11 +56,11 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.OverCoverAlys
         {
             MDataTable dt = RNOP.UIDS.CDMA.DAL.BaseData.SectorData.FindSectors(_objFilter);
 
-            _oidsInFilter = new string[((DataTable)dt).Rows.Count];
+            _oidsInFilter = new string[dt.Rows.Count];
 
             int i = 0;
 
-            foreach (DataRow dr in ((DataTable)dt).Rows)
+            foreach (DataRow dr in dt.Rows)
             {
                 _oidsInFilter[i++] = dr["oid"] as string;
             }
@@ -301,7 +301,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.OverCoverAlys
                 }
                 #endregion
 
-                foreach (DataRow dr in ((DataTable)souDt).Rows)      //逐条记录计算
+                foreach (DataRow dr in souDt.Rows)      //逐条记录计算
                 {
                     if (JobProgressListener.CheckPauseAndAbort()) break;
                     #region 取出记录的相关属性数据

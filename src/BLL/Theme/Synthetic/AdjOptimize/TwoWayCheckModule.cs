@@ -96,17 +96,17 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.Synthetic.AdjOptimize
             foreach (var cityVendor in cityVendorList)
             {
                 MDataTable tempResultTable = neiCell.TwoWayCheck(Context.ObjectFilter, cityVendor.VendorId, cityVendor.VersionId, Context.AnalysisTime.EndDate, Context.CarrFreq);
-                if ((object)dataTable == null) dataTable = tempResultTable;
-                else if ((object)tempResultTable != null && ((DataTable)tempResultTable).Rows.Count > 0) //判断表字段是否一致
-                    ((DataTable)dataTable).Merge((DataTable)tempResultTable);
+                if (dataTable == null) dataTable = tempResultTable;
+                else if (tempResultTable != null && tempResultTable.Rows.Count > 0) //判断表字段是否一致
+                    dataTable.Merge(tempResultTable);
             }
 
             DataSetResultUnit resultUnit = new DataSetResultUnit(moduleInfo, 1, new DataSet());
-            if ((object)dataTable != null && ((DataTable)dataTable).Rows.Count > 0)
+            if (dataTable != null && dataTable.Rows.Count > 0)
             {
                 dataTable.SetupCaptions();
-                ((DataTable)dataTable).TableName="TwoWay检查";
-                resultUnit.Content.Tables.Add((DataTable)dataTable);
+                dataTable.TableName="TwoWay检查";
+                resultUnit.Content.Tables.Add(dataTable);
             }
 
             return resultUnit;
