@@ -183,18 +183,18 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.SWParaOptimize
 		public Dictionary<string, SectorSWPara> GetSectorSWParas(int vendorId, ObjFilter objFilter, DateTime timeStamp)
 		{
 			Dictionary<string, SectorSWPara> dictionary = new Dictionary<string, SectorSWPara>();
-			string tmpSectorTable = (string) null;
+			string tmpSectorTable = null;
 			try
 			{
 				JobProgressListener.ReportWorkProgress("正在准备查询历史参数设置情况...");
 				string sql = "select oid";
-				string name = "SWPara_" + (object)vendorId;
+				string name = "SWPara_" + vendorId;
 				IList<ModCommCfgData> platParaAttrDefList = ModCommCfgData.GetPlatParaAttrDefList(name);
-				string str1 = (string) null;
+				string str1 = null;
 				if (platParaAttrDefList == null || platParaAttrDefList.Count == 0)
 					return dictionary;
 				PlatParaAttrDef platParaAttrDef;
-				foreach (ModCommCfgData modCommCfgData in (IEnumerable<ModCommCfgData>)platParaAttrDefList)
+				foreach (ModCommCfgData modCommCfgData in platParaAttrDefList)
 				{
 					platParaAttrDef = PlatParaAttrDef.GetById(modCommCfgData.ItemValue);
 					if (platParaAttrDef !=null)
@@ -226,7 +226,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.SWParaOptimize
 				}
 				else
 				{
-					sql = sql + " where city_id=" + (object)objFilter.CityID[0];
+					sql = sql + " where city_id=" + objFilter.CityID[0];
 				}
 				string str3 = sql + " and a.time_stamp=" + AdoNetHelper.Instance.GetDateExpression(timeStamp);
 				int num = 0;
@@ -287,14 +287,14 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.SWParaOptimize
 					{
 						dictionary.Add(sectorSWPara.Oid, sectorSWPara);
 					}
-					JobProgressListener.ReportWorkProgress("正在准备查询历史参数设置情况，己经获取记录 " + (object)num + " 条记录");
+					JobProgressListener.ReportWorkProgress("正在准备查询历史参数设置情况，己经获取记录 " + num + " 条记录");
 					++num;
 				}
 			}
 			catch (Exception ex)
 			{
 				LogHandle.Error(ex.Message);
-				return (Dictionary<string, SectorSWPara>) null;
+				return null;
 			}
 			finally
 			{
@@ -321,7 +321,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.SWParaOptimize
 		public void FormatTable(DataSet dataSet, DataTable table, IDictionary<string, List<double>> dicActDelay, IDictionary<string, List<double>> dicCandDelay, Dictionary<string, SectorSWPara> dicSwPara, double winValueScale, double maxMultiple, double maxGene, double minWinValue, double minDensityScale, double minGene)
 		{
 			MDataTable maDataTable = GetOptimizeResultTable();
-			double sp = (double) dicSwPara.Count;
+			double sp = dicSwPara.Count;
 			double done = 0.0;
 			foreach (SectorSWPara sectorSWPara in dicSwPara.Values)
 			{
@@ -331,21 +331,21 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.SWParaOptimize
 				}
 				DataRow dataRow1 = table.NewRow();
 				DataRow row = maDataTable.NewRow();
-				dataRow1["oid"] = (object)sectorSWPara.Oid;
-				dataRow1["lcName"] = (object)SectorData.GetName(sectorSWPara.Oid);
-				dataRow1["relatedBsc"] = (object)BscData.GetName(SectorData.GetBscOid(sectorSWPara.Oid));
+				dataRow1["oid"] = sectorSWPara.Oid;
+				dataRow1["lcName"] = SectorData.GetName(sectorSWPara.Oid);
+				dataRow1["relatedBsc"] = BscData.GetName(SectorData.GetBscOid(sectorSWPara.Oid));
 			
 				if (sectorSWPara.Pn.HasValue)
-					dataRow1["pn"] = (object) sectorSWPara.Pn;
+					dataRow1["pn"] = sectorSWPara.Pn;
 				if (sectorSWPara.SwaValue.HasValue)
 				{
-					row["curActValue"] = (object)sectorSWPara.SwaValue;
-					dataRow1["srchWinA"] = (object) sectorSWPara.SwaValue;
+					row["curActValue"] = sectorSWPara.SwaValue;
+					dataRow1["srchWinA"] = sectorSWPara.SwaValue;
 				}
 				if (sectorSWPara.SwnValue.HasValue)
 				{
-					dataRow1["srchWinN"] = (object) sectorSWPara.SwnValue;
-					row["curCandValue"] = (object)sectorSWPara.SwnValue;
+					dataRow1["srchWinN"] = sectorSWPara.SwnValue;
+					row["curCandValue"] = sectorSWPara.SwnValue;
 				}
 				Dictionary<int, int> dicStatValue1 = new Dictionary<int, int>();
 				Dictionary<int, int> dicStatValue2 = new Dictionary<int, int>();
@@ -359,26 +359,26 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.SWParaOptimize
 					double adviceValue = -1.0;
 					string remark = "";
 					Dictionary<int, double> dictionary = new Dictionary<int, double>();
-					this.Compute(dicActDelay[sectorSWPara.Oid], (IDictionary<int, double>) dictionary, (IDictionary<int, int>) dicStatValue1, ref maxValue, ref minValue, ref avgValue, sectorSWPara.SwaValue, ref adviceValue, ref remark, winValueScale, maxMultiple, maxGene, minWinValue, minDensityScale, minGene);
-					dataRow1["actMaxValue"] = (object) (maxValue.ToString() + "(" + (object) this.GetSWValue(maxValue) + ")");
-					dataRow1["actMinValue"] = (object) (minValue.ToString() + "(" + (object) this.GetSWValue(minValue) + ")");
-					dataRow1["actAvgValue"] = (object) (avgValue.ToString() + "(" + (object) this.GetSWValue(avgValue) + ")");
+					this.Compute(dicActDelay[sectorSWPara.Oid], dictionary, dicStatValue1, ref maxValue, ref minValue, ref avgValue, sectorSWPara.SwaValue, ref adviceValue, ref remark, winValueScale, maxMultiple, maxGene, minWinValue, minDensityScale, minGene);
+					dataRow1["actMaxValue"] = maxValue.ToString() + "(" + this.GetSWValue(maxValue) + ")";
+					dataRow1["actMinValue"] = minValue.ToString() + "(" + this.GetSWValue(minValue) + ")";
+					dataRow1["actAvgValue"] = avgValue.ToString() + "(" + this.GetSWValue(avgValue) + ")";
 					if (dictionary.ContainsKey(95))
-						dataRow1["actScale95"] = (object) (dictionary[95].ToString() + "(" + (object) this.GetSWValue(dictionary[95]) + ")");
+						dataRow1["actScale95"] = dictionary[95].ToString() + "(" + this.GetSWValue(dictionary[95]) + ")";
 					if (dictionary.ContainsKey(96))
-						dataRow1["actScale96"] = (object) (dictionary[96].ToString() + "(" + (object) this.GetSWValue(dictionary[96]) + ")");
+						dataRow1["actScale96"] = dictionary[96].ToString() + "(" + this.GetSWValue(dictionary[96]) + ")";
 					if (dictionary.ContainsKey(97))
-						dataRow1["actScale97"] = (object) (dictionary[97].ToString() + "(" + (object) this.GetSWValue(dictionary[97]) + ")");
+						dataRow1["actScale97"] = dictionary[97].ToString() + "(" + this.GetSWValue(dictionary[97]) + ")";
 					if (dictionary.ContainsKey(98))
-						dataRow1["actScale98"] = (object) (dictionary[98].ToString() + "(" + (object) this.GetSWValue(dictionary[98]) + ")");
+						dataRow1["actScale98"] = dictionary[98].ToString() + "(" + this.GetSWValue(dictionary[98]) + ")";
 					if (dictionary.ContainsKey(99))
-						dataRow1["actScale99"] = (object) (dictionary[99].ToString() + "(" + (object) this.GetSWValue(dictionary[99])+ ")");
-					row["remarkAct"] = (object) remark;
-					dataRow1["remarkAct"] = (object) remark;
+						dataRow1["actScale99"] = dictionary[99].ToString() + "(" + this.GetSWValue(dictionary[99])+ ")";
+					row["remarkAct"] = remark;
+					dataRow1["remarkAct"] = remark;
 					if (adviceValue > -1.0)
 					{
-						row["adviceActValue"] = (object) adviceValue;
-						dataRow1["adviceActValue"] = adviceValue > 15.0 ? (object) 15.0 : (object) adviceValue;
+						row["adviceActValue"] = adviceValue;
+						dataRow1["adviceActValue"] = adviceValue > 15.0 ? 15.0 : adviceValue;
 					}
 				}
 				if (dicCandDelay.ContainsKey(sectorSWPara.Oid))
@@ -389,37 +389,37 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.SWParaOptimize
 					double adviceValue = -1.0;
 					string remark = "";
 					Dictionary<int, double> dictionary = new Dictionary<int, double>();
-					this.Compute(dicCandDelay[sectorSWPara.Oid], (IDictionary<int, double>) dictionary, (IDictionary<int, int>) dicStatValue2, ref maxValue, ref minValue, ref avgValue, sectorSWPara.SwnValue, ref adviceValue, ref remark, winValueScale, maxMultiple, maxGene, minWinValue, minDensityScale, minGene);
-					dataRow1["candMaxValue"] = (object) (maxValue.ToString() + "(" + (object) this.GetSWValue(maxValue) + ")");
-					dataRow1["candMinValue"] = (object) (minValue.ToString() + "(" + (object) this.GetSWValue(minValue) + ")");
-					dataRow1["candAvgValue"] = (object) (avgValue.ToString() + "(" + (object) this.GetSWValue(avgValue) + ")");
+					this.Compute(dicCandDelay[sectorSWPara.Oid], dictionary, dicStatValue2, ref maxValue, ref minValue, ref avgValue, sectorSWPara.SwnValue, ref adviceValue, ref remark, winValueScale, maxMultiple, maxGene, minWinValue, minDensityScale, minGene);
+					dataRow1["candMaxValue"] = maxValue.ToString() + "(" + this.GetSWValue(maxValue) + ")";
+					dataRow1["candMinValue"] = minValue.ToString() + "(" + this.GetSWValue(minValue) + ")";
+					dataRow1["candAvgValue"] = avgValue.ToString() + "(" + this.GetSWValue(avgValue) + ")";
 					if (dictionary.ContainsKey(95))
-						dataRow1["candScale95"] = (object) (dictionary[95].ToString() + "(" + (object) this.GetSWValue(dictionary[95]) + ")");
+						dataRow1["candScale95"] = dictionary[95].ToString() + "(" + this.GetSWValue(dictionary[95]) + ")";
 					if (dictionary.ContainsKey(96))
-						dataRow1["candScale96"] = (object) (dictionary[96].ToString() + "(" + (object) this.GetSWValue(dictionary[96]) + ")");
+						dataRow1["candScale96"] = dictionary[96].ToString() + "(" + this.GetSWValue(dictionary[96]) + ")";
 					if (dictionary.ContainsKey(97))
-						dataRow1["candScale97"] = (object) (dictionary[97].ToString() + "(" + (object) this.GetSWValue(dictionary[97]) + ")");
+						dataRow1["candScale97"] = dictionary[97].ToString() + "(" + this.GetSWValue(dictionary[97]) + ")";
 					if (dictionary.ContainsKey(98))
-						dataRow1["candScale98"] = (object) (dictionary[98].ToString() + "(" + (object) this.GetSWValue(dictionary[98]) + ")");
+						dataRow1["candScale98"] = dictionary[98].ToString() + "(" + this.GetSWValue(dictionary[98]) + ")";
 					if (dictionary.ContainsKey(99))
-						dataRow1["candScale99"] = (object) (dictionary[99].ToString() + "(" + (object) this.GetSWValue(dictionary[99]) + ")");
-					row["remarkCand"] = (object) remark;
-					dataRow1["remarkCand"] = (object) remark;
+						dataRow1["candScale99"] = dictionary[99].ToString() + "(" + this.GetSWValue(dictionary[99]) + ")";
+					row["remarkCand"] = remark;
+					dataRow1["remarkCand"] = remark;
 					if (adviceValue > -1.0)
 					{
-						row["adviceCandValue"] = (object) adviceValue;
-						dataRow1["adviceCandValue"] = adviceValue > 15.0 ? (object)15.0 : (object)adviceValue;
+						row["adviceCandValue"] = adviceValue;
+						dataRow1["adviceCandValue"] = adviceValue > 15.0 ? 15.0 : adviceValue;
 					}
 				}
 				maDataTable.Rows.Add(row);
-				this.AddChartTable(dataSet, (IDictionary<int, int>) dicStatValue1, (IDictionary<int, int>) dicStatValue2, 0, sectorSWPara.Oid);
+				this.AddChartTable(dataSet, dicStatValue1, dicStatValue2, 0, sectorSWPara.Oid);
 				table.Rows.Add(dataRow1);
 				JobProgressListener.ReportWorkProgress("正在计算搜索窗大小，己经完成" + (done / sp).ToString("0.00%"), (int) (done / sp * 100.0));
 				++done;
 			}
 			JobProgressListener.ReportWorkProgress("正在计算搜索窗大小，己经完成100", 100);
 			dataSet.Tables.Add(table);
-			dataSet.Tables.Add((DataTable)maDataTable);
+			dataSet.Tables.Add(maDataTable);
 		}
 
 		public void FormatTable(DataSet dataSet, double nearAddValue)
@@ -499,7 +499,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.SWParaOptimize
 						}
 						num += key;
 					}
-					avgValue = Math.Round((double) (num / ((double) lstChip.Count)), 4);
+					avgValue = Math.Round(num / ((double) lstChip.Count), 4);
 					for (double num5 = 0.95; num5 <= 1.0; num5 += 0.01)
 					{
 						int index = (int) Math.Round((double) (((double) lstChip.Count) * num5), 1);
@@ -595,7 +595,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.SWParaOptimize
 				}
 				if (!dataSet.Tables.Contains(tableName))
 				{
-					dataSet.Tables.Add((DataTable)this.GetChartTable(tableName));
+					dataSet.Tables.Add(this.GetChartTable(tableName));
 					foreach (KeyValuePair<int, double> pair in dictionary)
 					{
 						DataRow row = dataSet.Tables[tableName].NewRow();
@@ -638,12 +638,12 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.SWParaOptimize
 				}
 				if (!dataSet.Tables.Contains(tableName + "_stat"))
 				{
-					dataSet.Tables.Add((DataTable)this.GetStatChartTable(tableName + "_stat"));
+					dataSet.Tables.Add(this.GetStatChartTable(tableName + "_stat"));
 				}
 				tableName = tableName.Replace("_stat", "_constringe");
 				if (!dataSet.Tables.Contains(tableName + "_constringe"))
 				{
-					dataSet.Tables.Add((DataTable)this.GetConstringencyChartTable(tableName + "_constringe"));
+					dataSet.Tables.Add(this.GetConstringencyChartTable(tableName + "_constringe"));
 				}
 				double num3 = 0.0;
 				double num4 = 0.0;
