@@ -97,9 +97,9 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
             string vendorId = "";
             string s = "", t = "";
             string cfcStrName = "";
-            int num = 0;
+            int selectedNum = 0;
             string cfcStr = "";
-            int num5 = 0;
+            int cfcNum = 0;
             string neOid = "";
             int countofweight = 0;
             string sWeight = "";
@@ -242,7 +242,7 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
             {
                 tahStr = tahStr.Substring(0, tahStr.Length - 1);
                 tahStr = "cfc in (" + tahStr + ")";
-                num = mDataTable.Select(tahStr).Length;
+                selectedNum = mDataTable.Select(tahStr).Length;
                 dt1 = mDataTable.Filter(tahStr);
             }
             else
@@ -257,7 +257,7 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
             }
 
 
-            countall = countall + num;
+            countall = countall + selectedNum;
 
 
             //1分组情况
@@ -308,15 +308,15 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
                 for (int i = 0; i < curVendorNeList.Count; i++)
                 {
                     cfcStr = curVendorNeList[i].ToString();
-                    num5 = mDataTable.Select(" cfc ='" + cfcStr + "' ").Length;
-                    if (num5 > 0)
+                    cfcNum = mDataTable.Select(" cfc ='" + cfcStr + "' ").Length;
+                    if (cfcNum > 0)
                     {
                         mmMeaning = "";
                         if (cfcDefDic.ContainsKey(curVendorId + "," + cfcStr))
                         {
                             mmMeaning = cfcDefDic[curVendorId + "," + cfcStr].LcMeaning;
                         }
-                        CfcQryFunc.saveMtRst(cfcTable, cfcStr, mmMeaning, num5, countall);
+                        CfcQryFunc.saveMtRst(cfcTable, cfcStr, mmMeaning, cfcNum, countall);
                     }
                 }
             }
@@ -481,13 +481,13 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
             string vendorId = "";
             string s = "", t = "";
             string cfcStrName = "";
-            int num = 0;
+            int selectedNum = 0;
             string cfcStr = "";
-            int num5 = 0;
+            int cfcNum = 0;
             string neOid = "";
             int countofweight = 0;
             string sWeight = "";
-            int num9 = 0;
+            int timeNum = 0;
             int countsinglegroup = 0;
             int countof = 0;
             int countcfc = 0;
@@ -525,7 +525,7 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
             Dictionary<string, string> cfcDicSel = new Dictionary<string, string>();
             Dictionary<string, string> cfcGroupIdDic;
             Dictionary<string, string> cfcIdDic = new Dictionary<string, string>();
-            int num7 = 0;
+            int timeAllNum = 0;
             Dictionary<string, string> cfcGroupName;
 
             Dictionary<string, string> cfcDicCfc = new Dictionary<string, string>();
@@ -668,7 +668,7 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
             {
                 tahStr = tahStr.Substring(0, tahStr.Length - 1);
                 tahStr = "cfc in (" + tahStr + ")";
-                num = mDataTable.Select(tahStr).Length;
+                selectedNum = mDataTable.Select(tahStr).Length;
                 dt1 = mDataTable.Filter(tahStr);
             }
             else
@@ -683,7 +683,7 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
             }
 
 
-            countall = countall + num;
+            countall = countall + selectedNum;
 
 
             //1分组情况
@@ -734,15 +734,15 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
                 for (int i = 0; i < curVendorNeList.Count; i++)
                 {
                     cfcStr = curVendorNeList[i].ToString();
-                    num5 = mDataTable.Select(" cfc ='" + cfcStr + "' ").Length;
-                    if (num5 > 0)
+                    cfcNum = mDataTable.Select(" cfc ='" + cfcStr + "' ").Length;
+                    if (cfcNum > 0)
                     {
                         mmMeaning = "";
                         if (cfcDefDic.ContainsKey(curVendorId + "," + cfcStr))
                         {
                             mmMeaning = cfcDefDic[curVendorId + "," + cfcStr].LcMeaning;
                         }
-                        CfcQryFunc.saveMtRst(cfcTable, cfcStr, mmMeaning, num5, countall);
+                        CfcQryFunc.saveMtRst(cfcTable, cfcStr, mmMeaning, cfcNum, countall);
                     }
                 }
             }
@@ -931,13 +931,13 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
                                 {
                                     if (dicTimeAll.ContainsKey(t))
                                     {
-                                        num7 = dicTimeAll[t];
+                                        timeAllNum = dicTimeAll[t];
                                     }
                                     else
                                     {
-                                        num7 = 0;
+                                        timeAllNum = 0;
                                     }
-                                    curTimeNum = dt1.Select(curTimeClalseStr).Length + num7;
+                                    curTimeNum = dt1.Select(curTimeClalseStr).Length + timeAllNum;
 
                                     if (dicCount.ContainsKey(t))
                                     {
@@ -1025,13 +1025,13 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
                                 {
                                     if (dicTimeAll.ContainsKey(t))
                                     {
-                                        num7 = dicTimeAll[t];
+                                        timeAllNum = dicTimeAll[t];
                                     }
                                     else
                                     {
-                                        num7 = 0;
+                                        timeAllNum = 0;
                                     }
-                                    curTimeNum = dt1.Select(curTimeClalseStr).Length + num7;
+                                    curTimeNum = dt1.Select(curTimeClalseStr).Length + timeAllNum;
 
 
                                     if (dicCount.ContainsKey(t))
@@ -1075,14 +1075,14 @@ namespace RNOP.UIDS.CDMA.BLL.AnalyseCfc
             {                
                 if (dicTimeAll.ContainsKey(item.Key))
                 {
-                    num9 = item.Value;
+                    timeNum = item.Value;
                     dicTimeAll.Remove(item.Key);
                 }
                 else
                 {
-                    num9 = item.Value;
+                    timeNum = item.Value;
                 }
-                dicTimeAll.Add(item.Key, num9);
+                dicTimeAll.Add(item.Key, timeNum);
             }
 
             cfcQryResult.CfcAllNum = countall;
