@@ -46,30 +46,30 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.SWParaOptimize
 
 		public int GetSWValue(double Delay)
 		{
-			int num = -1;
+			int swValue = -1;
 			if (this.slSWDelayComparison == null)
 			{
 				this.SetComparison();
 			}
 			if ((this.slSWDelayComparison != null) && (this.slSWDelayComparison.Count != 0))
 			{
-				bool flag = true;
+				bool beyondLast = true;
 				foreach (KeyValuePair<double, int> keyValuePair in this.slSWDelayComparison)
 				{
 					if (Delay <= keyValuePair.Key)
 					{
-						num = keyValuePair.Value;
-						flag = false;
+						swValue = keyValuePair.Value;
+						beyondLast = false;
 						break;
 					}
 				}
-				if (flag)
+				if (beyondLast)
 				{
-					num = this.slSWDelayComparison.Values[this.slSWDelayComparison.Count - 1];
+					swValue = this.slSWDelayComparison.Values[this.slSWDelayComparison.Count - 1];
 				}
-				return num;
+				return swValue;
 			}
-			return num;
+			return swValue;
 		}
 
 		private void SetComparison()
@@ -190,7 +190,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.SWParaOptimize
 				string sql = "select oid";
 				string name = "SWPara_" + vendorId;
 				IList<ModCommCfgData> platParaAttrDefList = ModCommCfgData.GetPlatParaAttrDefList(name);
-				string str1 = null;
+				string tableName = null;
 				if (platParaAttrDefList == null || platParaAttrDefList.Count == 0)
 					return dictionary;
 				PlatParaAttrDef platParaAttrDef;
@@ -199,15 +199,14 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.SWParaOptimize
 					platParaAttrDef = PlatParaAttrDef.GetById(modCommCfgData.ItemValue);
 					if (platParaAttrDef !=null)
 					{
-						string str2 = sql;
-                        sql = str2 + "," + platParaAttrDef.FieldName + " as \"" + modCommCfgData.ItemText + "\"";
-						if (string.IsNullOrEmpty(str1))
+                        sql = sql + "," + platParaAttrDef.FieldName + " as \"" + modCommCfgData.ItemText + "\"";
+						if (string.IsNullOrEmpty(tableName))
 						{
-							str1 = platParaAttrDef.TableName;
+							tableName = platParaAttrDef.TableName;
 						}
 					}
 				}
-				sql = sql + " from " + str1 + " a";
+				sql = sql + " from " + tableName + " a";
 				if (objFilter.BscOid != null && objFilter.BscOid.Length > 0)
 				{
 					sql = sql + " where " + objFilter.GetNeCellWhere();
@@ -228,9 +227,9 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.SWParaOptimize
 				{
 					sql = sql + " where city_id=" + objFilter.CityID[0];
 				}
-				string str3 = sql + " and a.time_stamp=" + AdoNetHelper.Instance.GetDateExpression(timeStamp);
-				int num = 0;
-				using (DbDataReader dataReader = AdoNetHelper.Instance.GetDataReader(str3))
+				string querySql = sql + " and a.time_stamp=" + AdoNetHelper.Instance.GetDateExpression(timeStamp);
+				int recordCount = 0;
+				using (DbDataReader dataReader = AdoNetHelper.Instance.GetDataReader(querySql))
 				while (dataReader.Read())
 				{
 					if (JobProgressListener.CheckPauseAndAbort())
@@ -243,7 +242,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.SWParaOptimize
 					{
 						if (dataReader["pn"] != DBNull.Value)
 						{
-							sectorSWPara.Pn = new int?(Convert.ToInt32(dataReader["pn"]));
+							sectorSWPara.Pn = Convert.ToInt32(dataReader["pn"]);
 						}
 					}
 					catch
@@ -253,7 +252,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.SWParaOptimize
 					{
 						if (dataReader["pn_inc"] != DBNull.Value)
 						{
-							sectorSWPara.PnInc = new int?(Convert.ToInt32(dataReader["pn_inc"]));
+							sectorSWPara.PnInc = Convert.ToInt32(dataReader["pn_inc"]);
 						}
 					}
 					catch
@@ -263,7 +262,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.SWParaOptimize
 					{
 						if (dataReader["srch_win_a"] != DBNull.Value)
 						{
-							sectorSWPara.SwaValue = new int?(Convert.ToInt32(dataReader["srch_win_a"]));
+							sectorSWPara.SwaValue = Convert.ToInt32(dataReader["srch_win_a"]);
 						}
 					}
 					catch
@@ -273,7 +272,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.SWParaOptimize
 					{
 						if (dataReader["srch_win_n"] != DBNull.Value)
 						{
-							sectorSWPara.SwnValue = new int?(Convert.ToInt32(dataReader["srch_win_n"]));
+							sectorSWPara.SwnValue = Convert.ToInt32(dataReader["srch_win_n"]);
 						}
 					}
 					catch
@@ -287,8 +286,8 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.SWParaOptimize
 					{
 						dictionary.Add(sectorSWPara.Oid, sectorSWPara);
 					}
-					JobProgressListener.ReportWorkProgress("正在准备查询历史参数设置情况，己经获取记录 " + num + " 条记录");
-					++num;
+					JobProgressListener.ReportWorkProgress("正在准备查询历史参数设置情况，己经获取记录 " + recordCount + " 条记录");
+					++recordCount;
 				}
 			}
 			catch (Exception ex)
@@ -432,12 +431,12 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.SWParaOptimize
 					{
 						if ((row["adviceActValue"] != DBNull.Value) && (row["adviceCandValue"] == DBNull.Value))
 						{
-							double num = Convert.ToInt32(row["adviceActValue"]) + nearAddValue;
-							if (num > 15.0)
+							double adviceCandValue = Convert.ToInt32(row["adviceActValue"]) + nearAddValue;
+							if (adviceCandValue > 15.0)
 							{
-								num = 15.0;
+								adviceCandValue = 15.0;
 							}
-							row["adviceCandValue"] = num;
+							row["adviceCandValue"] = adviceCandValue;
 						}
 					}
 				}
@@ -447,12 +446,12 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.SWParaOptimize
 					{
 						if ((row2["adviceActValue"] != DBNull.Value) && (row2["adviceCandValue"] == DBNull.Value))
 						{
-							double num2 = Convert.ToInt32(row2["adviceActValue"]) + nearAddValue;
-							if (num2 > 15.0)
+							double adviceCandValue = Convert.ToInt32(row2["adviceActValue"]) + nearAddValue;
+							if (adviceCandValue > 15.0)
 							{
-								num2 = 15.0;
+								adviceCandValue = 15.0;
 							}
-							row2["adviceCandValue"] = num2;
+							row2["adviceCandValue"] = adviceCandValue;
 						}
 					}
 				}
@@ -472,11 +471,11 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.SWParaOptimize
 					lstChip.Sort();
 					maxValue = lstChip[lstChip.Count - 1];
 					minValue = lstChip[0];
-					double num = 0.0;
+					double chipSum = 0.0;
 					List<int> list = new List<int>();
-					foreach (double num2 in lstChip)
+					foreach (double chip in lstChip)
 					{
-						int key = (int) num2;
+						int key = (int) chip;
 						int sWValue = this.GetSWValue(key);
 						list.Add(sWValue);
 						if (dicStatValue.ContainsKey(sWValue))
@@ -485,91 +484,90 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.SWParaOptimize
 						}
 						else
 						{
-							int num3 = 1;
+							int offset = 1;
 							dicStatValue.Add(sWValue, 1);
-							while ((sWValue != 0) && ((sWValue - num3) >= 0))
+							while ((sWValue != 0) && ((sWValue - offset) >= 0))
 							{
-								if (dicStatValue.ContainsKey(sWValue - num3))
+								if (dicStatValue.ContainsKey(sWValue - offset))
 								{
 									break;
 								}
-								dicStatValue.Add(sWValue - num3, 0);
-								num3++;
+								dicStatValue.Add(sWValue - offset, 0);
+								offset++;
 							}
 						}
-						num += key;
+						chipSum += key;
 					}
-					avgValue = Math.Round(num / ((double) lstChip.Count), 4);
-					for (double num5 = 0.95; num5 <= 1.0; num5 += 0.01)
+					avgValue = Math.Round(chipSum / ((double) lstChip.Count), 4);
+					for (double scale = 0.95; scale <= 1.0; scale += 0.01)
 					{
-						int index = (int) Math.Round((double) (((double) lstChip.Count) * num5), 1);
-						int num7 = (int) (num5 * 100.0);
-						if (!dicScaleValue.ContainsKey(num7))
+						int index = (int) Math.Round((double) (((double) lstChip.Count) * scale), 1);
+						int percent = (int) (scale * 100.0);
+						if (!dicScaleValue.ContainsKey(percent))
 						{
 							if (index == lstChip.Count)
 							{
 								index--;
 							}
-							dicScaleValue.Add(num7, lstChip[index]);
+							dicScaleValue.Add(percent, lstChip[index]);
 						}
 					}
 					if (curValue.HasValue && (list.Count != 0))
 					{
-						int num8 = 0;
+						int winIndex = 0;
 						if (winValueScale >= 1.0)
 						{
-							num8 = list.Count - 1;
+							winIndex = list.Count - 1;
 						}
 						else
 						{
-							num8 = (int) ((list.Count * winValueScale) + 1.0);
+							winIndex = (int) ((list.Count * winValueScale) + 1.0);
 						}
-						if (num8 >= list.Count)
+						if (winIndex >= list.Count)
 						{
-							num8 = list.Count - 1;
+							winIndex = list.Count - 1;
 						}
-						double num9 = list[num8];
-						if (num9 == 0.0)
+						double winValue = list[winIndex];
+						if (winValue == 0.0)
 						{
-							num9 = 1.0;
+							winValue = 1.0;
 						}
-						if (((int) ((num9 * maxMultiple) + 0.5)) < curValue.Value)
+						if (((int) ((winValue * maxMultiple) + 0.5)) < curValue.Value)
 						{
 							remark = "当前设置过大";
-							adviceValue = (int) ((num9 * maxGene) + 0.5);
+							adviceValue = (int) ((winValue * maxGene) + 0.5);
 						}
-						else if (num9 > curValue.Value)
+						else if (winValue > curValue.Value)
 						{
 							remark = "当前设置过小";
-							adviceValue = (int) ((num9 * minGene) + 0.5);
+							adviceValue = (int) ((winValue * minGene) + 0.5);
 						}
 						else
 						{
-							if (num9 == curValue.Value)
+							if (winValue == curValue.Value)
 							{
-								num9 -= minWinValue;
-								if (num9 < 0.0)
+								winValue -= minWinValue;
+								if (winValue < 0.0)
 								{
-									num9 = 0.0;
+									winValue = 0.0;
 								}
 								list.Sort();
-								double num10 = 0.0;
-								foreach (int num11 in list)
+								double nearCount = 0.0;
+								foreach (int key in list)
 								{
-									int key = num11;
-									if ((key >= num9) && (key <= (num9 + minWinValue)))
+									if ((key >= winValue) && (key <= (winValue + minWinValue)))
 									{
-										num10 += 1.0;
+										nearCount += 1.0;
 									}
 								}
-								if ((num10 / ((double) list.Count)) > minDensityScale)
+								if ((nearCount / ((double) list.Count)) > minDensityScale)
 								{
-									if (num9 == 0.0)
+									if (winValue == 0.0)
 									{
-										num9 = 1.0;
+										winValue = 1.0;
 									}
 									remark = "当前设置过小";
-									adviceValue = (int) (((num9 + minWinValue) * minGene) + 0.5);
+									adviceValue = (int) (((winValue + minWinValue) * minGene) + 0.5);
 									return;
 								}
 							}
@@ -701,7 +699,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.SWParaOptimize
 		public string GetCdlSql(int cityId, ObjFilter objFilter, AlysTime alysTime, int vendorId)
 		{
 			StringBuilder builder = new StringBuilder("select ");
-			IList<CdlCfgAlysData> cdlCfgAlysDataList = CdlCfgAlysData.GetCdlCfgAlysDataList("SW_CDL_COUNTER", new int?(vendorId), null, null, null, null);
+			IList<CdlCfgAlysData> cdlCfgAlysDataList = CdlCfgAlysData.GetCdlCfgAlysDataList("SW_CDL_COUNTER", vendorId, null, null, null, null);
 			string tableName = "";
 			try
 			{
@@ -733,8 +731,8 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.SWParaOptimize
 					}
 					else
 					{
-						string str2 = AdoNetHelper.Instance.SaveMiddleTempTable(objFilter.CellOid, "tmp_oid", "sector");
-						builder.Append("," + str2 + " t where a.init_sector_oid=t.tmp_oid");
+						string tmpSectorTable = AdoNetHelper.Instance.SaveMiddleTempTable(objFilter.CellOid, "tmp_oid", "sector");
+						builder.Append("," + tmpSectorTable + " t where a.init_sector_oid=t.tmp_oid");
 					}
 				}
 				else
