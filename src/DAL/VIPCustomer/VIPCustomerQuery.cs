@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 using System.Text;
+using System.Text.RegularExpressions;
 using RNOP.Framework;
 
 namespace RNOP.UIDS.CDMA.DAL.VIPCustomer
@@ -83,6 +84,7 @@ namespace RNOP.UIDS.CDMA.DAL.VIPCustomer
                     int brackets = cdlCounter.IndexOf('(');
                     if (brackets > 0)
                         cdlCounter = cdlCounter.Substring(0, brackets);
+                    CheckFieldName(cdlCounter);
                     if (filterValue.Contains(","))
                     {
                         String[] values = new String[2];
@@ -121,11 +123,11 @@ namespace RNOP.UIDS.CDMA.DAL.VIPCustomer
                     {
                         if (vipCustomerFilter.DtfliterCounter.Rows[i]["cdlcouter_type"].ToString() == "int")
                         {
-                            sb.AppendFormat(" and ({0} {1} {2})", cdlCounter, vipCustomerFilter.DtfliterCounter.Rows[i]["symbol"], SqlNumber(filterValue));
+                            sb.AppendFormat(" and ({0} {1} {2})", cdlCounter, CheckFilterOperator(symbol), SqlNumber(filterValue));
                         }
                         else if (vipCustomerFilter.DtfliterCounter.Rows[i]["cdlcouter_type"].ToString() == "string")
                         {
-                            sb.AppendFormat(" and ({0} {1} '{2}')", cdlCounter, vipCustomerFilter.DtfliterCounter.Rows[i]["symbol"], SqlString(filterValue));
+                            sb.AppendFormat(" and ({0} {1} '{2}')", cdlCounter, CheckFilterOperator(symbol), SqlString(filterValue));
                         }
                     }
                 }
@@ -185,6 +187,31 @@ namespace RNOP.UIDS.CDMA.DAL.VIPCustomer
         private static string SqlString(string value)
         {
             return value == null ? "" : value.Replace("'", "''");
+        }
+
+        /// <summary>
+        /// 检查比较操作符只由比较符号组成
+        /// </summary>
+        private static string CheckFilterOperator(string op)
+        {
+            string text = op == null ? "" : op.Trim();
+            if (text.Length == 0 || text.Trim('<', '>', '=', '!').Length != 0)
+            {
+                throw new ArgumentException("过滤条件操作符无效，请重新选择。");
+            }
+            return op;
+        }
+
+        /// <summary>
+        /// 检查过滤条件的字段名只含字母、数字和下划线
+        /// </summary>
+        private static string CheckFieldName(string name)
+        {
+            if (!Regex.IsMatch(name, @"^\s*[A-Za-z_][A-Za-z0-9_]*\s*$"))
+            {
+                throw new ArgumentException("过滤条件字段无效，请重新选择。");
+            }
+            return name;
         }
 
         /// <summary>
