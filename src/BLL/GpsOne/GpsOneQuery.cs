@@ -411,7 +411,7 @@ namespace RNOP.UIDS.CDMA.BLL.GpsOne
                     }
                     else
                     {
-                        sbSqlWhere.Append(" " + whereType[0] + " ");
+                        sbSqlWhere.Append(" " + CheckFilterOperator(whereType[0]) + " ");
                         if (GetGpsOneDataType(gpsOneDataType, single[1]))
                         {
                             sbSqlWhere.Append(ValidateSqlNumber(whereType[1]));
@@ -836,6 +836,19 @@ namespace RNOP.UIDS.CDMA.BLL.GpsOne
             if (value == null)
                 return value;
             return value.Replace("'", "''");
+        }
+
+        /// <summary>
+        /// 检查过滤条件的比较操作符只由比较符号组成
+        /// </summary>
+        /// <param name="op"></param>
+        /// <returns></returns>
+        private static string CheckFilterOperator(string op)
+        {
+            string text = op == null ? "" : op.Trim();
+            if (text.Length == 0 || text.Trim('<', '>', '=', '!').Length != 0)
+                throw new ArgumentException("过滤条件操作符无效，请重新选择。");
+            return op;
         }
 
         /// <summary>
