@@ -236,6 +236,12 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Equal(new[] { "高掉话", "O'Neil" }, Column((DataTable)Call("IAutoMonitor", "GetMonitorTypes"), "mon_type_name"));
             Assert.True(Success(Call("IAutoMonitor", "AddMonitorShield", "Name=割接;Cause=O'Neil;RequestTime=2010-06-01")));
             Assert.True(Success(Call("IAutoMonitor", "UpdateMonitorSmsUser", "ID=1;Name=张工;CityID=1;EmailAddress=o'neil@x.cn")));
+
+            // 导出监控类别：取消屏蔽的触发条件和取值表达式各取其列
+            Call("IAutoMonitor", "AddMonitorType", "Name=恢复;AlarmResumeCondition=F0020<1;AlarmResumeValueExp=F0020;UserName=admin;PublishFlag=2;TimeStamp=2010-06-01", "Name=黄色");
+            var export = ((Dictionary<string, DataTable>)Call("IAutoMonitor", "GetExpMonType", "3"))["恢复"].Rows.Cast<DataRow>().ToDictionary(r => (string)r[0], r => (string)r[1]);
+            Assert.Equal("F0020<1", export["取消屏蔽触发条件表达式"]);
+            Assert.Equal("F0020", export["取消屏蔽取值表达式"]);
         }
 
         [Fact]

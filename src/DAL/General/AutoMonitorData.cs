@@ -1154,6 +1154,7 @@ namespace RNOP.UIDS.CDMA.DAL.General
        "       a.is_valid,\r\n" +
        "       a.is_sms_merge,\r\n" +
 	   "a.remark,\r\n" + 
+       "       a.alarm_resume_condition,\r\n" +
        "       a.alarm_resume_value_exp,\r\n" +
 	   "a.alarm_resume_sms_cont_exp\r\n" +
   "from mod_mon_sevalm_type a where a.mon_type_id =" + typeid;
@@ -1183,8 +1184,8 @@ namespace RNOP.UIDS.CDMA.DAL.General
             dicType.Add("监控类别是否短信合并", dtType.Rows[0]["is_sms_merge"].ToString()=="1"?"是":"否");
             dicType.Add("监控类别备注",dtType.Rows[0]["remark"].ToString());
             AddTypeInfo(dtLevel);
-            dicType.Add("取消屏蔽触发条件表达式", dtType.Rows[0]["alarm_resume_value_exp"].ToString());
-            dicType.Add("取消屏蔽触发条件描述", GetExpression(dtType.Rows[0]["alarm_resume_value_exp"].ToString()));
+            dicType.Add("取消屏蔽触发条件表达式", dtType.Rows[0]["alarm_resume_condition"].ToString());
+            dicType.Add("取消屏蔽触发条件描述", GetExpression(dtType.Rows[0]["alarm_resume_condition"].ToString()));
             dicType.Add("取消屏蔽取值表达式", dtType.Rows[0]["alarm_resume_value_exp"].ToString());
             dicType.Add("取消屏蔽取值描述", GetExpression(dtType.Rows[0]["alarm_resume_value_exp"].ToString()));
             dicType.Add("取消屏蔽短信内容表达式", dtType.Rows[0]["alarm_resume_sms_cont_exp"].ToString());
