@@ -2741,7 +2741,12 @@ create table wf_web_service_log (
     input_para_str_extend3 text,
     input_para_str_extend4 text,
     input_para_str_extend5 text,
-    return_str text
+    return_str text,
+    return_str_extend1 text,
+    return_str_extend2 text,
+    return_str_extend3 text,
+    return_str_extend4 text,
+    return_str_extend5 text
 );
 
 create table ts_info (

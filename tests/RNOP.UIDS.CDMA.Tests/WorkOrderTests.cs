@@ -157,6 +157,11 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.True((bool)Call("IWorkOrder", "AddLog", "33", "2010-06-01T08:00", "120", "ZJZD", "4", "1", "601", "0", "<in/>", "<out/>", ""));
             DataTable log = RNOP.UIDS.DAL.Share.AdoNetHelper.Instance.QueryDataTable("select in_service_id, is_success, input_para_str, invoke_time from wf_web_service_log");
             Assert.Equal(new[] { "601", "1", "<in/>", "2010-06-01 08:00" }, new[] { "in_service_id", "is_success", "input_para_str", "invoke_time" }.Select(c => Column(log, c)[0]));
+            // 超过1024字的返回文本续存于扩展列
+            string output = new string('x', 1500);
+            Assert.True((bool)Call("IWorkOrder", "AddLog", "33", "2010-06-01T09:00", "120", "ZJZD", "4", "1", "601", "0", "<in/>", output, ""));
+            log = RNOP.UIDS.DAL.Share.AdoNetHelper.Instance.QueryDataTable("select return_str || return_str_extend1 as r from wf_web_service_log where return_str_extend1 is not null");
+            Assert.Equal(new[] { output }, Column(log, "r"));
         }
 
         [Fact]

@@ -1293,11 +1293,11 @@ namespace RNOP.UIDS.CDMA.DAL.WorkOrder
           valuesPart += string.Format("'{0}',", EscapeSql(strOutput.Substring(0, 1024)));
           for (int i = 1; i <= 5; i++)
           {
-            if (strInput.Length > 1024 * i)
+            if (strOutput.Length > 1024 * i)
             {
-              columnPart += string.Format("INPUT_PARA_STR_EXTEND{0},", i);
-              valuesPart += string.Format("'{0}',", EscapeSql(strInput.Substring(1024 * i,
-                strInput.Length - 1024 * i < 1024 ? strInput.Length - 1024 * i : 1024)));
+              columnPart += string.Format("RETURN_STR_EXTEND{0},", i);
+              valuesPart += string.Format("'{0}',", EscapeSql(strOutput.Substring(1024 * i,
+                strOutput.Length - 1024 * i < 1024 ? strOutput.Length - 1024 * i : 1024)));
             }
           }
         }
