@@ -2823,6 +2823,7 @@ create table wf_blind_sector_active (
 
 create table wf_blind_sector_rel_active (
     blind_city_id integer,
+    blind_point_sn integer,
     affected_sector_oid text,
     sector_topn_times integer
 );

@@ -167,7 +167,7 @@ namespace RNOP.UIDS.CDMA.Tests
         [Fact]
         public void BlindPointsAreAddedWithTheirSectorsAndFoundBySector()
         {
-            Create("insert into wf_blind_sector_rel_active values (1,'S1',5),(2,'S21',1)");
+            Create("insert into wf_blind_sector_rel_active values (1,1,'S1',5),(1,2,'S3',2),(2,1,'S21',1)");
             Assert.Equal(1, Call("IBlind", "GetNewSn"));
             string point = "AddDate=2010-06-01;CityId=1;CityName=杭州;AreaName=西湖区;TownName=文新街道;DetailAdress=文三路1号;Longitude=120.13;Latitude=30.27;" +
                 "EnvType=住宅区;InOrOutDoor=室内;Is1xBlind=是;IsDoblind=否;IsPlaned=否;BlindSectors=";
@@ -187,7 +187,7 @@ namespace RNOP.UIDS.CDMA.Tests
 
             DataTable points = (DataTable)Call("IBlind", "GetBlindData");
             Assert.Equal(new[] { "1", "2" }, Column(points, "point_sn"));
-            Assert.Equal(new[] { "5", "5" }, Column(points, "sector_topn_times"));
+            Assert.Equal(new[] { "5", "2" }, Column(points, "sector_topn_times"));
             // 地址中的单引号照原样保存
             Assert.True(Result(Call("IBlind", "AddBlindPoint", "PointSn=3;" + point.Replace("文三路1号", "D'Arcy路1号") + "[]")).IsSuccess);
         }

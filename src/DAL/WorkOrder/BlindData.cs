@@ -268,7 +268,8 @@ namespace RNOP.UIDS.CDMA.DAL.WorkOrder
         {
             string query = " select wf_blind_point_active.*,wf_blind_sector_rel_active.affected_sector_oid,wf_blind_sector_rel_active.sector_topn_times"
                       + " from wf_blind_point_active left join "
-                      + "wf_blind_sector_rel_active on wf_blind_sector_rel_active.blind_city_id=wf_blind_point_active.city_id  ";
+                      + "wf_blind_sector_rel_active on wf_blind_sector_rel_active.blind_city_id=wf_blind_point_active.city_id"
+                      + " and wf_blind_sector_rel_active.blind_point_sn=wf_blind_point_active.point_sn  ";
             db.CreateDataTable = MDataTable.CreateMDataTable;
             MDataTable dt = new MDataTable();
             try
