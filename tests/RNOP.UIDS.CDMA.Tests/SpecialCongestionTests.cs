@@ -167,10 +167,10 @@ namespace RNOP.UIDS.CDMA.Tests
                 "('S31-1','S31',3,'2010-06-02 21:00:00',21,3,2.2),('S32-1','S32',3,'2010-06-02 21:00:00',21,0,1)",
                 "insert into perf_carr_1x_c_hw_v6_part2_3 (oid, related_sector, related_sector_lcname, city_id, start_time, s_hour, " +
                 "F0011, F0012, F0013, F0014, F0021, F0022, F0023, F0024, F0025, F0026) values ('S51-1','S51','香洲1',5,'2010-06-02 10:00:00',10,0,0,0,5,10,10,10,10,10,0)",
-                // TORTAVIA的PCF记录：城市2的表，10点和21点
+                // TORTAVIA的PCF记录：城市2的表，10点和21点；另一个BSC的记录不计
                 "create table cdl_pcf_tortavia_v3_2 (oid text, related_bsc text, report_time datetime, fwd_data_volume real)",
                 "insert into cdl_pcf_tortavia_v3_2 values ('P1','BSC21','2010-06-01 10:00:00',3000),('P1','BSC21','2010-06-01 21:00:00',2000)," +
-                "('P1','BSC21','2010-06-01 09:00:00',50000),('P1','BSC21','2010-06-03 10:00:00',50000)");
+                "('P1','BSC21','2010-06-01 09:00:00',50000),('P1','BSC21','2010-06-03 10:00:00',50000),('P2','BSC22','2010-06-01 10:00:00',4000)");
 
             Assert.Equal(new[] { "S21:CE不足", "S21:话务量高", "S22:WashCode不做" }, Rows(Run("CongestionModule", "CityID=2"), 0, "oid", "Reason"));
             Assert.Equal(new[] { "S31:CE不足", "S31:话务量高" }, Rows(Run("CongestionModule", "CityID=3"), 0, "oid", "Reason"));

@@ -27,24 +27,24 @@ namespace RNOP.UIDS.CDMA.BLL.Theme.PCFSpeedHigh
             string tableName =pmDef.TableName;
             tableName = tableName.Replace("[cityId]", filter.CityID[0].ToString());
             string fieldNmae =pmDef.FieldName;
+            string bscOid;
+            if (filter.BscOid == null)
+            {
+                CSector cell = CSector.GetById(filter.CellOid[0]);
+                bscOid = cell.RelatedBsc;                   
+            }
+            else
+            {
+                bscOid = filter.BscOid[0];
+            }
             string sql = @"select sum({0}) from {1} t
-where t.report_time>={2} and t.report_time<={3}
+where t.report_time>={2} and t.report_time<={3} and t.related_bsc='{4}'
 and (to_char(t.report_time,'HH24')=10 or to_char(t.report_time,'HH24')=21)";
             IDatabase db = ServiceLocator.GetInstance<IDatabase>();
-            sql = string.Format(sql, fieldNmae,tableName, db.SqlHelper.GetDateTimeExpression(time.StartDate), db.SqlHelper.GetDateTimeExpression(time.EndDate));
+            sql = string.Format(sql, fieldNmae,tableName, db.SqlHelper.GetDateTimeExpression(time.StartDate), db.SqlHelper.GetDateTimeExpression(time.EndDate), EscapeSqlValue(bscOid));
             object objTempData = db.ExecuteScalar(sql);
             if (objTempData != DBNull.Value && objTempData != null)
             {
-                string bscOid;
-                if (filter.BscOid == null)
-                {
-                    CSector cell = CSector.GetById(filter.CellOid[0]);
-                    bscOid = cell.RelatedBsc;                   
-                }
-                else
-                {
-                    bscOid = filter.BscOid[0];
-                }
                 result.Key = "PCF速率(" + CBsc.GetById(bscOid).LcName + ")";
                 string sql1 = "select count(*) from ne_sector_c where related_bsc ='" + EscapeSqlValue(bscOid) + "'";
                 object objTemp = db.ExecuteScalar(sql1);
