@@ -8,6 +8,7 @@ using RNOP.UIDS.CDMA.Model.Conditions;
 using System.Collections;
 using RNOP.UIDS.CustomObjects;
 using RNOP.UIDS.CDMA.Model.BaseData;
+using RNOP.UIDS.CDMA.Model;
 
 
 namespace RNOP.UIDS.CDMA.BLL.Reports
@@ -125,8 +126,9 @@ namespace RNOP.UIDS.CDMA.BLL.Reports
                 //获取小区频率
                 foreach (DataRow row in carrStatTable.Rows)
                 {
-                    //为了保证载波频率的唯一，将基站号也作为查询条件，保证不会出现多条记录
-                    row["carr_freq"] = CfgCarrFreqDefine.GetCarrFreqs(null, row["related_bsc"].ToString(), null);
+                    //为了保证载波频率的唯一，将载频号也作为查询条件，厂家取自所属BSC，保证不会出现多条记录
+                    CBsc bsc = CBsc.GetById(row["related_bsc"].ToString());
+                    row["carr_freq"] = bsc == null ? "" : CfgCarrFreqDefine.GetCarrFreqLists(bsc.VendorId, null, Convert.ToInt32(row["carr_id"]));
                 }
                 return carrStatTable.SelectGroupByInto("result", "sum(TCH掉话次数_语音) TCH掉话次数_语音,carr_freq", string.Empty, "carr_freq");
             }
