@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Linq;
 using System.Reflection;
+using RNOP.UIDS.CDMA.BLL.GIS;
 using RNOP.UIDS.CDMA.Host;
 using RNOP.UIDS.Share.BLL.SyntheticAnalysis;
 using Xunit;
@@ -189,6 +190,24 @@ namespace RNOP.UIDS.CDMA.Tests
                 .Concat(new[] { "'S3','越秀1',283,2,113.340,23.1405,-14,2", "'S3','越秀1',283,2,113.340,23.1405,-14,2", "'S3','越秀1',283,1,113.340,23.1405,-14,2",
                     "'S4','番禺1',283,2,113.350,23.1405,-20,2", "'S5','南沙1',283,2,113.350,23.1405,-20,2" }).ToArray());
             Assert.Equal(new[] { "S1:2:4", "S3:3:10" }, Rows(Run("WeakCoverAlys", "CityID=1"), "SectorOID", "CoverNum", "CountNum").OrderBy(s => s).ToArray());
+        }
+
+        [Fact]
+        public void TheNetCoveringAverageIsOverTheValuesInTheRange()
+        {
+            // 全网覆盖分析：同一栅格的话单时长30、90，S2的200超出上限100，不计入平均
+            TestDatabase.Execute(
+                "insert into cfg_city (city_id, city_name, lon_left_top, lat_left_top) values (1, '广州', 113.25, 23.15)",
+                "create table cdl_raw_1x_1_hwv6 (call_start_time datetime, s_hour integer, city_id integer, init_bsc_oid text, init_site_oid text, init_sector_oid text, " +
+                "last_sector_oid text, last_site_oid text, last_bsc_oid text, init_carr_freq integer, last_carr_freq integer, service_type integer, call_type integer, " +
+                "call_len real, cfc integer, grid_row integer, grid_col integer)",
+                "insert into cdl_raw_1x_1_hwv6 (call_start_time, s_hour, city_id, init_site_oid, init_sector_oid, call_len, cfc, grid_row, grid_col) values ('2010-06-01 10:00:00',10,1,'B1','S1',30,1,111,818), ('2010-06-01 10:05:00',10,1,'B1','S1',90,1,112,819), ('2010-06-01 11:00:00',11,1,'B1','S2',200,1,118,812)");
+            const string groups = "{sequence=1;startOperator={gOperator=LargerThanAndEqual;gValue=0};endOperator={gOperator=None;gValue=0}}";
+            string[] calc = { groups, "--then", "CalcBySectorOids", "1", Time, "-", "初始", "Average", "S1,S2", "CDLFieldName=call_len;CDLMinScope=0;CDLMaxScope=100", "100", "Grid", "1", "6", "-", "--then" };
+
+            Assert.Equal(60, ((GlobalStatIndex)Program.Call("INetCoveringAnalysisFactory", "GetCalculator", calc.Concat(new[] { "GlobalStatIndexData" }).ToArray())).avgResult);
+            Assert.Equal(60, ((GlobalStatIndex)Program.Call("INetCoveringAnalysisFactory", "GetCalculator", calc.Concat(new[] { "ReGroupStat",
+                "latitude=23.13;longitude=113.32,latitude=23.15;longitude=113.32,latitude=23.15;longitude=113.34,latitude=23.13;longitude=113.34", groups }).ToArray())).avgResult);
         }
 
         [Fact]

@@ -631,8 +631,8 @@ namespace RNOP.UIDS.CDMA.BLL.GIS
             }
 
             //计算全局均值
-            if (globalStatIndex.cdlCount > 0)
-                globalStatIndex.avgResult = globalStatIndex.amount / globalStatIndex.cdlCount;
+            if (valueCount > 0)
+                globalStatIndex.avgResult = globalStatIndex.amount / valueCount;
             if (NeedCacheCdlData)
                 cdlCacheController.EndLoadRow();
         }
@@ -899,6 +899,7 @@ namespace RNOP.UIDS.CDMA.BLL.GIS
                 return null;
             allSamplingCount = 0;
             int gridCount = 0;
+            int valueCount = 0;
             foreach (var item in _colorGridResultList)
             {
                 if (!item.Key.IsInGeoArea(basePoint, alysAreaPolygon, gridWidth)) continue;
@@ -906,6 +907,7 @@ namespace RNOP.UIDS.CDMA.BLL.GIS
 
                 gsi.cdlCount += caclStorage.cdlCount;
                 gsi.amount += caclStorage.amount;
+                valueCount += caclStorage.count;
 
                 if (gridCount++ == 0 || gsi.minResult > caclStorage.minResult)
                     gsi.minResult = caclStorage.minResult;
@@ -929,8 +931,8 @@ namespace RNOP.UIDS.CDMA.BLL.GIS
 
             CalcSamplingPercent();
 
-            if (gsi.cdlCount > 0)
-                gsi.avgResult = gsi.amount / gsi.cdlCount;
+            if (valueCount > 0)
+                gsi.avgResult = gsi.amount / valueCount;
 
             return gsi;
         }
