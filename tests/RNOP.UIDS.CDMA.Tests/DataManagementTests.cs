@@ -265,6 +265,15 @@ namespace RNOP.UIDS.CDMA.Tests
         }
 
         [Fact]
+        public void TroubleCasesOfSitesAreNamedAfterTheSite()
+        {
+            TestDatabase.Execute("insert into necur_sector_c (oid, lc_name, city_id, related_bsc, related_bts) values ('S1', '天河1', 1, 'BSC1', 'B1')",
+                "insert into mod_sick_cases (case_id, time_stamp, oid, level_id) values (1, '2010-06-02 00:00:00', 'B1', 'L00603'), (2, '2010-06-02 00:00:00', 'S1', 'L00604')");
+            Assert.Equal(new[] { "天河站" }, Column((DataTable)Call("ISickCase", "Query", "StartDate=2010-06-01;EndDate=2010-06-05", "CityID=1", "L00603"), "lcName"));
+            Assert.Equal(new[] { "天河1" }, Column((DataTable)Call("ISickCase", "Query", "StartDate=2010-06-01;EndDate=2010-06-05", "CityID=1", "L00604"), "lcName"));
+        }
+
+        [Fact]
         public void TheProvinceDistributionLeavesOutOtherProvincesAndSitesWithoutAGrid()
         {
             TestDatabase.Execute(

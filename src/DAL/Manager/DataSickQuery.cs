@@ -234,7 +234,7 @@ namespace RNOP.UIDS.CDMA.DAL.Manager
             {
                 if (dr["oid"] != DBNull.Value)
                 {
-                    dr["lcName"] = CDMA.DAL.BaseData.SectorData.GetName(dr["oid"].ToString());
+                    dr["lcName"] = tran == null ? CDMA.DAL.BaseData.SectorData.GetName(dr["oid"].ToString()) : tran.GetName(dr["oid"].ToString());
                 }
                 if (dr["level_id"] != DBNull.Value)
                 {
@@ -272,7 +272,7 @@ namespace RNOP.UIDS.CDMA.DAL.Manager
             if (levelname == GlobalVariable.GetLevelCode("BTSLEVEL"))
                 return new RNOP.UIDS.CDMA.DAL.BaseData.BtsTrans();
             else if (levelname == GlobalVariable.GetLevelCode("CELLLEVEL"))
-                return new RNOP.UIDS.DAL.GSM.BaseData.CellTrans();
+                return GlobalVariable.IsGSM() ? (IElementData)new RNOP.UIDS.DAL.GSM.BaseData.CellTrans() : new RNOP.UIDS.CDMA.DAL.BaseData.SectorTrans();
             else
                 return null;
         }
