@@ -286,6 +286,9 @@ namespace RNOP.UIDS.CDMA.Tests
 
             Assert.Equal(new[] { "B2" }, Rows((DataTable)Call("INewSiteAlys", "GetNewSiteTable", "1", "2010-06-01", "2010-06-30"), "oid"));
             Assert.Equal(new[] { "B1:1.0236" }, Rows((DataTable)Call("INewSiteAlys", "GetNeiSites", "1", "B2", "2010-06-03"), "oid", "distance"));
+            // 开通日期在所选时间内的站才有开通日期：B1在2009年开通
+            Assert.Equal(new DateTime(2010, 6, 3), Call("INewSiteAlys", "GetNewSiteBirthday", "B2", "2010-06-01", "2010-06-30"));
+            Assert.Equal("该基站在所选时间内没有开通日期！", Error(() => Call("INewSiteAlys", "GetNewSiteBirthday", "B1", "2010-06-01", "2010-06-30")).Message);
 
             DataSet result = (DataSet)Call("INewSiteAlys", "GetPmStatData", "1", "B2", "B1", "MC0060500000010", "1", "12", "false");
 

@@ -549,6 +549,8 @@ namespace RNOP.UIDS.CDMA.BLL.Theme
             string strSql = string.Format("select birth_date from necur_bts_c where oid ='{0}' and   birth_date>={1} and  birth_date<={2}",
                 safeOid, AdoNetHelper.Instance.GetDateExpression(StartDate), AdoNetHelper.Instance.GetDateExpression(StopDate));
             DataTable dt = AdoNetHelper.Instance.QueryDataTable(strSql);
+            if (dt.Rows.Count == 0)
+                throw new UIDSPromptException("该基站在所选时间内没有开通日期！");
             return Convert.ToDateTime(dt.Rows[0][0]);
         }
         #endregion
