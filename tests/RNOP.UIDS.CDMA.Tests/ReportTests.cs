@@ -310,17 +310,19 @@ namespace RNOP.UIDS.CDMA.Tests
         }
 
         [Fact]
-        public void TheCarrierDropsAreSummedByTheFrequencyOfEachCarrier()
+        public void TheCarrierDropsAndSetupFailuresAreSummedByTheFrequencyOfEachCarrier()
         {
             // BSC1华为：载频1为283，载频2为201
             TestDatabase.Execute(
                 "insert into necur_bsc_c (oid, lc_name, city_id, vendor_id, version_id) values ('BSC1','天河BSC',1,1,6)",
                 "insert into cfg_carrfreq_define (vendor_id, version_id, carr_id, carr_freq, sys_type) values (1,6,1,283,0),(1,6,2,201,0)",
-                "insert into perf_carr_c_hw_v6_3 (oid, carr_id, related_sector, city_id, related_bsc, related_bts, start_time, s_hour, F0026) values " +
-                "('C11',1,'S1',1,'BSC1','B1','2010-06-01 10:00:00',10,3),('C12',2,'S1',1,'BSC1','B1','2010-06-01 10:00:00',10,1),('C21',1,'S2',1,'BSC1','B2','2010-06-01 10:00:00',10,2)");
+                "insert into perf_carr_c_hw_v6_3 (oid, carr_id, related_sector, city_id, related_bsc, related_bts, start_time, s_hour, F0026, F0001, F0002) values " +
+                "('C11',1,'S1',1,'BSC1','B1','2010-06-01 10:00:00',10,3,50,40),('C12',2,'S1',1,'BSC1','B1','2010-06-01 10:00:00',10,1,20,19),('C21',1,'S2',1,'BSC1','B2','2010-06-01 10:00:00',10,2,30,28)");
 
             Assert.Equal(new[] { "201:1", "283:5" },
                 Rows(Call("TchDropReport", Time, "CityID=1", "0.02", "100", "GetCarrStatTable"), "carr_freq", "TCH掉话次数_语音").OrderBy(r => r).ToArray());
+            Assert.Equal(new[] { "201:1", "283:12" },
+                Rows(Call("TchConReport", Time, "CityID=1", "0.05", "100", "GetStatTable", "0.05", "100", "--then", "GetCarrStatTable"), "carr_freq", "连接失败次数").OrderBy(r => r).ToArray());
         }
 
         [Fact]

@@ -203,7 +203,8 @@ namespace RNOP.UIDS.CDMA.BLL.Reports
                 foreach (object obj in result.Rows)
                 {
                     dr = (DataRow)obj;
-                    dr["carr_freq"] = CfgCarrFreqDefine.GetCarrFreqsByCell(dr["oid"].ToString());
+                    CSector cell = CSector.GetById(dr["oid"].ToString());
+                    dr["carr_freq"] = cell == null ? "" : CfgCarrFreqDefine.GetCarrFreqLists(cell.VendorId, null, Convert.ToInt32(dr["carr_id"]));
                 }
                 return result.SelectGroupByInto("result", "sum(连接失败次数) 连接失败次数,carr_freq", string.Empty, "carr_freq");
             }
