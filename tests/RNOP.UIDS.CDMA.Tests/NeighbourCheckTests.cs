@@ -202,6 +202,22 @@ namespace RNOP.UIDS.CDMA.Tests
         }
 
         [Fact]
+        public void AddedSectorNeighboursAreCheckedWithoutTheRemovedOnes()
+        {
+            // 阿朗扇区级：新增A1>A2，网中A2>A3>A5（A1、A3、A5的PN都是10），删除的邻区与链无关
+            SectorAdj("para_adjsector_1x_c_atl_v32", "A2>A3", "A3>A5");
+            string added = Path.GetTempFileName(), removed = Path.GetTempFileName();
+            File.WriteAllText(added, "oid\tpn\ttgtOid\ttgtPn\nA1\t10\tA2\t20\n");
+            File.WriteAllText(removed, "oid\ttgtOid\nA4\tA1\n");
+            Func<string, DataTable> mock = check => (DataTable)Program.Call("AdjMocking", "CreateInstance", new[] { "3", "4", "0", "--then", check, added, removed, Day });
+
+            Assert.Equal(new[] { "A1:A2:A3" }, Rows(mock("CheckOneWay"), "relatedSector", "relatedSector1", "relatedSector2"));
+            // 删除了A2>A3：经过它的链不算
+            File.WriteAllText(removed, "oid\ttgtOid\nA2\tA3\n");
+            Assert.Empty(mock("CheckOneWay").Rows);
+        }
+
+        [Fact]
         public void TheModulesCheckTheCitysVendor()
         {
             HwAdj("S1>S2", "S2>S1", "S2>S3", "S2>S4", "S4>S5", "S6>S7", "S7>S6:45");

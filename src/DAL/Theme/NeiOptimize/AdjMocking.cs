@@ -108,10 +108,12 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
             mdtAddedAdjs.TableName = String.Empty;
             string oidColumnName = "oid";
             string tgtOidColumnName = "tgtOid";
+            string resultOidColumnName = "relatedSector";
             if (AdjLevel == AdjLevelType.Carr)
             {
                 oidColumnName = "carrOid";
                 tgtOidColumnName = "tgtCarrOid";
+                resultOidColumnName = "oid";
             }
 
             string tempTableName = AdoNetHelper.Instance.SaveMiddleTempTable(mdtAddedAdjs,
@@ -158,16 +160,16 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
                         {
                             string expForDelete = string.Format(
                                 filterCondition,
-                                row["oid"],
-                                row["oid1"]);
+                                row[resultOidColumnName],
+                                row[resultOidColumnName + "1"]);
                             if (mdtRemovedAdjs.Select(expForDelete).Length > 0)
                             {
                                 continue;
                             }
 
                             expForDelete = String.Format(filterCondition,
-                                row["oid1"],
-                                row["oid2"]);
+                                row[resultOidColumnName + "1"],
+                                row[resultOidColumnName + "2"]);
                             if (mdtRemovedAdjs.Select(expForDelete).Length > 0)
                             {
                                 continue;
