@@ -212,9 +212,11 @@ namespace RNOP.UIDS.CDMA.Tests
             Func<string, DataTable> mock = check => (DataTable)Program.Call("AdjMocking", "CreateInstance", new[] { "3", "4", "0", "--then", check, added, removed, Day });
 
             Assert.Equal(new[] { "A1:A2:A3" }, Rows(mock("CheckOneWay"), "relatedSector", "relatedSector1", "relatedSector2"));
+            Assert.Equal(new[] { "A1:A2:A3:A5" }, Rows(mock("CheckTwoWay"), "relatedSector", "relatedSector1", "relatedSector2", "relatedSector3"));
             // 删除了A2>A3：经过它的链不算
             File.WriteAllText(removed, "oid\ttgtOid\nA2\tA3\n");
             Assert.Empty(mock("CheckOneWay").Rows);
+            Assert.Empty(mock("CheckTwoWay").Rows);
         }
 
         [Fact]

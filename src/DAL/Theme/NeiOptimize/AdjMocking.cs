@@ -282,10 +282,12 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
         {
             string oidColumnName = "oid";
             string tgtOidColumnName = "tgtOid";
+            string resultOidColumnName = "relatedSector";
             if (AdjLevel == AdjLevelType.Carr)
             {
                 oidColumnName = "carrOid";
                 tgtOidColumnName = "tgtCarrOid";
+                resultOidColumnName = "oid";
             }
 
             string tempTableName = AdoNetHelper.Instance.SaveMiddleTempTable(mdtAddedAdjs,
@@ -329,24 +331,24 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
                         {
                             string expForDelete = string.Format(
                                 filterCondition,
-                                row["oid"],
-                                row["oid1"]);
+                                row[resultOidColumnName],
+                                row[resultOidColumnName + "1"]);
                             if (mdtRemovedAdjs.Select(expForDelete).Length > 0)
                             {
                                 continue;
                             }
 
                             expForDelete = String.Format(filterCondition,
-                                row["oid1"],
-                                row["oid2"]);
+                                row[resultOidColumnName + "1"],
+                                row[resultOidColumnName + "2"]);
                             if (mdtRemovedAdjs.Select(expForDelete).Length > 0)
                             {
                                 continue;
                             }
 
                             expForDelete = string.Format(filterCondition,
-                                row["oid2"],
-                                row["oid3"]);
+                                row[resultOidColumnName + "2"],
+                                row[resultOidColumnName + "3"]);
                             if (mdtRemovedAdjs.Select(expForDelete).Length > 0)
                             {
                                 continue;
