@@ -217,6 +217,8 @@ namespace RNOP.UIDS.CDMA.Tests
             File.WriteAllText(removed, "oid\ttgtOid\nA2\tA3\n");
             Assert.Empty(mock("CheckOneWay").Rows);
             Assert.Empty(mock("CheckTwoWay").Rows);
+            // 没有选小区时查城市的全部邻区
+            Assert.Equal(new[] { "A2:A3", "A3:A5" }, Rows(((DataTable[])Program.Call("AdjMocking", "CreateInstance", new[] { "3", "4", "0", "--then", "Query", "CityID=3", Day, "-", "32" }))[0], "oid", "tgtOid"));
         }
 
         [Fact]

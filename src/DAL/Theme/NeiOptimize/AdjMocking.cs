@@ -462,7 +462,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
             bool isFilteredByCellOid = objFilter.CellOid!=null && objFilter.CellOid.Length > 0;
 
             JobProgressListener.ReportWorkProgress("将查询条件中用到的Sector放进临时表");
-            string tempTableNameForFilteredSectors = null;
+            string tempTableNameForFilteredSectors = string.Empty;
             if (isFilteredByCellOid)  tempTableNameForFilteredSectors=
                     AdoNetHelper.Instance.SaveMiddleTempTable(sectorsInFilter,new string[]{"oid"});
 
