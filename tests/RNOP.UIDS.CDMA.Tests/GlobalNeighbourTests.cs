@@ -119,6 +119,9 @@ namespace RNOP.UIDS.CDMA.Tests
             // 调整后的邻区列表：同站、新增、保留
             Assert.Equal(new[] { "S2:0", "S4:1", "S3:2" }, Rows(result[2], "tgtOid", "newLevel"));
             Assert.Equal("分析的厂商和版本不能为空", Inner(() => Optimize("CityID=1", "0", "0", Para)).Message);
+            // 切换次数表读不了时分析出错，不返回只有原始邻区的结果
+            TestDatabase.Execute("drop table perf_adjcarr_1x_c_hw_v6_3");
+            Assert.Contains("perf_adjcarr_1x_c_hw_v6_3", Inner(() => Optimize("CityID=1", "1", "6", Para)).Message);
         }
 
         [Fact]

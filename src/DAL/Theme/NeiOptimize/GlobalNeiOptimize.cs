@@ -126,6 +126,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
             catch (Exception e)
             {
                 LogHandle.Debug(e.ToString());
+                throw;
             }
             finally
             {
