@@ -159,6 +159,10 @@ namespace RNOP.UIDS.CDMA.Tests
             // S2(PN20)：PN10的S1、S3在1.02公里，S5在19公里；PN30的S4在2.05公里
             Assert.Equal(new[] { "S2:S1:20:10:1.02", "S2:S3:20:10:1.02", "S2:S4:20:30:2.05" },
                 Rows(Call("CheckLikelyPnInFixedRadius", "CityID=1;CellOid=S2", "-", Day, "5", "10", "1"), "relatedSector", "tgtRelatedSector", "pn", "tgt_pn", "distance"));
+            // 频点283：S3只有频点201的载频
+            TestDatabase.Execute("insert into necur_carr_c (oid, city_id, related_sector, carr_freq) values ('S1.1',1,'S1',283),('S2.1',1,'S2',283),('S3.2',1,'S3',201),('S4.1',1,'S4',283)");
+            Assert.Equal(new[] { "S2:S1:20:10:1.02", "S2:S4:20:30:2.05" },
+                Rows(Call("CheckLikelyPnInFixedRadius", "CityID=1;CellOid=S2", "283", Day, "5", "10", "1"), "relatedSector", "tgtRelatedSector", "pn", "tgt_pn", "distance"));
         }
 
         [Fact]

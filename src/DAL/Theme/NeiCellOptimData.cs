@@ -535,7 +535,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme
 
             NeiOptimizeBase noBase = NeiOptimizeBase.CreateInstance(vendorId, serviceType);
             noBase.JobProgressListener = progressListener;
-            return noBase.CheckLikelyPnInFixedRadius(objFilter, timeStamp, maxRadius, pnDeviation);
+            return noBase.CheckLikelyPnInFixedRadius(objFilter, carrFreq, timeStamp, maxRadius, pnDeviation);
         }
 
         /// <summary>

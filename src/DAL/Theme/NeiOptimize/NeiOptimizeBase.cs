@@ -886,8 +886,9 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
         /// </summary>
         /// <param name="cityId"></param>
         /// <param name="timeStampString"></param>
+        /// <param name="carrFreq">频点，为空时不限频点</param>
         /// <returns></returns>
-        private string BuildCheckSamePnWithinFixedRadiusSql(int? cityId, string timeStampString)
+        private string BuildCheckSamePnWithinFixedRadiusSql(int? cityId, string timeStampString, int? carrFreq)
         {
             string sql = @"
                 select distinct a.oid relatedsector,
@@ -905,7 +906,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
                   from ne_sector_c a
                  inner join necur_bts_c b on a.related_bts = b.oid
                  where a.time_stamp = {0} and a.pn is not null and a.pn > 0
-                   {1}
+                   {1} {2}
                  order by a.pn";
 
             string cityFilter = string.Empty;
@@ -913,8 +914,13 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
             {
                 cityFilter = string.Format(" and a.city_id = {0}", cityId.Value);
             }
+            string carrFreqFilter = string.Empty;
+            if (carrFreq.HasValue)
+            {
+                carrFreqFilter = string.Format(" and a.oid in (select related_sector from necur_carr_c where carr_freq = {0})", carrFreq.Value);
+            }
 
-            sql = string.Format(sql, timeStampString, cityFilter);
+            sql = string.Format(sql, timeStampString, cityFilter, carrFreqFilter);
             return sql;
         }
 
@@ -946,7 +952,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
                 return returnTable;
 
             string dateExpression = AdoNetHelper.Instance.GetDateExpression(timeStamp);
-            string sql = BuildCheckSamePnWithinFixedRadiusSql(cityId, dateExpression);
+            string sql = BuildCheckSamePnWithinFixedRadiusSql(cityId, dateExpression, null);
 
 
             // 注意：查询结果时，必须按照PN值进行排序，这样方便于下面算法的执行。
@@ -1125,11 +1131,12 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
         /// 查询指定网元PN欲相同且距离雷达最大半径范围内的小区对
         /// </summary>
         /// <param name="objFilter"></param>
+        /// <param name="carrFreq">频点，为空时不限频点</param>
         /// <param name="timeStamp"></param>
         /// <param name="maxRadius"></param>
         /// <param name="pnDeviation"></param>
         /// <returns></returns>
-        public MDataTable CheckLikelyPnInFixedRadius(ObjFilter objFilter, DateTime timeStamp, float maxRadius, int pnDeviation)
+        public MDataTable CheckLikelyPnInFixedRadius(ObjFilter objFilter, int? carrFreq, DateTime timeStamp, float maxRadius, int pnDeviation)
         {
             MDataTable returnTable = CreateSamePnInFixedRadiusResultTable();
 
@@ -1139,7 +1146,7 @@ namespace RNOP.UIDS.CDMA.DAL.Theme.NeiOptimize
                 cityId = Convert.ToInt32(objFilter.CityID[0]);
             }
             string dateExpression = AdoNetHelper.Instance.GetDateExpression(timeStamp);
-            string sql = BuildCheckSamePnWithinFixedRadiusSql(cityId, dateExpression);
+            string sql = BuildCheckSamePnWithinFixedRadiusSql(cityId, dateExpression, carrFreq);
 
             if (JobProgressListener.CheckPauseAndAbort())
                 return returnTable;
