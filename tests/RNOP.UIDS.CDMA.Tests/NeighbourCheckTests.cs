@@ -159,6 +159,10 @@ namespace RNOP.UIDS.CDMA.Tests
             // S2(PN20)：PN10的S1、S3在1.02公里，S5在19公里；PN30的S4在2.05公里
             Assert.Equal(new[] { "S2:S1:20:10:1.02", "S2:S3:20:10:1.02", "S2:S4:20:30:2.05" },
                 Rows(Call("CheckLikelyPnInFixedRadius", "CityID=1;CellOid=S2", "-", Day, "5", "10", "1"), "relatedSector", "tgtRelatedSector", "pn", "tgt_pn", "distance"));
+            // 频点283：S3只有频点201的载频
+            TestDatabase.Execute("insert into necur_carr_c (oid, city_id, related_sector, carr_freq) values ('S1.1',1,'S1',283),('S2.1',1,'S2',283),('S3.2',1,'S3',201),('S4.1',1,'S4',283)");
+            Assert.Equal(new[] { "S2:S1:20:10:1.02", "S2:S4:20:30:2.05" },
+                Rows(Call("CheckLikelyPnInFixedRadius", "CityID=1;CellOid=S2", "283", Day, "5", "10", "1"), "relatedSector", "tgtRelatedSector", "pn", "tgt_pn", "distance"));
         }
 
         [Fact]
@@ -199,6 +203,26 @@ namespace RNOP.UIDS.CDMA.Tests
             HwAdj("S1>S4", "S4>S3");
             Assert.Equal(new[] { "S1.1:S2.1:S3.1:2", "S1.1:S4.1:S3.1:2" }, Rows(Call("OneWayCheckEnhanced", "CityID=1", "1", Day, "-", "0", "StartDate=2010-06-01;EndDate=2010-06-01"),
                 "oid", "oid1", "oid2", "WayCount"));
+        }
+
+        [Fact]
+        public void AddedSectorNeighboursAreCheckedWithoutTheRemovedOnes()
+        {
+            // 阿朗扇区级：新增A1>A2，网中A2>A3>A5（A1、A3、A5的PN都是10），删除的邻区与链无关
+            SectorAdj("para_adjsector_1x_c_atl_v32", "A2>A3", "A3>A5");
+            string added = Path.GetTempFileName(), removed = Path.GetTempFileName();
+            File.WriteAllText(added, "oid\tpn\ttgtOid\ttgtPn\nA1\t10\tA2\t20\n");
+            File.WriteAllText(removed, "oid\ttgtOid\nA4\tA1\n");
+            Func<string, DataTable> mock = check => (DataTable)Program.Call("AdjMocking", "CreateInstance", new[] { "3", "4", "0", "--then", check, added, removed, Day });
+
+            Assert.Equal(new[] { "A1:A2:A3" }, Rows(mock("CheckOneWay"), "relatedSector", "relatedSector1", "relatedSector2"));
+            Assert.Equal(new[] { "A1:A2:A3:A5" }, Rows(mock("CheckTwoWay"), "relatedSector", "relatedSector1", "relatedSector2", "relatedSector3"));
+            // 删除了A2>A3：经过它的链不算
+            File.WriteAllText(removed, "oid\ttgtOid\nA2\tA3\n");
+            Assert.Empty(mock("CheckOneWay").Rows);
+            Assert.Empty(mock("CheckTwoWay").Rows);
+            // 没有选小区时查城市的全部邻区
+            Assert.Equal(new[] { "A2:A3", "A3:A5" }, Rows(((DataTable[])Program.Call("AdjMocking", "CreateInstance", new[] { "3", "4", "0", "--then", "Query", "CityID=3", Day, "-", "32" }))[0], "oid", "tgtOid"));
         }
 
         [Fact]
