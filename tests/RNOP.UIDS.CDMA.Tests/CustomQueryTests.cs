@@ -197,6 +197,18 @@ namespace RNOP.UIDS.CDMA.Tests
         }
 
         [Fact]
+        public void TopNResultsAreOfTheTasksOfTheUsersCitiesOrOfTheWholeProvince()
+        {
+            // 用户的地市为1、2：地市列表12的任务不在其中，0为全省
+            TestDatabase.Execute("insert into wf_top_temp_def values (1,'小区')",
+                "insert into wf_top_task_cfg values (1,1,'other','1'),(2,1,'other','12'),(3,1,'other','0'),(4,1,'other','2,3')",
+                "insert into wf_top_ne_result (top_date, task_id, oid, rang_inst_detail, top_n, is_question) values " +
+                "('2010-06-01 00:00:00',1,'S1','a',1,0),('2010-06-01 00:00:00',2,'S12','a',1,0),('2010-06-01 00:00:00',3,'S0','a',1,0),('2010-06-01 00:00:00',4,'S2','a',1,0)");
+            Assert.Equal(new[] { "1", "3", "4" }, Rows((DataTable)Call("ITemplateQuery", "GetTOPNResult", "1", "2010-06-01", "2010-06-02", "0"), "task_id"));
+            Assert.Equal(new[] { "1", "3", "4" }, Rows((DataTable)Call("ITemplateQuery", "GetTOPNResult", "2010-06-01", "2010-06-02", "0"), "task_id"));
+        }
+
+        [Fact]
         public void CellColourIsTheColourOfTheFirstConditionTheValuePasses()
         {
             List<CustomField> fields = new List<CustomField>

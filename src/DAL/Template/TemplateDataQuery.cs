@@ -247,7 +247,7 @@ namespace RNOP.UIDS.CDMA.DAL.Template
             string[] sCityId = LoginUser.Current.CacheCityIds.Trim().Split("_".ToCharArray());
             foreach (string strCityId in sCityId)
             {
-                sCity = sCity + "b.city_list like '%" + EscapeSqlText(strCityId) + "%' or ";
+                sCity = sCity + "','||b.city_list||',' like '%," + EscapeSqlText(strCityId) + ",%' or ";
             }
             sCity = sCity.Substring(0, sCity.Length - 3) + ")";
 
@@ -277,7 +277,7 @@ namespace RNOP.UIDS.CDMA.DAL.Template
             string[] sCityId = LoginUser.Current.CacheCityIds.Trim().Split("_".ToCharArray());
             foreach (string strCityId in sCityId)
             {
-                sCity = sCity + "b.city_list like '%" + EscapeSqlText(strCityId) + "%' or ";
+                sCity = sCity + "','||b.city_list||',' like '%," + EscapeSqlText(strCityId) + ",%' or ";
             }
             sCity = sCity.Substring(0, sCity.Length - 3) + ")";
             
