@@ -87,6 +87,16 @@ namespace RNOP.UIDS.CDMA.Tests
         }
 
         [Fact]
+        public void QueryOfCarrierAndNeighbourParametersGivesEachNeighbourWithTheValuesOfItsCarrier()
+        {
+            // 载频输出功率（载频级）和邻区配置（邻区级）
+            TestDatabase.Execute("insert into para_carr_1x_c_tortavia_v6 (oid, time_stamp, cell_pwr) values ('C1','2010-06-01 00:00:00',20),('C2','2010-06-01 00:00:00',18)",
+                "insert into para_adjcarr_1x_c_tortavia_v3 (oid, time_stamp, adj_no, nghbr_config) values ('C1','2010-06-01 00:00:00',1,1),('C1','2010-06-01 00:00:00',2,0),('C2','2010-06-01 00:00:00',1,1)");
+            Assert.Equal(new[] { "C1:20:1", "C1:20:0", "C2:18:1" }, Rows((DataTable)Call("GetParaQueryResult", "C1,C2", "MP0260500000004,MP0260700000001",
+                "StartDate=2010-06-01;EndDate=2010-06-01"), "oid", "MP0260500000004", "MP0260700000001"));
+        }
+
+        [Fact]
         public void DistributionCountsTheCellsOfEachValueWithTheirShareInTheCityOrEachBsc()
         {
             DataTable table = (DataTable)Call("GetStatDistributeTable", "1", "2", "MP0160400100002", "2010-06-01");

@@ -575,7 +575,7 @@ namespace RNOP.UIDS.CDMA.DAL.ParaMgr
                 {
                     string tableName = string.Empty;
                     string sql = "select t1.oid,time_stamp,";
-                    if (levelId == "L00607")
+                    if (levelId == "L00607" && lstPara.Any(p => p.ObjectName == item.Key.ToString() && ((PlatParaAttrDef)p.ObjectKey).LevelId == levelId))
                         sql += "adj_no,";
                     foreach (BaseObject pbase in lstPara)
                     {
@@ -605,10 +605,12 @@ namespace RNOP.UIDS.CDMA.DAL.ParaMgr
                 }
                 if (dsParaResult.Tables.Count > 0)
                 {
-                    foreach (DataRow sourceRow in dsParaResult.Tables[0].Rows)
+                    //有邻区参数时按邻区表的各条邻区取行
+                    DataTable baseTable = dsParaResult.Tables.Cast<DataTable>().FirstOrDefault(t => t.Columns.Contains("adj_no")) ?? dsParaResult.Tables[0];
+                    foreach (DataRow sourceRow in baseTable.Rows)
                     {
                         DataRow dr = tableToReturn.NewRow();
-                        bllTransfer = htTransfer[dsParaResult.Tables[0].TableName] as IElementData;
+                        bllTransfer = htTransfer[baseTable.TableName] as IElementData;
                         if (bllTransfer != null)
                         {
                             dr["中文名"] =
@@ -621,7 +623,7 @@ namespace RNOP.UIDS.CDMA.DAL.ParaMgr
                             queryFilter = string.Format("oid='{0}' and time_stamp='{1}'", sourceRow["oid"], sourceRow["time_stamp"]);
                         foreach (DataTable dt in dsParaResult.Tables)
                         {
-                            DataRow[] srcRows = dt.Select(queryFilter);
+                            DataRow[] srcRows = dt.Select(dt.Columns.Contains("adj_no") ? queryFilter : string.Format("oid='{0}' and time_stamp='{1}'", sourceRow["oid"], sourceRow["time_stamp"]));
                             if (srcRows.Length > 0)
                             {
                                 foreach (DataColumn dc2 in dt.Columns)
