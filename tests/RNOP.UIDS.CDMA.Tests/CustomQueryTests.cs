@@ -197,6 +197,23 @@ namespace RNOP.UIDS.CDMA.Tests
         }
 
         [Fact]
+        public void TemplateConditionsWithACustomCounterLeaveOutTheHoursWhoseCounterIsEmpty()
+        {
+            InsertTemplates();
+            // 自定义指标为话务量的两倍；S2的掉话次数为空：两倍话务量>10或掉话次数>1
+            TestDatabase.Execute("insert into plat_pm_counter_def (counter_id, vendor_id, version_id, table_name, lc_name, level_id, counter_type, service_type, equip_name, formula, is_used, is_valid) values " +
+                "('MC0060499999001',1,6,'perf_sector_1x_c_hw_v6','两倍话务量','L00604',3,1,'" + Environment.UserName + "','[MC0060400000016]*2',1,1)",
+                "update perf_sector_1x_c_hw_v6_3 set F0020 = null where oid = 'S2'");
+            PerfExpression expression = new PerfExpression { expressionStruct = new[] { new ExpressionStruct { nextLogic = "", perfES = new[] {
+                new PerfExpStruct { field = "MC0060499999001", operatorString = ">", operatorValue = "10", nextLogic = "or" },
+                new PerfExpStruct { field = "MC0060400000020", operatorString = ">", operatorValue = "1", nextLogic = "" } } } } };
+            var region = new RNOP.UIDS.CDMA.Model.Template.Region { currentLevel = "L00604", netElements = new List<string> { "S1", "S2", "S3" } };
+            Result result = ((IResultObject)Call("ITemplateQuery", "GetResultObject", "1")).CurrentFieldsResult;
+            Assert.Equal(new[] { "S1:3", "S3:9" }, Rows(TemplateQuery.GetTemplateData("小区性能", region, expression, result,
+                new AlysTime(new DateTime(2010, 6, 1), new DateTime(2010, 6, 1))), "oid", "MC0060400000020").OrderBy(r => r));
+        }
+
+        [Fact]
         public void TopNResultsAreOfTheTasksOfTheUsersCitiesOrOfTheWholeProvince()
         {
             // 用户的地市为1、2：地市列表12的任务不在其中，0为全省

@@ -203,12 +203,13 @@ namespace RNOP.UIDS.CDMA.DAL.Template
             MatchCollection matches = r.Matches(expFormat);
             foreach (Match match in matches)
             {
-                expFormat=expFormat.Replace(match.Value, row[match.Groups[1].Value].ToString());
+                expFormat=expFormat.Replace(match.Value, row[match.Groups[1].Value] is DBNull ? "null" : row[match.Groups[1].Value].ToString());
             }
 
 
             object oResult = expression.Compute(expFormat);
-            return bool.Parse(oResult.ToString());
+            //空值参与的条件不成立
+            return !(oResult is DBNull) && bool.Parse(oResult.ToString());
         }
         /// <summary>
         /// 处理区域表达式数据
