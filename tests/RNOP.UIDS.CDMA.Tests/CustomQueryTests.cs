@@ -144,6 +144,10 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Equal(new[] { "2:" + ExpressionText }, Rows(saved, "guide_modl_id", "expression_structs"));
             // 各模板为独立的对象
             Assert.Equal(new[] { "掉话多", "副本" }, ((IEnumerable)Call("ITemplateQuery", "GetExpressions", "ModleType=小区性能")).Cast<IExpressions>().Select(e => e.ModlName));
+            // 没有条件的组也读出
+            TestDatabase.Execute("insert into mod_pmq_guide_info values (3,'空组','other','2010-06-01 00:00:00','','0','小区性能','','','expressionsign^E3,expressiondes^空,expressionvalue^3,nextlogic^')");
+            ExpressionStruct empty = ((IExpressions)Call("ITemplateQuery", "GetExpression", "3")).CurrentExpressionStruct.expressionStruct.Single();
+            Assert.Equal("E3:空:3", empty.expressionSign + ":" + empty.expressionDes + ":" + empty.expressionValue);
         }
 
         private static RNOP.UIDS.DAL.Share.AdoNetHelper AdoNetHelper()

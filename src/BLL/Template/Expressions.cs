@@ -140,8 +140,8 @@ namespace RNOP.UIDS.CDMA.BLL.Template
                             }
                         }
                     }
-                    pe.expressionStruct[i] = es;
                 }
+                pe.expressionStruct[i] = es;
             }
             return pe;
         }
