@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using RNOP.UIDS.CDMA.BLL.AdvancePackage;
 using RNOP.UIDS.CDMA.DAL.BaseData;
+using RNOP.UIDS.CDMA.Host;
 using RNOP.UIDS.CDMA.Model;
 using RNOP.UIDS.CDMA.Model.Conditions;
 using RNOP.UIDS.DAL.Share;
@@ -82,6 +84,25 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Equal("天河1-283", CarrData.GetName("C1"));
             Assert.True(BtsData.GetBtsDistance("B1", "B2") > 3000 && BtsData.GetBtsDistance("B1", "B2") < 5000);
             Assert.Throws<ArgumentNullException>(() => BtsData.GetBtsDistance("B1", "B9"));
+        }
+
+        [Fact]
+        public void ProvinceGroupsAreThoseOfTheFilterAndOfTheWholeProvinceWhereItNamesTheCity()
+        {
+            TestDatabase.Execute("insert into mod_custom_tree (id, parent_id, type_name, level_id, caption, data_source_type, data_source, key_field, caption_field, filter_string, order_field) values " +
+                "(1, -1, '室分', 'L00604', '全部', 0, null, null, null, null, null), (2, 1, '室分', 'L00604', '分组', 2, 'RNOP.UIDS.CDMA.Model.NeGroupData.ProvinceGroupData', 'group_id', 'group_name', 'group_type=4', 'group_id'), " +
+                "(11, -1, '地市', 'L00604', '按地市', 0, null, null, null, null, null), (12, 11, '地市', 'L00604', '地市', 1, 'select city_id, city_name from cfg_city where city_id = 1', 'city_id', 'city_name', null, null), " +
+                "(13, 12, '地市', 'L00604', '分组', 2, 'RNOP.UIDS.CDMA.Model.NeGroupData.ProvinceGroupData', 'group_id', 'group_name', 'city_id=@CityId', 'group_id')",
+                "insert into mod_negroup_detail (group_id, parent_id, group_name, group_type, city_id) values (1, 0, '全省室分', 4, 0), (2, 0, '广州室分', 4, 1), (3, 0, '深圳室分', 4, 2), (4, 0, '广州高铁', 3, 1)");
+            List<ObjectGroupSelect> roots = (List<ObjectGroupSelect>)Program.Call("IBaseData", "GetNeSelectedObject", new[] { "1", "室分", "L00604", "-" });
+            roots[0].InitChildList();
+            Assert.Equal(new[] { "全省室分", "广州室分", "深圳室分" }, roots[0].Childs.Select(c => c.ObjectName));
+            // 地市节点下的分组：地市的条件和上级节点的地市，以及全省的分组
+            roots = (List<ObjectGroupSelect>)Program.Call("IBaseData", "GetNeSelectedObject", new[] { "1", "地市", "L00604", "-" });
+            roots[0].InitChildList();
+            ObjectGroupSelect city = (ObjectGroupSelect)roots[0].Childs.Single();
+            city.InitChildList();
+            Assert.Equal(new[] { "全省室分", "广州室分", "广州高铁" }, city.Childs.Select(c => c.ObjectName));
         }
 
         [Fact]

@@ -23,8 +23,12 @@ namespace RNOP.UIDS.CDMA.Model.NeGroupData
             {
                 return AdoNetHelper.Instance.QueryDataTable(sqlStr);
             }
-            filter = filter.Replace("city_id", "(city_id");
-            sqlStr = sqlStr + " where " + filter + " or city_id = '0')";
+            int cityIndex = filter.IndexOf("city_id");
+            if (cityIndex >= 0)
+            {
+                filter = filter.Insert(cityIndex, "(") + " or city_id = '0')";
+            }
+            sqlStr = sqlStr + " where " + filter;
             return AdoNetHelper.Instance.QueryDataTable(sqlStr);
         }
 
