@@ -55,6 +55,10 @@ namespace RNOP.UIDS.CDMA.Tests
             ObjFilter filter = new ObjFilter { CityID = new uint[] { 1 }, VendorID = new uint[] { 3 } };
             Assert.Equal(new[] { "S3" }, Select("select oid from necur_sector_c where " + filter.GetNeCellWhere()));
             Assert.Equal(new[] { "S1", "S2", "S3" }, Select("select oid from necur_sector_c where " + filter.GetNeCellWhere("perf")));
+            // 只给地理区域或OMC
+            TestDatabase.Execute("update necur_sector_c set geo_area_id = 7 where oid = 'S2'");
+            Assert.Equal(new[] { "S2" }, Select("select oid from necur_sector_c where " + new RNOP.UIDS.Share.Model.ObjFilterShare { GeoAreaID = new uint[] { 7 } }.GetNeCellWhere()));
+            Assert.Equal(new[] { "S1", "S2", "S3" }, Select("select oid from necur_sector_c where " + new RNOP.UIDS.Share.Model.ObjFilterShare { OmcOid = new[] { "O1" } }.GetNeCellWhere()));
 
             // 中间临时表：小区优先，其次基站、BSC……地市；没有条件时不选任何小区
             Assert.Equal(new[] { "S1", "S2" }, Select("select oid from necur_sector_c" + new ObjFilter { BscOid = new[] { "BSC1" }, CityID = new uint[] { 1 } }.GetPerfMiddleTempTableAndSql()));

@@ -64,7 +64,7 @@ namespace RNOP.UIDS.Share.Model
         }
 
         /// <summary>
-        /// 网元小区表的查询条件（不含where）；flag为perf或para时不按厂家过滤
+        /// 网元小区表的查询条件（不含where）；flag为perf或para时不按厂家、地理区域和OMC过滤
         /// </summary>
         public virtual string GetNeCellWhere(string flag)
         {
@@ -100,7 +100,11 @@ namespace RNOP.UIDS.Share.Model
             if (withCell)
                 AddIn(conditions, "oid", CellOid);
             if (withVendor)
+            {
                 AddIn(conditions, "vendor_id", VendorID);
+                AddIn(conditions, "geo_area_id", GeoAreaID);
+                AddIn(conditions, "related_omc", OmcOid);
+            }
             return string.Join(" and ", conditions);
         }
 
