@@ -15,7 +15,7 @@ namespace ELVOLIX.UIDS.CDMA.Model.BaseData
         /// 获取参数列表
         /// </summary>
         /// <param name="group">参数组ID</param>
-        /// <param name="counter">指标ID</param>
+        /// <param name="counter">参数ID</param>
         /// <returns></returns>
         public static IList<PlatParaGroupInparam> GetList(int? group, string counter)
         {
@@ -26,7 +26,7 @@ namespace ELVOLIX.UIDS.CDMA.Model.BaseData
             }
             if (!string.IsNullOrEmpty(counter))
             {
-                qc.AddAndElement("CounterId", ConditionOp.Eq, counter);
+                qc.AddAndElement("ParaId", ConditionOp.Eq, counter);
             }
             SortSpec ss = SortSpec.Create<PlatParaGroupInparam>("OrderId");
             return Builder.GetList<PlatParaGroupInparam>(qc, ss);

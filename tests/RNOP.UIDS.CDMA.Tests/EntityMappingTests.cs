@@ -99,6 +99,15 @@ namespace RNOP.UIDS.CDMA.Tests
         }
 
         [Fact]
+        public void InputParametersOfAParameterGroupAreFoundByGroupAndByParameter()
+        {
+            TestDatabase.Execute("create table plat_para_group_inparam (group_id integer, para_id text, order_id integer)",
+                "insert into plat_para_group_inparam values (10, 'P1', 2), (10, 'P2', 1), (11, 'P1', 1)");
+            Assert.Equal(new[] { "P2", "P1" }, ELVOLIX.UIDS.CDMA.Model.BaseData.PlatParaGroupInparam.GetList(10, null).Select(p => p.ParaId));
+            Assert.Equal(new[] { 11, 10 }, ELVOLIX.UIDS.CDMA.Model.BaseData.PlatParaGroupInparam.GetList(null, "P1").Select(p => p.GroupId));
+        }
+
+        [Fact]
         public void BuilderWithDateReadsTheHistoryOfThatDay()
         {
             IEntityBuilder june1 = ServiceLocator.GetInstance<IEntityBuilderWithDateFactory>().GetBuilderWithDate(new DateTime(2010, 6, 1, 15, 0, 0));
