@@ -144,6 +144,10 @@ namespace RNOP.UIDS.CDMA.Tests
             Assert.Equal(new[] { "2:" + ExpressionText }, Rows(saved, "guide_modl_id", "expression_structs"));
             // 各模板为独立的对象
             Assert.Equal(new[] { "掉话多", "副本" }, ((IEnumerable)Call("ITemplateQuery", "GetExpressions", "ModleType=小区性能")).Cast<IExpressions>().Select(e => e.ModlName));
+            // 没有条件的组也读出
+            TestDatabase.Execute("insert into mod_pmq_guide_info values (3,'空组','other','2010-06-01 00:00:00','','0','小区性能','','','expressionsign^E3,expressiondes^空,expressionvalue^3,nextlogic^')");
+            ExpressionStruct empty = ((IExpressions)Call("ITemplateQuery", "GetExpression", "3")).CurrentExpressionStruct.expressionStruct.Single();
+            Assert.Equal("E3:空:3", empty.expressionSign + ":" + empty.expressionDes + ":" + empty.expressionValue);
         }
 
         private static RNOP.UIDS.DAL.Share.AdoNetHelper AdoNetHelper()
@@ -194,6 +198,35 @@ namespace RNOP.UIDS.CDMA.Tests
             Result result = ((IResultObject)Call("ITemplateQuery", "GetResultObject", "1")).CurrentFieldsResult;
             Assert.Equal(new[] { "S1:3", "S3:9" }, Rows(TemplateQuery.GetTemplateData("小区性能", region, expression, result,
                 new AlysTime(new DateTime(2010, 6, 1), new DateTime(2010, 6, 1))), "oid", "MC0060400000020").OrderBy(r => r));
+        }
+
+        [Fact]
+        public void TemplateConditionsWithACustomCounterLeaveOutTheHoursWhoseCounterIsEmpty()
+        {
+            InsertTemplates();
+            // 自定义指标为话务量的两倍；S2的掉话次数为空：两倍话务量>10或掉话次数>1
+            TestDatabase.Execute("insert into plat_pm_counter_def (counter_id, vendor_id, version_id, table_name, lc_name, level_id, counter_type, service_type, equip_name, formula, is_used, is_valid) values " +
+                "('MC0060499999001',1,6,'perf_sector_1x_c_hw_v6','两倍话务量','L00604',3,1,'" + Environment.UserName + "','[MC0060400000016]*2',1,1)",
+                "update perf_sector_1x_c_hw_v6_3 set F0020 = null where oid = 'S2'");
+            PerfExpression expression = new PerfExpression { expressionStruct = new[] { new ExpressionStruct { nextLogic = "", perfES = new[] {
+                new PerfExpStruct { field = "MC0060499999001", operatorString = ">", operatorValue = "10", nextLogic = "or" },
+                new PerfExpStruct { field = "MC0060400000020", operatorString = ">", operatorValue = "1", nextLogic = "" } } } } };
+            var region = new RNOP.UIDS.CDMA.Model.Template.Region { currentLevel = "L00604", netElements = new List<string> { "S1", "S2", "S3" } };
+            Result result = ((IResultObject)Call("ITemplateQuery", "GetResultObject", "1")).CurrentFieldsResult;
+            Assert.Equal(new[] { "S1:3", "S3:9" }, Rows(TemplateQuery.GetTemplateData("小区性能", region, expression, result,
+                new AlysTime(new DateTime(2010, 6, 1), new DateTime(2010, 6, 1))), "oid", "MC0060400000020").OrderBy(r => r));
+        }
+
+        [Fact]
+        public void TopNResultsAreOfTheTasksOfTheUsersCitiesOrOfTheWholeProvince()
+        {
+            // 用户的地市为1、2：地市列表12的任务不在其中，0为全省
+            TestDatabase.Execute("insert into wf_top_temp_def values (1,'小区')",
+                "insert into wf_top_task_cfg values (1,1,'other','1'),(2,1,'other','12'),(3,1,'other','0'),(4,1,'other','2,3')",
+                "insert into wf_top_ne_result (top_date, task_id, oid, rang_inst_detail, top_n, is_question) values " +
+                "('2010-06-01 00:00:00',1,'S1','a',1,0),('2010-06-01 00:00:00',2,'S12','a',1,0),('2010-06-01 00:00:00',3,'S0','a',1,0),('2010-06-01 00:00:00',4,'S2','a',1,0)");
+            Assert.Equal(new[] { "1", "3", "4" }, Rows((DataTable)Call("ITemplateQuery", "GetTOPNResult", "1", "2010-06-01", "2010-06-02", "0"), "task_id"));
+            Assert.Equal(new[] { "1", "3", "4" }, Rows((DataTable)Call("ITemplateQuery", "GetTOPNResult", "2010-06-01", "2010-06-02", "0"), "task_id"));
         }
 
         [Fact]
