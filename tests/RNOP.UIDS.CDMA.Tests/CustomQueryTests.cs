@@ -204,10 +204,10 @@ namespace RNOP.UIDS.CDMA.Tests
         public void TemplateConditionsWithACustomCounterLeaveOutTheHoursWhoseCounterIsEmpty()
         {
             InsertTemplates();
-            // 自定义指标为话务量的两倍；S2的掉话次数为空：两倍话务量>10或掉话次数>1
+            // 自定义指标为话务量的两倍；S2的话务量和掉话次数为空：两倍话务量>10或掉话次数>1
             TestDatabase.Execute("insert into plat_pm_counter_def (counter_id, vendor_id, version_id, table_name, lc_name, level_id, counter_type, service_type, equip_name, formula, is_used, is_valid) values " +
                 "('MC0060499999001',1,6,'perf_sector_1x_c_hw_v6','两倍话务量','L00604',3,1,'" + Environment.UserName + "','[MC0060400000016]*2',1,1)",
-                "update perf_sector_1x_c_hw_v6_3 set F0020 = null where oid = 'S2'");
+                "update perf_sector_1x_c_hw_v6_3 set F0016 = null, F0020 = null where oid = 'S2'");
             PerfExpression expression = new PerfExpression { expressionStruct = new[] { new ExpressionStruct { nextLogic = "", perfES = new[] {
                 new PerfExpStruct { field = "MC0060499999001", operatorString = ">", operatorValue = "10", nextLogic = "or" },
                 new PerfExpStruct { field = "MC0060400000020", operatorString = ">", operatorValue = "1", nextLogic = "" } } } } };

@@ -728,11 +728,11 @@ namespace RNOP.UIDS.CDMA.DAL.DataQuery
                             string variableValue = string.Empty;
                             if (table.Columns.Contains(variable))
                             {
-                                variableValue = row[variable].ToString();
+                                variableValue = row[variable] is DBNull ? "null" : row[variable].ToString();
                             }
                             else
                             {
-                                variableValue = row["$$" + variable].ToString();
+                                variableValue = row["$$" + variable] is DBNull ? "null" : row["$$" + variable].ToString();
                             }
                             fomula = fomula.Replace("[" + variable + "]", variableValue);
                         }
